@@ -1,7 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using Fenvelin.Network.T2048;
-using Fenvelin.Algorithm;
 
 /// <summary>
 /// Account transfer confirmation pop-up. It works as a two-step state machine: the first choice

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using Fenvelin.Algorithm;
 using Fenvelin.Network.T2048;
 
 /// <summary>

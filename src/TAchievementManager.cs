@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Fenvelin.Database.T2048;
 using Fenvelin.Network.T2048;
 
 /// <summary>

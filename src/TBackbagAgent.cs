@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Fenvelin.Network.T2102;
 
 /// <summary>
 /// Static state shared between the power up, evolution and sell screens; values stay set until

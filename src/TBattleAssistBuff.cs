@@ -1,5 +1,4 @@
 using Holoville.HOTween;
-using Std;
 using System;
 using UnityEngine;
 

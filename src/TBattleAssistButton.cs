@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Std;
 using Fenvelin.Network.T2048;
 
 using Holoville.HOTween;

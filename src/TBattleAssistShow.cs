@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Std;
 using System.Collections.Generic;
 
 using Holoville.HOTween;

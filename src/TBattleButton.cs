@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Std;
 
 /// <summary>
 /// Battle UI button; m_Button picks the action on click, and the sound plays first.

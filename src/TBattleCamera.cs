@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Std;
 
 public class TBattleCamera : MonoBehaviour {
 

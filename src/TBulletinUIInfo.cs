@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using TDataCenter;
 using MongoDB.Bson;
-using MongoDB.Driver.Linq;
 using MongoDB.Bson.Serialization.Attributes;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
-using OAF;
 
 /// <summary>
 /// One card cell: fills level, favorite, frame, head, status, CD and rune art from a member, and

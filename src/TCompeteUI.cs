@@ -6,8 +6,6 @@ using Holoville.HOTween;
 
 using Fenvelin.Network.T2048;
 
-using Network.Common;
-using Network.Communication;
 
 /// <summary>
 /// Competition area screen; e_Status records which page is showing so Back() knows which page to

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using TGlobalEnum;
+using static TGlobalEnum;
 using Fenvelin.Network.T2048;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using TGlobalEnum;
+using static TGlobalEnum;
 
 /// <summary>
 /// Singleton panel that slides in from the right to show the active list filters as icons, then

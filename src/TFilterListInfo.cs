@@ -1,5 +1,5 @@
 using UnityEngine;
-using TGlobalEnum;
+using static TGlobalEnum;
 
 /// <summary>
 /// One filter icon slot: it picks the atlas and sprite for a FILTER_TYPE, and the cooldown filters

@@ -1,6 +1,4 @@
-using SmartLocalization;
 using Fenvelin.Network.T2048;
-using UMP_Tool;
 using UnityEngine;
 
 /// <summary>

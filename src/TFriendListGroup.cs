@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Fenvelin.Network;
-using Fenvelin.Network.TSocket;
 using Fenvelin.Network.T2048;
 using Holoville.HOTween;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Fenvelin.Action;
 using Fenvelin.Network;
 using Fenvelin.Network.T2048;
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using MongoDB.Bson;
 using MongoDB.Driver;
-using MongoDB.Driver.Builders;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Fenvelin.Network.T2048;

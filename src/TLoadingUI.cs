@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using MongoDB.Bson;
 using MongoDB.Driver;
-using MongoDB.Driver.Builders;
 using Holoville.HOTween;
 
 /// <summary>

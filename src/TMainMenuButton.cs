@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using WP8Serialization;
 using Newtonsoft.Json;
-using GameStruct;
 
 /// <summary>
 /// Main menu button.

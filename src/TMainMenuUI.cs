@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Fenvelin.Network.T2048;
-using Fenvelin.Algorithm;
 
 /// <summary>
 /// Main menu screen: player stats, energy recovery timer, featured helper head, navigation buttons

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TMatch;
 
 /// <summary>
 /// Singleton that pulls data from the BO manager and the server and feeds TMarqueeUI through the

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using TGlobalEnum = TGlobal.GlobalEnumDef;
 
 public class TPassiveSymbol : TPassiveBase
 {    

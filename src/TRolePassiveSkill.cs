@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TGlobalEnum;
+using static TGlobalEnum;
 
 /// <summary>
 /// Shows a character's passive skills in a name label and a description label; with several entries

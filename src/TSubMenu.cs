@@ -1,7 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using Fenvelin.Network.T2048;
-using Fenvelin.Algorithm;
 
 /// <summary>
 /// Base for sub-menus. Both fade methods do nothing and never call the callback, so overrides must

@@ -1,7 +1,7 @@
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
-using TGlobalEnum;
+using static TGlobalEnum;
 
 /// <summary>
 /// Dialog that shows two members side by side before one replaces the other. The root and both

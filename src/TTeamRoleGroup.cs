@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TGlobalEnum;
+using static TGlobalEnum;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,4 @@
-using TGlobalEnum;
+using static TGlobalEnum;
 using UnityEngine;
 
 /// <summary>

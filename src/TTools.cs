@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using TGlobalEnum;
+using static TGlobalEnum;
 
 using MiniJSON;
 

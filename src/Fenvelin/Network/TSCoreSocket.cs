@@ -1,4 +1,3 @@
-using Mon.Lib;
 using System;
 using System.Net;
 using System.Net.Sockets;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 using Fenvelin.Network.T2048;
 using Fenvelin;
 

@@ -1,5 +1,4 @@
 using System;
-using ExitGames.Client.Photon;
 using Fenvelin.Network.T2048;
 using Fenvelin;
 

@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon;
 using Fenvelin.Network.T2048;
 using Fenvelin;
 

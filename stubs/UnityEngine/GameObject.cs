@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine: GameObject.
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+    }
+}
