@@ -262,10 +262,10 @@ public class TGameManager
 			// Skips the module change when already in maintenance or mid-fade, so that repeated
 			// callbacks do not queue it twice.
 			if (TModuleSystem.Instance.CurrentModule()!=null &&
-			    TModuleSystem.Instance.CurrentModule().ModuleID != TModuleSystem.MODULE_ID.MENTENANCE_MODULE &&
-			    TFadeSystem.Instance.FadeType == TGlobalEnum.FADE_TYPE.NONE)
+			    TModuleSystem.Instance.CurrentModule().ModuleID != (int)TGlobalEnum.MODULE_TYPE.MAINTAIN &&
+			    TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
 			{
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.MENTENANCE_MODULE, 2.0f);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.MAINTAIN, 2.0f);
 			}
 			return;
 		}
@@ -438,7 +438,7 @@ public class TGameManager
 	{
         e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.GAME_TITLE;
 
-        TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.GAME_TITLE_MODULE, 2.0f);
+        TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.TITLE, 2.0f);
     }
 
 	public void GoToMainMenu()
@@ -464,12 +464,12 @@ public class TGameManager
                 // scenario plays first.
                 if (scenarioData == null)
                 {
-                    TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.BATTLE_MODULE, 2.0f);
+                    TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 2.0f);
                 }
                 else
                 {
                     TScenarioUI.s_ScenarioID = TGlobal.s_SelectStage.TalkId1;
-                    TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.SCENARIO_MODULE, 2.0f);
+                    TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.SCENARIO, 2.0f);
                 }
 				TLocalizationSystem.Instance.LoadData("Localization/TutorialLocalization1");
             }
@@ -479,7 +479,7 @@ public class TGameManager
 			if (TPlayer.s_SuperColliderCollider != null)
 				TPlayer.s_SuperColliderCollider.enabled = true;
 			e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.TUTORIAL_2;
-			TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.MAIN_MENU_MODULE, 2.0f);
+			TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.MAINMENU, 2.0f);
 			TLocalizationSystem.Instance.LoadData("Localization/TutorialLocalization1");
 		}
 		else if (TPlayer.Instance.PlayerData.m_ToturialType == TGlobalEnum.TUTORIAL_TYPE.TUTORIAL_3)
@@ -498,12 +498,12 @@ public class TGameManager
 				TScenarioDataCenter.TScenarioData scenarioData = TScenarioDataCenter.Instance.GetData(TGlobal.s_SelectStage.TalkId1);
 				if (scenarioData == null)
 				{
-					TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.BATTLE_MODULE, 2.0f);
+					TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 2.0f);
 				}
 				else
 				{
 					TScenarioUI.s_ScenarioID = TGlobal.s_SelectStage.TalkId1;
-					TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.SCENARIO_MODULE, 2.0f);
+					TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.SCENARIO, 2.0f);
 				}
 				TLocalizationSystem.Instance.LoadData("Localization/TutorialLocalization1");
 			}
@@ -512,20 +512,20 @@ public class TGameManager
 		else if (TPlayer.Instance.PlayerData.m_ToturialType == TGlobalEnum.TUTORIAL_TYPE.CREATE_ROLE)
 		{
 			e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.CREATE_ROLE;
-			TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.GET_ROLE_MODULE, 2.0f);
+			TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.CREATE_ROLE, 2.0f);
         }
 		else if (TPlayer.Instance.PlayerData.m_ToturialType == TGlobalEnum.TUTORIAL_TYPE.GACHA)
 		{
 			if (TPlayer.s_SuperColliderCollider != null)
 				TPlayer.s_SuperColliderCollider.enabled = true;
 			e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.GACHA;
-			TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.MAIN_MENU_MODULE, 2.0f);
+			TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.MAINMENU, 2.0f);
 			TLocalizationSystem.Instance.LoadData("Localization/TutorialLocalization1");
         }
 		else
 		{
 			e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.MAIN_MENU;
-			TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.MAIN_MENU_MODULE, 2.0f);
+			TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.MAINMENU, 2.0f);
 		}
     }
 
@@ -539,13 +539,13 @@ public class TGameManager
 		TConnectServer.Instance.SendAction(p);
 
         e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.RESUME_BATTLE;
-        TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.BATTLE_MODULE, 1.0f);
+        TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1.0f);
     }
 
 	public void ResumeBattle()
 	{
 		e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.RESUME_BATTLE;
-		TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.BATTLE_MODULE, 1.0f);
+		TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1.0f);
 	}
 
 	/// <summary>
@@ -587,7 +587,7 @@ public class TGameManager
         }
         else
         {
-			TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.INITIAL_MODULE, 2.0f);
+			TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.INITIAL, 2.0f);
             TAudioManager.Instance.StopBGM();
             TAudioManager.Instance.StopAllSound();
         }
@@ -695,7 +695,7 @@ public class TGameManager
         }
         else
         {
-			TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.INITIAL_MODULE, 2.0f);
+			TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.INITIAL, 2.0f);
             TAudioManager.Instance.StopBGM();
             TAudioManager.Instance.StopAllSound();
         }
@@ -708,8 +708,8 @@ public class TGameManager
 	public void GoToReconnectUI()
 	{
 		if (TModuleSystem.Instance.CurrentModule() != null && 
-		    TModuleSystem.Instance.CurrentModule().ModuleID != TModuleSystem.MODULE_ID.DISCONNECT_MODULE &&
-		    TFadeSystem.Instance.FadeType == TGlobalEnum.FADE_TYPE.NONE)
+		    TModuleSystem.Instance.CurrentModule().ModuleID != (int)TGlobalEnum.MODULE_TYPE.RECONNECT &&
+		    TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
 		{
 			if (TConnectServer.Instance.IsConnected2())
 			{
@@ -718,7 +718,7 @@ public class TGameManager
 			else
 			{
                 s_eOnlineType = TGlobalEnum.ONLINE_TYPE.WAIT_CONNECT;
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_ID.DISCONNECT_MODULE, 2.0f);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.RECONNECT, 2.0f);
 				TAudioManager.Instance.StopBGM();
 				TAudioManager.Instance.StopAllSound();
 			}

@@ -39,7 +39,7 @@ public class TAccountTransferInfo : MonoBehaviour
                     // Locks only for BACK_HOME, so repeated taps can't queue more module changes.
                     m_IsLock = true;
                     TGameManager.Instance.InitialType = TGlobalEnum.GAME_INITIAL_TYPE.GAME_TITLE;
-                    TModuleSystem.Instance.ReadyChangeModule(TSystem.TModuleEnum.GameTitle, 2.0f, null);
+                    TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.TITLE, 2.0f, null);
                     break;
                 }
         }

@@ -101,7 +101,7 @@ public class TAdventureButton : MonoBehaviour
 				{
 					return;
 				}
-				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.FADE_NONE)
+				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.NONE)
 				{
 					return;
 				}
@@ -128,7 +128,7 @@ public class TAdventureButton : MonoBehaviour
 				{
 					return;
 				}
-				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.FADE_NONE)
+				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.NONE)
 				{
 					return;
 				}
@@ -148,7 +148,7 @@ public class TAdventureButton : MonoBehaviour
 				{
 					return;
 				}
-				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.FADE_NONE)
+				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.NONE)
 				{
 					return;
 				}
@@ -168,7 +168,7 @@ public class TAdventureButton : MonoBehaviour
 				{
 					return;
 				}
-				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.FADE_NONE)
+				if (TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.NONE)
 				{
 					return;
 				}
@@ -222,12 +222,12 @@ public class TAdventureButton : MonoBehaviour
 			TScenarioDataCenter.TScenarioData data = TScenarioDataCenter.Instance.GetData((int)TGlobal.s_SelectStage.TalkId1);
 			if (data == null)
 			{
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_TYPE.MIDDLE, 1f, callback);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1f, callback);
 			}
 			else
 			{
 				TScenarioUI.s_ScenarioID = TGlobal.s_SelectStage.TalkId1;
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_TYPE.SCENARIO, 1f, callback);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.SCENARIO, 1f, callback);
 			}
 		}
 		else if (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ACTIVITY)
@@ -236,12 +236,12 @@ public class TAdventureButton : MonoBehaviour
 			TScenarioDataCenter.TScenarioData data2 = TScenarioDataCenter.Instance.GetData((int)TGlobal.s_SelectSpecialStage.TalkId1);
 			if (data2 == null)
 			{
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_TYPE.MIDDLE, 1f, callback);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1f, callback);
 			}
 			else
 			{
 				TScenarioUI.s_ScenarioID = TGlobal.s_SelectSpecialStage.TalkId1;
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_TYPE.SCENARIO, 1f, callback);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.SCENARIO, 1f, callback);
 			}
 		}
 		else if (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.COMPETE)
@@ -250,12 +250,12 @@ public class TAdventureButton : MonoBehaviour
 			TScenarioDataCenter.TScenarioData data3 = TScenarioDataCenter.Instance.GetData((int)TGlobal.s_SelectStage.TalkId1);
 			if (data3 == null)
 			{
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_TYPE.MIDDLE, 1f, callback);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1f, callback);
 			}
 			else
 			{
 				TScenarioUI.s_ScenarioID = TGlobal.s_SelectStage.TalkId1;
-				TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_TYPE.SCENARIO, 1f, callback);
+				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.SCENARIO, 1f, callback);
 			}
 		}
 		// The selected team index is sent to the server on every path, whichever module was

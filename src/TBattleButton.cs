@@ -40,13 +40,13 @@ public class TBattleButton : MonoBehaviour {
             case BUTTON_TYPE.RETRY:
                 // Module change only when the fade is closed, so repeated taps during a transition
                 // are ignored.
-                if (TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.CLOSE) {
-                    TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE.BATTLE, 2);
+                if (TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE) {
+                    TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 2);
                 }
                 break;
             case BUTTON_TYPE.VICTORY:
-                if (TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.CLOSE) {
-                    TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE.RESULTS, 2);
+                if (TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE) {
+                    TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.RESULT, 2);
                 }
                 break;
             case BUTTON_TYPE.OPTION:

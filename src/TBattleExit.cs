@@ -62,9 +62,9 @@ public class TBattleExit : MonoBehaviour
 		TGlobal.s_IsSnapshotExists = false;
 		TBattleTimeMachine.Instance.RemoveSnapshot();
 		TFormula.Instance.m_MaxSupremeSymbol = 5.0f;
-		// The module change is requested only when a fade-in is in progress at the time of the
+		// The module change is requested only when no fade is in progress at the time of the
 		// check.
-		if(TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.FADE_IN)
+		if(TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
 		{
 			TModuleSystem.Instance.ReadyChangeModule(4, 2);
 		}

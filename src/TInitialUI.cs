@@ -98,9 +98,9 @@ public class TInitialUI : MonoBehaviour
 			// With no connection, the initial module is reloaded after 2 seconds, but only when a
 			// different module is active and no fade is in progress, so a reload is not queued
 			// twice.
-			if(TModuleSystem.Instance.CurrentModule() != null && TModuleSystem.Instance.CurrentModule().ModuleID != (int)TGlobalEnum.MODULE_LIST_TYPE.INITIAL &&
-			   TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.FADE_FINSIH)
-				TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_LIST_TYPE.INITIAL,2.0f);
+			if(TModuleSystem.Instance.CurrentModule() != null && TModuleSystem.Instance.CurrentModule().ModuleID != (int)TGlobalEnum.MODULE_TYPE.INITIAL &&
+			   TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
+				TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.INITIAL,2.0f);
 		}
 	}
 
@@ -445,15 +445,15 @@ public class TInitialUI : MonoBehaviour
 
 		if(TGameDebug.Instance.m_IWantPlayAGame)
 		{
-			TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_LIST_TYPE.GACHA,2.0f);
+			TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.MAINMENU,2.0f);
 		}
         else if (iIsFirst == true)
         {
-		    TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_LIST_TYPE.STORY,2.0f);
+		    TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.SCENARIO,2.0f);
         }
         else
         {
-            TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_LIST_TYPE.TITLE, 2.0f);
+            TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.TITLE, 2.0f);
         }
 	}
 	

@@ -204,11 +204,11 @@ public class TLoadingUI : MonoBehaviour
 	{
 		if(TGameDebug.Instance.m_IWantPlayAGame)
 		{
-			TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_LIST_TYPE.GACHA,2.0f);
+			TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.MAINMENU,2.0f);
 		}
 		else
 		{
-		    TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_LIST_TYPE.STORY,2.0f);
+		    TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.SCENARIO,2.0f);
 		}
 	}
 #endregion

@@ -33,7 +33,7 @@ public class TLogo : MonoBehaviour
                 // Cleared before switching so the module change is requested once, not every frame
                 // after the wait.
                 m_IsInitialed = false;
-                TModuleSystem.Instance.ReadyChangeModule((int)TModuleSystem.MODULE_TYPE.MAIN_TITLE_MENU, 1f);
+                TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.TITLE, 1f);
             }
         }
     }

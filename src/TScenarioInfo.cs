@@ -199,7 +199,7 @@ public class TScenarioInfo : MonoBehaviour
             TScenarioListGroup.s_IsWatch = true;
             TScenarioUI.s_ScenarioID = m_TalkID;
             // The mask turns on before the module switch and turns off in ChangeModuleFinish.
-            TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_INDEX.SCENARIO, 2f, ChangeModuleFinish);
+            TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.SCENARIO, 2f, ChangeModuleFinish);
         }
     }
 

@@ -85,7 +85,7 @@ public class TScenarioUI : MonoBehaviour {
         if (m_IsTest)
         {
             // fade out
-            if (m_IsCanFadeOut && TFadeSystem.Instance.FadeType == TFadeSystem.FADETYPE.NONE)
+            if (m_IsCanFadeOut && TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
             {
                 TCoreTools.BlendingToZero(m_Panel, "alpha", BLENDINGTIME, EaseType.EaseOutSine, 0, 1, true, FadeOutFinish);
 
@@ -105,7 +105,7 @@ public class TScenarioUI : MonoBehaviour {
         }
         else
         {
-            if (m_IsCanFadeOut && TFadeSystem.Instance.FadeType == TFadeSystem.FADETYPE.NONE)
+            if (m_IsCanFadeOut && TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
             {
                 TCoreTools.BlendingToZero(m_Panel, "alpha", BLENDINGTIME, EaseType.EaseOutSine, 0, 1, true, FadeOutFinish);
 

@@ -97,11 +97,11 @@ public class TSynchronizeUI : MonoBehaviour
             // Does not switch when no module is running, when the disconnect screen is already
             // shown, or while a screen fade is in progress.
             if (TModuleSystem.Instance.CurrentModule() != null &&
-                TModuleSystem.Instance.CurrentModule().ModuleID != (int)TModuleSystem.MODULE_ID.MODULE_DISCONNECT &&
-                TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.FADE_NONE)
+                TModuleSystem.Instance.CurrentModule().ModuleID != (int)TGlobalEnum.MODULE_TYPE.RECONNECT &&
+                TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
             {
                 TModuleSystem.Instance.ReadyChangeModule(
-                (int)TModuleSystem.MODULE_ID.MODULE_DISCONNECT,
+                (int)TGlobalEnum.MODULE_TYPE.RECONNECT,
                 2.0f,
                 null
                 );

@@ -32,11 +32,11 @@ public class TTitleButton : MonoBehaviour
 		case BUTTON_TYPE.START:
 			// Start is ignored while a screen fade is running, so the module change cannot be
 			// queued twice.
-			if(TFadeSystem.Instance.FadeType == TFadeSystem.TYPE.WORK)	//Has some thing that are working
+			if(TFadeSystem.Instance.FadeType != TFadeSystem.FADE_TYPE.NONE)	//Has some thing that are working
 			{
 				return;
 			}
-			TModuleSystem.Instance.ReadyChangeModule(TModuleSystem.MODULE_TYPE.VILLAGE, 2.0f);
+			TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.MAINMENU, 2.0f);
 			TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01001.ToString(), 1);
 			m_ButtonSound.Play();
 			break;

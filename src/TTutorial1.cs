@@ -481,9 +481,9 @@ public class TTutorial1 : MonoBehaviour
         else if (e_Step == STEP_TYPE.TUTORIAL_36)
         {
             // Module change is only requested when no fade is in progress.
-            if (TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.FADE_STATIC)
+            if (TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
             {
-                TModuleSystem.Instance.ReadyChangeModule((int)TModuleSystem.MODULE_TYPE.MAIN_MENU, 2f);
+                TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.MAINMENU, 2f);
             }
 
             m_Slayer.alpha = 0;

@@ -230,15 +230,7 @@ namespace Fenvelin.Network
       MongoCursor<T> mongoCursor = coll.FindAllAs<T>();
       if (mongoCursor == null) return null;
 
-      // Converts the cursor object itself into a BSON document and casts each of its values to T.
-      BsonDocument document = mongoCursor.ToBsonDocument<MongoCursor<T>>();
-      if (document == null) return null;
-
-      Dictionary<string, object> data = document.ToDictionary();
-      foreach (var d in data)
-      {
-        ret.Add((T)d.Value);
-      }
+      foreach (T data in mongoCursor) ret.Add(data);
       return ret;
     }
   }

@@ -5,6 +5,10 @@ namespace Fenvelin.Network.SysAction
 {
     class SSend_PingPong : TSActionBase
     {
+        public SSend_PingPong()
+        {
+        }
+
         public SSend_PingPong(List<byte> byteData, List<int> intData, List<string> strData) 
         {
             foreach (byte b in byteData)

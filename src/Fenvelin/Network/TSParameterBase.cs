@@ -1,0 +1,7 @@
+// TSParameterBase: base of a game's parameter items, the entries TSGameParameter holds.
+namespace Fenvelin.Network
+{
+    public class TSParameterBase
+    {
+    }
+}

@@ -1,0 +1,198 @@
+// Stand-in for the Unity engine: Resources.Load reading text assets from the Resources folder on disk, and TextAsset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        private readonly byte[] m_Bytes;
+        private string m_Text;
+
+        public TextAsset() : this(string.Empty)
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            m_Text = text ?? string.Empty;
+            m_Bytes = Encoding.UTF8.GetBytes(m_Text);
+        }
+
+        internal TextAsset(string name, byte[] bytes)
+        {
+            this.name = name;
+            m_Bytes = bytes ?? new byte[0];
+        }
+
+        // The file's text, read as UTF-8 (a byte order mark is kept as the character U+FEFF, as Unity does).
+        public string text
+        {
+            get
+            {
+                if (m_Text == null)
+                {
+                    m_Text = new UTF8Encoding(false).GetString(m_Bytes);
+                }
+                return m_Text;
+            }
+        }
+
+        public byte[] bytes
+        {
+            get { return (byte[])m_Bytes.Clone(); }
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+
+    public static class Resources
+    {
+        // Extensions Unity imports as TextAsset, in the order they are tried.
+        private static readonly string[] s_TextExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt" };
+
+        private static string s_RootPath;
+
+        // The Resources folder. Settable; by default the first folder named "Resources" found walking up
+        // from the current directory, then from AppContext.BaseDirectory (null when there is none).
+        public static string RootPath
+        {
+            get
+            {
+                if (s_RootPath == null)
+                {
+                    s_RootPath = FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory);
+                }
+                return s_RootPath;
+            }
+            set { s_RootPath = value; }
+        }
+
+        private static string FindRoot(string start)
+        {
+            if (string.IsNullOrEmpty(start))
+            {
+                return null;
+            }
+            for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "Resources");
+                if (Directory.Exists(candidate))
+                {
+                    return candidate;
+                }
+            }
+            return null;
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        // Text assets are found; prefabs, textures, audio and other engine assets are not there: null.
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (string.IsNullOrEmpty(path) || systemTypeInstance == null)
+            {
+                return null;
+            }
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+            {
+                return null;
+            }
+            string file = FindFile(path);
+            if (file == null)
+            {
+                return null;
+            }
+            return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+        }
+
+        public static Object[] LoadAll(string path)
+        {
+            return LoadAll(path, typeof(Object));
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            Object[] all = LoadAll(path, typeof(T));
+            T[] result = new T[all.Length];
+            for (int i = 0; i < all.Length; i++)
+            {
+                result[i] = (T)all[i];
+            }
+            return result;
+        }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            List<Object> found = new List<Object>();
+            string root = RootPath;
+            if (root == null || systemTypeInstance == null || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+            {
+                return found.ToArray();
+            }
+            string dir = Path.Combine(root, (path ?? string.Empty).Replace('\\', '/').Trim('/'));
+            if (Directory.Exists(dir))
+            {
+                List<string> files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
+                files.Sort(StringComparer.Ordinal);
+                foreach (string file in files)
+                {
+                    if (Array.IndexOf(s_TextExtensions, Path.GetExtension(file).ToLowerInvariant()) >= 0)
+                    {
+                        found.Add(new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)));
+                    }
+                }
+            }
+            else
+            {
+                Object single = Load(path, systemTypeInstance);
+                if (single != null)
+                {
+                    found.Add(single);
+                }
+            }
+            return found.ToArray();
+        }
+
+        private static string FindFile(string path)
+        {
+            string root = RootPath;
+            if (root == null)
+            {
+                return null;
+            }
+            string basePath = Path.Combine(root, path.Replace('\\', '/').TrimStart('/'));
+            foreach (string ext in s_TextExtensions)
+            {
+                string file = basePath + ext;
+                if (File.Exists(file))
+                {
+                    return file;
+                }
+            }
+            return null;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return AsyncOperation.Done();
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+        }
+    }
+}
