@@ -598,7 +598,7 @@ public class TGameManager
 		BO_RETURN boResult = (BO_RETURN)iResult;
         TDebug.Log("data got from BO with " + boResult);
 
-		if (boResult == BO_RETURN.SUCC)
+		if (boResult == BO_RETURN.SUCCESS)
 		{
 			CheckVersionFinish();
         }
@@ -615,7 +615,7 @@ public class TGameManager
   
   		TDebug.Log("data dl from file server with " + result);
 
-		if (result == DL_RETURN.SUCC)
+		if (result == DL_RETURN.SUCCESS)
 		{
 			UpdateDataOK();
         }
@@ -635,7 +635,7 @@ public class TGameManager
 		BO_RETURN boResult = (BO_RETURN)iResult;
 		TDebug.Log("data got from BO with " + boResult);
 
-		if (boResult == BO_RETURN.SUCC)
+		if (boResult == BO_RETURN.SUCCESS)
 		{
 			OpenBulletin();
 		}

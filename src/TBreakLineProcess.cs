@@ -75,7 +75,7 @@ public class TBreakLineProcess
         TBOManager.m_OnGetDataFinished -= OnDataGotFromBO;
         TBOManager.m_OnGetDataFinished += TGameManager.Instance.OnDataGotFromBO;
 
-        if (BO_RETURN.RESULT_OK == eResult)
+        if (BO_RETURN.SUCCESS == eResult)
         {
             CheckVersionFinish();
         }
@@ -91,7 +91,7 @@ public class TBreakLineProcess
             TPlayer.Create();
 
         // A bad account status stops recovery at the warning dialog; no reconnect is tried.
-        if (BO_ACCUNT_STATUS.ACCUNT_STATUS_OK != TBOManager.Instance.GetPlayerAccuntStatus())
+        if (PLAYER_ACCUNT_STATUS.ACCUNT_STATUS_OK != TBOManager.Instance.GetPlayerAccuntStatus())
         {
             TMaskUI.Instance.EnableWarningUI("帳號異常",
                 "帳號發生異常狀況，請聯繫客服人員\n\n您的ID：" + TBOManager.Instance.GetPlayerID() + "\n\n客服聯繫方式：service@support.example",

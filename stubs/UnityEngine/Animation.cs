@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine's animation: Animator, which keeps the current state's name and play time (game time) and moves nothing.
+using System;
+
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
@@ -23,9 +25,9 @@ namespace UnityEngine
     // There are no clips here, so every state lasts stateLength seconds (1 by default) and plays once.
     public class Animator : Behaviour
     {
-        private string m_State = string.Empty;
-        private float m_StartTime;
-        private float m_StoppedTime = -1f;
+        [NonSerialized] private string m_State = string.Empty;
+        [NonSerialized] private float m_StartTime;
+        [NonSerialized] private float m_StoppedTime = -1f;
 
         public float speed = 1f;
         public float stateLength = 1f;

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine's audio: AudioClip, AudioSource (play state kept against the clip's length, no sound), AudioListener.
+using System;
+
 namespace UnityEngine
 {
     public enum AudioType
@@ -80,10 +82,10 @@ namespace UnityEngine
     // time, times pitch), forever when looping, and not while paused, stopped, or without a clip.
     public class AudioSource : Behaviour
     {
-        private bool m_Playing;
-        private bool m_Paused;
-        private float m_StartTime;
-        private float m_PausedAt;
+        [NonSerialized] private bool m_Playing;
+        [NonSerialized] private bool m_Paused;
+        [NonSerialized] private float m_StartTime;
+        [NonSerialized] private float m_PausedAt;
 
         public AudioClip clip;
         public float volume = 1f;

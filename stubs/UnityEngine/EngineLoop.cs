@@ -79,6 +79,7 @@ namespace UnityEngine
                 }
                 if (QuitRequested)
                 {
+                    Scene.DeliverQuit();
                     return false;
                 }
                 Step(deltaTime);
@@ -98,6 +99,10 @@ namespace UnityEngine
         // Runs frames for the given stretch of game time.
         public static void RunFor(float seconds, float deltaTime = DefaultDeltaTime, bool realTime = false)
         {
+            if (deltaTime <= 0f)
+            {
+                throw new ArgumentException("deltaTime must be above 0", "deltaTime");
+            }
             float end = Time.unscaledTime + seconds;
             Run(() => Time.unscaledTime >= end - deltaTime * 0.001f, deltaTime, int.MaxValue, realTime);
         }

@@ -115,7 +115,7 @@ namespace UnityEngine
             return c;
         }
 
-        internal Component AddComponentNoLifecycle(Type type)
+        internal Component AddComponentNoLifecycle(Type type, bool addRequired = true)
         {
             if (type == null || !typeof(Component).IsAssignableFrom(type))
             {
@@ -131,7 +131,7 @@ namespace UnityEngine
             {
                 return m_Transform;
             }
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (RequireComponent req in addRequired ? type.GetCustomAttributes(typeof(RequireComponent), true) : new object[0])
             {
                 foreach (Type needed in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {

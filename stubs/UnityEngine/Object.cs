@@ -364,7 +364,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component cc = copy.AddComponentNoLifecycle(c.GetType());
+                Component cc = copy.AddComponentNoLifecycle(c.GetType(), false);
                 if ((object)cc == null)
                 {
                     continue;

@@ -1,14 +1,16 @@
 // Stand-in for the Unity engine's particles: ParticleSystem (play state and settings, no particles) and the legacy ParticleEmitter.
+using System;
+
 namespace UnityEngine
 {
     // Plays from creation (playOnAwake) or from Play; a non-looping system stops playing once
     // duration + startLifetime of game time has passed.
     public class ParticleSystem : Component
     {
-        private bool m_Playing;
-        private bool m_Paused;
-        private float m_StartTime;
-        private float m_PausedAt;
+        [NonSerialized] private bool m_Playing;
+        [NonSerialized] private bool m_Paused;
+        [NonSerialized] private float m_StartTime;
+        [NonSerialized] private float m_PausedAt;
 
         public float duration = 5f;
         public bool loop = true;

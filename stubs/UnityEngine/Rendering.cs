@@ -311,14 +311,41 @@ namespace UnityEngine
     // Holds its shader, colours, floats, vectors and textures by property name.
     public class Material : Object
     {
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        private readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
-        private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-        private readonly Dictionary<string, Vector2> m_TexOffsets = new Dictionary<string, Vector2>();
-        private readonly Dictionary<string, Vector2> m_TexScales = new Dictionary<string, Vector2>();
-        private readonly HashSet<string> m_Keywords = new HashSet<string>();
+        private Dictionary<string, float> m_FloatTable = new Dictionary<string, float>();
+        private Dictionary<string, Color> m_ColorTable = new Dictionary<string, Color>();
+        private Dictionary<string, Vector4> m_VectorTable = new Dictionary<string, Vector4>();
+        private Dictionary<string, Texture> m_TextureTable = new Dictionary<string, Texture>();
+        private Dictionary<string, Vector2> m_TexOffsetTable = new Dictionary<string, Vector2>();
+        private Dictionary<string, Vector2> m_TexScaleTable = new Dictionary<string, Vector2>();
+        private HashSet<string> m_KeywordSet = new HashSet<string>();
         private int m_RenderQueue = -1;
+        private Material m_TablesOwner;
+
+        // Object.Instantiate copies a material member by member; the copy takes its own tables
+        // the first time it is used, so the two never share property values.
+        private void OwnTables()
+        {
+            if (ReferenceEquals(m_TablesOwner, this))
+            {
+                return;
+            }
+            m_FloatTable = new Dictionary<string, float>(m_FloatTable);
+            m_ColorTable = new Dictionary<string, Color>(m_ColorTable);
+            m_VectorTable = new Dictionary<string, Vector4>(m_VectorTable);
+            m_TextureTable = new Dictionary<string, Texture>(m_TextureTable);
+            m_TexOffsetTable = new Dictionary<string, Vector2>(m_TexOffsetTable);
+            m_TexScaleTable = new Dictionary<string, Vector2>(m_TexScaleTable);
+            m_KeywordSet = new HashSet<string>(m_KeywordSet);
+            m_TablesOwner = this;
+        }
+
+        private Dictionary<string, float> m_Floats { get { OwnTables(); return m_FloatTable; } }
+        private Dictionary<string, Color> m_Colors { get { OwnTables(); return m_ColorTable; } }
+        private Dictionary<string, Vector4> m_Vectors { get { OwnTables(); return m_VectorTable; } }
+        private Dictionary<string, Texture> m_Textures { get { OwnTables(); return m_TextureTable; } }
+        private Dictionary<string, Vector2> m_TexOffsets { get { OwnTables(); return m_TexOffsetTable; } }
+        private Dictionary<string, Vector2> m_TexScales { get { OwnTables(); return m_TexScaleTable; } }
+        private HashSet<string> m_Keywords { get { OwnTables(); return m_KeywordSet; } }
 
         public Shader shader;
 
@@ -519,7 +546,27 @@ namespace UnityEngine
     // Pixels are held row by row from the bottom row up, as Unity does.
     public class Texture2D : Texture
     {
-        private Color32[] m_Pixels;
+        private Color32[] m_PixelArray;
+        private Texture2D m_PixelsOwner;
+
+        // A member-by-member copy (Object.Instantiate) takes its own pixels on first use.
+        private Color32[] m_Pixels
+        {
+            get
+            {
+                if (!ReferenceEquals(m_PixelsOwner, this))
+                {
+                    m_PixelArray = m_PixelArray == null ? new Color32[0] : (Color32[])m_PixelArray.Clone();
+                    m_PixelsOwner = this;
+                }
+                return m_PixelArray;
+            }
+            set
+            {
+                m_PixelArray = value;
+                m_PixelsOwner = this;
+            }
+        }
 
         public TextureFormat format = TextureFormat.RGBA32;
         public bool mipmap;
@@ -901,7 +948,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         private Mesh m_Mesh;
-        private bool m_Instanced;
+        [NonSerialized] private bool m_Instanced;
 
         public Mesh sharedMesh
         {
@@ -947,7 +994,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material[] m_Materials = new Material[0];
-        private bool m_Instanced;
+        [NonSerialized] private bool m_Instanced;
 
         public bool enabled = true;
         public bool receiveShadows = true;
@@ -971,11 +1018,10 @@ namespace UnityEngine
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set
             {
-                if (m_Materials.Length == 0)
-                {
-                    m_Materials = new Material[1];
-                }
-                m_Materials[0] = value;
+                // A new array each time: a copied renderer may share the old one.
+                Material[] mats = m_Materials.Length == 0 ? new Material[1] : (Material[])m_Materials.Clone();
+                mats[0] = value;
+                m_Materials = mats;
                 m_Instanced = false;
             }
         }
@@ -1029,15 +1075,17 @@ namespace UnityEngine
             {
                 m_Materials = new Material[] { new Material(Shader.Find("Default-Diffuse")) };
             }
-            for (int i = 0; i < m_Materials.Length; i++)
+            Material[] mats = (Material[])m_Materials.Clone();
+            for (int i = 0; i < mats.Length; i++)
             {
-                if (m_Materials[i] != null)
+                if (mats[i] != null)
                 {
-                    Material own = new Material(m_Materials[i]);
-                    own.name = m_Materials[i].name + " (Instance)";
-                    m_Materials[i] = own;
+                    Material own = new Material(mats[i]);
+                    own.name = mats[i].name + " (Instance)";
+                    mats[i] = own;
                 }
             }
+            m_Materials = mats;
             m_Instanced = true;
         }
     }

@@ -113,8 +113,12 @@ namespace Fenvelin.Network
         /// </summary>
         private static void Run(TSMessage iMsg, TSActionManager iManager, TSClient iClient)
         {
+            if (iMsg.GetAction() >= 1000)
+            {
+                return;
+            }
             Type t = typeof(TSPortal).Assembly.GetType("Fenvelin.Network.SysAction." + iManager.GetActionName(iMsg.GetAction()));
-            if (t == null || iMsg.GetAction() >= 1000)
+            if (t == null)
             {
                 return;
             }
