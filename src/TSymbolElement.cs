@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Holoville;
+using HOTween = Holoville.HOTween;
 
 
 /// <summary>
