@@ -64,7 +64,7 @@ public class TGameManager
 	public SYN_DATA_TYPE e_SynDataType = SYN_DATA_TYPE.NONE;
 	public SYN_DATA_TYPE e_RequestSynDataType = SYN_DATA_TYPE.NONE;
 
-	public static TGlobalEnum.ONLINE_TYPE s_eOnlineType = TGlobalEnum.ONLINE_TYPE.NONE;
+	public static TGlobalEnum.ONLINE_TYPE s_eOnlineType = TGlobalEnum.ONLINE_TYPE.WAIT_CONNECT;
 
 	protected bool m_IsCheckVersionOK = false;
 	public bool IsCheckVersionOK { get { return m_IsCheckVersionOK; } }

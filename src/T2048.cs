@@ -502,10 +502,10 @@ public class T2048 : MonoBehaviour
             {
                 if (m_GridElements[i].m_SymbolBoard == null)
                 {
-                    // A free cell qualifies if it has no trap sprite, or its trap type is NONE.
+                    // A free cell qualifies if it has no trap sprite, or its trap type is BUSH.
                     // SPIKE may never take a cell whose trap sprite exists, even when that trap's
-                    // type is NONE.
-                    if (m_TrapElements[i].m_TrapSprite == null || (m_TrapElements[i].TrapType == TGlobalEnum.TRAP_TYPE.NONE && iType != TGlobalEnum.NUMBER_TYPE.SPIKE))
+                    // type is BUSH.
+                    if (m_TrapElements[i].m_TrapSprite == null || (m_TrapElements[i].TrapType == TGlobalEnum.TRAP_TYPE.BUSH && iType != TGlobalEnum.NUMBER_TYPE.SPIKE))
                     {
                         tCache.Add(m_GridElements[i]);
                     }
@@ -526,7 +526,7 @@ public class T2048 : MonoBehaviour
         else
         {
             // A chosen index goes through the same free-cell rule as random placement.
-            if ((m_TrapElements[iIndex].m_TrapSprite == null || (m_TrapElements[iIndex].TrapType == TGlobalEnum.TRAP_TYPE.NONE && iType != TGlobalEnum.NUMBER_TYPE.SPIKE)) &&
+            if ((m_TrapElements[iIndex].m_TrapSprite == null || (m_TrapElements[iIndex].TrapType == TGlobalEnum.TRAP_TYPE.BUSH && iType != TGlobalEnum.NUMBER_TYPE.SPIKE)) &&
                 m_GridElements[iIndex].m_SymbolBoard == null)
             {
                 tCache.Add(m_GridElements[iIndex]);
@@ -806,16 +806,16 @@ public class T2048 : MonoBehaviour
                             return true;
                         }
 
-                        // Two equal types below DOUBLE can merge. Types from DOUBLE upward never
+                        // Two equal types below NUMBER_256 can merge. Types from NUMBER_256 upward never
                         // merge with each other.
-                        if (tOrderList.m_GridElements[j].m_NumberType == tOrderList.m_GridElements[i].m_NumberType && tOrderList.m_GridElements[j].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE )
+                        if (tOrderList.m_GridElements[j].m_NumberType == tOrderList.m_GridElements[i].m_NumberType && tOrderList.m_GridElements[j].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256 )
                         {
                             return true;
                         }
 
-                        // UNIVERSAL merges with any type below DOUBLE, in either order.
-                        if ((tOrderList.m_GridElements[i].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL && tOrderList.m_GridElements[j].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE)
-                        || (tOrderList.m_GridElements[i].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE && tOrderList.m_GridElements[j].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL))
+                        // UNIVERSAL merges with any type below NUMBER_256, in either order.
+                        if ((tOrderList.m_GridElements[i].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL && tOrderList.m_GridElements[j].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256)
+                        || (tOrderList.m_GridElements[i].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256 && tOrderList.m_GridElements[j].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL))
                         {
                             return true;
                         }
@@ -906,7 +906,7 @@ public class T2048 : MonoBehaviour
                                         tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.HOT_MELT &&
                                         tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.VINE &&
                                         tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.CRYSTALLIZE &&
-                                        tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.NONE &&
+                                        tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BUSH &&
                                         tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BLACK_HOLE &&
                                         tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.MIST)
                                 {
@@ -927,7 +927,7 @@ public class T2048 : MonoBehaviour
                                             tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.HOT_MELT &&
                                             tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.VINE &&
                                             tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.CRYSTALLIZE &&
-                                            tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.NONE &&
+                                            tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BUSH &&
                                             tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BLACK_HOLE &&
                                             tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.MIST)
                                     {
@@ -1057,14 +1057,14 @@ public class T2048 : MonoBehaviour
                             // new combine system
                             m_MistClearList.Clear();
                             // A rune loses one level for each mist it passes, but only while its
-                            // level is above NUMBER_2 and at most DOUBLE. For example, NUMBER_8
+                            // level is above NUMBER_2 and at most NUMBER_256. For example, NUMBER_8
                             // over two mists becomes NUMBER_2, with the 4 stop in between.
                             TGlobalEnum.NUMBER_TYPE tDecreaseLevelNum = tOrderList.m_GridElements[k].m_NumberType;
                             for (int l = k - 1; l > j; l--)
                             {
                                 if (tTrapOrderList.m_TrapElements[l].TrapType == TGlobalEnum.TRAP_TYPE.MIST)
                                 {
-                                    if (tDecreaseLevelNum > TGlobalEnum.NUMBER_TYPE.NUMBER_2 && tDecreaseLevelNum <= TGlobalEnum.NUMBER_TYPE.DOUBLE)
+                                    if (tDecreaseLevelNum > TGlobalEnum.NUMBER_TYPE.NUMBER_2 && tDecreaseLevelNum <= TGlobalEnum.NUMBER_TYPE.NUMBER_256)
                                     {
                                         tDecreaseLevelNum = (TGlobalEnum.NUMBER_TYPE)((int)tDecreaseLevelNum - 1);
                                     }
@@ -1073,7 +1073,7 @@ public class T2048 : MonoBehaviour
                                     TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE02054.ToString());
                                     Debug.Log("moving symbol " + tOrderList.m_GridElements[k].m_NumberType + " at " + k + " to mist at " + l +"...downgrade to " + tDecreaseLevelNum);
                                 }
-                                else if (tTrapOrderList.m_TrapElements[l].TrapType == TGlobalEnum.TRAP_TYPE.NONE)
+                                else if (tTrapOrderList.m_TrapElements[l].TrapType == TGlobalEnum.TRAP_TYPE.BUSH)
                                 {
                                     TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE02040.ToString());
                                 }
@@ -1097,8 +1097,8 @@ public class T2048 : MonoBehaviour
                                 Debug.Log("symbol at " + k + " shattered by spike");
                                 break;
                             }
-                            else if (tOrderList.m_GridElements[j].m_NumberType >= TGlobalEnum.NUMBER_TYPE.DOUBLE && tOrderList.m_GridElements[j].m_NumberType <= TGlobalEnum.NUMBER_TYPE.EIGHT &&
-                                tOrderList.m_GridElements[k].m_NumberType >= TGlobalEnum.NUMBER_TYPE.DOUBLE && tOrderList.m_GridElements[k].m_NumberType <= TGlobalEnum.NUMBER_TYPE.EIGHT)
+                            else if (tOrderList.m_GridElements[j].m_NumberType >= TGlobalEnum.NUMBER_TYPE.NUMBER_256 && tOrderList.m_GridElements[j].m_NumberType <= TGlobalEnum.NUMBER_TYPE.WOOD_BOX &&
+                                tOrderList.m_GridElements[k].m_NumberType >= TGlobalEnum.NUMBER_TYPE.NUMBER_256 && tOrderList.m_GridElements[k].m_NumberType <= TGlobalEnum.NUMBER_TYPE.WOOD_BOX)
                             {
                                 break;
                             }
@@ -1186,7 +1186,7 @@ public class T2048 : MonoBehaviour
                             }
                             else if (tTrapOrderList.m_TrapElements[tFollowingSymbolPosition].TrapType == TGlobalEnum.TRAP_TYPE.MIST)
                             {
-                                if (tDecreaseLevelNum > TGlobalEnum.NUMBER_TYPE.NUMBER_2 && tDecreaseLevelNum <= TGlobalEnum.NUMBER_TYPE.DOUBLE)
+                                if (tDecreaseLevelNum > TGlobalEnum.NUMBER_TYPE.NUMBER_2 && tDecreaseLevelNum <= TGlobalEnum.NUMBER_TYPE.NUMBER_256)
                                 {
                                     tDecreaseLevelNum = (TGlobalEnum.NUMBER_TYPE)((int)tDecreaseLevelNum - 1);
                                 }
@@ -1194,7 +1194,7 @@ public class T2048 : MonoBehaviour
                                 TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE02054.ToString());
                                 Debug.Log("moving symbol " + tOrderList.m_GridElements[k].m_NumberType + " at " + k + " to mist at " + tFollowingSymbolPosition + "...downgrade to " + tDecreaseLevelNum);
                             }
-                            else if (tTrapOrderList.m_TrapElements[tFollowingSymbolPosition].TrapType == TGlobalEnum.TRAP_TYPE.NONE)
+                            else if (tTrapOrderList.m_TrapElements[tFollowingSymbolPosition].TrapType == TGlobalEnum.TRAP_TYPE.BUSH)
                             {
                                 TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE02040.ToString());
                             }
@@ -1227,7 +1227,7 @@ public class T2048 : MonoBehaviour
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.HOT_MELT &&
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.VINE &&
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.CRYSTALLIZE &&
-                               tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.NONE &&
+                               tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BUSH &&
                                tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BLACK_HOLE &&
                                tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.MIST)
                             {
@@ -1280,7 +1280,7 @@ public class T2048 : MonoBehaviour
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.HOT_MELT &&
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.VINE &&
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.CRYSTALLIZE &&
-                               tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.NONE &&
+                               tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BUSH &&
                                tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BLACK_HOLE &&
                                tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.MIST)
                             {
@@ -1294,7 +1294,7 @@ public class T2048 : MonoBehaviour
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.HOT_MELT &&
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.VINE &&
                                tOrderList.m_GridElements[tFollowingTwoSymbolPosition].m_SymbolStatusType != TGlobalEnum.SYMBOL_STATUS_TYPE.CRYSTALLIZE &&
-                               tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.NONE &&
+                               tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BUSH &&
                                tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.BLACK_HOLE &&
                                tTrapOrderList.m_TrapElements[tFollowingTwoSymbolPosition].TrapType != TGlobalEnum.TRAP_TYPE.MIST)
                             {
@@ -1399,7 +1399,7 @@ public class T2048 : MonoBehaviour
                                     }
                                     else if (tTrapOrderList.m_TrapElements[tFollowingSymbolPosition].TrapType == TGlobalEnum.TRAP_TYPE.MIST)
                                     {
-                                        if (tDecreaseLevelNum > TGlobalEnum.NUMBER_TYPE.NUMBER_2 && tDecreaseLevelNum <= TGlobalEnum.NUMBER_TYPE.DOUBLE)
+                                        if (tDecreaseLevelNum > TGlobalEnum.NUMBER_TYPE.NUMBER_2 && tDecreaseLevelNum <= TGlobalEnum.NUMBER_TYPE.NUMBER_256)
                                         {
                                             tDecreaseLevelNum = (TGlobalEnum.NUMBER_TYPE)((int)tDecreaseLevelNum - 1);
                                         }
@@ -1408,7 +1408,7 @@ public class T2048 : MonoBehaviour
                                         TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE02054.ToString());
                                         Debug.Log("moving symbol " + tOrderList.m_GridElements[l].m_NumberType + " at " + l + " to mist at " + tFollowingSymbolPosition + "...downgrade to " + tDecreaseLevelNum);
                                     }
-                                    else if (tTrapOrderList.m_TrapElements[tFollowingSymbolPosition].TrapType == TGlobalEnum.TRAP_TYPE.NONE)
+                                    else if (tTrapOrderList.m_TrapElements[tFollowingSymbolPosition].TrapType == TGlobalEnum.TRAP_TYPE.BUSH)
                                     {
                                         TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE02040.ToString());
                                     }
@@ -1430,9 +1430,9 @@ public class T2048 : MonoBehaviour
                                 }
                                 
 
-                                // Same no-merge rule as above for pairs between DOUBLE and EIGHT.
-                                if (tOrderList.m_GridElements[j].m_NumberType >= TGlobalEnum.NUMBER_TYPE.DOUBLE && tOrderList.m_GridElements[j].m_NumberType <= TGlobalEnum.NUMBER_TYPE.EIGHT &&
-                                    tOrderList.m_GridElements[l].m_NumberType >= TGlobalEnum.NUMBER_TYPE.DOUBLE && tOrderList.m_GridElements[l].m_NumberType <= TGlobalEnum.NUMBER_TYPE.EIGHT)
+                                // Same no-merge rule as above for pairs between NUMBER_256 and WOOD_BOX.
+                                if (tOrderList.m_GridElements[j].m_NumberType >= TGlobalEnum.NUMBER_TYPE.NUMBER_256 && tOrderList.m_GridElements[j].m_NumberType <= TGlobalEnum.NUMBER_TYPE.WOOD_BOX &&
+                                    tOrderList.m_GridElements[l].m_NumberType >= TGlobalEnum.NUMBER_TYPE.NUMBER_256 && tOrderList.m_GridElements[l].m_NumberType <= TGlobalEnum.NUMBER_TYPE.WOOD_BOX)
                                 {
                                     break;
                                 }
@@ -1482,7 +1482,7 @@ public class T2048 : MonoBehaviour
             TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE02002.ToString());
         }
         // Every swipe counts as a round in compete modes.
-        if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NONE)
+        if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NORMAL)
         {
             TGlobal.s_Compete_Round += 1;
         }
@@ -1490,7 +1490,7 @@ public class T2048 : MonoBehaviour
 
     /// <summary>
     /// Marks every rune worth iSymbol for member iMemberType. Returns whether any rune was marked.
-    /// Types above DOUBLE, empty cells, treasure boxes and hot-melt, crystallized or frozen runes
+    /// Types above NUMBER_256, empty cells, treasure boxes and hot-melt, crystallized or frozen runes
     /// are never marked.
     /// </summary>
     public bool SymbolSublimate(int iSymbol, TGlobalEnum.MEMBER_TYPE iMemberType)
@@ -1498,7 +1498,7 @@ public class T2048 : MonoBehaviour
         bool tCheckHighLight = false;
         for (int i = 0; i < m_TotalGridCount; i++)
         {
-            if (m_GridElements[i].m_NumberType > (TGlobalEnum.NUMBER_TYPE.DOUBLE))
+            if (m_GridElements[i].m_NumberType > (TGlobalEnum.NUMBER_TYPE.NUMBER_256))
             {
                 continue;
             }
@@ -1560,7 +1560,7 @@ public class T2048 : MonoBehaviour
 
         for (int j = 0; j < m_TotalGridCount; j++)
         {
-            if (m_GridElements[j].m_NumberType > (TGlobalEnum.NUMBER_TYPE.DOUBLE))
+            if (m_GridElements[j].m_NumberType > (TGlobalEnum.NUMBER_TYPE.NUMBER_256))
             {
                 continue;
             }
@@ -2113,9 +2113,9 @@ public class T2048 : MonoBehaviour
                     continue;
                 }
 
-                // A cell with a trap sprite whose type is not NONE neither gives nor takes a
+                // A cell with a trap sprite whose type is not BUSH neither gives nor takes a
                 // value.
-                if (m_TrapElements[i].m_TrapSprite != null && m_TrapElements[i].TrapType != TGlobalEnum.TRAP_TYPE.NONE)
+                if (m_TrapElements[i].m_TrapSprite != null && m_TrapElements[i].TrapType != TGlobalEnum.TRAP_TYPE.BUSH)
                 {
                     continue;
                 }
@@ -2137,7 +2137,7 @@ public class T2048 : MonoBehaviour
                         continue;
                     }
 
-                    if (m_TrapElements[j].m_TrapSprite != null && m_TrapElements[j].TrapType != TGlobalEnum.TRAP_TYPE.NONE)
+                    if (m_TrapElements[j].m_TrapSprite != null && m_TrapElements[j].TrapType != TGlobalEnum.TRAP_TYPE.BUSH)
                     {
                         continue;
                     }
@@ -2474,8 +2474,8 @@ public class T2048 : MonoBehaviour
             TBattleEffectManager.Instance.PlaySymbolEffect(iTarget.GetEffectVP(), pos);
         }
 
-        // Trap types NONE, MIST and BLACK_HOLE get the first-time tutorial.
-        if (iTrapType == TGlobalEnum.TRAP_TYPE.NONE || iTrapType == TGlobalEnum.TRAP_TYPE.MIST || iTrapType == TGlobalEnum.TRAP_TYPE.BLACK_HOLE)
+        // Trap types BUSH, MIST and BLACK_HOLE get the first-time tutorial.
+        if (iTrapType == TGlobalEnum.TRAP_TYPE.BUSH || iTrapType == TGlobalEnum.TRAP_TYPE.MIST || iTrapType == TGlobalEnum.TRAP_TYPE.BLACK_HOLE)
         {
             StatusTutorial("" + iTrapType, tCache[tRandom].m_Index);
         }
@@ -2519,7 +2519,7 @@ public class T2048 : MonoBehaviour
     #region Combine Rule
     /// <summary>
     /// Decides whether runes at iIdx1 and iIdx2 of a line merge, and which category the result
-    /// takes. Every rule needs a type below DOUBLE. Later matching rules override the category set
+    /// takes. Every rule needs a type below NUMBER_256. Later matching rules override the category set
     /// by earlier ones.
     /// </summary>
     protected bool CheckCombination(GridElementOrder iOrder, int iIdx1, int iIdx2, out TGlobalEnum.SYMBOL_CATEGORY oFinalCategory)
@@ -2531,7 +2531,7 @@ public class T2048 : MonoBehaviour
         if (iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.NUMBER &&
             iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.NUMBER &&
             iOrder.m_GridElements[iIdx1].m_NumberType == iOrder.m_GridElements[iIdx2].m_NumberType &&
-            iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE)
+            iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256)
         {
             tIsCombineSymbol = true;
             oFinalCategory = TGlobalEnum.SYMBOL_CATEGORY.NUMBER;
@@ -2540,16 +2540,16 @@ public class T2048 : MonoBehaviour
         if (iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.HEART &&
             iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.HEART &&
             iOrder.m_GridElements[iIdx1].m_NumberType == iOrder.m_GridElements[iIdx2].m_NumberType &&
-            iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE)
+            iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256)
         {
             tIsCombineSymbol = true;
             oFinalCategory = TGlobalEnum.SYMBOL_CATEGORY.HEART;
         }
 
-        // UNIVERSAL with any type below DOUBLE takes the partner's category. For example,
+        // UNIVERSAL with any type below NUMBER_256 takes the partner's category. For example,
         // UNIVERSAL + heart NUMBER_4 gives a heart.
-        if ((iOrder.m_GridElements[iIdx1].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL && iOrder.m_GridElements[iIdx2].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE)
-        || (iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE && iOrder.m_GridElements[iIdx2].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL))
+        if ((iOrder.m_GridElements[iIdx1].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL && iOrder.m_GridElements[iIdx2].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256)
+        || (iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256 && iOrder.m_GridElements[iIdx2].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL))
         {
             tIsCombineSymbol = true;
             if (iOrder.m_GridElements[iIdx1].m_NumberType == TGlobalEnum.NUMBER_TYPE.UNIVERSAL)
@@ -2566,7 +2566,7 @@ public class T2048 : MonoBehaviour
         if ((iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.NUMBER && iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.HEART) ||
             (iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.HEART && iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.NUMBER))
         {
-            if (iOrder.m_GridElements[iIdx2].m_NumberType == iOrder.m_GridElements[iIdx1].m_NumberType && iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE)
+            if (iOrder.m_GridElements[iIdx2].m_NumberType == iOrder.m_GridElements[iIdx1].m_NumberType && iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256)
             {
                 tIsCombineSymbol = true;
                 if (iOrder.m_GridElements[iIdx1].m_Category != TGlobalEnum.SYMBOL_CATEGORY.NUMBER)
@@ -2584,7 +2584,7 @@ public class T2048 : MonoBehaviour
         if ((iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.NUMBER && iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.TREASURE_BOX) ||
             (iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.TREASURE_BOX && iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.NUMBER))
         {
-            if (iOrder.m_GridElements[iIdx2].m_NumberType == iOrder.m_GridElements[iIdx1].m_NumberType && iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE)
+            if (iOrder.m_GridElements[iIdx2].m_NumberType == iOrder.m_GridElements[iIdx1].m_NumberType && iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256)
             {
                 tIsCombineSymbol = true;
                 if (iOrder.m_GridElements[iIdx1].m_Category != TGlobalEnum.SYMBOL_CATEGORY.NUMBER && iOrder.m_GridElements[iIdx1].m_Category != TGlobalEnum.SYMBOL_CATEGORY.HEART)
@@ -2602,7 +2602,7 @@ public class T2048 : MonoBehaviour
         if ((iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.HEART && iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.TREASURE_BOX) ||
             (iOrder.m_GridElements[iIdx2].m_Category == TGlobalEnum.SYMBOL_CATEGORY.TREASURE_BOX && iOrder.m_GridElements[iIdx1].m_Category == TGlobalEnum.SYMBOL_CATEGORY.HEART))
         {
-            if (iOrder.m_GridElements[iIdx2].m_NumberType == iOrder.m_GridElements[iIdx1].m_NumberType && iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.DOUBLE)
+            if (iOrder.m_GridElements[iIdx2].m_NumberType == iOrder.m_GridElements[iIdx1].m_NumberType && iOrder.m_GridElements[iIdx1].m_NumberType < TGlobalEnum.NUMBER_TYPE.NUMBER_256)
             {
                 tIsCombineSymbol = true;
                 if ( iOrder.m_GridElements[iIdx1].m_Category != TGlobalEnum.SYMBOL_CATEGORY.NUMBER &&

@@ -101,7 +101,7 @@ public class TAchievementRoot : MonoBehaviour {
         // Only entries marked SHOW or ACHIEVEMENT_SUCCESS are candidates; lAchNum counts only
         // those that pass, so indexes stay contiguous.
         foreach (KeyValuePair<string, TAchievementDataCenter.TAchievementData> lPair in TAchievementDataCenter.Instance.DataMap) {
-            if (lPair.Value.Show == (int) TAchievementDataCenter.TAchievementData.SHOW_TYPE.SHOW || lPair.Value.Show == (int) TAchievementDataCenter.TAchievementData.SHOW_TYPE.ACHIEVEMENT_SUCCESS) {
+            if (lPair.Value.Show == (int) TGlobalEnum.ACHIEVEMENT_SHOW.SHOW || lPair.Value.Show == (int) TGlobalEnum.ACHIEVEMENT_SHOW.ACHIEVEMENT_SUCCESS) {
                 if (IsFinishAch(lPair.Value, lIsConnect, lPair.Value.Show)) {
                     CreateAchievementInfo(lPair.Value, lIsConnect, lAchNum, lPair.Value.Show);
                     lAchNum++;
@@ -196,7 +196,7 @@ public class TAchievementRoot : MonoBehaviour {
     /// </summary>
     protected bool IsFinishAch(TAchievementDataCenter.TAchievementData iData, bool iIsConnect, int iShow) {
         if (iIsConnect == true) {
-            if (iShow == (int) TAchievementDataCenter.TAchievementData.SHOW_TYPE.SHOW) {
+            if (iShow == (int) TGlobalEnum.ACHIEVEMENT_SHOW.SHOW) {
                 if (iData.RequireAchID.Equals("0") == true) {
                     return true;
                 }
@@ -212,7 +212,7 @@ public class TAchievementRoot : MonoBehaviour {
                 }
 
             }
-            else if (iShow == (int) TAchievementDataCenter.TAchievementData.SHOW_TYPE.ACHIEVEMENT_SUCCESS) {
+            else if (iShow == (int) TGlobalEnum.ACHIEVEMENT_SHOW.ACHIEVEMENT_SUCCESS) {
                 for (int i = 0; i < TPlayer.Instance.PlayerData.m_HideAchievementList.Count; i++) {
                     if (TPlayer.Instance.PlayerData.m_HideAchievementList[i].m_AchievementID.Equals(iData.AchID) == true) {
                         if (TPlayer.Instance.PlayerData.m_HideAchievementList[i].m_JustGet == true) {

@@ -219,7 +219,7 @@ public class TAdventureButton : MonoBehaviour
 		if (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ROLE)
 		{
 			TPlayer.Instance.SetSelectFriend(TGlobal.s_SelectBattleFriend);
-			TScenarioDataCenter.TScenarioData data = TScenarioDataCenter.Instance.GetData((int)TGlobal.s_SelectStage.TalkId1);
+			TScenarioDataCenter.TScenarioData data = TScenarioDataCenter.Instance.GetData(TGlobal.s_SelectStage.TalkId1);
 			if (data == null)
 			{
 				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1f, callback);
@@ -233,7 +233,7 @@ public class TAdventureButton : MonoBehaviour
 		else if (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ACTIVITY)
 		{
 			TPlayer.Instance.SetSelectFriend(TGlobal.s_SelectBattleFriend);
-			TScenarioDataCenter.TScenarioData data2 = TScenarioDataCenter.Instance.GetData((int)TGlobal.s_SelectSpecialStage.TalkId1);
+			TScenarioDataCenter.TScenarioData data2 = TScenarioDataCenter.Instance.GetData(TGlobal.s_SelectSpecialStage.TalkId1);
 			if (data2 == null)
 			{
 				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1f, callback);
@@ -247,7 +247,7 @@ public class TAdventureButton : MonoBehaviour
 		else if (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.COMPETE)
 		{
 			TPlayer.Instance.SetSelectFriend(TGlobal.s_SelectBattleFriend);
-			TScenarioDataCenter.TScenarioData data3 = TScenarioDataCenter.Instance.GetData((int)TGlobal.s_SelectStage.TalkId1);
+			TScenarioDataCenter.TScenarioData data3 = TScenarioDataCenter.Instance.GetData(TGlobal.s_SelectStage.TalkId1);
 			if (data3 == null)
 			{
 				TModuleSystem.Instance.ReadyChangeModule(TGlobalEnum.MODULE_TYPE.BATTLE, 1f, callback);

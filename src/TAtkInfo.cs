@@ -13,7 +13,7 @@ public class TAtkInfo : MonoBehaviour
 	/// </summary>
 	public void ResetInfo(TGlobalEnum.ATTRIBUTE_TYPE iAttribute, int iValue)
 	{
-		if (iValue == 0 || iAttribute == TGlobalEnum.ATTRIBUTE_TYPE.ATTRIBUTE_NULL)
+		if (iValue == 0 || iAttribute == TGlobalEnum.ATTRIBUTE_TYPE.NONE)
 		{
 			this.m_AtkLabel.gameObject.SetActive(false);
 			this.m_AtkValue.gameObject.SetActive(false);

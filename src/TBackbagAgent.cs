@@ -17,5 +17,5 @@ public class TBackbagAgent
     public static bool s_IsEvolution = false;
     public static int s_SkillLevel = 0;
     public static int s_TargetLevel = 0;
-    public static TGlobalEnum.POWERUP_RESULT_TYPE se_ResultType = TGlobalEnum.POWERUP_RESULT_TYPE.NONE;
+    public static TGlobalEnum.POWERUP_RESULT_TYPE se_ResultType = TGlobalEnum.POWERUP_RESULT_TYPE.NORMAL;
 }

@@ -11,7 +11,7 @@ public class TBackbagButton : MonoBehaviour
     {
         if (this.m_SoundName != null && !string.IsNullOrEmpty(this.m_SoundName))
         {
-            TAudioManager.Instance.PlaySound(this.m_SoundName, TAudioManager.SOUND_TYPE.SE);
+            TAudioManager.Instance.PlaySound(this.m_SoundName);
         }
         switch (this.e_ButtonType)
         {

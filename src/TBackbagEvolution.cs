@@ -206,7 +206,7 @@ public class TBackbagEvolution : MonoBehaviour
         TPlayerData.TMember roleMember = null;
         foreach (TPlayerData.TMember member in TPlayer.Instance.PlayerData.m_MemberList)
         {
-            if (member.e_Status != TPlayerData.TMember.MEMBER_STATUS.HEALTHY)
+            if (member.e_Status != TPlayerData.STATUS_TYPE.NONE)
             {
                 continue;
             }
@@ -334,7 +334,7 @@ public class TBackbagEvolution : MonoBehaviour
         }
         foreach (TPlayerData.TMember member2 in member)
         {
-            if (member2.e_Status == TPlayerData.TMember.MEMBER_STATUS.HEALTHY)
+            if (member2.e_Status == TPlayerData.STATUS_TYPE.NONE)
             {
                 member.Clear();
                 member = null;

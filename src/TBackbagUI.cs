@@ -640,7 +640,7 @@ public class TBackbagUI : TSubMenu
 	public int SelectSell(TBackbagMonsterInfo iInfo)
 	{
 		//check state = active
-		if (TPlayerData.STATE.ACTIVE != iInfo.Member.e_Status)
+		if (TPlayerData.STATUS_TYPE.NONE != iInfo.Member.e_Status)
 		{
 			return 0;
 		}
@@ -785,7 +785,7 @@ public class TBackbagUI : TSubMenu
 	public int SelectRoleForPowerUpOrEVO(TBackbagMonsterInfo iInfo)
 	{
 		//check state = active
-		if (TPlayerData.STATE.ACTIVE != iInfo.Member.e_Status)
+		if (TPlayerData.STATUS_TYPE.NONE != iInfo.Member.e_Status)
 		{
 			return 0;
 		}
@@ -882,7 +882,7 @@ public class TBackbagUI : TSubMenu
 		}
 		
 		//check state = active
-		if (TPlayerData.STATE.ACTIVE != iInfo.Member.e_Status)
+		if (TPlayerData.STATUS_TYPE.NONE != iInfo.Member.e_Status)
 		{
 			return;
 		}

@@ -1131,7 +1131,7 @@ public class TBattle : TBattleRoleBase
         {
             return;
         }
-        if (TGlobal.s_CompeteModeType == TGlobalEnum.COMPETE_MODE_TYPE.NONE)
+        if (TGlobal.s_CompeteModeType == TGlobalEnum.COMPETE_MODE_TYPE.NORMAL)
         {
             m_GameOverEffect.FadeIn();
         }
@@ -1147,7 +1147,7 @@ public class TBattle : TBattleRoleBase
         {
             return;
         }
-        if (TGlobal.s_CompeteModeType == TGlobalEnum.COMPETE_MODE_TYPE.NONE)
+        if (TGlobal.s_CompeteModeType == TGlobalEnum.COMPETE_MODE_TYPE.NORMAL)
         {
             m_GameOverEffect.FadeOut();
         }
@@ -1186,7 +1186,7 @@ public class TBattle : TBattleRoleBase
     }
 
     /// <summary>
-    /// Shows the name only for the leader slots, MEMBER_0 and MEMBER_FRIEND, whose leader skill
+    /// Shows the name only for the leader slots, MEMBER_ONE and MEMBER_FRIEND, whose leader skill
     /// matches the passive being run.
     /// </summary>
     public void PassiveSkillName(TGlobalEnum.PASSIVE_RUN_TYPE iType)
@@ -1197,7 +1197,7 @@ public class TBattle : TBattleRoleBase
             {
                 foreach (TBattleMember member in m_BattleMember)
                 {
-                    if (member.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_0 || member.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_FRIEND)
+                    if (member.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_ONE || member.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_FRIEND)
                     {
                         if (member.RoleData.LeaderSkillID == passive.StateData.StateID)
                         {

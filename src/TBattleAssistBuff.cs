@@ -67,7 +67,7 @@ public class TBattleAssistBuff : MonoBehaviour {
         // instead of replacing one.
         TPropertyBase prop = null;
         prop = ScriptableObject.CreateInstance<TMultiProperty>() as TPropertyBase;
-        prop.Owner = ScriptableObject.CreateInstance<TPassiveAbility>() as TBaseCard;
+        prop.Owner = ScriptableObject.CreateInstance<TPassiveAbility>() as TSkillBase;
         prop.BuffOwner = TBattle.Instance;
         prop.e_Type = TPropertyBase.BUFF_TYPE.ONCE;
         // The value is a multiplier around TGlobal.s_ThousandBase; callers pass the base plus or

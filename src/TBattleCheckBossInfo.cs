@@ -28,7 +28,7 @@ public class TBattleCheckBossInfo : MonoBehaviour {
         string tStageName = string.Empty;
         // Normal stages come from s_SelectStage; every other battle type reads
         // s_SelectSpecialStage. If the matching stage is null, the whole panel is hidden.
-        if(TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.EASY || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ROLE){
+        if(TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ROLE){
             if(TGlobal.s_SelectStage == null){
                 this.gameObject.SetActive(false);
                 return;

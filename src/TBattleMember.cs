@@ -594,7 +594,7 @@ public class TBattleMember : TBattleRoleBase
     {
         // Only the first role and the friend add a leader skill, and that skill is registered on
         // the battle, not on this member.
-        if (e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_ROLE1 || e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_FRIEND)
+        if (e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_ONE || e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_FRIEND)
         {
             TPassiveBase _LeaderSkill = TFactory.CreatePassiveSkill(m_RoleData.LeaderSkillID, TBattle.Instance);
             if (_LeaderSkill != null)

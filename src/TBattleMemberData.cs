@@ -131,7 +131,7 @@ public class TBattleMemberData : TBattleRoleData {
 		int iRound = m_RoleData.ActionRound;
 
 		bool tIsLucky = false;
-		if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NONE) {
+		if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NORMAL) {
 			tIsLucky = TFormula.CompeteWeekPlus(e_Attribute);
 		}
 		// The lucky bonus is applied before the mode multipliers, so they stack. For example, HP

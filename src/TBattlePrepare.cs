@@ -111,7 +111,7 @@ public class TBattlePrepare : MonoBehaviour
 				
 				// Battle types not listed send no request, so the receive flag is never set and
 				// the scene never loads.
-				if ( TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.STORY || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD || 
+				if ( TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD || 
 				    TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ROLE || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.COMPETE )
 				{
 					TConnectServer.Instance.SendAction(new TCSend_RequestBattleLevel(TGlobal.s_SelectStage.StageNumber, TGlobal.s_SelectStage.IslandID));					

@@ -355,7 +355,7 @@ public class TBattleProperty : ScriptableObject
 		} else if (e_PropertyType == TGlobalEnum.BATTLE_PROPERTY.TARGET_SIDE_TYPE) { //SnipeBufferS1
 			m_Role.ShowBuff (TGlobalEnum.BUFF_TYPE.ADDICT, tMaxTime, Time.frameCount);
 		} else if (e_PropertyType == TGlobalEnum.BATTLE_PROPERTY.ATK) { //Atk
-			if (m_Role.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.SELF) {
+			if (m_Role.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER) {
 				// The multiply total decides first; additive sums are checked only when
 				// multipliers cancel to exactly 1000.
 				if (tMultiSum > TGlobal.s_ThousandBase) {
@@ -387,7 +387,7 @@ public class TBattleProperty : ScriptableObject
 				}
 			}
 		} else if (e_PropertyType == TGlobalEnum.BATTLE_PROPERTY.DAMAGED) { //Name injury
-			if (m_Role.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.SELF) {
+			if (m_Role.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER) {
 				if (tMultiSum > TGlobal.s_ThousandBase) {
 					TTeamBuffAgent.Instance.ShowBuff (TGlobalEnum.BUFF_TYPE.DAMAGED_UP, tMaxTime, Time.frameCount);
 				} else if (tMultiSum < TGlobal.s_ThousandBase) {
@@ -442,7 +442,7 @@ public class TBattleProperty : ScriptableObject
 		PlayerPrefs.SetInt ("PropertyType_" + tPreName, (int)e_PropertyType);
 		PlayerPrefs.SetInt ("Value_" + tPreName, m_Value);
 		
-		PlayerPrefs.SetInt ("BuffCategory_AddSub_" + tPreName, (int)TGlobalEnum.BUFF_CATEGORY.ADD_SUB);
+		PlayerPrefs.SetInt ("BuffCategory_AddSub_" + tPreName, (int)TGlobalEnum.BUFF_CATEGORY.ADDSUB);
 		int tCount = m_AddSubBuffList.Count;
 		PlayerPrefs.SetInt ("BuffCategory_AddSub_Count_" + tPreName, m_AddSubBuffList.Count);
 		for (int tI = 0; tI < tCount; tI++) {
@@ -469,7 +469,7 @@ public class TBattleProperty : ScriptableObject
 		iBW.Write((byte)e_PropertyType);
 		iBW.Write(m_Value);
 		
-		iBW.Write((byte)TGlobalEnum.BUFF_CATEGORY.ADD_SUB);
+		iBW.Write((byte)TGlobalEnum.BUFF_CATEGORY.ADDSUB);
 		int tCount = m_AddSubBuffList.Count;
 		iBW.Write(tCount);
 		for (int tI = 0; tI < tCount; tI++) {
@@ -518,20 +518,20 @@ public class TBattleProperty : ScriptableObject
 	}
 	
 	/// <summary>
-	/// Buffs saved with TIME_MODE.NONE are read but not added back.
+	/// Buffs saved with TIME_MODE.MAX are read but not added back.
 	/// </summary>
 	protected void RestoreBuff (TGlobalEnum.BUFF_CATEGORY iBuffCategory, int iCount, string iName)
 	{
 		for (int tI = 0; tI < iCount; tI++) {
 			TPropertyBase tBuff = null;
-			if (iBuffCategory == TGlobalEnum.BUFF_CATEGORY.ADD_SUB) {
+			if (iBuffCategory == TGlobalEnum.BUFF_CATEGORY.ADDSUB) {
 				tBuff = ScriptableObject.CreateInstance<TAddSubProperty> ();
 			} else if (iBuffCategory == TGlobalEnum.BUFF_CATEGORY.MULTIPLY) {
 				tBuff = ScriptableObject.CreateInstance<TMultiProperty> ();
 			}
 			
 			tBuff.RestoreDataFromSnapshot (iName + tI.ToString ());
-			if (tBuff.TimeMode != TGlobalEnum.TIME_MODE.NONE) {
+			if (tBuff.TimeMode != TGlobalEnum.TIME_MODE.MAX) {
 				AddBuff (tBuff);
 			}
 		}
@@ -545,14 +545,14 @@ public class TBattleProperty : ScriptableObject
 	{
 		for (int tI = 0; tI < iCount; tI++) {
 			TPropertyBase tBuff = null;
-			if (iBuffCategory == TGlobalEnum.BUFF_CATEGORY.ADD_SUB) {
+			if (iBuffCategory == TGlobalEnum.BUFF_CATEGORY.ADDSUB) {
 				tBuff = ScriptableObject.CreateInstance<TAddSubProperty> ();
 			} else if (iBuffCategory == TGlobalEnum.BUFF_CATEGORY.MULTIPLY) {
 				tBuff = ScriptableObject.CreateInstance<TMultiProperty> ();
 			}
 			
 			tBuff.RestoreDataFromSnapshot (iBR);
-			if (tBuff.TimeMode != TGlobalEnum.TIME_MODE.NONE) {
+			if (tBuff.TimeMode != TGlobalEnum.TIME_MODE.MAX) {
 				AddBuff (tBuff);
 			}
 		}

@@ -26,7 +26,7 @@ public class TBattleSkillAction : MonoBehaviour
         this.gameObject.SetActive(false);
     }
 
-    public void Show(TBattleMember iMember, System.Action iCallBack)
+    public void Show(TBattleMember iMember, System.Action iCallBack = null)
     {
         if (iMember == null)
         {

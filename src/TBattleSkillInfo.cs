@@ -215,9 +215,9 @@ public class TBattleSkillInfo : MonoBehaviour
             m_LeaderName.text = TTools.GetSkillName(TGlobalEnum.SKILL_TYPE.LEADER, aLeaderData.StateID);
             m_LeaderDesc.text = TTools.GetSkillDesc(TGlobalEnum.SKILL_TYPE.LEADER, aLeaderData.StateID);
 
-            // The leader skill appears white for MEMBER_NONE and friend members and gray for all
+            // The leader skill appears white for MEMBER_ONE and friend members and gray for all
             // others.
-            if (iBattleMember.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_NONE || iBattleMember.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_FRIEND)
+            if (iBattleMember.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_ONE || iBattleMember.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_FRIEND)
             {
                 m_LeaderName.color = Color.white;
                 m_LeaderDesc.color = Color.white;

@@ -396,29 +396,29 @@ public class TConditionBattleState : TConditionBase
         // ANY needs the attacker's mode to be above NONE. The other modes test a single flag, so a
         // combined mode can match several sub-kinds at once.
         if (m_Condition.Parameter3 == (int)PARAMETER_TWO_THREE.ANY
-            && iRole.WhoAttacker.AtkkMode > TGlobalEnum.DAMAGE_MODE.NONE)
+            && iRole.WhoAttacker.AtkkMode > TGlobalEnum.ATK_MODE.NONE)
         {
             return true;
         }
         else if (m_Condition.Parameter3 == (int)PARAMETER_TWO_THREE.NORMAL_ATK)
         {
-            return TCoreTools.Has<TGlobalEnum.DAMAGE_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.DAMAGE_MODE.NORMAL);
+            return TCoreTools.Has<TGlobalEnum.ATK_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.ATK_MODE.NORMAL);
         }
         else if (m_Condition.Parameter3 == (int)PARAMETER_TWO_THREE.CRITICAL_ATK)
         {
-            return TCoreTools.Has<TGlobalEnum.DAMAGE_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.DAMAGE_MODE.CRITICAL);
+            return TCoreTools.Has<TGlobalEnum.ATK_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.ATK_MODE.CRITICAL);
         }
         else if (m_Condition.Parameter3 == (int)PARAMETER_TWO_THREE.SKILL_ATK)
         {
-            return TCoreTools.Has<TGlobalEnum.DAMAGE_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.DAMAGE_MODE.SKILL);
+            return TCoreTools.Has<TGlobalEnum.ATK_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.ATK_MODE.SKILL);
         }
         else if (m_Condition.Parameter3 == (int)PARAMETER_TWO_THREE.BOSS_ATK)
         {
-            return TCoreTools.Has<TGlobalEnum.DAMAGE_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.DAMAGE_MODE.BOSS);
+            return TCoreTools.Has<TGlobalEnum.ATK_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.ATK_MODE.BOSS);
         }
         else if (m_Condition.Parameter3 == (int)PARAMETER_TWO_THREE.DEAD_ATK)
         {
-            return TCoreTools.Has<TGlobalEnum.DAMAGE_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.DAMAGE_MODE.DEAD_ATK);
+            return TCoreTools.Has<TGlobalEnum.ATK_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.ATK_MODE.KILL_TARGET);
         }
         else
         {
@@ -478,7 +478,7 @@ public class TConditionBattleState : TConditionBase
             }
         }
         else if (m_Condition.Parameter4 == (int)PARAMETER_FIVE_FOUR.SKILL_KILL
-            && TCoreTools.Has<TGlobalEnum.DAMAGE_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.DAMAGE_MODE.DEAD_ATK))
+            && TCoreTools.Has<TGlobalEnum.ATK_MODE>(iRole.WhoAttacker.AtkkMode, TGlobalEnum.ATK_MODE.KILL_TARGET))
         {
             return true;
         }

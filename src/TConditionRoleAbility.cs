@@ -179,12 +179,12 @@ public class TConditionRoleAbility : TConditionBase
                     if (Member == null)
                         return false;
                     else if (m_Condition.Parameter2 == (int)TGlobalEnum.CONDITION_ROLEABILITY_MEMBER.MASTER
-                        && Member.e_Member == TGlobalEnum.MEMBER_TYPE.MASTER)
+                        && Member.e_Member == TGlobalEnum.MEMBER_TYPE.MEMBER_ONE)
                     {
                         return true;
                     }
                     else if (m_Condition.Parameter2 == (int)TGlobalEnum.CONDITION_ROLEABILITY_MEMBER.MEMBER
-                        && Member.e_Member != TGlobalEnum.MEMBER_TYPE.MASTER)
+                        && Member.e_Member != TGlobalEnum.MEMBER_TYPE.MEMBER_ONE)
                     {
                         return true;
                     }

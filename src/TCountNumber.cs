@@ -177,14 +177,14 @@ public class TCountNumber : MonoBehaviour {
             foreach (System.Collections.Generic.KeyValuePair<string, TPlayerData.TStoryStageData> lPair in TPlayer.Instance.PlayerData.m_StoryStageStatusData) {
                 TRoleDataCenter.TRoleData lData = TRoleDataCenter.Instance.GetData(lPair.Key);
 
-                if (lPair.Value.m_Stage1Status > TGlobalEnum.STAGE_STATUS.LOCK && lPair.Value.m_Stage1Status < TGlobalEnum.STAGE_STATUS.FULL_CLEAR) {
+                if (lPair.Value.m_Stage1Status > TGlobalEnum.STAGE_STATUS.NONE && lPair.Value.m_Stage1Status < TGlobalEnum.STAGE_STATUS.CLEAR) {
                     TStageDataCenter.TStageData lStoryStageData = TStageDataCenter.Instance.GetData(lData.SkillOnStage1.ToString());
 
                     if (lStoryStageData != null) {
                         lCount += 1;
                     }
                 }
-                if (lPair.Value.m_Stage2Status > TGlobalEnum.STAGE_STATUS.LOCK && lPair.Value.m_Stage2Status < TGlobalEnum.STAGE_STATUS.FULL_CLEAR) {
+                if (lPair.Value.m_Stage2Status > TGlobalEnum.STAGE_STATUS.NONE && lPair.Value.m_Stage2Status < TGlobalEnum.STAGE_STATUS.CLEAR) {
                     TStageDataCenter.TStageData lStoryStageData = TStageDataCenter.Instance.GetData(lData.SkillOnStage2.ToString());
 
                     if (lStoryStageData != null) {

@@ -173,7 +173,7 @@ public class TDamageEffect : MonoBehaviour
 			    m_Label.gradientBottom = TBattle.Instance.m_DarkBottom;
             }
 		}
-		else if( iAttack == TGlobalEnum.ATTRIBUTE_TYPE.NONE_TYPE )
+		else if( iAttack == TGlobalEnum.ATTRIBUTE_TYPE.NONE )
 		{
 			m_Label.gradientTop = Color.red;
 			m_Label.gradientBottom = Color.red;
@@ -185,7 +185,7 @@ public class TDamageEffect : MonoBehaviour
 		TGlobalEnum.ATTRIBUTE_RELATION eRelation = TTools.CheckAttributeRelation( iAttack, iReciver );
 		// Neutral hit: an arched jump sideways. Horizontal reach is 100 ± 40 (60..140), and the
 		// vertical end offset is -40..40.
-		if( eRelation == TGlobalEnum.ATTRIBUTE_RELATION.NOT_RELATION )
+		if( eRelation == TGlobalEnum.ATTRIBUTE_RELATION.NONE )
         {
             if (s_DirType == DIR_TYPE.LEFT)
             {

@@ -647,7 +647,7 @@ public class TEnemyManager : MonoBehaviour
         }
     }
 
-    public void PlayDamageEffect(Vector3 iPosition, int iDamage, TGlobalEnum.ATTRIBUTE_TYPE iAttack, TGlobalEnum.ATTRIBUTE_TYPE iReciver, bool iIsCritical)
+    public void PlayDamageEffect(Vector3 iPosition, int iDamage, TGlobalEnum.ATTRIBUTE_TYPE iAttack, TGlobalEnum.ATTRIBUTE_TYPE iReciver, bool iIsCritical = false)
     {
         GameObject iObject = null;
         if( iIsCritical == true )
@@ -988,7 +988,7 @@ public class TEnemyManager : MonoBehaviour
         // so defence reduces it before it is compared with HP.
         foreach (TEnemyMonster _winner in _bigBoys)
         {
-            if (_winner.NextAttackType == TBattleRoleBase.AttackType.BASIC)
+            if (_winner.NextAttackType == TEnemyMonster.ATTACK_TYPE.NORMAL)
             {
                 _atkSum += _winner.BattleRoleData.GetValue(TGlobalEnum.BATTLE_PROPERTY.ATK);
             }
@@ -1006,7 +1006,7 @@ public class TEnemyManager : MonoBehaviour
                 {
                     continue;
                 }
-                if (_deadApp.NextAttackType == TBattleRoleBase.AttackType.BASIC)
+                if (_deadApp.NextAttackType == TEnemyMonster.ATTACK_TYPE.NORMAL)
                 {
                     _deadApp.ShowBuff(TGlobalEnum.BUFF_TYPE.DEATH, _deadApp.BattleRoleData.m_ColdDownValue, Time.frameCount);
                 }

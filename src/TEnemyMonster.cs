@@ -732,7 +732,7 @@ public class TEnemyMonster : TBattleRoleBase
 			m_Effect.SetActive(false);
 		}
 		
-		if (TGlobal.s_CompeteModeType != TSystem.COMPETE_MODE.NONE)
+		if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NORMAL)
 		{
 			TGlobal.s_Compete_KillCount++;
 		}
@@ -896,7 +896,7 @@ public class TEnemyMonster : TBattleRoleBase
 		m_FlagType = TCoreTools.Remove(m_FlagType, FLAG_TYPE.DAMAGE_FINISH);
 		m_FlagType = TCoreTools.Add(m_FlagType, FLAG_TYPE.DAMAGE);
 		
-		if (TGlobal.s_CompeteModeType != TSystem.COMPETE_MODE.NONE)
+		if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NORMAL)
 		{
 			TGlobal.s_Compete_TotalAtk += iDamage;
 		}
@@ -941,7 +941,7 @@ public class TEnemyMonster : TBattleRoleBase
 			m_FlagType = TCoreTools.Remove(m_FlagType, FLAG_TYPE.DAMAGE_FINISH);
 			m_FlagType = TCoreTools.Add(m_FlagType, FLAG_TYPE.DAMAGE);
 			
-			if (TGlobal.s_CompeteModeType != TSystem.COMPETE_MODE.NONE)
+			if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NORMAL)
 			{
 				TGlobal.s_Compete_TotalAtk += m_BattleRoleData.m_BeDamage;
 			}
@@ -1035,7 +1035,7 @@ public class TEnemyMonster : TBattleRoleBase
 			m_FlagType = TCoreTools.Remove(m_FlagType, FLAG_TYPE.DAMAGE_FINISH);
 			m_FlagType = TCoreTools.Add(m_FlagType, FLAG_TYPE.DAMAGE);
 			
-			if (TGlobal.s_CompeteModeType != TSystem.COMPETE_MODE.NONE)
+			if (TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NORMAL)
 			{
 				TGlobal.s_Compete_TotalAtk += m_BattleRoleData.m_BeDamage;
 			}
@@ -1233,13 +1233,13 @@ public class TEnemyMonster : TBattleRoleBase
 				TGlobalEnum.BATTLE_PROPERTY.TARGET_SIDE_TYPE);
 		
 		// Attacking the right side, meaning other enemies, is always a normal attack.
-		if (iTargetSideType == (int)TGlobalEnum.SIDE_TYPE.RIGHT_SIDE)
+		if (iTargetSideType == (int)TGlobalEnum.TARGET_SIDE_TYPE.SELF)
 		{
 			m_NextAttackType = ATTACK_TYPE.NORMAL;
 		}
 		
 		if (m_NextAttackType == ATTACK_TYPE.SKILL_1 || m_NextAttackType == ATTACK_TYPE.SKILL_2
-			|| iTargetSideType == (int)TGlobalEnum.SIDE_TYPE.RIGHT_SIDE)
+			|| iTargetSideType == (int)TGlobalEnum.TARGET_SIDE_TYPE.SELF)
 		{
 			TCoreTools.LocalScaleTo(m_EnemySprite.transform, Vector3.one*1.3f, 0.1f,
 				Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true, AttackScaleUpFinish);
@@ -1335,7 +1335,7 @@ public class TEnemyMonster : TBattleRoleBase
 		// ASSIS!!!
 		int iTargetSideType = m_BattleRoleData.GetValue(TGlobalEnum.BATTLE_PROPERTY.TARGET_SIDE_TYPE);
 		
-		if (iTargetSideType == (int)TGlobalEnum.SIDE_TYPE.RIGHT_SIDE)
+		if (iTargetSideType == (int)TGlobalEnum.TARGET_SIDE_TYPE.SELF)
 		{
 			m_NextAttackType = ATTACK_TYPE.NORMAL;
 		}
@@ -1375,7 +1375,7 @@ public class TEnemyMonster : TBattleRoleBase
 				
 			if (m_BattleRoleData.m_TotalAtk > 0)
 			{
-				if (iTargetSideType == (int)TGlobalEnum.SIDE_TYPE.LEFT_SIDE)
+				if (iTargetSideType == (int)TGlobalEnum.TARGET_SIDE_TYPE.ENEMY)
 				{
 					m_AtkTarget = TBattle.Instance;
 					TBattle.Instance.Damage(this, m_BattleRoleData.m_TargetDamage);

@@ -68,7 +68,7 @@ public class TEventCenterRoot : MonoBehaviour
     #endregion MONO
 
     #region FUNCTION
-    public void FadeIn(Action iCallBack)
+    public void FadeIn(Action iCallBack = null)
     {
         TMainMenuUI.Instance.EnableMask();
         gameObject.SetActive(true);

@@ -566,7 +566,7 @@ public class TEventUI : TSubMenu
     {
         yield return StartCoroutine(TBOManager.Instance.GetBuffE());
   
-        if (TBOManager.Instance.BO_Return == TBO.TBO_Return.NoError)
+        if (TBOManager.Instance.BO_Return == BO_RETURN.SUCCESS)
         {
             TDebug.Warning("Update Buff");
         }

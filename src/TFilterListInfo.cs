@@ -38,7 +38,7 @@ public class TFilterListInfo : MonoBehaviour
     /// </summary>
     protected string GetName()
     {
-        if (e_Type == FILTER_TYPE._ALL)
+        if (e_Type == FILTER_TYPE.FIRE)
         {
             return TGlobal.s_FilterAry[0];
         }

@@ -199,11 +199,11 @@ public class TFriend : MonoBehaviour {
 
 	/// <summary>
 	/// Sends the player to the battle confirmation of the UI that owns the current mode. A mode
-	/// other than EASY, HARD, ACTIVITY, ROLE or COMPETE does nothing.
+	/// other than NORMAL, HARD, ACTIVITY, ROLE or COMPETE does nothing.
 	/// </summary>
 	protected void ToBattleCheck(){
 		
-		if( TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.EASY || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD ){
+		if( TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL || TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD ){
 			TAdventureUI.Instance.ChangeStatus(TAdventureUI.STATUS_TYPE.BATTLECHECK);
 		}
 		else if( TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ACTIVITY || 

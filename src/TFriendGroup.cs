@@ -299,7 +299,7 @@ public class TFriendGroup : MonoBehaviour
 
         //一般冒險或困難冒險特有選項
 
-        if ((TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ADVENTURE) || (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD))
+        if ((TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL) || (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD))
         {
             TSequenceAndFilter.SequenceAndFilter(false);
             TAdventureUI.Instance.m_TopBaner.RefreshSortLabel();    //更新排序接鈕名稱與圖片
@@ -428,7 +428,7 @@ public class TFriendGroup : MonoBehaviour
         TSequenceAndFilter.se_SequenceType = TGlobalEnum.SEQUENCE_TYPE.PRESET;
 
         //一般冒險或困難冒險有特製情內容
-        if ((TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ADVENTURE) || (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD))
+        if ((TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL) || (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD))
         {
             TSequenceAndFilter.se_Type = TSequenceAndFilter.BAGS_TYPE.ADVENTUR;
             TAdventureUI.Instance.m_TopBaner.RefreshSortLabel();    //更新排序接鈕名稱與圖片
@@ -671,7 +671,7 @@ public class TFriendGroup : MonoBehaviour
             m_FriendScriptList.Clear();
         }
       
-        if ((TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ADVENTURE) || (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD))
+        if ((TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL) || (TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD))
         {
             TAdventureUI.Instance.m_TopBaner.RefreshSortLabel();    //更新排序接鈕名稱與圖片
         }

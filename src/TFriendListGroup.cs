@@ -233,7 +233,7 @@ public class TFriendListGroup : MonoBehaviour
 	/// Builds one row per entry in TSequenceAndFilter.s_VillageFriendList, each starting a screen
 	/// width to the right, then lets Update slide them in.
 	/// </summary>
-	public void FadeIn(System.Action iCallback)
+	public void FadeIn(System.Action iCallback = null)
 	{
 		if(TPlayer.Instance.PlayerData.m_ToturialType == TGlobalEnum.TUTORIAL_TYPE.FINISH)
 			TSequenceAndFilter.SequenceAndFilter(false);

@@ -99,7 +99,7 @@ public class TGachaEffect2 : MonoBehaviour
 		// using it.
 		if (e_CurrentGachaType != TGlobalEnum.GACHA_TYPE.HIGH_RARE_GACHA && e_CurrentGachaType != TGlobalEnum.GACHA_TYPE.FIRST_GACHA)
 		{
-			if (e_CurrentGachaType == TGlobalEnum.GACHA_TYPE.NORMAL_GACHA)
+			if (e_CurrentGachaType == TGlobalEnum.GACHA_TYPE.FRIEND_GACHA)
 			{
 				this.m_CirclePic.sharedMaterial.color = Color.white;
 			}

@@ -550,6 +550,15 @@ public class TGlobalEnum
     }
 
     /// <summary>
+    /// 角色能力條件-玩家類型參數
+    /// </summary>
+    public enum CONDITION_ROLEABILITY_MEMBER
+    {
+        MASTER = 1,     // 隊長
+        MEMBER,         // 隊員
+    }
+
+    /// <summary>
     /// 敵人能力條件
     /// </summary>
     public enum CONDITION_ENEMYABILITY
@@ -1001,6 +1010,8 @@ public class TGlobalEnum
         SPIKE = 10,	    //尖刺
         TOTEM = 11,		//神像           
         WOOD_BOX = 12,	//木箱          
+        SHIELD,         //盾牌
+        POWER,          //力量
         MAX
     }
     /// <summary>
@@ -1320,6 +1331,7 @@ public class TGlobalEnum
         /// </summary>
         HIDE,   //隱藏
         SHOW,   //顯示
+        ACHIEVEMENT_SUCCESS,   //達成後顯示
         MAX
     }
 
@@ -1340,6 +1352,7 @@ public class TGlobalEnum
         I006,
         I999,
         I1000,
+        PALACE,
         MAX
     }
 
@@ -1403,6 +1416,15 @@ public class TGlobalEnum
         EXTEND_FRIEND_LIMIT,//朋友欄位擴充
         RECOVER_ENERGY,     //補充體力
         MAX
+    }
+
+    /// <summary>
+    /// 信件獎勵種類
+    /// </summary>
+    public enum REWARD_TYPE
+    {
+        NONE = 0,
+        MONEY = 1,          //金錢(P1: 1 曜石, 2 金幣)
     }
 
     /// <summary>

@@ -70,7 +70,7 @@ public class TInitialUI : MonoBehaviour
 		
 		if(TConnectServer.Instance.m_IsConnectToServer && TConnectServer.Instance.IsConnectToInternet)		
 		{
-			if(TGameManager.Instance.InitialType == TGlobalEnum.GAME_INITIAL_TYPE.PLAYER_AUTH)
+			if(TGameManager.Instance.InitialType == TGlobalEnum.GAME_INITIAL_TYPE.NONE)
 			{		
 				if(m_StatusLabel != null)
 					m_StatusLabel.text = "版本確認";

@@ -19,7 +19,7 @@ public class TItemAnimation : MonoBehaviour
         // Starts hidden; FadeIn turns the object on.
         gameObject.SetActive(false);
     }
-    public void FadeIn( System.Action iCallback )
+    public void FadeIn( System.Action iCallback = null )
     {
         TMainMenuUI.Instance.EnableMask();
         gameObject.SetActive(true);
@@ -101,7 +101,7 @@ public class TItemAnimation : MonoBehaviour
         }
         TMainMenuUI.Instance.DisableMask();        
     }    
-    public void FadeOut( System.Action iCallback )
+    public void FadeOut( System.Action iCallback = null )
     {   
         TMainMenuUI.Instance.EnableMask();
         

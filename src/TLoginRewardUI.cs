@@ -65,9 +65,9 @@ public class TLoginRewardUI : MonoBehaviour
             lLoginDayTimes = TBOManager.Instance.GetLoginTimes(TGlobalEnum.LOGIN_REWARD_TYPE.TOTAL);
         }
 
-        // A NO_LIMIT table that the login count has outrun has nothing to stamp, so the board
+        // A table with no circulation (NONE) that the login count has outrun has nothing to stamp, so the board
         // skips directly to the next stage.
-        if((iRewardInfo.circulation_way == TGlobalEnum.REWARD_CIRCULATION_TYPE.NO_LIMIT)
+        if((iRewardInfo.circulation_way == TGlobalEnum.REWARD_CIRCULATION_TYPE.NONE)
             && (lLoginDayTimes > iRewardInfo.set_reward[0].value.Count))
         {
             this.FadeOutFinish();

@@ -644,7 +644,7 @@ public class TMainMenuButton : MonoBehaviour
 	{		
 		yield return StartCoroutine(TBOManager.Instance.GetBuffE());
 
-		if(TBOManager.Instance.BO_Return == TGlobalEnum.SERVER_RETURN.SERVER_RETURN_OK)
+		if(TBOManager.Instance.BO_Return == BO_RETURN.SUCCESS)
 		{
 			OnClick ();
 		}

@@ -365,7 +365,7 @@ public class TMainMenuUI : MonoBehaviour
     public void DirectToAdvOrVillage()
     {
         // The DEFAULT UI type goes to Adventure, and every other UI type goes to Village.
-        if (TMainMenuButton.se_UIType == TMainMenuButton.UI_TYPE.DEFAULT)
+        if (TMainMenuButton.se_UIType == TMainMenuButton.BUTTON_TYPE.ADVENTURE)
         {
             if (m_AdvButton == null)
             {
@@ -558,7 +558,7 @@ public class TMainMenuUI : MonoBehaviour
     protected IEnumerator GetActivityData()
     {
         yield return StartCoroutine(TBOManager.Instance.GetActivityE());
-        if (TBOManager.Instance.BO_Return == TBOManager.RETURN_TYPE.SUCCESS)
+        if (TBOManager.Instance.BO_Return == BO_RETURN.SUCCESS)
         {
             TPlayer.Instance.PrepareActivity();
             m_EventButton.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -574,7 +574,7 @@ public class TMainMenuUI : MonoBehaviour
     protected IEnumerator GetGiftWithPurchaseData()
     {
         yield return StartCoroutine(TBOManager.Instance.GetStoreFeedback());
-        if (TBOManager.Instance.BO_Return == TBOManager.RETURN_TYPE.SUCCESS)
+        if (TBOManager.Instance.BO_Return == BO_RETURN.SUCCESS)
         {
             TConnectServer.Instance.SendAction(new TCSend_RequestStoreFeedbackData());
             m_StoreButton.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -472,7 +472,7 @@ public class TMaskUI : MonoBehaviour
 
     //-------------------------------------------------------------------
     // Operator
-    public void EnableMaskUI(MASK_TYPE iType, object iParameter)
+    public void EnableMaskUI(MASK_TYPE iType, object iParameter = null)
     {
         // MAX is not a real panel and would index past the array.
         if (iType == MASK_TYPE.MAX)

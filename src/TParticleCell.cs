@@ -151,7 +151,7 @@ public class TParticleCell : MonoBehaviour
             //——————向顺逆时针运动的控制————————
             if (m_ForwardMode == ForwardMode.Clockwise || m_ForwardMode == ForwardMode.Anticlockwise)
             {
-                if (m_Emitter.m_FrameShap == TParticleEmitter.TFrameShap.CIRCLE)
+                if (m_Emitter.m_FrameShap == TParticleEmitter.FrameShap.Circle)
                 {
                     // Degrees turned so the arc per frame equals m_Speed·dt, with m_BorderWidth as
                     // diameter: speed 50, width 100, dt 0.02 gives about 1.15 degrees.

@@ -182,7 +182,7 @@ public class TPassiveAbility : TPassiveBase
         {
             // Damage-taken buffs aimed at a partner go on the shared TBattle object instead of the
             // single role, so the whole party takes the change.
-            if (iTarget.BattleRoleData.e_AttackSide == TBattleRoleData.ATTACK_SIDE.PARTNER)
+            if (iTarget.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
             {
                 if (m_StateData.StateParameter2 == 1)
                 {

@@ -67,7 +67,7 @@ public class TPassiveAtkFeedback : TPassiveBase
         buff.TimesLeft = m_TimeModeCount;
         // Partner heals go to the shared TBattle role as SUCKING_BLOOD; others heal iTargetRole
         // through RECOVER.
-        if (m_OwnerRole.BattleRoleData.e_AttackSide == TBattleRoleData.ATTACK_SIDE.PARTNER)
+        if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
         {
             TBattle.Instance.BattleRoleData.AddBuff(TGlobalEnum.BATTLE_PROPERTY.SUCKING_BLOOD, buff);
         }

@@ -48,7 +48,7 @@ public class TPassiveAttack : TPassiveBase
         }
 
         //傷害最低修正
-        if (m_OwnerRole.BattleRoleData.e_AttackSide == TBattleRoleData.ATTACK_SIDE.PARTNER)
+        if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
         {
             nowDamage = Mathf.Max(nowDamage, 1);
         }

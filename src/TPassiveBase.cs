@@ -158,7 +158,7 @@ public class TPassiveBase : TSkillBase
             }
         }
         else if (m_InitialCondition.CheckIsOK(m_OwnerRole)
-            && m_StateData.StateType != (int)TGlobalEnum.PASSIVE_SKILL_TYPE.NONACTIVE)
+            && m_StateData.StateType != (int)TGlobalEnum.PASSIVE_TYPE.NONE)
         {
             return true;
         }

@@ -62,4 +62,25 @@ public class TPassiveSymbol : TPassiveBase
         NEGATIVE,
         MAX,
     }
+
+    public enum PARAMETER_TWO
+    {
+        NONE,
+        NED,
+        MAX,
+    }
+
+    public enum PARAMETER_THREE
+    {
+        NONE,
+        NED,
+        MAX,
+    }
+
+    public enum PARAMETER_FOUR
+    {
+        NONE,
+        NED,
+        MAX,
+    }
 }

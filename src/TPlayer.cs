@@ -1059,7 +1059,7 @@ static public float s_AccTime;
     /// an energy refill, the limit already at its cap for an extension, or a full bag for a
     /// monster. Other mail types always pass.
     /// </summary>
-    public bool IsRewardCanUse( TGlobalEnum.SYSMAIL_TYPE ieType, bool iIsMail )
+    public bool IsRewardCanUse( TGlobalEnum.SYSMAIL_TYPE ieType, bool iIsMail = false )
     {
         if ( ieType == TGlobalEnum.SYSMAIL_TYPE.RECOVER_ENERGY )
         {
@@ -1091,7 +1091,7 @@ static public float s_AccTime;
 	public bool IsMainMenuModuleCheck ( TVillageFunction.FUNCTION_TYPE ieType )
     {
 		if ( ieType == TVillageFunction.FUNCTION_TYPE.EVENT || ieType == TVillageFunction.FUNCTION_TYPE.BATTLE 
-		    || TMainMenuButton.se_UIType == TMainMenuButton.BUTTON_TYPE.BACKBAG || TMainMenuButton.se_UIType == TMainMenuButton.BUTTON_TYPE.BATTLE )
+		    || TMainMenuButton.se_UIType == TMainMenuButton.BUTTON_TYPE.BACKBAG || TMainMenuButton.se_UIType == TMainMenuButton.BUTTON_TYPE.ADVENTURE )
 		{
 		    if ( this.BackgeOrSocialCheck ( false ) == false )
             {
@@ -1130,9 +1130,9 @@ static public float s_AccTime;
             {
                 if ( Instance.PlayerData.m_MonsterLimit >= TFenvelinCloudData.BACKBAG_MAX )
                 {
-                    string l_Contant = TLocalizationSystem.Instance.GetText("MAIL_PARTNERLIST_FULL") + TFenvelinCloudData.BACKBAG_MAX.ToString() + "\n" + TLocalizationSystem.Instance.GetText("SLOTS_PARTNER_FULL_SELL" );
+                    string l_FullContant = TLocalizationSystem.Instance.GetText("MAIL_PARTNERLIST_FULL") + TFenvelinCloudData.BACKBAG_MAX.ToString() + "\n" + TLocalizationSystem.Instance.GetText("SLOTS_PARTNER_FULL_SELL" );
                     TMaskUI.Instance.EnableWarningUI(TLocalizationSystem.Instance.GetText("SYSTEM"),
-                                                     l_Contant, TLocalizationSystem.Instance.GetText("CHECK_BUTTON"),
+                                                     l_FullContant, TLocalizationSystem.Instance.GetText("CHECK_BUTTON"),
                                                     TWarningUIButton.BUTTON_TYPE.NONE, string.Empty, TWarningUIButton.BUTTON_TYPE.CANCEL);
                 }
                 else

@@ -307,14 +307,14 @@ public class TPlayerData
     public class TStageData
     {
         public int m_SerialNumber = 0;
-        public TGlobalEnum.STAGE_STATUS e_Status = TGlobalEnum.STAGE_STATUS.LOCKED;
+        public TGlobalEnum.STAGE_STATUS e_Status = TGlobalEnum.STAGE_STATUS.NONE;
         public int m_PassCount = 0;
     }
 
     public class TStoryStageData
     {
-        public TGlobalEnum.STAGE_STATUS m_Stage1Status = TGlobalEnum.STAGE_STATUS.LOCKED;
-        public TGlobalEnum.STAGE_STATUS m_Stage2Status = TGlobalEnum.STAGE_STATUS.LOCKED;
+        public TGlobalEnum.STAGE_STATUS m_Stage1Status = TGlobalEnum.STAGE_STATUS.NONE;
+        public TGlobalEnum.STAGE_STATUS m_Stage2Status = TGlobalEnum.STAGE_STATUS.NONE;
     }
 
     public class TActivityPlaytimesData

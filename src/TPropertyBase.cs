@@ -16,7 +16,7 @@ public class TPropertyBase : ScriptableObject
     protected TBattleRoleBase m_BuffOwner = null;
 
 
-    protected TGlobalEnum.TIME_MODE m_TimeMode = TGlobalEnum.TIME_MODE.BATTLE;
+    protected TGlobalEnum.TIME_MODE m_TimeMode = TGlobalEnum.TIME_MODE.ALL_LEVEL;
     /// <summary>
     /// How this count is decremented is not decided here; snapshots store and restore it unchanged.
     /// </summary>

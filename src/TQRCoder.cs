@@ -107,7 +107,7 @@ public class TQRCoder
             LuminanceSource _Source = new Color32LuminanceSource(iColor32Data, iWidth, iHeight); //32-bit array
             // Rotation and harder searching are off to keep each decode cheap, so the code must be
             // roughly upright in the frame.
-            var _Reader = new BarcodeReader {AutoRotate = false, TryHarder = false};
+            var _Reader = new BarcodeReader {AutoRotate = false, Options = { TryHarder = false }};
             // Decode returns null when no code is found, which makes the next line throw and fall
             // into the catch.
             Result _Result = _Reader.Decode(_Source);

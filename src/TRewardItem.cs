@@ -30,7 +30,7 @@ public class TRewardItem : MonoBehaviour
 				continue;
 			}
 			m_RewardCount.text = iMailInfo.m_RewardList[i].m_RewardP2.ToString();
-			if(iMailInfo.m_RewardList[i].m_RewardType == (int)TGlobalEnum.PLAYER_REWARD_TYPE.MONEY)
+			if(iMailInfo.m_RewardList[i].m_RewardType == (int)TGlobalEnum.REWARD_TYPE.MONEY)
 			{
 				// A MONEY reward picks its icon from P1; any other P1 or reward type leaves the
 				// icon from the prefab.

@@ -60,7 +60,7 @@ public class TScenarioInfo : MonoBehaviour
     /// </summary>
     /// <param name="iKey"> 語系表之活動名稱KEY值</param>
     /// <param name="IsHaveScenario"></param>
-    public void ActivityInitial(string iKey, bool IsHaveScenario)
+    public void ActivityInitial(string iKey, bool IsHaveScenario = true)
     {
         m_IslandID = iKey;
         e_ScenarioType = SCENARIO_TYPE.ISLAND;
@@ -74,7 +74,7 @@ public class TScenarioInfo : MonoBehaviour
     }
 
     //隨從劇情功能
-    public void StoryInitial(string iKey, bool IsHaveScenario)
+    public void StoryInitial(string iKey, bool IsHaveScenario = true)
     {
         TRoleDataCenter.TRoleData roleData = TRoleDataCenter.Instance.GetData(iKey);
         m_IslandID = iKey;
@@ -113,15 +113,15 @@ public class TScenarioInfo : MonoBehaviour
         if (stageData != null)
         {
             //非同時顯示複數Sprite之Widget,顏色採用白/紫
-            if (stageData.StageType == (int)TGlobalEnum.STAGE_TYPE.NORMAL)
+            if (stageData.StageType == (int)TGlobalEnum.STAGE_TYPE.MAINLINE)
             {
                 m_BGSprite.color = Color.white;
             }
-            else if (stageData.StageType == (int)TGlobalEnum.STAGE_TYPE.BOSS)
+            else if (stageData.StageType == (int)TGlobalEnum.STAGE_TYPE.BRANCHLINE)
             {
                 m_BGSprite.color = m_Color;
             }
-            else if (stageData.StageType == (int)TGlobalEnum.STAGE_TYPE.ROLE)
+            else if (stageData.StageType == (int)TGlobalEnum.STAGE_TYPE.ROLESTORY)
             {
                 //非同時顯示複數Sprite之Widget,顏色採用白/黑... 預留檢查用
                 m_BGSprite.color = Color.white;

@@ -10,6 +10,16 @@ public class TScenarioUI : MonoBehaviour {
 
     protected const float BLENDINGTIME = 4.0f;
 
+    /// <summary>
+    /// Part of a stage's scenario: the only one, the one before the battle, the one after it.
+    /// </summary>
+    public enum SCENARIO_TYPE
+    {
+        START = 0,
+        BEFORE,
+        AFTER,
+    }
+
     protected static TScenarioUI s_Instance = null;
     /// <summary>
     /// Set before this screen loads. It picks the scenario prefab and the localization data removed

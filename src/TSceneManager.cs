@@ -30,7 +30,7 @@ public class TSceneManager : MonoBehaviour {
 			string lName = string.Empty;
 			
 			// load this main scene
-			if( TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.MAIN ||
+			if( TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.NORMAL ||
 				TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.HARD ||
 				TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.ROLE ||
 				TGlobal.s_BattleType == TGlobalEnum.BATTLE_TYPE.COMPETE )

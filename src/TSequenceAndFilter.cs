@@ -46,7 +46,7 @@ public class TSequenceAndFilter
     /// Entry point for every screen. iIsChangePage decides whether SortFinish sends the screen back
     /// to its list view or only rebuilds the friend lists.
     /// </summary>
-    public static void SequenceAndFilter(bool iIsChangePage)
+    public static void SequenceAndFilter(bool iIsChangePage = false)
     {
         s_IsChangePage = iIsChangePage;
         Filter();
@@ -450,7 +450,7 @@ public class TSequenceAndFilter
 
                 for (int i = 0; i < TPlayer.Instance.PlayerData.SelectTeam.m_TeamMember.Length; i++)
                 {
-                    if (TPlayer.Instance.PlayerData.SelectTeam.m_TeamMember[i].m_SerialNumber == TGlobalEnum.NULL_NUMBER)
+                    if (TPlayer.Instance.PlayerData.SelectTeam.m_TeamMember[i].m_SerialNumber == -1)
                     {
                         continue;
                     }
@@ -475,254 +475,254 @@ public class TSequenceAndFilter
             {
                 #region 屬性
 
-                if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.FIRE)
+                if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.FIRE)
                 {
                     if (_PropertyList == null)
                     {
                         _PropertyList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.PROPERTY_ICON.FIRE)
+                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.ATTRIBUTE_TYPE.FIRE)
                     {
                         _PropertyList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.WATER)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.WATER)
                 {
                     if (_PropertyList == null)
                     {
                         _PropertyList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.PROPERTY_ICON.WATER)
+                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.ATTRIBUTE_TYPE.WATER)
                     {
                         _PropertyList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.WIND)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.WOOD)
                 {
                     if (_PropertyList == null)
                     {
                         _PropertyList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.PROPERTY_ICON.WIND)
+                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.ATTRIBUTE_TYPE.WOOD)
                     {
                         _PropertyList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.LIGHT)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.LIGHT)
                 {
                     if (_PropertyList == null)
                     {
                         _PropertyList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.PROPERTY_ICON.LIGHT)
+                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.ATTRIBUTE_TYPE.LIGHT)
                     {
                         _PropertyList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.DARK)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.DARK)
                 {
                     if (_PropertyList == null)
                     {
                         _PropertyList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.PROPERTY_ICON.DARK)
+                    if (iMemberList[j].RoleData.Property1 == (int)TGlobalEnum.ATTRIBUTE_TYPE.DARK)
                     {
                         _PropertyList.Add(iMemberList[j]);
                     }
                 }
                 #endregion
                 #region 種族
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_1)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.HUMAN)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.MACHINE)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.HUMAN)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_2)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.ELF)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.MONSTER)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.ELF)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_3)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.BEAST)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.HALFBEAST)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.BEAST)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_4)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.GOD)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.BEAST_PEOPLE)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.GOD)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_5)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.DEVIL)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.ANIMAL)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.DEVIL)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_6)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.DRAGON)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.PEOPLE)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.DRAGON)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_7)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.EXP)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.DEVIL)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.EXP)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_8)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.MONEY)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.FAIRY)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.MOMEY)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_9)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.SKILLUP)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.GOD)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.SKILLUP)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.RACE_10)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.EVOLUTION)
                 {
                     if (_RaceList == null)
                     {
                         _RaceList = new List<TPlayerData.TMember>();
                     }
-                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_ICON.BOSS)
+                    if (iMemberList[j].RoleData.Race == (int)TGlobalEnum.RACE_TYPE.EVOLUTION)
                     {
                         _RaceList.Add(iMemberList[j]);
                     }
                 }
                 #endregion
                 #region 屬性
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.TYPE_1)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.NUMBER_2)
                 {
                     if (_BallTypeList == null)
                     {
                         _BallTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_BALL_PROPERTY.ACTIVE;
+                    int _Property = (int)TGlobalEnum.SYMBOL_TYPE.NUMBER_2;
                     if (iMemberList[j].RoleData.Rune1 == _Property)
                     {
                         _BallTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.TYPE_2)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.NUMBER_4)
                 {
                     if (_BallTypeList == null)
                     {
                         _BallTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_BALL_PROPERTY.RECOVERY;
+                    int _Property = (int)TGlobalEnum.SYMBOL_TYPE.NUMBER_4;
                     if (iMemberList[j].RoleData.Rune1 == _Property)
                     {
                         _BallTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.TYPE_3)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.NUMBER_8)
                 {
                     if (_BallTypeList == null)
                     {
                         _BallTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_BALL_PROPERTY.DARK;
+                    int _Property = (int)TGlobalEnum.SYMBOL_TYPE.NUMBER_8;
                     if (iMemberList[j].RoleData.Rune1 == _Property)
                     {
                         _BallTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.TYPE_4)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.NUMBER_16)
                 {
                     if (_BallTypeList == null)
                     {
                         _BallTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_BALL_PROPERTY.BOMB;
+                    int _Property = (int)TGlobalEnum.SYMBOL_TYPE.NUMBER_16;
                     if (iMemberList[j].RoleData.Rune1 == _Property)
                     {
                         _BallTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.TYPE_5)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.NUMBER_32)
                 {
                     if (_BallTypeList == null)
                     {
                         _BallTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_BALL_PROPERTY.CROSS;
+                    int _Property = (int)TGlobalEnum.SYMBOL_TYPE.NUMBER_32;
                     if (iMemberList[j].RoleData.Rune1 == _Property)
                     {
                         _BallTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.TYPE_6)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.NUMBER_64)
                 {
                     if (_BallTypeList == null)
                     {
                         _BallTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_BALL_PROPERTY.LINE;
+                    int _Property = (int)TGlobalEnum.SYMBOL_TYPE.NUMBER_64;
                     if (iMemberList[j].RoleData.Rune1 == _Property)
                     {
                         _BallTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.TYPE_7)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.NUMBER_128)
                 {
                     if (_BallTypeList == null)
                     {
                         _BallTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_BALL_PROPERTY.SPECIALITY;
+                    int _Property = (int)TGlobalEnum.SYMBOL_TYPE.NUMBER_128;
                     if (iMemberList[j].RoleData.Rune1 == _Property)
                     {
                         _BallTypeList.Add(iMemberList[j]);
@@ -730,37 +730,37 @@ public class TSequenceAndFilter
                 }
                 #endregion
                 #region 行數
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.ATTRIBUTE_1)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.CD_3)
                 {
                     if (_AttackTypeList == null)
                     {
                         _AttackTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_ROUTE_PROPERTY.ONE_ROW;
+                    int _Property = 3;
                     if (iMemberList[j].RoleData.ActionRound == _Property)
                     {
                         _AttackTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.ATTRIBUTE_2)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.CD_6)
                 {
                     if (_AttackTypeList == null)
                     {
                         _AttackTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_ROUTE_PROPERTY.TWO_ROW;
+                    int _Property = 6;
                     if (iMemberList[j].RoleData.ActionRound == _Property)
                     {
                         _AttackTypeList.Add(iMemberList[j]);
                     }
                 }
-                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_SORT_ICON.ATTRIBUTE_3)
+                else if (iFilterList[i] == (int)TGlobalEnum.FILTER_TYPE.CD_9)
                 {
                     if (_AttackTypeList == null)
                     {
                         _AttackTypeList = new List<TPlayerData.TMember>();
                     }
-                    int _Property = (int)TGlobalEnum.ROLE_ROUTE_PROPERTY.THREE_ROW;
+                    int _Property = 9;
                     if (iMemberList[j].RoleData.ActionRound == _Property)
                     {
                         _AttackTypeList.Add(iMemberList[j]);

@@ -69,17 +69,17 @@ public class TSkillActive : TSkillBase
         // A non-numeric TargetParameter2 leaves this at 0, so the target check still runs.
         int.TryParse(m_SkillData.TargetParameter2, out parameter2);
         // 目標對象的第一個參數是 1 則自己是要檢查的目標
-        if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.ROLE)
+        if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.ROLE_SIDE)
 	    {
             RoleTargetCheck(m_SkillData.TargetParameter1, parameter2);	 
-	    }else if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.ENEMY)
+	    }else if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.ENEMY_SIDE)
 	    {
         	EnemyTargetCheck(m_SkillData.TargetParameter1, parameter2);
-	    }else if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.SYMBOL)
+	    }else if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.SYMBOL)
         {
         	SymbolTargetCheck(m_SkillData.TargetParameter1, parameter2);
 
-        }else if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.BOARD)
+        }else if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.EMPTY_BOARD)
 	    {
         	BoardTargetCheck(m_SkillData.TargetParameter1,parameter2);	    
         }
@@ -116,7 +116,7 @@ public class TSkillActive : TSkillBase
     protected override bool IsTargetCondition()
     {
         // 目標條件 
-        if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.ROLE)
+        if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.ROLE_SIDE)
         {
             // 如果是 1 表示需要添加目標條件
             if (m_SkillData.TargetParameter1 == 1)
@@ -124,7 +124,7 @@ public class TSkillActive : TSkillBase
                 return true;
             }
         }
-        else if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.ENEMY)
+        else if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.ENEMY_SIDE)
         {
             // 如果是 1 表示需要添加目標條件
             if (m_SkillData.TargetParameter1 == 1)
@@ -132,7 +132,7 @@ public class TSkillActive : TSkillBase
                 return true;
             }
         }
-        else if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.SYMBOL)
+        else if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.SYMBOL)
         {
             // 如果是 1 表示需要添加目標條件
             if (m_SkillData.TargetParameter1 == 1)
@@ -140,7 +140,7 @@ public class TSkillActive : TSkillBase
                 return true;
             }
         }
-        else if (m_SkillData.TargetType == (int)TGlobalEnum.SKILL_TARGET_TYPE.BOARD)
+        else if (m_SkillData.TargetType == (int)TGlobalEnum.TARGET_TYPE.EMPTY_BOARD)
         {
             // 如果是 1 表示需要添加目標條件
             if (m_SkillData.TargetParameter1 == 1)

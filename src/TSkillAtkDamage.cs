@@ -92,7 +92,7 @@ public class TSkillAtkDamage : TSkillActive
         else if (m_SkillData.SkillParameter1 == 6 || m_SkillData.SkillParameter1 == 0)
         {
             // 現在章節3的第10關會找到旗子怪物BOSS，進入先制攻擊階段無主動技能，在此檢查並執行先制攻擊。
-            if (iTarget.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+            if (iTarget.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
             {
                 TEnemyMonster enemy = m_OwnerRole as TEnemyMonster;
                 if (enemy != null)
@@ -115,7 +115,7 @@ public class TSkillAtkDamage : TSkillActive
         
         // If a friendly role is hit, damage goes to the shared battle HP through TBattle, and the
         // owner's attacker is passed along with it.
-        if (iTarget.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+        if (iTarget.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
 	    {
             TBattle.Instance.Damage(m_OwnerRole, damage);
 		    
@@ -219,7 +219,7 @@ public class TSkillAtkDamage : TSkillActive
         }
 
         // 需求需要改變, 因為玩家怪物的傷害最小不能為 0, 但是敵人是可以為 0
-        if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+        if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
         {
             // A friendly owner always deals at least 1, while an enemy owner may deal 0.
             getValue = Mathf.Max(getValue, 1);
@@ -238,7 +238,7 @@ public class TSkillAtkDamage : TSkillActive
         if (m_SkillData.SkillParameter2 == (int)PARAMETER_TWO.ATK)
         {
             int atk=0;
-            if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+            if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
             {
                 // The ratio is in thousandths and integer division rounds down, e.g. 345 attack at
                 // 1500 gives 517.

@@ -214,11 +214,11 @@ public class TSkillBoard : TSkillActive
             int itemSN = m_SkillData.SkillParameter4;
             TGlobalEnum.NUMBER_TYPE itemNumber = TGlobalEnum.NUMBER_TYPE.MAX;
             // A negative SkillParameter3 leaves the box contents as MAX; values past
-            // NUMBER_IN_THE_BOX_128 are clamped to NUMBER_128.
+            // NUMBER_128 are clamped to NUMBER_128.
             if (itemIndex >= 0)
             {
                 itemNumber = (TGlobalEnum.NUMBER_TYPE)itemIndex;
-                if (itemNumber > TGlobalEnum.NUMBER_TYPE.NUMBER_IN_THE_BOX_128)
+                if (itemNumber > TGlobalEnum.NUMBER_TYPE.NUMBER_128)
                 {
                     itemNumber = TGlobalEnum.NUMBER_TYPE.NUMBER_128;
                 }

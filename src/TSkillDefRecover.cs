@@ -58,7 +58,7 @@ public class TSkillDefRecover : TSkillActive
         TAddSubProperty addSubProperty = new TAddSubProperty(this, TPropertyBase.BUFF_TYPE.RESIDENT); 
         addSubProperty.SetValue(defValue);
      
-        if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+        if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
         {
             TBattle.Instance.BattleRoleData.AddBuff(TGlobalEnum.BATTLE_PROPERTY.DEF, addSubProperty);
             
@@ -79,7 +79,7 @@ public class TSkillDefRecover : TSkillActive
         int recoverValue = 0;
         if (m_SkillData.SkillParameter2 == (int)PARAMETER_ONE_TWO.ATK)
         {
-            if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+            if (m_OwnerRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
             {
                 recoverValue = (int)(m_OwnerRole.BattleRoleData.GetValue( TGlobalEnum.BATTLE_PROPERTY.BASE_ATK) * (m_SkillData.SkillParameter3 / 1000f));
             }else
@@ -94,7 +94,7 @@ public class TSkillDefRecover : TSkillActive
         }
         else if (m_SkillData.SkillParameter2 == (int)PARAMETER_ONE_TWO.HPMAX)
         {
-            if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+            if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
             {
                 // For a friendly target, max HP comes from the shared battle data, not from the
                 // target role.
@@ -107,7 +107,7 @@ public class TSkillDefRecover : TSkillActive
         }
         else if (m_SkillData.SkillParameter2 == (int)PARAMETER_ONE_TWO.HPMAX_FIXED)
         {
-            if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+            if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
             {
                 // This heals up to the given share of max HP, e.g. 1000 max at 800 with 500 HP now
                 // heals 300, and never goes below 0.
@@ -126,7 +126,7 @@ public class TSkillDefRecover : TSkillActive
             TDebug.Warning("狀態技能 ID : " + m_ID+"參數2設定錯誤");
             return;
         }
-        if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.BATTLE_ROLE_SIDE.FIREND)
+        if (iTargetRole.BattleRoleData.e_AttackSide == TGlobalEnum.ATTACK_SIDE.PLAYER)
         {
             TBattle.Instance.RecoverByActiveSkill(recoverValue);
             

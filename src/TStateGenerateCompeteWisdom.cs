@@ -225,7 +225,7 @@ public class TStateGenerateCompeteWisdom : TState
 				T2048.Instance.GenerateElement(TGlobalEnum.NUMBER_TYPE.NUMBER_128, 1, TGlobalEnum.SYMBOL_CATEGORY.NUMBER);
 				T2048.Instance.GenerateElement(TGlobalEnum.NUMBER_TYPE.NUMBER_128, 2, TGlobalEnum.SYMBOL_CATEGORY.NUMBER);
 			}
-			else if (TTutorial3.Instance != null && TTutorial3.Instance.e_Step == TTutorial3.STEP_TYPE.TUTORIAL_0)
+			else if (TTutorial3.Instance != null && TTutorial3.Instance.e_Step == TTutorial3.STEP_TYPE.NONE)
 			{
                 TDebug.Log("TUTORIAL_3 ... FirstGenerate 2");
 

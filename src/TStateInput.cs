@@ -23,7 +23,7 @@ public class TStateInput : TState
 	{
 		if (TPlayer.Instance.PlayerData.m_ToturialType == TGlobalEnum.TUTORIAL_TYPE.TUTORIAL_1)
 		{
-			if (TTutorial1.Instance.e_Step == TTutorial1.STEP_TYPE.TUTORIAL_0)
+			if (TTutorial1.Instance.e_Step == TTutorial1.STEP_TYPE.NONE)
 			{
 				TTutorial1.Instance.DoIt();
 			}
@@ -131,7 +131,7 @@ public class TStateInput : TState
 				// DoIt instead.
 				if (TPlayer.Instance.PlayerData.m_ToturialType == TGlobalEnum.TUTORIAL_TYPE.TUTORIAL_3)
 				{
-					if (TTutorial3.Instance.e_Step == TTutorial3.STEP_TYPE.TUTORIAL_0)
+					if (TTutorial3.Instance.e_Step == TTutorial3.STEP_TYPE.NONE)
 					{
 						TTutorial3.Instance.DoIt();
 						TBattleParameter.s_IsFirstGenerate = true;

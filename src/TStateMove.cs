@@ -64,7 +64,7 @@ public class TStateMove : TState
 		}
 		
 		// Compete mode
-		if( TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NONE )
+		if( TGlobal.s_CompeteModeType != TGlobalEnum.COMPETE_MODE_TYPE.NORMAL )
 		{
 			// Counts every wave entered while a compete mode is active.
 			++TGlobal.s_Compete_Wave;

@@ -15,7 +15,7 @@ public class TStateSkill : TState
 	/// <summary>
 	/// Which member UseSkill is called for when this state is entered.
 	/// </summary>
-	public static TGlobalEnum.MEMBER_TYPE se_Member = TGlobalEnum.MEMBER_TYPE.PLAYER;
+	public static TGlobalEnum.MEMBER_TYPE se_Member = TGlobalEnum.MEMBER_TYPE.MEMBER_ONE;
 	
 	protected float m_Timer;
 	

@@ -8,6 +8,16 @@ using UnityEngine;
 /// </summary>
 public class TStoreItem : MonoBehaviour
 {
+    /// <summary>
+    /// Slot of an item in a pop-up store's item array.
+    /// </summary>
+    public enum POP_TYPE
+    {
+        ONE = 0,
+        TWO,
+        THREE,
+    }
+
     public UILabel m_Price;
 
     public UISprite m_SaleSprite;

@@ -8,7 +8,7 @@ using Fenvelin.Network.T2048;
 /// </summary>
 public class TSubMenu : MonoBehaviour
 {
-    public virtual void FadeIn(System.Action iCallback)
+    public virtual void FadeIn(System.Action iCallback = null)
     {
     }
 

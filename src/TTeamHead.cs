@@ -155,7 +155,7 @@ public class TTeamHead : MonoBehaviour {
         for (int i = 0; i < m_TeamHeadGroup.Length; i++)
         {
             TTeamHeadGroup tempSprite = m_TeamHeadGroup[i];
-            if (tempSprite.e_PosType == TTeamHeadGroup.POS_TYPE.MID)
+            if (tempSprite.e_PosType == TTeamHeadGroup.POS_TYPE.CENTER)
             {
                 tempSprite.SetTeam(TPlayer.Instance.PlayerData.SelectTeamIndex);
                 tempSprite.transform.localPosition = Vector3.zero;

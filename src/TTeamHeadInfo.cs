@@ -28,7 +28,7 @@ public class TTeamHeadInfo : MonoBehaviour
 
         // An empty slot hides the portrait and clears the member, which blocks the long press
         // popup.
-        if (iMember.e_Status == TPlayerData.TMember.STATUS_TYPE.NONE)
+        if (iMember.e_Status == TPlayerData.STATUS_TYPE.NONE)
         {
             m_Head.gameObject.SetActive(false);
             m_MemberData = null;
@@ -99,7 +99,7 @@ public class TTeamHeadInfo : MonoBehaviour
         if (delta.x >= MOVE_RANGE)
         {
             e_Type = STATUS_TYPE.DRAG;
-            if (TTeamHead.Instance.e_Type == TTeamHead.STATUS_TYPE.IDLE)
+            if (TTeamHead.Instance.e_Type == TTeamHead.STATUS_TYPE.NONE)
             {
                 TTeamHead.Instance.Move(TTeamHead.STATUS_TYPE.RIGHT);
             }
@@ -107,7 +107,7 @@ public class TTeamHeadInfo : MonoBehaviour
         else if (delta.x <= -MOVE_RANGE)
         {
             e_Type = STATUS_TYPE.DRAG;
-            if (TTeamHead.Instance.e_Type == TTeamHead.STATUS_TYPE.IDLE)
+            if (TTeamHead.Instance.e_Type == TTeamHead.STATUS_TYPE.NONE)
             {
                 TTeamHead.Instance.Move(TTeamHead.STATUS_TYPE.LEFT);
             }

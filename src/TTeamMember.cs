@@ -96,7 +96,7 @@ public class TTeamMember : MonoBehaviour
         }
 
         // The leader slot of team 0 cannot be removed, so its button is disabled and grey.
-        if (m_TeamIndex == 0 && e_MemberType == TGlobalEnum.MEMBER_TYPE.MEMBER_1)
+        if (m_TeamIndex == 0 && e_MemberType == TGlobalEnum.MEMBER_TYPE.MEMBER_ONE)
         {
             m_RemoveButton.isEnabled = false;
             m_RemoveButtonSprite.color = Color.gray;

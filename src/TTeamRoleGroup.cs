@@ -39,9 +39,9 @@ public class TTeamRoleGroup : MonoBehaviour {
             // once, before any head is moved.
             m_SourcePos = m_MemberHeadSource.transform.localPosition;
 
-            // The saved sort is applied only when it differs from GAME_DEFAULT. GetInt gives 0
-            // when the key is missing, so this applies only if GAME_DEFAULT is 0.
-            if (PlayerPrefs.GetInt("TeamSortType") != (int)SEQUENCE_TYPE.GAME_DEFAULT) {
+            // The saved sort is applied only when it differs from TIME. GetInt gives 0
+            // when the key is missing, so this applies only if TIME is 0.
+            if (PlayerPrefs.GetInt("TeamSortType") != (int)SEQUENCE_TYPE.TIME) {
                 TSequenceAndFilter.se_SequenceType = (SEQUENCE_TYPE)PlayerPrefs.GetInt("TeamSortType");
             }
 

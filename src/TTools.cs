@@ -298,23 +298,23 @@ public class TTools  {
 	public static string RaceToSpriteName(int iRace) {
 		if (iRace == (int)RACE_TYPE.HUMAN)
 			return "Icon_King";
-		else if (iRace == (int)RACE_TYPE.FAERIE)
+		else if (iRace == (int)RACE_TYPE.ELF)
 			return "Icon_Goblin";
 		else if (iRace == (int)RACE_TYPE.BEAST)
 			return "Icon_Beast";
-		else if (iRace == (int)RACE_TYPE.ANGEL)
+		else if (iRace == (int)RACE_TYPE.GOD)
 			return "Icon_Angel";
-		else if (iRace == (int)RACE_TYPE.DEMON)
+		else if (iRace == (int)RACE_TYPE.DEVIL)
 			return "Icon_Evil";
 		else if (iRace == (int)RACE_TYPE.DRAGON)
 			return "Icon_Dragon";   
-		else if (iRace == (int)RACE_TYPE.STRENGTHEN)
+		else if (iRace == (int)RACE_TYPE.EXP)
 			return "Icon_Strengthen";   
-		else if (iRace == (int)RACE_TYPE.SELL)
+		else if (iRace == (int)RACE_TYPE.MOMEY)
 			return "Icon_Sell";   
-		else if (iRace == (int)RACE_TYPE.SKILL)
+		else if (iRace == (int)RACE_TYPE.SKILLUP)
 			return "Icon_Skill";   
-		else if (iRace == (int)RACE_TYPE.MATERIAL)
+		else if (iRace == (int)RACE_TYPE.EVOLUTION)
 			return "Icon_Evolution";   
 		return String.Empty;
 	}
@@ -366,23 +366,23 @@ public class TTools  {
 	public static string RaceToSpriteName2(int iRace) {
 		if (iRace == (int)RACE_TYPE.HUMAN)
 			return "btn_filter_human";
-		else if (iRace == (int)RACE_TYPE.FAERIE)
+		else if (iRace == (int)RACE_TYPE.ELF)
 			return "btn_filter_faerie";
 		else if (iRace == (int)RACE_TYPE.BEAST)
 			return "btn_filter_beast";
-		else if (iRace == (int)RACE_TYPE.ANGEL)
+		else if (iRace == (int)RACE_TYPE.GOD)
 			return "btn_filter_angel";
-		else if (iRace == (int)RACE_TYPE.DEMON)
+		else if (iRace == (int)RACE_TYPE.DEVIL)
 			return "btn_filter_demon";
 		else if (iRace == (int)RACE_TYPE.DRAGON)
 			return "btn_filter_dragon";
-		else if (iRace == (int)RACE_TYPE.STRENGTHEN)
+		else if (iRace == (int)RACE_TYPE.EXP)
 			return "btn_filter_evolution";
-		else if (iRace == (int)RACE_TYPE.SELL)
+		else if (iRace == (int)RACE_TYPE.MOMEY)
 			return "btn_filter_sell";
-		else if (iRace == (int)RACE_TYPE.SKILL)
+		else if (iRace == (int)RACE_TYPE.SKILLUP)
 			return "btn_filter_material";
-		else if (iRace == (int)RACE_TYPE.MATERIAL)
+		else if (iRace == (int)RACE_TYPE.EVOLUTION)
 			return "btn_filter_strengthen";
 
 

@@ -229,7 +229,7 @@ public class TVillage : TSubMenu
 		{
 			m_IsFriendList = true;
 			//如果当前的排序方式为空，默认为最后登陆排序方式
-			if (TSequenceAndFilter.se_SequenceType == TGlobalEnum.SEQUENCE_TYPE.NONE)
+			if (TSequenceAndFilter.se_SequenceType == TGlobalEnum.SEQUENCE_TYPE.TIME)
 			{TSequenceAndFilter.se_SequenceType = TGlobalEnum.SEQUENCE_TYPE.LAST_LOGIN;}
 
 			TSequenceAndFilter.se_Type = TSequenceAndFilter.BAGS_TYPE.VILLAGE_FRIEND_LIST;
@@ -244,7 +244,7 @@ public class TVillage : TSubMenu
 		else if (ieStatus == STATUS_TYPE.FRIEND_CHECK && e_Status == STATUS_TYPE.SOCIAL_CENTER)
 		{
 			m_IsFriendList = false;
-			if (TSequenceAndFilter.se_SequenceType == TGlobalEnum.SEQUENCE_TYPE.NONE)
+			if (TSequenceAndFilter.se_SequenceType == TGlobalEnum.SEQUENCE_TYPE.TIME)
 			{TSequenceAndFilter.se_SequenceType = TGlobalEnum.SEQUENCE_TYPE.LAST_LOGIN;}
 			TSequenceAndFilter.se_Type = TSequenceAndFilter.BAGS_TYPE.VILLAGE_FRIEND_CHECK;
 

@@ -14,6 +14,7 @@ public class TVillageFunction : MonoBehaviour
         STORE,
         GUILD,
         EVENT,
+        BATTLE,
         MAX
     }
 

@@ -9,7 +9,7 @@ namespace Fenvelin.Network.T2048
         /// 0 means roll the first gacha; 1 means pick a role directly, and only then is the role ID
         /// added.
         /// </summary>
-        public TCSend_FirstGacha(bool iIsGacha, string iRoleID)
+        public TCSend_FirstGacha(bool iIsGacha, string iRoleID = null)
         {
             if (iIsGacha)
             {
