@@ -109,6 +109,11 @@ namespace UnityEngine
             Scene.ScheduleDestroy(obj, t);
         }
 
+        public static void DestroyObject(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
         public static void DestroyImmediate(Object obj)
         {
             DestroyImmediate(obj, false);
