@@ -180,7 +180,7 @@ public class TBackbagUI : TSubMenu
 			(
 				TLocalizationSystem.Instance.GetText("SELL_BUTTON"),
 				TLocalizationSystem.Instance.GetText("SELL_MEMBER_RETURN") + TSSend_SellMember.s_GetCoins,
-				TLocalizationSystem.Instance.GetText("CHECK_BUTTON")
+				TLocalizationSystem.Instance.GetText("CHECK_BUTTON"), TWarningUIButton.BUTTON_TYPE.NONE
 			);		
 		}		
 	}

@@ -1,0 +1,90 @@
+// The game's host: the first scene, made by code as the Unity scene would hold it — TSystem with its children, and the managers the start-up flow reaches through their Instance.
+using System;
+using UnityEngine;
+
+namespace T2048Host
+{
+    public static class FirstScene
+    {
+        // Engine settings first, then the managers (awake in this order, TGameInitial last), then
+        // TSystem, which starts the module system and the first module.
+        public static void Build(HostSettings settings)
+        {
+            if (settings.ResourcesPath != null)
+            {
+                Resources.RootPath = settings.ResourcesPath;
+            }
+            if (settings.PersistentDataPath != null)
+            {
+                Application.persistentDataPath = settings.PersistentDataPath;
+            }
+            if (settings.DeviceId != null)
+            {
+                SystemInfo.deviceUniqueIdentifier = settings.DeviceId;
+            }
+            Application.version = settings.Version;
+
+            GameObject managers = new GameObject("Managers");
+            managers.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(managers);
+
+            TConnectServer connect = managers.AddComponent<TConnectServer>();
+            connect.m_GameName = settings.GameName;
+            connect.m_CoreName = settings.GameName;
+            connect.m_IsConnectToPortal = false;
+
+            TBOManager bo = managers.AddComponent<TBOManager>();
+            bo.m_BO_Release_URL = settings.BackOfficeUrl;
+            bo.m_BO_Test_URL = settings.BackOfficeUrl;
+            bo.m_BO_PHP = string.Empty;
+            bo.m_GameName = settings.GameName;
+            bo.m_PublishCode = settings.PublishCode;
+            bo.m_Img_URL = settings.BackOfficeUrl.TrimEnd('/') + "/img/";
+
+            TDownloadManager download = managers.AddComponent<TDownloadManager>();
+            download.m_ListFilename = "filelist.xml";
+            download.m_LocalizationListFileName = "localizationlist.xml";
+
+            TSavedDataManager saved = managers.AddComponent<TSavedDataManager>();
+            saved.m_Filename = "SavedData.xml";
+
+            TAudioManager audio = managers.AddComponent<TAudioManager>();
+            GameObject audioData = new GameObject("AudioData");
+            audioData.transform.parent = managers.transform;
+            for (int i = 0; i < (int)TGlobalEnum.SOUND_TYPE.MAX; i++)
+            {
+                new GameObject(((TGlobalEnum.SOUND_TYPE)i).ToString()).transform.parent = audioData.transform;
+            }
+
+            managers.AddComponent<TAds>();
+            managers.AddComponent<TBattleTimeMachine>();
+            TFormula formula = managers.AddComponent<TFormula>();
+            formula.m_NumberType = TGlobalEnum.NUMBER_TYPE.NUMBER_256;
+            managers.AddComponent<TMaskUI>();
+            managers.AddComponent<TGameInitial>();
+
+            GameObject system = new GameObject("TSystem");
+            system.SetActive(false);
+            GameObject systemUI = new GameObject("SystemUI");
+            systemUI.transform.parent = system.transform;
+            systemUI.AddComponent<Camera>();
+            systemUI.AddComponent<UICamera>();
+            GameObject gameUI = new GameObject("GameUISystem");
+            gameUI.transform.parent = system.transform;
+            gameUI.AddComponent<TGameUISystem>();
+
+            TSystem tsystem = system.AddComponent<TSystem>();
+            tsystem.m_FirstModuleID = settings.FirstModule;
+            tsystem.m_VersionCode = settings.Version;
+            tsystem.m_TargetResolution = new Vector2(Screen.width, Screen.height);
+            tsystem.m_TargetFPS = 30;
+            tsystem.m_iOSExamineCode = string.Empty;
+            tsystem.m_iOSExamineServerIP = string.Empty;
+            tsystem.m_iOSExamineFileServerIP = string.Empty;
+
+            managers.SetActive(true);
+            system.SetActive(true);
+            Debug.Log("[T2048Host] first scene made: back office " + bo.FinalURL + ", game " + settings.GameName + ", version " + settings.Version);
+        }
+    }
+}

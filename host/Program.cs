@@ -1,0 +1,54 @@
+// The game's host: the engine's part only. Makes the first scene's objects by code with the values an inspector would set (from environment settings), then runs the engine stand-in's frame loop.
+using System;
+using System.Threading;
+using UnityEngine;
+
+namespace T2048Host
+{
+    public sealed class HostSettings
+    {
+        public string BackOfficeUrl = Text("T2048_BO_URL", "http://127.0.0.1:18480/");
+        public string GameName = Text("T2048_GAME_NAME", "T2048");
+        public string PublishCode = Text("T2048_PUBLISH_CODE", "TWN");
+        public string Version = Text("T2048_VERSION", "1.0.0");
+        public string ResourcesPath = Text("T2048_RESOURCES", null);
+        public string PersistentDataPath = Text("T2048_DATA_PATH", null);
+        public string DeviceId = Text("T2048_DEVICE_ID", null);
+        public int FirstModule = Int("T2048_FIRST_MODULE", (int)TGlobalEnum.MODULE_TYPE.TRONPYLOGO);
+        public int MaxFrames = Int("T2048_MAX_FRAMES", int.MaxValue);
+        public float MaxSeconds = Int("T2048_MAX_SECONDS", 0);
+
+        private static string Text(string name, string fallback)
+        {
+            string value = Environment.GetEnvironmentVariable(name);
+            return string.IsNullOrEmpty(value) ? fallback : value;
+        }
+
+        private static int Int(string name, int fallback)
+        {
+            int value;
+            return int.TryParse(Environment.GetEnvironmentVariable(name), out value) ? value : fallback;
+        }
+    }
+
+    public static class Program
+    {
+        public const float FRAME_TIME = 1f / 30f;
+
+        public static int Main(string[] args)
+        {
+            HostSettings settings = new HostSettings();
+            bool stopped = false;
+            Console.CancelKeyPress += (sender, e) =>
+            {
+                e.Cancel = true;
+                stopped = true;
+            };
+            FirstScene.Build(settings);
+            Func<bool> until = () => stopped || settings.MaxSeconds > 0 && Time.realtimeSinceStartup >= settings.MaxSeconds;
+            EngineLoop.Run(until, FRAME_TIME, settings.MaxFrames, realTime: true);
+            Debug.Log("[T2048Host] stopped after " + Time.frameCount + " frames");
+            return 0;
+        }
+    }
+}
