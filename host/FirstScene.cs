@@ -57,6 +57,7 @@ namespace T2048Host
             }
 
             managers.AddComponent<TAds>();
+            managers.AddComponent<TInAppPurchase>();
             managers.AddComponent<TBattleTimeMachine>();
             TFormula formula = managers.AddComponent<TFormula>();
             formula.m_NumberType = TGlobalEnum.NUMBER_TYPE.NUMBER_256;
