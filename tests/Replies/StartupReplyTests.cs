@@ -3,11 +3,6 @@
 // that plays the server, and its client dispatches each reply through TSActionManager.DoAction.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using Fenvelin.Network;
 using Fenvelin.Network.T2048;
 using Fenvelin.Network.Tests;
@@ -17,102 +12,24 @@ using Xunit;
 namespace Replies.Tests
 {
     [Collection("Fenvelin.Network")]
-    public class StartupReplyTests : IDisposable
+    public class StartupReplyTests : GameServerPeer
     {
-        private readonly TcpListener m_Listener;
-        private Socket m_Peer;
-        private readonly List<byte> m_Received = new List<byte>();
-
+        // TPlayer stays one instance: two of them finalized throw in TPlayer's finalizer.
         public StartupReplyTests()
-        {
-            EngineLoop.Reset();
-            EngineLoop.RethrowExceptions = true;
-            // TPlayer stays one instance: two of them finalized throw in TPlayer's finalizer.
-            TGameManager.Release();
-            UnityEngine.Resources.RootPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "Resources"));
-
-            int port = NetTestSetup.NextPort();
-            m_Listener = new TcpListener(IPAddress.Parse(NetTestSetup.IP), port);
-            m_Listener.Start();
-
-            // The game's connection, set up as the inspector sets it and started as TGameManager.ConnectToServer does.
-            TConnectServer connect = new GameObject("TConnectServer").AddComponent<TConnectServer>();
-            connect.m_IsConnectToPortal = false;
-            connect.m_GameName = "T2048";
-            connect.m_IP = NetTestSetup.IP;
-            connect.m_Port = port;
-            connect.ConnectToServer(TGameManager.Instance.ConnectCB, "xml/T2048Action");
-            Frames(() => TGameManager.Instance.InitialType == TGlobalEnum.GAME_INITIAL_TYPE.CONNECT_SERVER_OK);
-            m_Peer = m_Listener.AcceptSocket();
-        }
-
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-            m_Peer?.Close();
-            m_Listener.Stop();
-            TGameManager.Release();
-        }
-
-        private static string SourceFile([CallerFilePath] string path = "")
-        {
-            return path;
-        }
-
-        // Runs frames (with a little wall time for the socket) until done() holds.
-        private static void Frames(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!done())
+            : base((connect, port) =>
             {
-                Assert.True(DateTime.Now < end, "timed out");
-                EngineLoop.Step(0.1f);
-                Thread.Sleep(2);
-            }
+                TGameManager.Release();
+                // Started as TGameManager.ConnectToServer does.
+                connect.ConnectToServer(TGameManager.Instance.ConnectCB, "xml/T2048Action");
+                Frames(() => TGameManager.Instance.InitialType == TGlobalEnum.GAME_INITIAL_TYPE.CONNECT_SERVER_OK);
+            })
+        {
         }
 
-        // The next game action the client sent (keep-alives skipped), checked to be the named one.
-        private TSMessage Receive(string name)
+        public override void Dispose()
         {
-            byte[] buffer = new byte[65536];
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (true)
-            {
-                if (m_Received.Count >= 4 && m_Received.Count >= TSMessage.GetPacketSize(m_Received.ToArray(), 0))
-                {
-                    int size = TSMessage.GetPacketSize(m_Received.ToArray(), 0);
-                    TSMessage msg = TSMessage.Decode(m_Received.ToArray(), 0, size);
-                    m_Received.RemoveRange(0, size);
-                    if (msg.GetAction() != 65000)
-                    {
-                        Assert.Equal(TConnectServer.Instance.ActionDic[name], msg.GetAction());
-                        return msg;
-                    }
-                    continue;
-                }
-                Assert.True(DateTime.Now < end, "timed out waiting for " + name);
-                EngineLoop.Step(0.1f);
-                Thread.Sleep(2);
-                while (m_Peer.Available > 0)
-                {
-                    int n = m_Peer.Receive(buffer);
-                    for (int i = 0; i < n; i++) m_Received.Add(buffer[i]);
-                }
-            }
-        }
-
-        private void Send(TSMessage msg)
-        {
-            m_Peer.Send(TSMessage.Encode(msg));
-        }
-
-        private static TSMessage Reply(string name, byte[] bytes, int[] ints, string[] strings)
-        {
-            TSMessage msg = new TSMessage(name);
-            foreach (byte b in bytes) msg.AddByte(b);
-            foreach (int i in ints) msg.AddInt(i);
-            foreach (string s in strings) msg.AddString(s);
-            return msg;
+            base.Dispose();
+            TGameManager.Release();
         }
 
         [Fact]
@@ -121,7 +38,7 @@ namespace Replies.Tests
             TGameManager.Instance.Login();
             Assert.Equal(TGlobal.s_UDID, Receive("TCSend_Login").GetString(0));
 
-            Send(Reply("TSSend_Login", new byte[] { (byte)TGlobalEnum.LOGIN_TYPE.NO_ACCUNT, (byte)TGlobalEnum.ACCUNT_TYPE.NONE }, new int[0], new[] { "P-NEW" }));
+            Send("TSSend_Login", new byte[] { (byte)TGlobalEnum.LOGIN_TYPE.NO_ACCUNT, (byte)TGlobalEnum.ACCUNT_TYPE.NONE }, new int[0], new[] { "P-NEW" });
             Frames(() => TGameManager.Instance.InitialType == TGlobalEnum.GAME_INITIAL_TYPE.LOGIN_OK);
             Assert.Equal(TGlobalEnum.ACCUNT_TYPE.NONE, TPlayer.e_AccuntType);
 
@@ -132,7 +49,7 @@ namespace Replies.Tests
             Assert.Equal((byte)TGlobalEnum.ACCUNT_TYPE.NORMAL, create.GetByte(0));
             Assert.Equal("P-NEW", create.GetString(2));
 
-            Send(Reply("TSSend_CreateAccunt", new byte[0], new int[0], new string[0]));
+            Send("TSSend_CreateAccunt", new byte[0], new int[0], new string[0]);
             Frames(() => TGameManager.Instance.InitialType == TGlobalEnum.GAME_INITIAL_TYPE.CREATE_ACCUNT_OK);
         }
 
@@ -142,7 +59,7 @@ namespace Replies.Tests
             TGameManager.Instance.Login();
             Receive("TCSend_Login");
 
-            Send(Reply("TSSend_Login", new byte[] { (byte)TGlobalEnum.LOGIN_TYPE.LOGIN_OK, (byte)TGlobalEnum.ACCUNT_TYPE.FACEBOOK_ACCUNT }, new int[0], new[] { "P-7" }));
+            Send("TSSend_Login", new byte[] { (byte)TGlobalEnum.LOGIN_TYPE.LOGIN_OK, (byte)TGlobalEnum.ACCUNT_TYPE.FACEBOOK_ACCUNT }, new int[0], new[] { "P-7" });
             Frames(() => TGameManager.Instance.InitialType == TGlobalEnum.GAME_INITIAL_TYPE.LOGIN_OK);
             Assert.Equal(TGlobalEnum.LOGIN_TYPE.LOGIN_OK, TPlayer.e_LoginType);
             Assert.Equal(TGlobalEnum.ACCUNT_TYPE.FACEBOOK_ACCUNT, TPlayer.e_AccuntType);
@@ -160,7 +77,7 @@ namespace Replies.Tests
             Assert.Equal("P-7", Receive("TCSend_RequestSynchronizePlayerData").GetString(0));
 
             int[] ints = { 12, 3400, 60, 45, 210, (int)TGlobalEnum.TUTORIAL_TYPE.FINISH, 5000, 77, 120, 30, 15, 2, 1, 9, 41, 3, 4, 50, 1 };
-            Send(Reply("TSSend_SynchronizePlayerData", new byte[0], ints, new[] { "Rune Team", "AB12", "638000000000000000", "638000003000000000", "638000001000000000" }));
+            Send("TSSend_SynchronizePlayerData", new byte[0], ints, new[] { "Rune Team", "AB12", "638000000000000000", "638000003000000000", "638000001000000000" });
             Frames(() => TGameManager.Instance.e_SynDataType.Has(TGameManager.SYN_DATA_TYPE.PLAYER));
 
             TPlayerData data = TPlayer.Instance.PlayerData;
@@ -186,7 +103,7 @@ namespace Replies.Tests
             // Two mails: the first with two rewards, the second with none.
             int[] ints = { 2, (int)TGlobalEnum.MAIL_TYPE.SYSTEM_REWARD, 7, 2, 1, 1, 300, 4, 0, 0, (int)TGlobalEnum.MAIL_TYPE.SYSTEM_MSG, 30, 0 };
             string[] strings = { "M1", "Gift", "For you", "638000000000000000", "", "R001", "M2", "News", "Hello", "638000000100000000" };
-            Send(Reply("TSSend_SynchronizeMailData", new byte[0], ints, strings));
+            Send("TSSend_SynchronizeMailData", new byte[0], ints, strings);
             Frames(() => TSSend_SynchronizeMailData.s_IsSynchronized);
 
             List<TPlayerData.TMailInfo> mails = TPlayer.Instance.PlayerData.m_MailList;
