@@ -1,5 +1,7 @@
 // Stand-in game server's action classes: each TCSend_ the game sends and each TSSend_ it answers with, named as the action list
 // (Resources/xml/T2048Action.xml) names them, in Fenvelin.Network.T2048 where TSActionManager looks for them (GAMENAME "T2048").
+// Compiled in the servers program only (T2048_GAME_SERVER, set by Servers.csproj): the game's own assembly has classes of the same names.
+#if T2048_GAME_SERVER
 using System;
 using Fenvelin.Network;
 using T2048Servers.Game;
@@ -184,3 +186,4 @@ namespace Fenvelin.Network.T2048
     public sealed class TSSend_SynchronizeTeamData : Reply { }
     public sealed class TSSend_SynchronizeTeamMemberData : Reply { }
 }
+#endif
