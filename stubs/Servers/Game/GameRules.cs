@@ -1,5 +1,6 @@
 // Stand-in game server's answers: one handler per TCSend_ request, which stores what the request carries in the player store and
-// sends the TSSend_ replies the game waits for, laid out as each TSSend_ file of the game lists its fields.
+// sends the TSSend_ replies the game waits for, laid out as each TSSend_ file of the game lists its fields. It holds no game rules:
+// where a reply needs what only a server decides, it is read plainly from the game's own data tables.
 // Compiled in the servers program only (T2048_GAME_SERVER, set by Servers.csproj): the game's own assembly has classes of the same names.
 #if T2048_GAME_SERVER
 using System;
@@ -18,15 +19,9 @@ namespace T2048Servers.Game
         private const int STAGE_NEW = 1, STAGE_CLEAR = 3;
         private const int FRIEND_ADVENTURER = 1, FRIEND_FRIEND = 2;
         private const int BATTLE_ACTIVITY = 1, BATTLE_HARD = 3;
-        private const int RETURN_NONE = 0, RETURN_SUCCESS = 1, RETURN_ITSELF = 4;
-        private const int REWARD_MONEY = 1, REWARD_ROLE = 2;
-        private const int UPGRADE_EXP = 1, UPGRADE_FEED = 2, UPGRADE_SELL = 3;
-        private const int SYSMAIL_ROLE = 4;
-        // The game's own power-up constants (TFenvelinCloudData).
-        private const int POWERUP_NEED_COST_FACTOR = 100;
-        private const float POWERUP_SAME_PROPERTY_BONUS = 1.5f;
+        private const int INVITE_NEW_GET = 0, INVITE_NO_CODE = 2;
+        private const int UPGRADE_EXP = 1;
         private const int MARQUEE_KEEP = 10;
-        private static readonly TimeSpan ENERGY_RECOVER = TimeSpan.FromMinutes(5);
 
         // The order of TPlayer.TutorialNextStep: the step after the one the game says it finished.
         private static readonly Dictionary<int, int> s_NextTutorial = new Dictionary<int, int>
@@ -96,8 +91,8 @@ namespace T2048Servers.Game
                 { "TCSend_RequestBattleResult", BattleResult },
                 { "TCSend_BattleFail", (r, c) => c.Player.Battle = null },
                 { "TCSend_BattleExit", (r, c) => c.Player.Battle = null },
-                { "TCSend_RecoverEnergy", RecoverEnergy },
-                { "TCSend_StoryStage", StoryStage },
+                { "TCSend_RecoverEnergy", (r, c) => c.Send(new TSSend_RecoverEnergy().I(c.Player.Energy).S(c.Player.EnergyUseTime).S(c.Player.EnergyRecoverTime)
+                    .S(DateTime.Now.Ticks)) },
                 { "TCSend_InviteFriendByID", InviteFriend },
                 { "TCSend_InviteFriend", InviteFriend },
                 { "TCSend_AcceptInviteFriend", AcceptInviteFriend },
@@ -109,25 +104,23 @@ namespace T2048Servers.Game
                 { "TCSend_RankPointExchange", RankPointExchange },
                 { "TCSend_AccountTransferSet", AccountTransferSet },
                 { "TCSend_AccountTransferChange", AccountTransferChange },
-                { "TCSend_BuyGem", BuyGem },
+                { "TCSend_BuyGem", (r, c) => c.Send(new TSSend_BuyGemFail()) },
                 { "TCSend_AssistRequest", AssistRequest },
                 { "TCSend_AssistList", AssistList },
                 { "TCSend_Assist", Assist },
                 { "TCSend_AssistCheck", (r, c) => SendAssistCheck(c) },
                 { "TCSend_AssistUse", AssistUse },
-                { "TCSend_DebugAddCoinGem", DebugAddCoinGem },
-                { "TCSend_DebugAddNewRole", DebugAddNewRole },
-                { "TCSend_DebugOpenAllLevel", DebugOpenAllLevel },
-                { "TCSend_DebugSetRoleLevel", DebugSetRoleLevel },
             };
         }
 
-        // Requests with nothing to store or answer here: they pass without a reply (the game waits for none).
+        // Requests with nothing to store or answer here: they pass without a reply (the game waits for none; the game's own code never
+        // sends the debug commands or TCSend_StoryStage).
         private static bool IsQuiet(string action)
         {
             return action == "TCSend_RebuildBattle" || action == "TCSend_BattleContinue" || action == "TCSend_AddBags" || action == "TCSend_AddFrindSlot"
                 || action == "TCSend_BuyCoin" || action == "TCSend_EnergyRecover" || action == "TCSend_Ads" || action == "TCSend_AdsGameOver"
-                || action == "TCSend_KickOut" || action == "TCSend_RemoteReboot";
+                || action == "TCSend_KickOut" || action == "TCSend_RemoteReboot" || action == "TCSend_StoryStage"
+                || action.StartsWith("TCSend_Debug", StringComparison.Ordinal);
         }
 
         public static void Handle(string action, Request request, TSClient session)
@@ -412,55 +405,6 @@ namespace T2048Servers.Game
             c.Send(reply);
         }
 
-        // The mail's rewards as the game sends them back: money (P1 1 gems, 2 coins; P2 amount) and roles (P3 role ID, P2 count).
-        private static void CheckMail(Request r, Context c)
-        {
-            Player p = c.Player;
-            r.S();
-            string mailID = r.S();
-            r.B();
-            r.S();
-            r.S();
-            r.S();
-            r.I();
-            int count = r.I();
-            List<Member> roles = new List<Member>();
-            Mail mail = p.Mails.FirstOrDefault(m => m.ID == mailID);
-            for (int i = 0; i < count; i++)
-            {
-                int type = r.I();
-                int p1 = r.I();
-                int p2 = r.I();
-                string p3 = r.S();
-                if (mail == null)
-                {
-                    continue;
-                }
-                if (type == REWARD_MONEY && p1 == 1)
-                {
-                    p.Gems += p2;
-                }
-                else if (type == REWARD_MONEY && p1 == 2)
-                {
-                    p.Coins += p2;
-                }
-                else if (type == REWARD_ROLE && Tables.Find("role", "DataID", p3) != null)
-                {
-                    for (int n = 0; n < Math.Max(p2, 1); n++)
-                    {
-                        bool isNew;
-                        roles.Add(p.AddMember(p3, 0, out isNew));
-                    }
-                }
-            }
-            if (mail != null)
-            {
-                p.Mails.Remove(mail);
-            }
-            SendNewMembers(c, roles);
-            c.Send(new TSSend_CheckMail().I(p.Gems).I(p.Coins).I(p.FriendPoint).I(p.Energy).I(p.MonsterLimit).I(p.FriendLimit));
-        }
-
         // The game's TSSend_AddNewTeamMember hands its four ints per role to TPlayer.AddMember as exp, serial number,
         // status and skill level, in that order; they are sent so.
         private static void SendNewMembers(Context c, List<Member> members)
@@ -509,7 +453,7 @@ namespace T2048Servers.Game
             }
         }
 
-        // ---- roles, team, gacha ----
+        // ---- create role, first gacha ----
 
         private static void CreateRole(Request r, Context c)
         {
@@ -560,32 +504,25 @@ namespace T2048Servers.Game
             c.Send(new TSSend_FirstGacha().B(1).I(0));
         }
 
-        private static void Gacha(Request r, Context c)
+        // ---- gameplay: each request stored as it comes, answered from the store ----
+
+        // The claimed mail leaves the store; the reply carries the player's totals as the store holds them (nothing is credited here).
+        private static void CheckMail(Request r, Context c)
         {
             Player p = c.Player;
+            r.S();
+            string mailID = r.S();
+            p.Mails.RemoveAll(m => m.ID == mailID);
+            c.Send(new TSSend_CheckMail().I(p.Gems).I(p.Coins).I(p.FriendPoint).I(p.Energy).I(p.MonsterLimit).I(p.FriendLimit));
+        }
+
+        // Gacha type, count: each draw is a role of the role table (Draw); nothing is charged here.
+        private static void Gacha(Request r, Context c)
+        {
             r.B();
-            int count = Math.Max(r.B(), 1);
-            List<Member> drawn = new List<Member>();
-            List<bool> fresh = new List<bool>();
-            for (int i = 0; i < count; i++)
-            {
-                string roleID = Draw();
-                if (roleID.Length == 0)
-                {
-                    break;
-                }
-                bool isNew;
-                drawn.Add(p.AddMember(roleID, 0, out isNew));
-                fresh.Add(isNew);
-            }
-            SendNewMembers(c, drawn);
-            Reply reply = new TSSend_Gacha().I(drawn.Count);
-            for (int i = 0; i < drawn.Count; i++)
-            {
-                reply.I(drawn[i].Exp).B(fresh[i] ? 1 : 0).S(drawn[i].RoleID);
-            }
-            c.Send(reply);
-            AddRecent(Store.RecentGacha, Tuple.Create(p.Name, drawn.Select(m => RoleName(m.RoleID)).ToList()));
+            List<string> roles = Enumerable.Range(0, Math.Max(r.B(), 1)).Select(i => Draw()).Where(id => id.Length > 0).ToList();
+            c.Send(Give(c, new TSSend_Gacha(), roles));
+            AddRecent(Store.RecentGacha, Tuple.Create(c.Player.Name, roles.Select(RoleName).ToList()));
         }
 
         private static void TeamEdit(Request r, Context c)
@@ -612,61 +549,32 @@ namespace T2048Servers.Game
             }
         }
 
-        // Coins from the SELL row of each role's upgrade table at its level.
+        // The sold members leave; no coins are worked out here.
         private static void SellMember(Request r, Context c)
         {
             Player p = c.Player;
             int count = r.B();
-            List<int> sns = new List<int>();
-            int got = 0;
-            for (int i = 0; i < count; i++)
-            {
-                Member m = p.Find(r.I());
-                if (m != null)
-                {
-                    sns.Add(m.SN);
-                    got += UpgradeValue(m.RoleID, UPGRADE_SELL, Level(m.RoleID, m.Exp));
-                }
-            }
-            p.RemoveMembers(sns);
-            p.Coins += got;
-            c.Send(new TSSend_SellMember().I(got).I(p.Coins));
+            p.RemoveMembers(Enumerable.Range(0, count).Select(i => r.I()).ToList());
+            c.Send(new TSSend_SellMember().I(0).I(p.Coins));
         }
 
-        // Exp from the FEED row of each material at its level (same property: the game's bonus), cost as the game shows it.
+        // The fed members leave; the strengthened member keeps the values the store holds (no exp or cost is worked out here).
         private static void PowerUp(Request r, Context c)
         {
             Player p = c.Player;
             Member target = p.Find(r.I());
             int count = r.B();
-            List<Member> feed = new List<Member>();
-            for (int i = 0; i < count; i++)
-            {
-                Member m = p.Find(r.I());
-                if (m != null && m != target)
-                {
-                    feed.Add(m);
-                }
-            }
+            List<int> fed = Enumerable.Range(0, count).Select(i => r.I()).ToList();
             if (target == null)
             {
                 return;
             }
-            string property = RoleField(target.RoleID, "Property1");
-            int exp = 0;
-            foreach (Member m in feed)
-            {
-                int add = UpgradeValue(m.RoleID, UPGRADE_FEED, Level(m.RoleID, m.Exp));
-                exp += RoleField(m.RoleID, "Property1") == property ? (int)(add * POWERUP_SAME_PROPERTY_BONUS) : add;
-            }
-            int cost = Level(target.RoleID, target.Exp) * POWERUP_NEED_COST_FACTOR * feed.Count;
-            p.RemoveMembers(feed.Select(m => m.SN));
-            target.Exp += exp;
-            p.Coins = Math.Max(p.Coins - cost, 0);
+            fed.Remove(target.SN);
+            p.RemoveMembers(fed);
             c.Send(new TSSend_PowerUp().I(target.SN).I(target.Exp).I(target.SkillLevel).I(p.Coins).B(0).B(0));
         }
 
-        // The role's evolution row: its coin spend and one member of each material role; the member becomes EvolutionRole1.
+        // The member becomes the role its role row names as EvolutionRole1 ("0": none), as the game shows it; nothing is used up or paid.
         private static void Evolution(Request r, Context c)
         {
             Player p = c.Player;
@@ -675,23 +583,9 @@ namespace T2048Servers.Game
             {
                 return;
             }
-            Row evolution = Tables.Find("evolution", "EvolutionID", RoleField(target.RoleID, "EvolutionID1"));
-            List<int> used = new List<int>();
-            if (evolution != null)
-            {
-                for (int i = 1; i <= 5; i++)
-                {
-                    string material = evolution["RoleID" + i];
-                    Member m = material.Length == 0 ? null : p.Members.FirstOrDefault(x => x.RoleID == material && x != target && !used.Contains(x.SN));
-                    if (m != null)
-                    {
-                        used.Add(m.SN);
-                    }
-                }
-                p.Coins = Math.Max(p.Coins - evolution.Int("Spend"), 0);
-            }
-            string next = RoleField(target.RoleID, "EvolutionRole1");
-            if (next.Length > 0)
+            Row role = Tables.Find("role", "DataID", target.RoleID);
+            string next = role != null ? role["EvolutionRole1"] : string.Empty;
+            if (next.Length > 0 && next != "0")
             {
                 target.RoleID = next;
                 if (!p.RoleRecord.Contains(next))
@@ -699,66 +593,46 @@ namespace T2048Servers.Game
                     p.RoleRecord.Add(next);
                 }
             }
-            p.RemoveMembers(used);
-            Reply reply = new TSSend_Evolution().I(target.SN).I(p.Coins).I(used.Count);
-            used.ForEach(sn => reply.I(sn));
-            c.Send(reply);
+            c.Send(new TSSend_Evolution().I(target.SN).I(p.Coins).I(0));
         }
 
         // ---- battle ----
 
-        private static Row StageRow(int battleType, string island, int number)
+        private static string StageTable(int battleType)
         {
-            string first = battleType == BATTLE_HARD ? "hardstage" : battleType == BATTLE_ACTIVITY ? "specialstage" : "normalstage";
-            foreach (string table in new[] { first, "normalstage", "specialstage", "hardstage" })
-            {
-                Row row = Tables.Rows(table).FirstOrDefault(x => x["IslandID"] == island && x.Int("StageNumber") == number);
-                if (row != null)
-                {
-                    return row;
-                }
-            }
-            return null;
+            return battleType == BATTLE_HARD ? "hardstage" : battleType == BATTLE_ACTIVITY ? "specialstage" : "normalstage";
         }
 
-        // The stage's row gives the drops, cost and monster group; each group row is a wave of up to eight monsters.
+        // The stage's row (in its battle type's table) and its monster group's rows, one wave each; a monster whose group row names a
+        // drop table carries the stage's drop role. The energy stays as the store holds it.
         private static void BattleLevel(Request r, Context c)
         {
             Player p = c.Player;
             int battleType = r.B();
             int number = r.I();
-            r.B();
-            r.B();
             r.S();
             string island = r.S();
-            Row stage = StageRow(battleType, island, number);
             Battle battle = new Battle { SN = p.NextBattleSN++, Type = battleType, Stage = number, Island = island };
-            string group = string.Empty;
-            string dropMonster = string.Empty;
-            if (stage != null)
-            {
-                battle.Coin = stage.Int("DropCoin");
-                battle.Exp = stage.Int("DropExp");
-                battle.Diamond = stage.Int("DropDiamond");
-                group = stage["MonsterGroupID"];
-                dropMonster = stage["DropMonster"];
-                UseEnergy(p, stage.Int("Stamina"));
-            }
+            Row stage = Tables.Rows(StageTable(battleType)).FirstOrDefault(x => x["IslandID"] == island && x.Int("StageNumber") == number);
+            string group = stage?["MonsterGroupID"] ?? string.Empty;
+            string dropRole = stage?["DropMonster"] ?? string.Empty;
+            battle.Coin = stage?.Int("DropCoin") ?? 0;
+            battle.Exp = stage?.Int("DropExp") ?? 0;
             List<Row> waves = Tables.Rows("monstergroup").Where(x => x["GroupID"] == group).OrderBy(x => x.Int("Wave")).ToList();
-            Reply reply = new TSSend_BattleLevel().I(battle.SN).I(number).I(battle.Coin).I(battle.Exp).I(battle.Diamond).I(p.Energy).I(waves.Count)
-                .S(island).S(group).S(dropMonster).S(p.EnergyUseTime).S(p.EnergyRecoverTime).S(DateTime.Now.Ticks);
+            Reply reply = new TSSend_BattleLevel().I(battle.SN).I(number).I(battle.Coin).I(battle.Exp).I(stage?.Int("DropDiamond") ?? 0).I(p.Energy)
+                .I(waves.Count).S(island).S(group).S(dropRole).S(p.EnergyUseTime).S(p.EnergyRecoverTime).S(DateTime.Now.Ticks);
             foreach (Row wave in waves)
             {
-                List<int> slots = Enumerable.Range(1, 8).Where(i => wave["Monster" + i + "ID"].Length > 0 && wave["Monster" + i + "ID"] != "0").ToList();
-                reply.I(slots.Count);
+                List<int> slots = Enumerable.Range(1, 99).TakeWhile(i => wave["Monster" + i + "ID"].Length > 0)
+                    .Where(i => wave["Monster" + i + "ID"] != "0").ToList();
                 List<string> drops = new List<string>();
+                reply.I(slots.Count);
                 foreach (int i in slots)
                 {
                     string dropTable = wave["Monster" + i + "Drop"] == "0" ? string.Empty : wave["Monster" + i + "Drop"];
-                    string dropRole = dropTable.Length > 0 ? dropMonster : string.Empty;
-                    drops.Add(dropRole);
-                    reply.I(wave.Int("Monster" + i + "LV")).I(0).I(0).B(dropRole.Length > 0 ? 1 : 0)
-                        .S(wave["Monster" + i + "ID"]).S(dropRole).S(dropTable);
+                    string drop = dropTable.Length > 0 ? dropRole : string.Empty;
+                    drops.Add(drop);
+                    reply.I(wave.Int("Monster" + i + "LV")).I(0).I(0).B(drop.Length > 0 ? 1 : 0).S(wave["Monster" + i + "ID"]).S(drop).S(dropTable);
                 }
                 battle.DropRoles.Add(drops);
             }
@@ -766,81 +640,46 @@ namespace T2048Servers.Game
             c.Send(reply);
         }
 
-        private static void UseEnergy(Player p, int cost)
-        {
-            p.Energy = Math.Max(p.Energy - cost, 0);
-            if (p.Energy < p.MaxEnergy && p.EnergyUseTime == 0)
-            {
-                p.EnergyUseTime = DateTime.Now.Ticks;
-                p.EnergyRecoverTime = (DateTime.Now + ENERGY_RECOVER).Ticks;
-            }
-        }
-
-        // The recovery the game counted down: energy back to full.
-        private static void RecoverEnergy(Request r, Context c)
-        {
-            Player p = c.Player;
-            p.Energy = Math.Max(p.Energy, p.MaxEnergy);
-            p.EnergyUseTime = 0;
-            p.EnergyRecoverTime = 0;
-            c.Send(new TSSend_RecoverEnergy().I(p.Energy).S(p.EnergyUseTime).S(p.EnergyRecoverTime).S(DateTime.Now.Ticks));
-        }
-
-        // The battle set up by BattleLevel, cleared: its drops (times the game's multipliers), the monsters' dropped roles, the
-        // stage cleared and the next one of the island opened.
+        // The battle set up by BattleLevel, won: the roles of the monsters the game says dropped join the members, the battle's coins
+        // and exp (its stage row's, the game's multipliers not applied; no gems) are added, and its stage is marked cleared.
         private static void BattleResult(Request r, Context c)
         {
             Player p = c.Player;
-            Battle battle = p.Battle;
+            Battle battle = p.Battle ?? new Battle();
             r.B();
             int waves = r.I();
-            int coinMultiply = Math.Max(r.I(), 1);
-            int expMultiply = Math.Max(r.I(), 1);
-            List<Member> dropped = new List<Member>();
-            List<bool> fresh = new List<bool>();
+            r.I();
+            r.I();
+            List<string> dropped = new List<string>();
             for (int w = 0; w < waves; w++)
             {
                 int monsters = r.I();
                 for (int m = 0; m < monsters; m++)
                 {
-                    bool got = r.B() == 1;
-                    string roleID = battle != null && w < battle.DropRoles.Count && m < battle.DropRoles[w].Count ? battle.DropRoles[w][m] : string.Empty;
-                    if (got && roleID.Length > 0 && Tables.Find("role", "DataID", roleID) != null)
+                    string roleID = w < battle.DropRoles.Count && m < battle.DropRoles[w].Count ? battle.DropRoles[w][m] : string.Empty;
+                    if (r.B() == 1 && roleID.Length > 0)
                     {
-                        bool isNew;
-                        dropped.Add(p.AddMember(roleID, 0, out isNew));
-                        fresh.Add(isNew);
+                        dropped.Add(roleID);
                     }
                 }
             }
-            int coin = battle != null ? battle.Coin * coinMultiply : 0;
-            int exp = battle != null ? battle.Exp * expMultiply : 0;
-            int gem = battle != null ? battle.Diamond : 0;
-            p.Coins += coin;
-            p.Exp += exp;
-            p.Gems += gem;
-            p.Rank = Math.Max(p.Rank, Tables.Rows("playerupgrade").Where(x => x.Int("TotalEXP") <= p.Exp).Select(x => x.Int("PlayerLv")).DefaultIfEmpty(1).Max());
-            if (battle != null)
+            p.Coins += battle.Coin;
+            p.Exp += battle.Exp;
+            if (p.Battle != null)
             {
-                p.PassCount++;
                 ClearStage(p, battle);
-                AddRecent(Store.RecentClears, Tuple.Create(p.Name, battle.Island + "_" + battle.Stage, dropped.Select(m => RoleName(m.RoleID)).ToList()));
+                AddRecent(Store.RecentClears, Tuple.Create(p.Name, battle.Island + "_" + battle.Stage, dropped.Select(RoleName).ToList()));
             }
             p.Battle = null;
-            SendNewMembers(c, dropped);
+            Reply reply = Give(c, new TSSend_SynchronizeBattleResult().I(p.Rank).I(battle.Coin).I(battle.Exp).I(0).I(p.Coins).I(p.Exp).I(p.FriendPoint), dropped);
             SendStages(c);
-            Reply reply = new TSSend_SynchronizeBattleResult().I(p.Rank).I(coin).I(exp).I(gem).I(p.Coins).I(p.Exp).I(p.FriendPoint).I(dropped.Count);
-            for (int i = 0; i < dropped.Count; i++)
-            {
-                reply.I(dropped[i].Exp).B(fresh[i] ? 1 : 0).S(dropped[i].RoleID);
-            }
             c.Send(reply);
         }
 
+        // The stage is marked cleared; the stages of its table that require it are opened.
         private static void ClearStage(Player p, Battle battle)
         {
             List<StageState> list = battle.Type == BATTLE_HARD ? p.HardStages : battle.Type == BATTLE_ACTIVITY ? p.ActivityStages : p.Stages;
-            string table = battle.Type == BATTLE_HARD ? "hardstage" : battle.Type == BATTLE_ACTIVITY ? "specialstage" : "normalstage";
             StageState stage = list.FirstOrDefault(s => s.ID == battle.Island && s.Number == battle.Stage);
             if (stage == null)
             {
@@ -849,26 +688,13 @@ namespace T2048Servers.Game
             }
             stage.Status = STAGE_CLEAR;
             stage.PassCount++;
-            List<Row> rows = Tables.Rows(table);
-            int index = rows.FindIndex(x => x["IslandID"] == battle.Island && x.Int("StageNumber") == battle.Stage);
-            if (index >= 0 && index + 1 < rows.Count)
+            foreach (Row next in Tables.Rows(StageTable(battle.Type)).Where(x => x["IslandID"] == battle.Island && x.Int("RequireStage") == battle.Stage))
             {
-                Row next = rows[index + 1];
                 if (!list.Any(s => s.ID == next["IslandID"] && s.Number == next.Int("StageNumber")))
                 {
                     list.Add(new StageState { ID = next["IslandID"], Number = next.Int("StageNumber"), Status = STAGE_NEW });
                 }
             }
-        }
-
-        private static void StoryStage(Request r, Context c)
-        {
-            Reply reply = new TSSend_StoryStage().I(c.Player.Stories.Count);
-            foreach (StoryState s in c.Player.Stories)
-            {
-                reply.I(s.Stage1).I(s.Stage2).S(s.RoleID);
-            }
-            c.Send(reply);
         }
 
         // ---- friends ----
@@ -886,10 +712,11 @@ namespace T2048Servers.Game
         {
             Player p = c.Player;
             Player friend = Store.ById(r.S());
-            if (friend == null || !p.Invites.Remove(friend.PlayerID))
+            if (friend == null)
             {
                 return;
             }
+            p.Invites.Remove(friend.PlayerID);
             if (!p.Friends.Contains(friend.PlayerID))
             {
                 p.Friends.Add(friend.PlayerID);
@@ -915,87 +742,44 @@ namespace T2048Servers.Game
             }
         }
 
-        // Another player's invite code rewards once: the inviter's invite count goes up.
+        // Another player's invite code is taken (the player is marked invited); any other code is no code. No reward is given here.
         private static void InviteCode(Request r, Context c)
         {
             string code = r.S();
-            Player inviter = Store.Players.FirstOrDefault(x => x.InviteCode == code);
-            int result = RETURN_NONE;
-            if (inviter == c.Player)
-            {
-                result = RETURN_ITSELF;
-            }
-            else if (inviter != null && c.Player.IsInvited == 0)
+            bool known = Store.Players.Any(x => x != c.Player && x.InviteCode == code);
+            if (known)
             {
                 c.Player.IsInvited = 1;
-                inviter.InviteCount++;
-                result = RETURN_SUCCESS;
             }
-            c.Send(new TSSend_InviteCode().I(result));
+            c.Send(new TSSend_InviteCode().I(known ? INVITE_NEW_GET : INVITE_NO_CODE));
         }
 
         // ---- leaderboard, rank points ----
 
+        // No board is kept here: the player is unranked, with the points the store holds; the exchange table is the game's first one.
         private static void Leaderboard(Request r, Context c)
         {
-            List<Player> board = Store.Players.Where(x => x.RankPointTotal > 0).OrderByDescending(x => x.RankPointTotal).ToList();
-            int place = board.IndexOf(c.Player) + 1;
             Row exchange = Tables.First("rankexchange");
-            Reply reply = new TSSend_LeaderboardAndPoint().I(place).I(c.Player.RankPoint).I(c.Player.RankPointTotal).I(board.Count)
-                .S(exchange != null ? exchange["ExchaID"] : string.Empty);
-            for (int i = 0; i < board.Count; i++)
-            {
-                Member offered = board[i].Offered();
-                reply.I(board[i].Rank).I(i + 1).I(offered != null ? Level(offered.RoleID, offered.Exp) : 0).I(board[i].RankPointTotal)
-                    .S(board[i].PlayerID).S(board[i].Name).S(offered != null ? offered.RoleID : string.Empty);
-            }
-            c.Send(reply);
+            c.Send(new TSSend_LeaderboardAndPoint().I(0).I(c.Player.RankPoint).I(c.Player.RankPointTotal).I(0)
+                .S(exchange != null ? exchange["ExchaID"] : string.Empty));
         }
 
-        // Type, price, parameter 2, exchange type (and for a role: a flag and its ID); paid from the rank points when they reach the price.
+        // Type, price, parameter 2, exchange type: the price the request names is paid from the points the store holds when they cover
+        // it. The reward itself is not given here.
         private static void RankPointExchange(Request r, Context c)
         {
             Player p = c.Player;
-            int type = r.I();
-            int price = r.I();
-            int amount = r.I();
             r.I();
+            int price = r.I();
             bool ok = price >= 0 && p.RankPoint >= price;
             if (ok)
             {
                 p.RankPoint -= price;
-                if (type == SYSMAIL_ROLE)
-                {
-                    string roleID = r.GetIntCount() > 4 ? RoleAfterFlag(r) : r.S();
-                    if (Tables.Find("role", "DataID", roleID) != null)
-                    {
-                        bool isNew;
-                        SendNewMembers(c, new List<Member> { p.AddMember(roleID, 0, out isNew) });
-                    }
-                }
-                else if (type == 1)
-                {
-                    p.Gems += amount;
-                }
-                else if (type == 2)
-                {
-                    p.Coins += amount;
-                }
-                else if (type == 3)
-                {
-                    p.FriendPoint += amount;
-                }
             }
             c.Send(new TSSend_RankPointExchange().B(ok ? 1 : 0).I(p.RankPoint));
         }
 
-        private static string RoleAfterFlag(Request r)
-        {
-            r.I();
-            return r.S();
-        }
-
-        // ---- account transfer, purchase ----
+        // ---- account transfer ----
 
         private static void AccountTransferSet(Request r, Context c)
         {
@@ -1004,17 +788,13 @@ namespace T2048Servers.Game
             c.Send(new TSSend_AccountTransferSet().S(c.Player.PlayerID).S(c.Player.TransferPassword));
         }
 
-        // 1: the account is moved to this device; 2: wrong password; 0: no such account.
+        // 1: the account, whose password the request gives, is moved to this device; 2: wrong password; 0: no such account.
         private static void AccountTransferChange(Request r, Context c)
         {
             string udid = r.S();
             Player target = Store.ById(r.S());
             string password = r.S();
-            int result = 0;
-            if (target != null && target.TransferPassword.Length > 0)
-            {
-                result = target.TransferPassword == password ? 1 : 2;
-            }
+            int result = target == null || target.TransferPassword.Length == 0 ? 0 : target.TransferPassword == password ? 1 : 2;
             if (result == 1)
             {
                 foreach (Player other in Store.Players.Where(x => x.UDID == udid && x != target))
@@ -1022,43 +802,21 @@ namespace T2048Servers.Game
                     other.UDID = string.Empty;
                 }
                 target.UDID = udid;
-                target.TransferPassword = string.Empty;
                 Store.Bind(c.Session, target);
             }
             c.Send(new TSSend_AccountTransferChange().I(result));
         }
 
-        // A purchase the device did not verify is refused; a verified one credits the bonus value it carries.
-        private static void BuyGem(Request r, Context c)
-        {
-            r.B();
-            r.B();
-            r.S();
-            r.S();
-            r.S();
-            bool verified = r.B() == 1;
-            int gems = r.I();
-            if (!verified || gems <= 0)
-            {
-                c.Send(new TSSend_BuyGemFail());
-                return;
-            }
-            c.Player.Gems += gems;
-            c.Send(new TSSend_BuyGemFeedback().I(gems).I(c.Player.Gems));
-        }
-
         // ---- assist ----
 
+        // The request is kept with its time; the game waits for the assist check after it.
         private static void AssistRequest(Request r, Context c)
         {
-            Player p = c.Player;
-            int type = r.B();
-            string stage = r.S();
-            p.Assists.Add(new AssistEntry { Type = type, StageName = stage, Ticks = DateTime.Now.Ticks });
-            p.AssistRequestCount++;
+            c.Player.Assists.Add(new AssistEntry { Type = r.B(), StageName = r.S(), Ticks = DateTime.Now.Ticks });
+            SendAssistCheck(c);
         }
 
-        // The open help requests of the player's friends and other players.
+        // The counts the store holds and the open help requests of the other players.
         private static void AssistList(Request r, Context c)
         {
             Player p = c.Player;
@@ -1073,25 +831,15 @@ namespace T2048Servers.Game
             c.Send(reply);
         }
 
-        // Help to another player's open request: the helper gets TSSend_AssistResult, the helped one (when online) TSSend_Assist.
+        // Help to another player's open request: it is marked helped (one help); the helped player sees it in its next assist check.
         private static void Assist(Request r, Context c)
         {
-            Player p = c.Player;
             Player target = Store.ById(r.S());
-            string message = r.S();
-            AssistEntry entry = target == null ? null : target.Assists.FirstOrDefault(a => a.HelperID.Length == 0 && !a.Used);
+            AssistEntry entry = target?.Assists.FirstOrDefault(a => a.HelperID.Length == 0 && !a.Used);
             if (entry != null)
             {
-                entry.HelperID = p.PlayerID;
+                entry.HelperID = c.Player.PlayerID;
                 entry.Point = 1;
-                target.BeAssistCount++;
-                p.AssistCount++;
-                p.AssistTotalCount++;
-                TSClient session = Store.SessionOf(target.PlayerID);
-                if (session != null)
-                {
-                    session.SendAction(new TSSend_Assist().I(entry.Point).I(target.BeAssistCount).S(p.PlayerID).S(p.Name).S(message));
-                }
             }
             c.Send(new TSSend_AssistResult());
         }
@@ -1116,102 +864,35 @@ namespace T2048Servers.Game
             }
         }
 
-        // ---- debug commands ----
+        // ---- helpers ----
 
-        private static void DebugAddCoinGem(Request r, Context c)
+        // The roles join the player's members (TSSend_AddNewTeamMember first); the reply lists them: count, then per role exp, new, role ID.
+        private static Reply Give(Context c, Reply reply, List<string> roleIDs)
         {
-            Player p = c.Player;
-            p.Coins += r.I();
-            p.Gems += r.I();
-            p.FriendPoint += r.I();
-            int rankPoint = r.I();
-            p.RankPoint += rankPoint;
-            p.RankPointTotal += rankPoint;
-            SendPlayerData(c);
-        }
-
-        private static void DebugAddNewRole(Request r, Context c)
-        {
-            string roleID = r.S();
-            int count = r.I();
-            int exp = r.I();
             List<Member> added = new List<Member>();
-            for (int i = 0; i < count && Tables.Find("role", "DataID", roleID) != null; i++)
+            reply.I(roleIDs.Count);
+            foreach (string roleID in roleIDs)
             {
                 bool isNew;
-                added.Add(c.Player.AddMember(roleID, exp, out isNew));
+                Member m = c.Player.AddMember(roleID, 0, out isNew);
+                added.Add(m);
+                reply.I(m.Exp).B(isNew ? 1 : 0).S(m.RoleID);
             }
             SendNewMembers(c, added);
-        }
-
-        private static void DebugOpenAllLevel(Request r, Context c)
-        {
-            Player p = c.Player;
-            foreach (Row row in Tables.Rows("normalstage"))
-            {
-                StageState stage = p.Stages.FirstOrDefault(s => s.ID == row["IslandID"] && s.Number == row.Int("StageNumber"));
-                if (stage == null)
-                {
-                    p.Stages.Add(new StageState { ID = row["IslandID"], Number = row.Int("StageNumber"), Status = STAGE_CLEAR });
-                }
-                else
-                {
-                    stage.Status = STAGE_CLEAR;
-                }
-            }
-            SendStages(c);
-        }
-
-        // The level's exp from the role's EXP upgrade row.
-        private static void DebugSetRoleLevel(Request r, Context c)
-        {
-            Member member = c.Player.Find(r.I());
-            int level = r.I();
-            int skill = r.I();
-            if (member != null)
-            {
-                member.Exp = UpgradeValue(member.RoleID, UPGRADE_EXP, level);
-                member.SkillLevel = skill;
-            }
-            SendMembers(c);
-        }
-
-        // ---- table look-ups ----
-
-        private static string RoleField(string roleID, string field)
-        {
-            Row role = Tables.Find("role", "DataID", roleID);
-            return role != null ? role[field] : string.Empty;
+            return reply;
         }
 
         private static string RoleName(string roleID)
         {
-            string name = RoleField(roleID, "Name");
-            return name.Length > 0 ? name : roleID;
-        }
-
-        // The upgrade row of the role's UpgradeID and the type (all but EXP rows are per rarity, in Parameter).
-        private static Row UpgradeRow(string roleID, int type)
-        {
             Row role = Tables.Find("role", "DataID", roleID);
-            if (role == null)
-            {
-                return null;
-            }
-            return Tables.Rows("upgrade").FirstOrDefault(x => x["UpgradeID"] == role["UpgradeID"] && x.Int("Type") == type
-                && (type == UPGRADE_EXP || x.Int("Parameter") == role.Int("Rare")));
+            return role != null && role["Name"].Length > 0 ? role["Name"] : roleID;
         }
 
-        private static int UpgradeValue(string roleID, int type, int level)
-        {
-            Row row = UpgradeRow(roleID, type);
-            return row != null ? row.Int("LV" + level) : 0;
-        }
-
-        // The highest level whose exp the member has reached (level 1 at least).
+        // The highest level of the role's EXP upgrade row whose exp the member has reached (level 1 at least).
         private static int Level(string roleID, int exp)
         {
-            Row row = UpgradeRow(roleID, UPGRADE_EXP);
+            Row role = Tables.Find("role", "DataID", roleID);
+            Row row = role == null ? null : Tables.Rows("upgrade").FirstOrDefault(x => x["UpgradeID"] == role["UpgradeID"] && x.Int("Type") == UPGRADE_EXP);
             int level = 1;
             for (int lv = 2; row != null && row["LV" + lv].Length > 0 && row.Int("LV" + lv) <= exp; lv++)
             {

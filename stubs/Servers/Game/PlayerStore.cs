@@ -61,7 +61,7 @@ namespace T2048Servers.Game
         public string HelperID = string.Empty;
     }
 
-    // The battle the server set up for the player (TSSend_BattleLevel), kept until its result, fail or exit.
+    // The battle set up for the player (TSSend_BattleLevel), kept until its result, fail or exit.
     public sealed class Battle
     {
         public int SN;
@@ -70,7 +70,6 @@ namespace T2048Servers.Game
         public string Island = string.Empty;
         public int Coin;
         public int Exp;
-        public int Diamond;
         public List<List<string>> DropRoles = new List<List<string>>();
     }
 
@@ -247,18 +246,6 @@ namespace T2048Servers.Game
         {
             string id;
             return session != null && m_Sessions.TryGetValue(session, out id) ? ById(id) : null;
-        }
-
-        public TSClient SessionOf(string playerID)
-        {
-            foreach (KeyValuePair<TSClient, string> kv in m_Sessions)
-            {
-                if (kv.Value == playerID)
-                {
-                    return kv.Key;
-                }
-            }
-            return null;
         }
 
         public void Unbind(TSClient session)
