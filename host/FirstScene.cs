@@ -23,6 +23,7 @@ namespace T2048Host
                 SystemInfo.deviceUniqueIdentifier = settings.DeviceId;
             }
             Application.version = settings.Version;
+            Prefabs.Register();
 
             GameObject managers = new GameObject("Managers");
             managers.SetActive(false);
@@ -61,7 +62,13 @@ namespace T2048Host
             managers.AddComponent<TBattleTimeMachine>();
             TFormula formula = managers.AddComponent<TFormula>();
             formula.m_NumberType = TGlobalEnum.NUMBER_TYPE.NUMBER_256;
-            managers.AddComponent<TMaskUI>();
+            // The mask UI with the synchronize overlay it finds among its children.
+            GameObject mask = new GameObject("MaskUI");
+            mask.transform.parent = managers.transform;
+            GameObject synchronize = new GameObject("SynchronizeUI");
+            synchronize.transform.parent = mask.transform;
+            synchronize.AddComponent<TSynchronizeUI>().m_Panel = synchronize.AddComponent<UIPanel>();
+            mask.AddComponent<TMaskUI>();
             managers.AddComponent<TGameInitial>();
 
             GameObject system = new GameObject("TSystem");

@@ -45,7 +45,11 @@ namespace T2048Host
                 stopped = true;
             };
             FirstScene.Build(settings);
-            Func<bool> until = () => stopped || settings.MaxSeconds > 0 && Time.realtimeSinceStartup >= settings.MaxSeconds;
+            Func<bool> until = () =>
+            {
+                Watch.Frame();
+                return stopped || settings.MaxSeconds > 0 && Time.realtimeSinceStartup >= settings.MaxSeconds;
+            };
             EngineLoop.Run(until, FRAME_TIME, settings.MaxFrames, realTime: true);
             Debug.Log("[T2048Host] stopped after " + Time.frameCount + " frames");
             return 0;

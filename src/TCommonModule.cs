@@ -1,4 +1,4 @@
-// The game's modules, one per TGlobalEnum.MODULE_TYPE: each shows its root prefab (Resources Module/<name>) while it runs.
+// The game's modules, one per TGlobalEnum.MODULE_TYPE: each shows its root prefab (Resources Module/<name>) under the game UI system while it runs; the root gets "Loaded" when it is there and "Initial" once the fade in is over.
 using System;
 using UnityEngine;
 
@@ -7,6 +7,7 @@ public class TCommonModule : TModuleBase
     protected string m_PrefabName;
     protected GameObject m_Root;
     protected bool m_IsRunning;
+    protected bool m_IsInitialed;
 
     public TCommonModule(TGlobalEnum.MODULE_TYPE iType)
     {
@@ -28,6 +29,7 @@ public class TCommonModule : TModuleBase
     public override void DoFirstRun()
     {
         m_IsRunning = true;
+        m_IsInitialed = false;
         TPrefabLoader.LoadPrefabWithInstance(m_PrefabName, "Module", LoadFinish, "Load Module");
     }
 
@@ -53,5 +55,19 @@ public class TCommonModule : TModuleBase
             return;
         }
         m_Root = iObj;
+        if (m_Root != null)
+        {
+            TCoreTools.AddChild(TSystem.Instance.GameUISystem.transform, m_Root.transform);
+            m_Root.SendMessage("Loaded", SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    public override void DoRun()
+    {
+        if (m_Root != null && !m_IsInitialed && TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
+        {
+            m_IsInitialed = true;
+            m_Root.SendMessage("Initial", SendMessageOptions.DontRequireReceiver);
+        }
     }
 }

@@ -72,8 +72,8 @@ namespace UnityEngine
             return co;
         }
 
-        // Runs the coroutine up to its next yield. A yielded IEnumerator runs as a nested routine
-        // and its parent goes on when it ends.
+        // Runs the coroutine up to its next yield. A yielded IEnumerator or Coroutine runs as a nested
+        // routine and its parent goes on when it ends.
         private static void Advance(Coroutine co)
         {
             while (!co.m_Done && co.m_Stack.Count > 0)
@@ -116,6 +116,14 @@ namespace UnityEngine
                 return;
             }
             Finish(co);
+            // As in Unity, a coroutine that yielded this one goes on in the same frame, right as it ends.
+            foreach (Coroutine waiting in s_Running.ToArray())
+            {
+                if (ReferenceEquals(waiting.m_Wait, co) && !waiting.m_Done && OwnerAlive(waiting))
+                {
+                    Advance(waiting);
+                }
+            }
         }
 
         private static void Finish(Coroutine co)

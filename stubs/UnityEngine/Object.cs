@@ -319,6 +319,10 @@ namespace UnityEngine
             {
                 root = CloneTree(sourceGo, map, pairs);
                 root.name = sourceGo.name + "(Clone)";
+                if (Resources.IsAsset(sourceGo))
+                {
+                    root.m_ActiveSelf = true;
+                }
                 foreach (KeyValuePair<Component, Component> pair in pairs)
                 {
                     CopyFields(pair.Key, pair.Value, map);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources.Load reading text assets from the Resources folder on disk, and TextAsset.
+// Stand-in for the Unity engine: Resources.Load reading text assets from the Resources folder on disk (and engine assets a host registers), and TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +58,38 @@ namespace UnityEngine
 
         private static string s_RootPath;
 
+        // Engine assets (prefabs...) that are not files: the host registers them by path. A registered
+        // GameObject stays inactive in the scene and Instantiate gives an active copy, as with a prefab.
+        private static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+
+        public static void AddAsset(string path, Object asset)
+        {
+            GameObject go = asset as GameObject;
+            if ((object)go != null)
+            {
+                go.SetActive(false);
+            }
+            s_Assets[path.Replace('\\', '/').Trim('/')] = asset;
+        }
+
+        internal static Object FindAsset(string path)
+        {
+            Object asset;
+            return path != null && s_Assets.TryGetValue(path.Replace('\\', '/').Trim('/'), out asset) && asset != null ? asset : null;
+        }
+
+        internal static bool IsAsset(Object asset)
+        {
+            foreach (Object registered in s_Assets.Values)
+            {
+                if (ReferenceEquals(registered, asset))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         // The Resources folder. Settable; by default the first folder named "Resources" found walking up
         // from the current directory, then from AppContext.BaseDirectory (null when there is none).
         public static string RootPath
@@ -106,6 +138,11 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(path) || systemTypeInstance == null)
             {
                 return null;
+            }
+            Object registered = FindAsset(path);
+            if (registered != null)
+            {
+                return systemTypeInstance.IsInstanceOfType(registered) ? registered : null;
             }
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
