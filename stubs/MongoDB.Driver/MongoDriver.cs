@@ -10,9 +10,6 @@ namespace MongoDB.Driver
 {
     public class MongoConnectionException : Exception
     {
-        public MongoConnectionException(string message) : base(message)
-        {
-        }
     }
 
     public class MongoClient

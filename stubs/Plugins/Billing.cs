@@ -174,11 +174,6 @@ public class AndroidInventory
         m_Products[template.SKU] = template;
     }
 
-    internal void AddPurchase(GooglePurchaseTemplate purchase)
-    {
-        m_Purchases[purchase.SKU] = purchase;
-    }
-
     internal GooglePurchaseTemplate RemovePurchase(string sku)
     {
         GooglePurchaseTemplate purchase;
@@ -191,8 +186,7 @@ public class AndroidInventory
     }
 }
 
-// Answers every call at once. Connecting and listing products succeed; a purchase is never paid
-// unless a test has first called TestSetNextPurchaseResult.
+// Answers every call at once. Connecting and listing products succeed; a purchase is never paid.
 public class AndroidInAppPurchaseManager : MonoBehaviour
 {
     public static event Action<BillingResult> ActionBillingSetupFinished;
@@ -200,20 +194,12 @@ public class AndroidInAppPurchaseManager : MonoBehaviour
     public static event Action<BillingResult> ActionProductPurchased;
     public static event Action<BillingResult> ActionProductConsumed;
 
-    private static BillingResult s_NextPurchaseResult;
-
     private readonly List<string> m_ProductIds = new List<string>();
     private readonly AndroidInventory m_Inventory = new AndroidInventory();
 
     public AndroidInventory inventory
     {
         get { return m_Inventory; }
-    }
-
-    // Test-only: the next Purchase call answers with this result instead of "not paid".
-    public static void TestSetNextPurchaseResult(BillingResult result)
-    {
-        s_NextPurchaseResult = result;
     }
 
     public void AddProduct(string sku)
@@ -240,23 +226,8 @@ public class AndroidInAppPurchaseManager : MonoBehaviour
 
     public void Purchase(string sku)
     {
-        BillingResult result = s_NextPurchaseResult;
-        s_NextPurchaseResult = null;
-        if (result == null)
-        {
-            result = new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE,
-                "Purchase not paid: no store on this machine.", new GooglePurchaseTemplate(sku, string.Empty));
-        }
-        else if (result.purchase == null)
-        {
-            result = new BillingResult(result.response, result.message, new GooglePurchaseTemplate(sku, string.Empty));
-        }
-
-        if (result.isSuccess)
-        {
-            m_Inventory.AddPurchase(result.purchase);
-        }
-        Raise(ActionProductPurchased, result);
+        Raise(ActionProductPurchased, new BillingResult(BillingResult.BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE,
+            "Purchase not paid: no store on this machine.", new GooglePurchaseTemplate(sku, string.Empty)));
     }
 
     public void Consume(string sku)
@@ -286,11 +257,6 @@ public class AndroidInAppPurchaseManager : MonoBehaviour
 
 public class ISN_Error
 {
-    public ISN_Error(string description)
-    {
-        Description = description;
-    }
-
     public string Description { get; private set; }
 }
 
@@ -407,12 +373,6 @@ public class AndroidNotificationManager : MonoBehaviour
 {
     private readonly List<LocalNotificationTemplate> m_Scheduled = new List<LocalNotificationTemplate>();
     private int m_LastId;
-
-    // The notifications waiting to be shown, for tests to read.
-    public IList<LocalNotificationTemplate> ScheduledNotifications
-    {
-        get { return m_Scheduled.AsReadOnly(); }
-    }
 
     public int ScheduleLocalNotification(string title, string message, int seconds)
     {

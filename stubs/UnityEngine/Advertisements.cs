@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad is ever shown; Show answers at once with Failed, or with the result a test set first.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad is ever shown; Show answers at once with Failed.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,13 +13,10 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
     {
-        private static ShowResult? s_NextResult;
-
         // The ads service here is always up and every placement is ready; showing is what fails.
         public static bool isInitialized
         {
@@ -28,39 +25,16 @@ namespace UnityEngine.Advertisements
 
         public static bool isShowing { get; private set; }
 
-        public static bool IsReady()
-        {
-            return IsReady(null);
-        }
-
         public static bool IsReady(string placementId)
         {
             return isInitialized && !isShowing;
         }
 
-        // For tests: the result the next Show reports (once).
-        public static void SetNextShowResult(ShowResult result)
-        {
-            s_NextResult = result;
-        }
-
-        public static void Show()
-        {
-            Show(null, null);
-        }
-
-        public static void Show(string placementId)
-        {
-            Show(placementId, null);
-        }
-
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = s_NextResult ?? ShowResult.Failed;
-            s_NextResult = null;
             if (options != null && options.resultCallback != null)
             {
-                options.resultCallback(result);
+                options.resultCallback(ShowResult.Failed);
             }
         }
     }

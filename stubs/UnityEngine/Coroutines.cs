@@ -23,16 +23,10 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
 
         internal static AsyncOperation Done()
         {
@@ -43,7 +37,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         internal readonly string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
@@ -54,7 +47,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_MethodName = methodName;
             m_Stack.Push(routine);
         }
@@ -160,7 +152,7 @@ namespace UnityEngine
             {
                 return op.isDone;
             }
-            // null, WaitForFixedUpdate, or any other value: the next frame
+            // null or any other value: the next frame
             return Time.frameCount > co.m_WaitFrame;
         }
 
@@ -207,21 +199,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            if (routine == null)
-            {
-                return;
-            }
-            foreach (Coroutine co in s_Running.ToArray())
-            {
-                if (ReferenceEquals(co.m_Owner, owner) && ReferenceEquals(co.m_Routine, routine))
-                {
-                    Finish(co);
-                }
-            }
-        }
-
         internal static void Stop(MonoBehaviour owner, Coroutine routine)
         {
             if (routine != null && ReferenceEquals(routine.m_Owner, owner))
@@ -254,11 +231,6 @@ namespace UnityEngine
                     Finish(co);
                 }
             }
-        }
-
-        internal static int Count
-        {
-            get { return s_Running.Count; }
         }
 
         internal static void Clear()

@@ -21,12 +21,7 @@ namespace UnityEngine
         // Set by Application.Quit().
         public static bool QuitRequested { get; internal set; }
 
-        public static int FrameCount
-        {
-            get { return Time.frameCount; }
-        }
-
-        // One frame: time advances; FixedUpdate, Start for new behaviours, Update, coroutines, Invoke,
+        // One frame: time advances; FixedUpdate, Start for new behaviours, Update, coroutines,
         // LateUpdate, WaitForEndOfFrame, then the destroys that are due and PlayerPrefs written.
         public static void Step(float deltaTime = DefaultDeltaTime)
         {
@@ -43,7 +38,6 @@ namespace UnityEngine
                 Scene.RunStarts();
                 Scene.RunMessage(Scene.Message.Update);
                 CoroutineScheduler.RunFramePhase();
-                Scene.RunInvokes();
                 Scene.RunMessage(Scene.Message.LateUpdate);
                 CoroutineScheduler.RunEndOfFramePhase();
                 Scene.RunDueDestroys();
@@ -107,14 +101,8 @@ namespace UnityEngine
             Run(() => Time.unscaledTime >= end - deltaTime * 0.001f, deltaTime, int.MaxValue, realTime);
         }
 
-        // Calls a message (e.g. "OnApplicationPause" with true) on every active behaviour.
-        public static void SendToAll(string methodName, object value = null)
-        {
-            Scene.SendToAll(methodName, value);
-        }
-
-        // Destroys every object (OnDisable/OnDestroy run), stops coroutines and invokes, and sets time,
-        // frame count, time scale, the quit flag and the exception list back to the start.
+        // Destroys every object (OnDisable/OnDestroy run), stops coroutines, and sets time,
+        // frame count, the quit flag and the exception list back to the start.
         public static void Reset()
         {
             Scene.DestroyAll();
@@ -124,11 +112,6 @@ namespace UnityEngine
             QuitRequested = false;
             Scene.s_QuitDelivered = false;
             Exceptions.Clear();
-        }
-
-        public static int ObjectCount
-        {
-            get { return Scene.s_Objects.Count; }
         }
 
         internal static void ReportException(Exception e)
@@ -161,14 +144,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
 
-        private static float s_TimeScale = 1f;
-
-        public static float timeScale
-        {
-            get { return s_TimeScale; }
-            set { s_TimeScale = Math.Max(0f, value); }
-        }
-
         private static float s_FrameDeltaTime;
 
         internal static void BeginFrame(float dt)
@@ -181,7 +156,7 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             unscaledTime += dt;
             realtimeSinceStartup += dt;
-            float scaled = Math.Min(dt, maximumDeltaTime) * s_TimeScale;
+            float scaled = Math.Min(dt, maximumDeltaTime);
             deltaTime = scaled;
             s_FrameDeltaTime = scaled;
             time += scaled;
@@ -212,14 +187,13 @@ namespace UnityEngine
             smoothDeltaTime = 0f;
             fixedTime = 0f;
             frameCount = 0;
-            s_TimeScale = 1f;
             fixedDeltaTime = 0.02f;
             maximumDeltaTime = 1f / 3f;
             s_FrameDeltaTime = 0f;
         }
     }
 
-    // Every live GameObject and MonoBehaviour, the life cycle calls, the destroy queue and Invoke.
+    // Every live GameObject and MonoBehaviour, the life cycle calls and the destroy queue.
     internal static class Scene
     {
         internal enum Message
@@ -233,19 +207,9 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
         private static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
-        private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         private static int s_Batch;
         private static float s_FixedAccumulator;
         internal static bool s_QuitDelivered;
-
-        private sealed class InvokeEntry
-        {
-            internal MonoBehaviour m_Target;
-            internal string m_Method;
-            internal float m_Time;
-            internal float m_Repeat;
-            internal bool m_Cancelled;
-        }
 
         internal static void Register(GameObject go)
         {
@@ -592,93 +556,6 @@ namespace UnityEngine
             return any;
         }
 
-        internal static Type FindTypeByName(string name)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(name, false);
-                if (t != null)
-                {
-                    return t;
-                }
-            }
-            return null;
-        }
-
-        // ---- Invoke ----
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
-        {
-            if (repeat == 0f)
-            {
-                Debug.LogError("InvokeRepeating: the repeat rate must be above 0");
-                return;
-            }
-            s_Invokes.Add(new InvokeEntry { m_Target = target, m_Method = method, m_Time = Time.time + Math.Max(0f, delay), m_Repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-            {
-                if (ReferenceEquals(e.m_Target, target) && (method == null || e.m_Method == method))
-                {
-                    e.m_Cancelled = true;
-                }
-            }
-            s_Invokes.RemoveAll(e => e.m_Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-            {
-                if (ReferenceEquals(e.m_Target, target) && !e.m_Cancelled && (method == null || e.m_Method == method))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        internal static void RunInvokes()
-        {
-            foreach (InvokeEntry e in s_Invokes.ToArray())
-            {
-                if (e.m_Cancelled || Time.time < e.m_Time)
-                {
-                    continue;
-                }
-                MonoBehaviour mb = e.m_Target;
-                if (mb.m_Destroyed)
-                {
-                    e.m_Cancelled = true;
-                    continue;
-                }
-                if (e.m_Repeat > 0f)
-                {
-                    e.m_Time += e.m_Repeat;
-                }
-                else
-                {
-                    e.m_Cancelled = true;
-                }
-                if (mb.m_GameObject.activeInHierarchy)
-                {
-                    MethodInfo m = FindMessage(mb.GetType(), e.m_Method, 0);
-                    if (m == null)
-                    {
-                        Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + e.m_Method + " couldn't be called.");
-                    }
-                    else
-                    {
-                        Call(mb, m, null);
-                    }
-                }
-            }
-            s_Invokes.RemoveAll(e => e.m_Cancelled);
-        }
-
         // ---- destroy ----
 
         internal static void ScheduleDestroy(Object obj, float delay)
@@ -824,7 +701,6 @@ namespace UnityEngine
         private static void ForgetBehaviour(MonoBehaviour mb)
         {
             CoroutineScheduler.StopAll(mb);
-            CancelInvoke(mb, null);
             s_Behaviours.Remove(mb);
             s_StartQueue.Remove(mb);
         }
@@ -849,7 +725,6 @@ namespace UnityEngine
         internal static void ClearQueues()
         {
             s_DestroyQueue.Clear();
-            s_Invokes.Clear();
             s_FixedAccumulator = 0f;
         }
     }

@@ -1,65 +1,8 @@
-// Stand-in for the Unity engine's immediate-mode GUI and old GUI elements: GUI, GUILayout, GUIUtility, GUIStyle, GUIContent, GUITexture, GUIText, and WebCamTexture (no camera device here). Nothing is drawn and nothing is clicked.
+// Stand-in for the Unity engine's immediate-mode GUI and old GUI elements: GUI, GUILayout, GUIUtility, GUITexture, GUIText, and WebCamTexture (no camera device here). Nothing is drawn and nothing is clicked.
 using System;
 
 namespace UnityEngine
 {
-    public class GUIContent
-    {
-        public string text = string.Empty;
-        public Texture image;
-        public string tooltip = string.Empty;
-
-        public GUIContent()
-        {
-        }
-
-        public GUIContent(string text)
-        {
-            this.text = text;
-        }
-
-        public GUIContent(Texture image)
-        {
-            this.image = image;
-        }
-
-        public GUIContent(string text, Texture image)
-        {
-            this.text = text;
-            this.image = image;
-        }
-
-        public static GUIContent none
-        {
-            get { return new GUIContent(string.Empty); }
-        }
-    }
-
-    public class GUIStyle
-    {
-        public string name = string.Empty;
-        public int fontSize;
-        public bool wordWrap;
-        public bool richText;
-
-        public GUIStyle()
-        {
-        }
-
-        public GUIStyle(GUIStyle other)
-        {
-            name = other.name;
-            fontSize = other.fontSize;
-            wordWrap = other.wordWrap;
-            richText = other.richText;
-        }
-
-        public static GUIStyle none
-        {
-            get { return new GUIStyle(); }
-        }
-    }
-
     public class GUILayoutOption
     {
     }
@@ -68,9 +11,6 @@ namespace UnityEngine
     {
         public static Color color = Color.white;
         public static Color contentColor = Color.white;
-        public static Color backgroundColor = Color.white;
-        public static bool enabled = true;
-        public static int depth;
         public static Matrix4x4 matrix = Matrix4x4.identity;
 
         public static void DrawTexture(Rect position, Texture image)
@@ -84,26 +24,11 @@ namespace UnityEngine
         public static void Label(Rect position, Texture image)
         {
         }
-
-        public static void Box(Rect position, string text)
-        {
-        }
-
-        // Nothing is ever clicked here.
-        public static bool Button(Rect position, string text)
-        {
-            return false;
-        }
     }
 
     public static class GUILayout
     {
         public static bool Button(string text, params GUILayoutOption[] options)
-        {
-            return false;
-        }
-
-        public static bool Button(Texture image, params GUILayoutOption[] options)
         {
             return false;
         }
@@ -128,22 +53,6 @@ namespace UnityEngine
         public static void EndArea()
         {
         }
-
-        public static void BeginHorizontal(params GUILayoutOption[] options)
-        {
-        }
-
-        public static void EndHorizontal()
-        {
-        }
-
-        public static void BeginVertical(params GUILayoutOption[] options)
-        {
-        }
-
-        public static void EndVertical()
-        {
-        }
     }
 
     public static class GUIUtility
@@ -154,35 +63,14 @@ namespace UnityEngine
             Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
             GUI.matrix = Matrix4x4.Translate(p) * Matrix4x4.Rotate(Quaternion.Euler(0f, 0f, angle)) * Matrix4x4.Translate(-p) * GUI.matrix;
         }
-
-        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
-        {
-            Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
-            GUI.matrix = Matrix4x4.Translate(p) * Matrix4x4.Scale(new Vector3(scale.x, scale.y, 1f)) * Matrix4x4.Translate(-p) * GUI.matrix;
-        }
     }
 
     public class GUIElement : Behaviour
     {
-        public bool HitTest(Vector3 screenPosition)
-        {
-            return HitTest(screenPosition, null);
-        }
-
-        public bool HitTest(Vector3 screenPosition, Camera camera)
-        {
-            return GetScreenRect(camera).Contains(new Vector2(screenPosition.x, screenPosition.y));
-        }
-
         // The element's position (viewport units, from its transform) plus its pixel inset.
         public virtual Rect GetScreenRect(Camera camera)
         {
             return new Rect(0f, 0f, 0f, 0f);
-        }
-
-        public Rect GetScreenRect()
-        {
-            return GetScreenRect(null);
         }
 
         protected Vector2 ScreenAnchor(Camera camera)
@@ -215,14 +103,8 @@ namespace UnityEngine
 
     public class GUIText : GUIElement
     {
-        public string text = string.Empty;
         public Color color = Color.white;
-        public Material material;
         public Vector2 pixelOffset;
-        public int fontSize;
-        public float lineSpacing = 1f;
-        public float tabSize = 4f;
-        public bool richText = true;
 
         public override Rect GetScreenRect(Camera camera)
         {
@@ -244,12 +126,9 @@ namespace UnityEngine
     // and black, as Unity's does before a camera delivers a frame.
     public class WebCamTexture : Texture
     {
-        private bool m_Playing;
-
         public string deviceName = string.Empty;
         public int requestedWidth;
         public int requestedHeight;
-        public float requestedFPS;
 
         public WebCamTexture()
         {
@@ -263,21 +142,9 @@ namespace UnityEngine
             this.deviceName = deviceName ?? string.Empty;
         }
 
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight)
-            : this(deviceName)
-        {
-            this.requestedWidth = requestedWidth;
-            this.requestedHeight = requestedHeight;
-        }
-
         public static WebCamDevice[] devices
         {
             get { return new WebCamDevice[0]; }
-        }
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
         }
 
         public int videoRotationAngle
@@ -285,39 +152,12 @@ namespace UnityEngine
             get { return 0; }
         }
 
-        public bool videoVerticallyMirrored
-        {
-            get { return false; }
-        }
-
-        public bool didUpdateThisFrame
-        {
-            get { return false; }
-        }
-
         public void Play()
         {
-            m_Playing = true;
-        }
-
-        public void Pause()
-        {
-            m_Playing = false;
         }
 
         public void Stop()
         {
-            m_Playing = false;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return Color.black;
-        }
-
-        public Color[] GetPixels()
-        {
-            return GetPixels(0, 0, m_Width, m_Height);
         }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
@@ -326,16 +166,6 @@ namespace UnityEngine
             for (int i = 0; i < result.Length; i++)
             {
                 result[i] = Color.black;
-            }
-            return result;
-        }
-
-        public Color32[] GetPixels32()
-        {
-            Color32[] result = new Color32[m_Width * m_Height];
-            for (int i = 0; i < result.Length; i++)
-            {
-                result[i] = new Color32(0, 0, 0, 255);
             }
             return result;
         }

@@ -107,11 +107,6 @@ namespace UnityEngine
             }
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             lock (s_Lock)
@@ -143,36 +138,6 @@ namespace UnityEngine
             {
                 string v;
                 return Data.Strings.TryGetValue(key, out v) ? v : defaultValue;
-            }
-        }
-
-        public static bool HasKey(string key)
-        {
-            lock (s_Lock)
-            {
-                Store s = Data;
-                return s.Ints.ContainsKey(key) || s.Floats.ContainsKey(key) || s.Strings.ContainsKey(key);
-            }
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (s_Lock)
-            {
-                Remove(Data, key);
-                s_Dirty = true;
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Store s = Data;
-                s.Ints.Clear();
-                s.Floats.Clear();
-                s.Strings.Clear();
-                s_Dirty = true;
             }
         }
 

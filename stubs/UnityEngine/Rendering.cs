@@ -6,57 +6,29 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public enum FogMode
     {
-        Linear = 1,
         Exponential = 2,
         ExponentialSquared = 3
     }
 
     public enum FilterMode
     {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
+        Bilinear = 1
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7
+        RGBA32 = 4
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
         Default = 7
     }
 
     public enum LightType
     {
-        Spot = 0,
-        Directional = 1,
         Point = 2
     }
 
@@ -69,18 +41,11 @@ namespace UnityEngine
         private bool m_AspectSet;
 
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float orthographicSize = 5f;
         public bool orthographic;
         public float depth;
         public int cullingMask = -1;
-        public int eventMask = -1;
-        public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderTexture targetTexture;
-        public bool useOcclusionCulling = true;
-        public bool allowHDR;
 
         public Camera()
         {
@@ -115,24 +80,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current { get; internal set; }
-
-        public static Camera[] allCameras
-        {
-            get { return LiveCameras().FindAll(c => c.isActiveAndEnabled).ToArray(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
-        }
-
-        public Rect rect
-        {
-            get { return m_Rect; }
-            set { m_Rect = value; }
-        }
-
         private float ScreenW
         {
             get { return targetTexture != null ? targetTexture.width : Screen.width; }
@@ -157,9 +104,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-
         public float aspect
         {
             get
@@ -176,15 +120,6 @@ namespace UnityEngine
                 m_Aspect = value;
                 m_AspectSet = true;
             }
-        }
-
-        public void ResetAspect()
-        {
-            m_AspectSet = false;
-        }
-
-        public void Render()
-        {
         }
 
         // Half the view's height at the given distance in front of the camera.
@@ -241,30 +176,11 @@ namespace UnityEngine
         {
             return ViewportToScreenPoint(WorldToViewportPoint(position));
         }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            if (orthographic)
-            {
-                Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-                return new Ray(origin, transform.rotation * Vector3.forward);
-            }
-            Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
-            return new Ray(transform.position, far - transform.position);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            return ViewportPointToRay(ScreenToViewportPoint(position));
-        }
     }
 
     public class Shader : Object
     {
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-        private static readonly Dictionary<string, int> s_PropertyIDs = new Dictionary<string, int>();
-
-        public int maximumLOD = -1;
 
         // Every shader is known here; the same name gives the same Shader.
         public static Shader Find(string name)
@@ -284,25 +200,6 @@ namespace UnityEngine
                 }
                 return s;
             }
-        }
-
-        public static int PropertyToID(string name)
-        {
-            lock (s_PropertyIDs)
-            {
-                int id;
-                if (!s_PropertyIDs.TryGetValue(name, out id))
-                {
-                    id = s_PropertyIDs.Count + 1;
-                    s_PropertyIDs[name] = id;
-                }
-                return id;
-            }
-        }
-
-        public bool isSupported
-        {
-            get { return true; }
         }
 
         public int renderQueue { get; set; } = 2000;
@@ -377,58 +274,13 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
         public int renderQueue
         {
             get { return m_RenderQueue >= 0 ? m_RenderQueue : (shader != null ? shader.renderQueue : 2000); }
             set { m_RenderQueue = value; }
         }
 
-        public int passCount
-        {
-            get { return 1; }
-        }
-
-        public string[] shaderKeywords
-        {
-            get { return new List<string>(m_Keywords).ToArray(); }
-            set
-            {
-                m_Keywords.Clear();
-                if (value != null)
-                {
-                    m_Keywords.UnionWith(value);
-                }
-            }
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_Floats.ContainsKey(propertyName) || m_Colors.ContainsKey(propertyName)
-                || m_Vectors.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName);
-        }
-
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
-
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return m_Floats.TryGetValue(propertyName, out f) ? f : 0f;
-        }
-
-        public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-        public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
 
         public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
 
@@ -445,17 +297,6 @@ namespace UnityEngine
 
         public void SetVector(string propertyName, Vector4 value) { m_Vectors[propertyName] = value; }
 
-        public Vector4 GetVector(string propertyName)
-        {
-            Vector4 v;
-            if (m_Vectors.TryGetValue(propertyName, out v))
-            {
-                return v;
-            }
-            Color c;
-            return m_Colors.TryGetValue(propertyName, out c) ? (Vector4)c : Vector4.zero;
-        }
-
         public void SetTexture(string propertyName, Texture value) { m_Textures[propertyName] = value; }
 
         public Texture GetTexture(string propertyName)
@@ -463,26 +304,6 @@ namespace UnityEngine
             Texture t;
             return m_Textures.TryGetValue(propertyName, out t) ? t : null;
         }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset) { m_TexOffsets[propertyName] = offset; }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            Vector2 v;
-            return m_TexOffsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-        }
-
-        public void SetTextureScale(string propertyName, Vector2 scale) { m_TexScales[propertyName] = scale; }
-
-        public Vector2 GetTextureScale(string propertyName)
-        {
-            Vector2 v;
-            return m_TexScales.TryGetValue(propertyName, out v) ? v : Vector2.one;
-        }
-
-        public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
@@ -533,14 +354,6 @@ namespace UnityEngine
         }
 
         public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public int anisoLevel = 1;
-        public float mipMapBias;
-
-        public Vector2 texelSize
-        {
-            get { return new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f); }
-        }
     }
 
     // Pixels are held row by row from the bottom row up, as Unity does.
@@ -585,34 +398,6 @@ namespace UnityEngine
             m_Pixels = new Color32[m_Width * m_Height];
         }
 
-        public static Texture2D whiteTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                t.SetAllPixels(new Color32(255, 255, 255, 255));
-                return t;
-            }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                t.SetAllPixels(new Color32(0, 0, 0, 255));
-                return t;
-            }
-        }
-
-        private void SetAllPixels(Color32 c)
-        {
-            for (int i = 0; i < m_Pixels.Length; i++)
-            {
-                m_Pixels[i] = c;
-            }
-        }
-
         public bool Resize(int width, int height)
         {
             m_Width = Math.Max(0, width);
@@ -621,33 +406,13 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            mipmap = hasMipMap;
-            return Resize(width, height);
-        }
-
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
         }
 
         public Color32[] GetPixels32()
         {
             return (Color32[])m_Pixels.Clone();
-        }
-
-        public Color32[] GetPixels32(int miplevel)
-        {
-            return GetPixels32();
         }
 
         public void SetPixels32(Color32[] colors)
@@ -657,64 +422,6 @@ namespace UnityEngine
                 throw new ArgumentException("Array size must be at least width*height");
             }
             Array.Copy(colors, m_Pixels, m_Pixels.Length);
-        }
-
-        public Color[] GetPixels()
-        {
-            return GetPixels(0, 0, m_Width, m_Height);
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            Color[] result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-                }
-            }
-            return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            SetPixels(0, 0, m_Width, m_Height, colors);
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-                }
-            }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0)
-            {
-                return new Color(0f, 0f, 0f, 0f);
-            }
-            x = Mathf.Clamp(x, 0, m_Width - 1);
-            y = Mathf.Clamp(y, 0, m_Height - 1);
-            return m_Pixels[y * m_Width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
-            {
-                m_Pixels[y * m_Width + x] = color;
-            }
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * m_Width), (int)(v * m_Height));
         }
 
         // Decodes a PNG (8-bit, not interlaced) and takes its size; other data leaves the texture
@@ -739,11 +446,6 @@ namespace UnityEngine
             return false;
         }
 
-        public bool LoadImage(byte[] data, bool markNonReadable)
-        {
-            return LoadImage(data);
-        }
-
         public byte[] EncodeToPNG()
         {
             Color32[] topDown = new Color32[m_Pixels.Length];
@@ -761,14 +463,8 @@ namespace UnityEngine
 
         public int depth;
         public RenderTextureFormat format = RenderTextureFormat.Default;
-        public bool useMipMap;
 
         public static RenderTexture active { get; set; }
-
-        public RenderTexture(int width, int height, int depth)
-            : this(width, height, depth, RenderTextureFormat.Default)
-        {
-        }
 
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
@@ -789,20 +485,6 @@ namespace UnityEngine
         public void Release()
         {
             IsCreated = false;
-        }
-
-        public void DiscardContents()
-        {
-        }
-
-        public static RenderTexture GetTemporary(int width, int height)
-        {
-            return GetTemporary(width, height, 0, RenderTextureFormat.Default);
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-        {
-            return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default);
         }
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
@@ -848,24 +530,9 @@ namespace UnityEngine
             RenderTexture.active = dest;
         }
 
-        public static void Blit(Texture source, RenderTexture dest, Material mat)
-        {
-            RenderTexture.active = dest;
-        }
-
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
         {
             RenderTexture.active = dest;
-        }
-
-        public static void Blit(Texture source, Material mat)
-        {
-            RenderTexture.active = null;
-        }
-
-        public static void Blit(Texture source, Material mat, int pass)
-        {
-            RenderTexture.active = null;
         }
     }
 
@@ -887,11 +554,6 @@ namespace UnityEngine
             set { m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
         }
 
-        public int vertexCount
-        {
-            get { return m_Vertices.Length; }
-        }
-
         public void Clear()
         {
             Clear(true);
@@ -908,57 +570,12 @@ namespace UnityEngine
             triangles = new int[0];
             bounds = new Bounds();
         }
-
-        public void RecalculateBounds()
-        {
-            if (m_Vertices.Length == 0)
-            {
-                bounds = new Bounds();
-                return;
-            }
-            Bounds b = new Bounds(m_Vertices[0], Vector3.zero);
-            for (int i = 1; i < m_Vertices.Length; i++)
-            {
-                b.Encapsulate(m_Vertices[i]);
-            }
-            bounds = b;
-        }
-
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[m_Vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                int a = triangles[i];
-                int b = triangles[i + 1];
-                int c = triangles[i + 2];
-                Vector3 face = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-                n[a] += face;
-                n[b] += face;
-                n[c] += face;
-            }
-            for (int i = 0; i < n.Length; i++)
-            {
-                n[i] = n[i].normalized;
-            }
-            normals = n;
-        }
     }
 
     public class MeshFilter : Component
     {
         private Mesh m_Mesh;
         [NonSerialized] private bool m_Instanced;
-
-        public Mesh sharedMesh
-        {
-            get { return m_Mesh; }
-            set
-            {
-                m_Mesh = value;
-                m_Instanced = false;
-            }
-        }
 
         // The filter's own copy: made from the shared mesh on first use, or a new empty mesh.
         public Mesh mesh
@@ -996,23 +613,6 @@ namespace UnityEngine
         private Material[] m_Materials = new Material[0];
         [NonSerialized] private bool m_Instanced;
 
-        public bool enabled = true;
-        public bool receiveShadows = true;
-        public bool castShadows = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public int sortingLayerID;
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject != null && gameObject.activeInHierarchy; }
-        }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); }
-        }
-
         public Material sharedMaterial
         {
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
@@ -1022,16 +622,6 @@ namespace UnityEngine
                 Material[] mats = m_Materials.Length == 0 ? new Material[1] : (Material[])m_Materials.Clone();
                 mats[0] = value;
                 m_Materials = mats;
-                m_Instanced = false;
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set
-            {
-                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
                 m_Instanced = false;
             }
         }
@@ -1047,20 +637,6 @@ namespace UnityEngine
             set
             {
                 sharedMaterial = value;
-                m_Instanced = true;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                MakeInstances();
-                return (Material[])m_Materials.Clone();
-            }
-            set
-            {
-                sharedMaterials = value;
                 m_Instanced = true;
             }
         }
@@ -1099,9 +675,6 @@ namespace UnityEngine
         public LightType type = LightType.Point;
         public Color color = Color.white;
         public float intensity = 1f;
-        public float range = 10f;
-        public float spotAngle = 30f;
-        public int cullingMask = -1;
     }
 
     public static class RenderSettings
@@ -1112,37 +685,20 @@ namespace UnityEngine
         public static float fogStartDistance;
         public static float fogEndDistance = 300f;
         public static FogMode fogMode = FogMode.ExponentialSquared;
-        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static Material skybox;
     }
 
     public static class QualitySettings
     {
         private static readonly string[] s_Names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-        private static int s_Level = 3;
 
         public static string[] names
         {
             get { return (string[])s_Names.Clone(); }
         }
 
-        public static int GetQualityLevel()
-        {
-            return s_Level;
-        }
-
-        public static void SetQualityLevel(int index)
-        {
-            SetQualityLevel(index, true);
-        }
-
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
-            s_Level = Mathf.Clamp(index, 0, s_Names.Length - 1);
         }
-
-        public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
     }
 
     // PNG reading and writing for Texture2D (8-bit channels, no interlace); rows top-down.

@@ -40,11 +40,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return (byte[])m_Bytes.Clone(); }
-        }
-
         public override string ToString()
         {
             return text;
@@ -156,54 +151,6 @@ namespace UnityEngine
             return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
         }
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            Object[] all = LoadAll(path, typeof(T));
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++)
-            {
-                result[i] = (T)all[i];
-            }
-            return result;
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> found = new List<Object>();
-            string root = RootPath;
-            if (root == null || systemTypeInstance == null || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-            {
-                return found.ToArray();
-            }
-            string dir = Path.Combine(root, (path ?? string.Empty).Replace('\\', '/').Trim('/'));
-            if (Directory.Exists(dir))
-            {
-                List<string> files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
-                files.Sort(StringComparer.Ordinal);
-                foreach (string file in files)
-                {
-                    if (Array.IndexOf(s_TextExtensions, Path.GetExtension(file).ToLowerInvariant()) >= 0)
-                    {
-                        found.Add(new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)));
-                    }
-                }
-            }
-            else
-            {
-                Object single = Load(path, systemTypeInstance);
-                if (single != null)
-                {
-                    found.Add(single);
-                }
-            }
-            return found.ToArray();
-        }
-
         private static string FindFile(string path)
         {
             string root = RootPath;
@@ -226,10 +173,6 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets()
         {
             return AsyncOperation.Done();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
         Self = 1
     }
 
@@ -102,25 +101,6 @@ namespace UnityEngine
             set { rotation = LookRotation(value, new Vector3(0f, 1f, 0f)); }
         }
 
-        public Matrix4x4 localToWorldMatrix
-        {
-            get
-            {
-                Quaternion r = rotation;
-                Vector3 s = lossyScale;
-                Vector3 p = position;
-                Vector3 cx = Rotate(r, new Vector3(s.x, 0f, 0f));
-                Vector3 cy = Rotate(r, new Vector3(0f, s.y, 0f));
-                Vector3 cz = Rotate(r, new Vector3(0f, 0f, s.z));
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = cx.x; m.m01 = cy.x; m.m02 = cz.x; m.m03 = p.x;
-                m.m10 = cx.y; m.m11 = cy.y; m.m12 = cz.y; m.m13 = p.y;
-                m.m20 = cx.z; m.m21 = cy.z; m.m22 = cz.z; m.m23 = p.z;
-                m.m30 = 0f; m.m31 = 0f; m.m32 = 0f; m.m33 = 1f;
-                return m;
-            }
-        }
-
         public Matrix4x4 worldToLocalMatrix
         {
             get
@@ -157,11 +137,6 @@ namespace UnityEngine
             return new Vector3(p.x + r.x, p.y + r.y, p.z + r.z);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 p = position;
@@ -170,52 +145,12 @@ namespace UnityEngine
             return new Vector3(Div(r.x, s.x), Div(r.y, s.y), Div(r.z, s.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 TransformDirection(Vector3 direction)
         {
             return Rotate(rotation, direction);
         }
 
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Rotate(Inverse(rotation), direction);
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            Vector3 s = lossyScale;
-            return Rotate(rotation, new Vector3(vector.x * s.x, vector.y * s.y, vector.z * s.z));
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 r = Rotate(Inverse(rotation), vector);
-            Vector3 s = lossyScale;
-            return new Vector3(Div(r.x, s.x), Div(r.y, s.y), Div(r.z, s.z));
-        }
-
         // ---- moving ----
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            Vector3 d = relativeTo == Space.World ? translation : TransformDirection(translation);
-            Vector3 p = position;
-            position = new Vector3(p.x + d.x, p.y + d.y, p.z + d.z);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -235,12 +170,6 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
         }
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Quaternion q = AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
-            rotation = Mul(q, rotation);
-        }
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = AngleAxis(angle, axis);
@@ -248,31 +177,6 @@ namespace UnityEngine
             Vector3 d = Rotate(q, new Vector3(p.x - point.x, p.y - point.y, p.z - point.z));
             position = new Vector3(point.x + d.x, point.y + d.y, point.z + d.z);
             rotation = Mul(q, rotation);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, new Vector3(0f, 1f, 0f));
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, new Vector3(0f, 1f, 0f));
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 p = position;
-            Vector3 f = new Vector3(worldPosition.x - p.x, worldPosition.y - p.y, worldPosition.z - p.z);
-            if (f.x * f.x + f.y * f.y + f.z * f.z > 1e-12f)
-            {
-                rotation = LookRotation(f, worldUp);
-            }
         }
 
         // ---- hierarchy ----
@@ -299,11 +203,6 @@ namespace UnityEngine
         public int childCount
         {
             get { return m_Children.Count; }
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -403,52 +302,6 @@ namespace UnityEngine
         public Transform FindChild(string name)
         {
             return Find(name);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; (object)t != null; t = t.m_Parent)
-            {
-                if (ReferenceEquals(t, parent))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return (object)m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if ((object)m_Parent == null)
-            {
-                return;
-            }
-            List<Transform> list = m_Parent.m_Children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         public IEnumerator GetEnumerator()

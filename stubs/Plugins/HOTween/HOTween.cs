@@ -19,73 +19,23 @@ namespace Holoville.HOTween
         Incremental
     }
 
-    public enum UpdateType
-    {
-        Update,
-        LateUpdate,
-        FixedUpdate,
-        TimeScaleIndependentUpdate
-    }
-
-    public class TweenEvent
-    {
-        public TweenEvent(Tweener p_tween, object[] p_parms)
-        {
-            tween = p_tween;
-            parms = p_parms;
-        }
-
-        public Tweener tween { get; private set; }
-        public object[] parms { get; private set; }
-    }
-
     public static class HOTween
     {
         public static EaseType defEaseType = EaseType.EaseOutQuart;
         public static LoopType defLoopType = LoopType.Restart;
-        public static UpdateType defUpdateType = UpdateType.Update;
 
         private static readonly List<Tweener> s_Tweens = new List<Tweener>();
         private static HOTweenComponent s_Component;
-
-        public static void Init(bool p_permanentInstance = true, bool p_renameInstanceToCountTweens = false, bool p_allowOverwriteManager = false)
-        {
-            EnsureComponent();
-        }
 
         public static Tweener To(object p_target, float p_duration, TweenParms p_parms)
         {
             return Create(p_target, p_duration, p_parms, false);
         }
 
-        public static Tweener To(object p_target, float p_duration, string p_propName, object p_endVal)
-        {
-            return To(p_target, p_duration, new TweenParms().Prop(p_propName, p_endVal));
-        }
-
-        public static Tweener To(object p_target, float p_duration, string p_propName, object p_endVal, bool p_isRelative)
-        {
-            return To(p_target, p_duration, new TweenParms().Prop(p_propName, p_endVal, p_isRelative));
-        }
-
         // Like To, but the properties jump to the given values and tween back to where they were.
         public static Tweener From(object p_target, float p_duration, TweenParms p_parms)
         {
             return Create(p_target, p_duration, p_parms, true);
-        }
-
-        public static int Kill()
-        {
-            int count = 0;
-            foreach (Tweener tween in s_Tweens.ToArray())
-            {
-                if (!tween.destroyed)
-                {
-                    tween.Kill();
-                    count++;
-                }
-            }
-            return count;
         }
 
         public static int Kill(Tweener p_tweener)
@@ -112,51 +62,6 @@ namespace Holoville.HOTween
                 count++;
             }
             return count;
-        }
-
-        public static int Complete()
-        {
-            int count = 0;
-            foreach (Tweener tween in s_Tweens.ToArray())
-            {
-                if (!tween.destroyed && !tween.isComplete)
-                {
-                    tween.Complete();
-                    count++;
-                }
-            }
-            return count;
-        }
-
-        public static int Complete(object p_target)
-        {
-            if (p_target is Tweener tweener)
-            {
-                tweener.Complete();
-                return 1;
-            }
-            int count = 0;
-            foreach (Tweener tween in TweensOf(p_target))
-            {
-                if (!tween.isComplete)
-                {
-                    tween.Complete();
-                    count++;
-                }
-            }
-            return count;
-        }
-
-        public static bool IsTweening(object p_target)
-        {
-            foreach (Tweener tween in TweensOf(p_target))
-            {
-                if (!tween.isPaused && !tween.isComplete)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         private static Tweener Create(object p_target, float p_duration, TweenParms p_parms, bool p_isFrom)
@@ -222,16 +127,15 @@ namespace Holoville.HOTween
             }
         }
 
-        internal static void Step(bool p_late)
+        internal static void Step()
         {
             foreach (Tweener tween in s_Tweens.ToArray())
             {
-                if (tween.destroyed || (tween.updateType == UpdateType.LateUpdate) != p_late)
+                if (tween.destroyed)
                 {
                     continue;
                 }
-                float deltaTime = tween.updateType == UpdateType.TimeScaleIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime;
-                tween.Update(deltaTime);
+                tween.Update(Time.deltaTime);
             }
         }
     }
@@ -248,18 +152,12 @@ namespace Holoville.HOTween
         internal struct Callback
         {
             public TweenDelegate.TweenCallback plain;
-            public TweenDelegate.TweenCallbackWParms withParms;
-            public object[] parms;
 
-            public void Invoke(Tweener p_tween)
+            public void Invoke()
             {
                 if (plain != null)
                 {
                     plain();
-                }
-                if (withParms != null)
-                {
-                    withParms(new TweenEvent(p_tween, parms));
                 }
             }
         }
@@ -270,13 +168,7 @@ namespace Holoville.HOTween
         internal int loops = 1;
         internal LoopType loopType = HOTween.defLoopType;
         internal bool autoKill = true;
-        internal string id;
-        internal int intId = -1;
-        internal global::Holoville.HOTween.UpdateType updateType = HOTween.defUpdateType;
-        internal float timeScale = 1f;
         internal Callback onStart;
-        internal Callback onUpdate;
-        internal Callback onStepComplete;
         internal Callback onComplete;
 
         public TweenParms Prop(string p_propName, object p_endVal)
@@ -302,12 +194,6 @@ namespace Holoville.HOTween
             return this;
         }
 
-        // -1 loops forever.
-        public TweenParms Loops(int p_loops)
-        {
-            return Loops(p_loops, HOTween.defLoopType);
-        }
-
         public TweenParms Loops(int p_loops, LoopType p_loopType)
         {
             loops = p_loops;
@@ -321,75 +207,15 @@ namespace Holoville.HOTween
             return this;
         }
 
-        public TweenParms Id(string p_id)
-        {
-            id = p_id;
-            return this;
-        }
-
-        public TweenParms IntId(int p_intId)
-        {
-            intId = p_intId;
-            return this;
-        }
-
-        public TweenParms UpdateType(global::Holoville.HOTween.UpdateType p_updateType)
-        {
-            updateType = p_updateType;
-            return this;
-        }
-
-        public TweenParms TimeScale(float p_timeScale)
-        {
-            timeScale = p_timeScale;
-            return this;
-        }
-
         public TweenParms OnStart(TweenDelegate.TweenCallback p_function)
         {
             onStart = new Callback { plain = p_function };
             return this;
         }
 
-        public TweenParms OnStart(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
-        {
-            onStart = new Callback { withParms = p_function, parms = p_funcParms };
-            return this;
-        }
-
-        public TweenParms OnUpdate(TweenDelegate.TweenCallback p_function)
-        {
-            onUpdate = new Callback { plain = p_function };
-            return this;
-        }
-
-        public TweenParms OnUpdate(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
-        {
-            onUpdate = new Callback { withParms = p_function, parms = p_funcParms };
-            return this;
-        }
-
-        public TweenParms OnStepComplete(TweenDelegate.TweenCallback p_function)
-        {
-            onStepComplete = new Callback { plain = p_function };
-            return this;
-        }
-
-        public TweenParms OnStepComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
-        {
-            onStepComplete = new Callback { withParms = p_function, parms = p_funcParms };
-            return this;
-        }
-
         public TweenParms OnComplete(TweenDelegate.TweenCallback p_function)
         {
             onComplete = new Callback { plain = p_function };
-            return this;
-        }
-
-        public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
-        {
-            onComplete = new Callback { withParms = p_function, parms = p_funcParms };
             return this;
         }
     }
@@ -404,10 +230,7 @@ namespace Holoville.HOTween
         private readonly int m_Loops;
         private readonly LoopType m_LoopType;
         private readonly bool m_AutoKill;
-        private readonly float m_TimeScale;
         private readonly TweenParms.Callback m_OnStart;
-        private readonly TweenParms.Callback m_OnUpdate;
-        private readonly TweenParms.Callback m_OnStepComplete;
         private readonly TweenParms.Callback m_OnComplete;
         private readonly List<ABSTweenPlugin> m_Plugins = new List<ABSTweenPlugin>();
 
@@ -430,14 +253,8 @@ namespace Holoville.HOTween
             m_Loops = p_parms.loops;
             m_LoopType = p_parms.loopType;
             m_AutoKill = p_parms.autoKill;
-            m_TimeScale = p_parms.timeScale;
             m_OnStart = p_parms.onStart;
-            m_OnUpdate = p_parms.onUpdate;
-            m_OnStepComplete = p_parms.onStepComplete;
             m_OnComplete = p_parms.onComplete;
-            id = p_parms.id;
-            intId = p_parms.intId;
-            updateType = p_parms.updateType;
             foreach (TweenParms.PropSpec spec in p_parms.props)
             {
                 ABSTweenPlugin plugin = ABSTweenPlugin.Create(p_target, spec.name, spec.endValue, spec.isRelative);
@@ -453,39 +270,10 @@ namespace Holoville.HOTween
             get { return m_Target; }
         }
 
-        public float duration
-        {
-            get { return m_Duration; }
-        }
-
-        public float elapsed
-        {
-            get { return m_Elapsed; }
-        }
-
-        public int completedLoops
-        {
-            get { return m_CompletedLoops; }
-        }
-
-        public bool isPaused
-        {
-            get { return m_Paused; }
-        }
-
-        public bool isComplete
-        {
-            get { return m_Phase == TweenPhase.Complete; }
-        }
-
         public bool destroyed
         {
             get { return m_Destroyed; }
         }
-
-        public string id { get; set; }
-        public int intId { get; set; }
-        public UpdateType updateType { get; private set; }
 
         public void Play()
         {
@@ -525,17 +313,6 @@ namespace Holoville.HOTween
             m_Paused = false;
         }
 
-        // Jumps to the end, calls OnComplete, and is killed if AutoKill is on.
-        public void Complete()
-        {
-            if (m_Destroyed || m_Phase == TweenPhase.Complete)
-            {
-                return;
-            }
-            CaptureValues();
-            Finish();
-        }
-
         // Stops where it is, without completing.
         public void Kill()
         {
@@ -571,7 +348,7 @@ namespace Holoville.HOTween
                 Kill();
                 return;
             }
-            float deltaTime = p_deltaTime * m_TimeScale;
+            float deltaTime = p_deltaTime;
             if (m_Phase == TweenPhase.Waiting)
             {
                 m_DelayLeft -= deltaTime;
@@ -583,7 +360,7 @@ namespace Holoville.HOTween
                 m_DelayLeft = 0f;
                 m_Phase = TweenPhase.Playing;
                 CaptureValues();
-                m_OnStart.Invoke(this);
+                m_OnStart.Invoke();
                 if (m_Destroyed || m_Paused || m_Phase != TweenPhase.Playing)
                 {
                     return;
@@ -604,14 +381,12 @@ namespace Holoville.HOTween
                     return;
                 }
                 Apply(m_CompletedLoops - 1, 1f);
-                m_OnStepComplete.Invoke(this);
                 if (m_Destroyed || m_Phase != TweenPhase.Playing)
                 {
                     return;
                 }
             }
             Apply(m_CompletedLoops, (m_Elapsed - m_CompletedLoops * m_Duration) / m_Duration);
-            m_OnUpdate.Invoke(this);
         }
 
         private void CaptureValues()
@@ -634,9 +409,7 @@ namespace Holoville.HOTween
             m_Elapsed = m_CompletedLoops * m_Duration;
             m_Phase = TweenPhase.Complete;
             Apply(lastLoop, 1f);
-            m_OnUpdate.Invoke(this);
-            m_OnStepComplete.Invoke(this);
-            m_OnComplete.Invoke(this);
+            m_OnComplete.Invoke();
             if (m_AutoKill && m_Phase == TweenPhase.Complete)
             {
                 Kill();
@@ -677,8 +450,6 @@ namespace Holoville.HOTween.Core
     public static class TweenDelegate
     {
         public delegate void TweenCallback();
-
-        public delegate void TweenCallbackWParms(TweenEvent p_callbackData);
     }
 
     // The hidden engine object whose Update advances the tweens.
@@ -686,12 +457,7 @@ namespace Holoville.HOTween.Core
     {
         private void Update()
         {
-            HOTween.Step(false);
-        }
-
-        private void LateUpdate()
-        {
-            HOTween.Step(true);
+            HOTween.Step();
         }
 
         private void OnDestroy()
@@ -731,16 +497,6 @@ namespace Holoville.HOTween.Plugins.Core
         }
 
         public string propName { get; private set; }
-
-        public object endVal
-        {
-            get { return m_EndValue; }
-        }
-
-        public bool isRelative
-        {
-            get { return m_IsRelative; }
-        }
 
         protected Type valueType { get; private set; }
 

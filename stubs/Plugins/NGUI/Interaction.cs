@@ -1,55 +1,5 @@
-// Stand-in for NGUI's input side: EventDelegate, UIEventListener, UIButton, UIButtonScale, UIInput and UISlider; events arrive as NGUI's messages (SendMessage "OnClick", "OnPress", "OnDrag").
-using System.Collections.Generic;
+// Stand-in for NGUI's input side: UIEventListener, UIButton, UIButtonScale, UIInput and UISlider; events arrive as NGUI's messages (SendMessage "OnClick", "OnPress", "OnDrag").
 using UnityEngine;
-
-public class EventDelegate
-{
-    public delegate void Callback();
-
-    readonly Callback mCallback;
-
-    public EventDelegate(Callback call)
-    {
-        mCallback = call;
-    }
-
-    public void Execute()
-    {
-        if (mCallback != null)
-        {
-            mCallback();
-        }
-    }
-
-    // Runs every delegate of the list; a copy is walked so a callback may change the list.
-    public static void Execute(List<EventDelegate> list)
-    {
-        if (list == null)
-        {
-            return;
-        }
-        foreach (EventDelegate del in list.ToArray())
-        {
-            if (del != null)
-            {
-                del.Execute();
-            }
-        }
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        EventDelegate del = new EventDelegate(callback);
-        list.Add(del);
-        return del;
-    }
-
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        Add(list, callback);
-    }
-}
 
 // Per-object listener whose delegates are called when the object gets NGUI's OnClick / OnPress / OnDrag.
 public class UIEventListener : MonoBehaviour
@@ -97,12 +47,10 @@ public class UIEventListener : MonoBehaviour
     }
 }
 
-// A button: runs onClick when its object gets OnClick while it is enabled; isEnabled also turns its collider on or off.
+// A button: isEnabled also turns its collider on or off.
 public class UIButton : MonoBehaviour
 {
     bool mIsEnabled = true;
-
-    public List<EventDelegate> onClick = new List<EventDelegate>();
 
     public bool isEnabled
     {
@@ -117,14 +65,6 @@ public class UIButton : MonoBehaviour
             }
         }
     }
-
-    public void OnClick()
-    {
-        if (isEnabled)
-        {
-            EventDelegate.Execute(onClick);
-        }
-    }
 }
 
 // Scales its target on press and hover in NGUI; with nothing drawn here it only has to be there and be switched on or off.
@@ -132,7 +72,7 @@ public class UIButtonScale : MonoBehaviour
 {
 }
 
-// A text field: value is shown on its label, cut to characterLimit (0 means no limit); Submit runs onSubmit.
+// A text field: value is shown on its label, cut to characterLimit (0 means no limit).
 public class UIInput : MonoBehaviour
 {
     static UIInput mSelection;
@@ -140,8 +80,6 @@ public class UIInput : MonoBehaviour
 
     public UILabel label;
     public int characterLimit;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
     public string value
     {
@@ -161,11 +99,7 @@ public class UIInput : MonoBehaviour
             {
                 label.text = v;
             }
-            if (v != mValue)
-            {
-                mValue = v;
-                EventDelegate.Execute(onChange);
-            }
+            mValue = v;
         }
     }
 
@@ -184,30 +118,18 @@ public class UIInput : MonoBehaviour
             }
         }
     }
-
-    public void Submit()
-    {
-        EventDelegate.Execute(onSubmit);
-    }
 }
 
 public class UISlider : MonoBehaviour
 {
     float mValue = 1f;
 
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-
     public float value
     {
         get { return mValue; }
         set
         {
-            float v = Mathf.Clamp01(value);
-            if (v != mValue)
-            {
-                mValue = v;
-                EventDelegate.Execute(onChange);
-            }
+            mValue = Mathf.Clamp01(value);
         }
     }
 }

@@ -6,8 +6,6 @@ public class UIPanel : UIRect
     public enum Clipping
     {
         None,
-        SoftClip,
-        ConstrainButDontClip,
     }
 
     float mAlpha = 1f;
@@ -120,7 +118,6 @@ public class UIScrollView : MonoBehaviour
     public enum DragEffect
     {
         None,
-        Momentum,
         MomentumAndSpring,
     }
 
@@ -223,20 +220,6 @@ public class SpringPanel : MonoBehaviour
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
     public OnFinished onFinished;
-
-    public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-    {
-        SpringPanel sp = go.GetComponent<SpringPanel>();
-        if (sp == null)
-        {
-            sp = go.AddComponent<SpringPanel>();
-        }
-        sp.target = pos;
-        sp.strength = strength;
-        sp.onFinished = null;
-        sp.enabled = true;
-        return sp;
-    }
 
     protected virtual void Update()
     {

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's tweens: UITweener, TweenPosition and TweenAlpha, run by the frame loop's Update while enabled.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -11,8 +10,6 @@ public abstract class UITweener : MonoBehaviour
         PingPong,
     }
 
-    public static UITweener current;
-
     bool mStarted;
     float mDelayLeft;
     float mFactor;
@@ -21,13 +18,6 @@ public abstract class UITweener : MonoBehaviour
     public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); }
-    }
 
     float amountPerDelta
     {
@@ -81,10 +71,6 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            UITweener before = current;
-            current = this;
-            EventDelegate.Execute(onFinished);
-            current = before;
         }
         else
         {
@@ -103,16 +89,6 @@ public abstract class UITweener : MonoBehaviour
         enabled = true;
     }
 
-    public void PlayForward()
-    {
-        Play(true);
-    }
-
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     // Puts the tween back at its start (the "from" end when playing forward) without running it.
     public void ResetToBeginning()
     {
@@ -122,22 +98,6 @@ public abstract class UITweener : MonoBehaviour
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
-
-    public static T Begin<T>(GameObject go, float duration) where T : UITweener
-    {
-        T comp = go.GetComponent<T>();
-        if (comp == null)
-        {
-            comp = go.AddComponent<T>();
-        }
-        comp.mStarted = false;
-        comp.mFactor = 0f;
-        comp.mDirection = 1f;
-        comp.style = Style.Once;
-        comp.duration = duration;
-        comp.enabled = true;
-        return comp;
-    }
 }
 
 public class TweenPosition : UITweener
@@ -157,19 +117,6 @@ public class TweenPosition : UITweener
             from.x + (to.x - from.x) * factor,
             from.y + (to.y - from.y) * factor,
             from.z + (to.z - from.z) * factor);
-    }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-        comp.from = comp.value;
-        comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
     }
 }
 
@@ -212,18 +159,5 @@ public class TweenAlpha : UITweener
     protected override void OnUpdate(float factor, bool isFinished)
     {
         value = from + (to - from) * factor;
-    }
-
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
     }
 }

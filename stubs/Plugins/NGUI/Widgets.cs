@@ -134,9 +134,6 @@ public class UILabel : UIWidget
     public enum Effect
     {
         None,
-        Shadow,
-        Outline,
-        Outline8,
     }
 
     string mText = "";
@@ -253,11 +250,6 @@ public class UISpriteAnimation : MonoBehaviour
                 mActive = true;
             }
         }
-    }
-
-    public bool isPlaying
-    {
-        get { return enabled && mActive; }
     }
 
     protected virtual void Update()
