@@ -11,7 +11,7 @@ namespace Fenvelin.Network.T2048
     /// Bytes: passive 1 got, passive 2 got.
     /// Strings: player ID, name, offered role ID, login time, use time (ticks).
     /// </summary>
-    public class TSSend_ResponeInviteFriend : TSActionBase
+    public class TSSend_ResponeInviteFriend : TSSend_SynchronizeFriendData
     {
         public static bool s_IsReceive = false;
 
@@ -25,18 +25,7 @@ namespace Fenvelin.Network.T2048
             int tNewOffset1 = 0;
             int tNewOffset2 = 0;
 
-            TPlayerData.TFriendData tFriend = new TPlayerData.TFriendData();
-            tFriend.m_Rank = this.GetInt(tOffset++);
-            tFriend.m_FriendType = this.GetInt(tOffset++);
-            tFriend.m_RoleLV = this.GetInt(tOffset++);
-            tFriend.m_SkillLevel = this.GetInt(tOffset++);
-            tFriend.m_Passive1Get = this.GetByte(tNewOffset1++);
-            tFriend.m_Passive2Get = this.GetByte(tNewOffset1++);
-            tFriend.m_PlayerID = this.GetString(tNewOffset2++);
-            tFriend.m_Name = this.GetString(tNewOffset2++);
-            tFriend.m_RoleID = this.GetString(tNewOffset2++);
-            tFriend.m_LoginTime = Convert.ToInt64(this.GetString(tNewOffset2++));
-            tFriend.m_UseTime = Convert.ToInt64(this.GetString(tNewOffset2++));
+            TPlayerData.TFriendData tFriend = ReadFriend(ref tOffset, ref tNewOffset1, ref tNewOffset2);
 
             TPlayer.Instance.RemoveFriendInvite(tFriend.m_PlayerID);
             TPlayer.Instance.AddFriend(tFriend);

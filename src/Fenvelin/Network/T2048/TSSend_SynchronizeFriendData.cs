@@ -28,18 +28,7 @@ namespace Fenvelin.Network.T2048
             int tCount = this.GetInt(tOffset++);
             for (int i = 0; i < tCount; i++)
             {
-                TPlayerData.TFriendData tFriend = new TPlayerData.TFriendData();
-                tFriend.m_Rank = this.GetInt(tOffset++);
-                tFriend.m_FriendType = this.GetInt(tOffset++);
-                tFriend.m_RoleLV = this.GetInt(tOffset++);
-                tFriend.m_SkillLevel = this.GetInt(tOffset++);
-                tFriend.m_Passive1Get = this.GetByte(tNewOffset1++);
-                tFriend.m_Passive2Get = this.GetByte(tNewOffset1++);
-                tFriend.m_PlayerID = this.GetString(tNewOffset2++);
-                tFriend.m_Name = this.GetString(tNewOffset2++);
-                tFriend.m_RoleID = this.GetString(tNewOffset2++);
-                tFriend.m_LoginTime = Convert.ToInt64(this.GetString(tNewOffset2++));
-                tFriend.m_UseTime = Convert.ToInt64(this.GetString(tNewOffset2++));
+                TPlayerData.TFriendData tFriend = ReadFriend(ref tOffset, ref tNewOffset1, ref tNewOffset2);
 
                 TPlayer.Instance.AddFriend(tFriend);
             }
@@ -47,6 +36,26 @@ namespace Fenvelin.Network.T2048
             TGameManager.Instance.RefreshSynDataType(TGameManager.SYN_DATA_TYPE.FRIEND);
 
             TDebug.Log("[Action End]--TSSend_SynchronizeFriendData");
+        }
+
+        /// <summary>
+        /// One player as the friend replies lay it out, read from the int, byte and string indexes given.
+        /// </summary>
+        protected TPlayerData.TFriendData ReadFriend(ref int ioOffset, ref int ioNewOffset1, ref int ioNewOffset2)
+        {
+            TPlayerData.TFriendData tFriend = new TPlayerData.TFriendData();
+            tFriend.m_Rank = this.GetInt(ioOffset++);
+            tFriend.m_FriendType = this.GetInt(ioOffset++);
+            tFriend.m_RoleLV = this.GetInt(ioOffset++);
+            tFriend.m_SkillLevel = this.GetInt(ioOffset++);
+            tFriend.m_Passive1Get = this.GetByte(ioNewOffset1++);
+            tFriend.m_Passive2Get = this.GetByte(ioNewOffset1++);
+            tFriend.m_PlayerID = this.GetString(ioNewOffset2++);
+            tFriend.m_Name = this.GetString(ioNewOffset2++);
+            tFriend.m_RoleID = this.GetString(ioNewOffset2++);
+            tFriend.m_LoginTime = Convert.ToInt64(this.GetString(ioNewOffset2++));
+            tFriend.m_UseTime = Convert.ToInt64(this.GetString(ioNewOffset2++));
+            return tFriend;
         }
     }
 }

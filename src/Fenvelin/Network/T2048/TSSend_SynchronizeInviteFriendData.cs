@@ -11,7 +11,7 @@ namespace Fenvelin.Network.T2048
     /// Bytes: per player: passive 1 got, passive 2 got.
     /// Strings: per player: player ID, name, offered role ID, login time, use time (ticks).
     /// </summary>
-    public class TSSend_SynchronizeInviteFriendData : TSActionBase
+    public class TSSend_SynchronizeInviteFriendData : TSSend_SynchronizeFriendData
     {
         public TSSend_SynchronizeInviteFriendData()
         {
@@ -28,18 +28,7 @@ namespace Fenvelin.Network.T2048
             int tCount = this.GetInt(tOffset++);
             for (int i = 0; i < tCount; i++)
             {
-                TPlayerData.TFriendData tFriend = new TPlayerData.TFriendData();
-                tFriend.m_Rank = this.GetInt(tOffset++);
-                tFriend.m_FriendType = this.GetInt(tOffset++);
-                tFriend.m_RoleLV = this.GetInt(tOffset++);
-                tFriend.m_SkillLevel = this.GetInt(tOffset++);
-                tFriend.m_Passive1Get = this.GetByte(tNewOffset1++);
-                tFriend.m_Passive2Get = this.GetByte(tNewOffset1++);
-                tFriend.m_PlayerID = this.GetString(tNewOffset2++);
-                tFriend.m_Name = this.GetString(tNewOffset2++);
-                tFriend.m_RoleID = this.GetString(tNewOffset2++);
-                tFriend.m_LoginTime = Convert.ToInt64(this.GetString(tNewOffset2++));
-                tFriend.m_UseTime = Convert.ToInt64(this.GetString(tNewOffset2++));
+                TPlayerData.TFriendData tFriend = ReadFriend(ref tOffset, ref tNewOffset1, ref tNewOffset2);
 
                 TPlayer.Instance.AddFriendInvite(tFriend);
             }
