@@ -32,7 +32,6 @@ namespace T2048Host
             TConnectServer connect = managers.AddComponent<TConnectServer>();
             connect.m_GameName = settings.GameName;
             connect.m_CoreName = settings.GameName;
-            connect.m_IsConnectToPortal = false;
 
             TBOManager bo = managers.AddComponent<TBOManager>();
             bo.m_BO_Release_URL = settings.BackOfficeUrl;
@@ -80,6 +79,12 @@ namespace T2048Host
             GameObject gameUI = new GameObject("GameUISystem");
             gameUI.transform.parent = system.transform;
             gameUI.AddComponent<TGameUISystem>();
+            // The copyright line under the system UI, the helpers the screens reach through their Instance, and the
+            // game UI's camera.
+            TCopyRightSystem copyRight = Builder.Child<TCopyRightSystem>(system, "CopyRight");
+            copyRight.m_CopyRightText.text = "(c) All rights reserved.";
+            Builder.Child<TInsertPicToLabel>(gameUI, "InsertPicToLabel").m_Atlas = Builder.Child<UIAtlas>(gameUI, "SymbolAtlas");
+            Builder.Child<TRoleShow>(gameUI, "RoleShow");
 
             TSystem tsystem = system.AddComponent<TSystem>();
             tsystem.m_FirstModuleID = settings.FirstModule;
@@ -89,6 +94,7 @@ namespace T2048Host
             tsystem.m_iOSExamineCode = string.Empty;
             tsystem.m_iOSExamineServerIP = string.Empty;
             tsystem.m_iOSExamineFileServerIP = string.Empty;
+            tsystem.m_GameUICamera = systemUI.GetComponent<Camera>();
 
             managers.SetActive(true);
             system.SetActive(true);

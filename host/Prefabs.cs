@@ -37,6 +37,161 @@ namespace T2048Host
             head.tag = "Head";
             head.AddComponent<UISprite>().atlas = atlas.GetComponent<UIAtlas>();
             Resources.AddAsset("rolehead/Head", head);
+
+            Resources.AddAsset("Module/MAINMENU", MainMenu());
+            Resources.AddAsset("UI/Village", Village());
+            Resources.AddAsset("UI/BulletinUI", Bulletin());
+            Resources.AddAsset("UI/WarningUI", Warning());
+            Resources.AddAsset("UI/ChangeTeamNameUI", ChangeTeamName());
+
+            GameObject reconnect = Root("RECONNECT");
+            TReconnectUI treconnect = Builder.Add<TReconnectUI>(reconnect);
+            Builder.Wire(Builder.Child<UILabel>(reconnect, "Reconnect").gameObject, treconnect, "OnReconnect");
+            Resources.AddAsset("Module/RECONNECT", reconnect);
+
+            // The maintenance screen is a static one: no class of the game's, a label.
+            GameObject maintain = Root("MAINTAIN");
+            Builder.Child<UILabel>(maintain, "Maintain").text = "Under maintenance";
+            Resources.AddAsset("Module/MAINTAIN", maintain);
+        }
+
+        // The main menu: the player's figures, its buttons (each e_ButtonType, named by it), the team bar with its three
+        // groups, the offer role's head, and the marquee parts that sit on the menu.
+        private static GameObject MainMenu()
+        {
+            GameObject root = Root("MAINMENU");
+            TMainMenuUI ui = Builder.Add<TMainMenuUI>(root);
+            Button(ui.m_AdvButton, TMainMenuButton.BUTTON_TYPE.ADVENTURE);
+            Button(ui.m_GachaButton, TMainMenuButton.BUTTON_TYPE.GACHA);
+            Button(ui.m_VillageButton, TMainMenuButton.BUTTON_TYPE.VILLAGE);
+            Button(ui.m_OfferRoleButton, TMainMenuButton.BUTTON_TYPE.OFFER_ROLE);
+            Button(ui.m_StoreButton, TMainMenuButton.BUTTON_TYPE.STORE);
+            Button(ui.m_EventButton, TMainMenuButton.BUTTON_TYPE.ACTIVITY);
+            Button(ui.m_CompeteButton, TMainMenuButton.BUTTON_TYPE.COMPETE);
+            Button(ui.m_BagsButton, TMainMenuButton.BUTTON_TYPE.BACKBAG);
+            Button(Builder.Add<TMainMenuButton>(ui.m_Mail), TMainMenuButton.BUTTON_TYPE.MAIL);
+            Button(Builder.Add<TMainMenuButton>(ui.m_AssistButton), TMainMenuButton.BUTTON_TYPE.ASSIST);
+            Button(Builder.Child<TMainMenuButton>(ui.m_ButtonRoot, "TEAM"), TMainMenuButton.BUTTON_TYPE.TEAM);
+            Button(Builder.Child<TMainMenuButton>(ui.m_ButtonRoot, "OPTION"), TMainMenuButton.BUTTON_TYPE.OPTION);
+
+            TTeamHead bar = Builder.Add<TTeamHead>(ui.m_TeamGroup);
+            Drop(bar.m_TeamHeadGroup);
+            Drop(bar.m_Circles);
+            bar.m_TeamHeadGroup = Builder.Children<TTeamHeadGroup>(ui.m_TeamGroup, "TeamHeadGroup", 3);
+            for (int i = 0; i < 3; i++)
+            {
+                bar.m_TeamHeadGroup[i].e_PosType = (TTeamHeadGroup.POS_TYPE)i;
+            }
+            bar.m_Circles = Builder.Children<UISprite>(ui.m_TeamGroup, "Circle", 5);
+            Builder.Add<TPressHeadShowRole>(ui.m_OfferRoleFrame.gameObject);
+
+            Builder.Child<TMarqueeManage>(root, "Marquee");
+            TMarqueeUI marquee = Builder.Child<TMarqueeUI>(root, "MarqueeUI");
+            Drop(marquee.m_PlayAry);
+            marquee.m_PlayAry = Builder.Children<TMarqueeSource>(marquee.gameObject, "MarqueeSource", 3);
+            Builder.Child<TNewsboard>(root, "Newsboard");
+            return root;
+        }
+
+        // The village: its function buttons, the picture and social centres (their items are their buttons), the banner
+        // the code finds as "TopBaner", and the buttons of the village itself.
+        private static GameObject Village()
+        {
+            GameObject root = Root("Village");
+            TVillage village = Builder.Add<TVillage>(root);
+            village.m_VillageTopBaner.name = "TopBaner";
+            foreach (TVillageFunction.FUNCTION_TYPE type in new[] { TVillageFunction.FUNCTION_TYPE.GACHA, TVillageFunction.FUNCTION_TYPE.PICTURE,
+                TVillageFunction.FUNCTION_TYPE.SOCIAL, TVillageFunction.FUNCTION_TYPE.STORE, TVillageFunction.FUNCTION_TYPE.EVENT })
+            {
+                Clickable<TVillageFunction>(village.m_FunctionRoot.gameObject, type.ToString()).e_Function = type;
+            }
+            village.m_PictureFunction.m_Items = Items(village.m_PictureFunction, TVillageButton.BUTTON_TYPE.HELP, TVillageButton.BUTTON_TYPE.CREDITLIST,
+                TVillageButton.BUTTON_TYPE.ACCOUNT_TRANSFER, TVillageButton.BUTTON_TYPE.ROLE_PICTURE, TVillageButton.BUTTON_TYPE.SCENARIO,
+                TVillageButton.BUTTON_TYPE.ACHIEVEMENT);
+            village.m_SocialFunction.m_Items = Items(village.m_SocialFunction, TVillageButton.BUTTON_TYPE.FRIEND_LIST,
+                TVillageButton.BUTTON_TYPE.FRIEND_CHECK, TVillageButton.BUTTON_TYPE.ID_SEARCH, TVillageButton.BUTTON_TYPE.REWARD);
+            foreach (TVillageButton.BUTTON_TYPE type in new[] { TVillageButton.BUTTON_TYPE.BACK, TVillageButton.BUTTON_TYPE.BULLETIN,
+                TVillageButton.BUTTON_TYPE.OPTION, TVillageButton.BUTTON_TYPE.NAMECHANGE })
+            {
+                Clickable<TVillageButton>(root, type.ToString()).e_Button = type;
+            }
+            return root;
+        }
+
+        // The bulletin: its row template, and the OK button wired to OnCheck.
+        private static GameObject Bulletin()
+        {
+            GameObject root = Root("BulletinUI");
+            TBulletinUI bulletin = Builder.Add<TBulletinUI>(root);
+            Builder.Add<TBulletinUIInfo>(bulletin.m_Source.gameObject);
+            Builder.Wire(Builder.Child<UILabel>(root, "OK").gameObject, bulletin, "OnCheck");
+            return root;
+        }
+
+        // The warning dialog: its OK and cancel buttons.
+        private static GameObject Warning()
+        {
+            GameObject root = Root("WarningUI");
+            TWarningUI warning = Builder.Add<TWarningUI>(root);
+            warning.m_ButtonScript.name = "WarningOK";
+            warning.m_CancelScript.name = "WarningCancel";
+            warning.m_ButtonScript.gameObject.AddComponent<BoxCollider>();
+            warning.m_CancelScript.gameObject.AddComponent<BoxCollider>();
+            return root;
+        }
+
+        // The name change: the input, whose label the confirm button reads, and the confirm and back buttons.
+        private static GameObject ChangeTeamName()
+        {
+            GameObject root = Root("ChangeTeamNameUI");
+            TChangeRoleNameUI ui = Builder.Add<TChangeRoleNameUI>(root);
+            ui.m_Input.name = "NameInput";
+            ui.m_Input.label = Builder.Child<UILabel>(ui.m_Input.gameObject, "Label");
+            TChangeTeamNameBtn confirm = Clickable<TChangeTeamNameBtn>(root, "NameConfirm");
+            confirm.e_BtnType = TChangeTeamNameBtn.BUTTON_TYPE.CONFIRM_BUTTON;
+            confirm.m_Label = ui.m_Input.label;
+            Clickable<TChangeTeamNameBtn>(root, "NameBack").e_BtnType = TChangeTeamNameBtn.BUTTON_TYPE.BACK_BUTTON;
+            return root;
+        }
+
+        // The objects the builder gave an array field, before the prefab sets the array the code indexes.
+        private static void Drop(Component[] items)
+        {
+            foreach (Component item in items)
+            {
+                UnityEngine.Object.DestroyImmediate(item.gameObject);
+            }
+        }
+
+        private static void Button(TMainMenuButton button, TMainMenuButton.BUTTON_TYPE type)
+        {
+            button.e_ButtonType = type;
+            button.name = type.ToString();
+            if (button.GetComponent<Collider>() == null)
+            {
+                button.gameObject.AddComponent<BoxCollider>();
+            }
+        }
+
+        // A button: a child with T, a widget and a collider.
+        private static T Clickable<T>(GameObject parent, string name) where T : Component
+        {
+            UIWidget widget = Builder.Child<UIWidget>(parent, name);
+            widget.gameObject.AddComponent<BoxCollider>();
+            return Builder.Add<T>(widget.gameObject);
+        }
+
+        private static UIWidget[] Items(TItemAnimation group, params TVillageButton.BUTTON_TYPE[] types)
+        {
+            Drop(group.m_Items);
+            UIWidget[] items = new UIWidget[types.Length];
+            for (int i = 0; i < types.Length; i++)
+            {
+                TVillageButton button = Clickable<TVillageButton>(group.gameObject, types[i].ToString());
+                button.e_Button = types[i];
+                items[i] = button.GetComponent<UIWidget>();
+            }
+            return items;
         }
 
         // TInitialUI with its status label, tips and loading bar.

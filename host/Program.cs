@@ -1,4 +1,4 @@
-// The game's host: the engine's part only. Makes the first scene's objects by code with the values an inspector would set (from environment settings), then runs the engine stand-in's frame loop.
+// The game's host: the engine's part only. Makes the first scene's objects by code with the values an inspector would set (from environment settings), then runs the engine stand-in's frame loop, playing the player's input from a play script (T2048_INPUT) between frames.
 using System;
 using System.Threading;
 using UnityEngine;
@@ -17,6 +17,8 @@ namespace T2048Host
         public int FirstModule = Int("T2048_FIRST_MODULE", (int)TGlobalEnum.MODULE_TYPE.TRONPYLOGO);
         public int MaxFrames = Int("T2048_MAX_FRAMES", int.MaxValue);
         public float MaxSeconds = Int("T2048_MAX_SECONDS", 0);
+        public string Input = Text("T2048_INPUT", null);
+        public float StepSeconds = Int("T2048_STEP_SECONDS", 30);
 
         private static string Text(string name, string fallback)
         {
@@ -44,15 +46,27 @@ namespace T2048Host
                 e.Cancel = true;
                 stopped = true;
             };
+            Play play = settings.Input == null ? null : Play.Load(settings.Input, settings.StepSeconds);
+            if (settings.Input != null && play == null)
+            {
+                return 2;
+            }
             FirstScene.Build(settings);
+            bool played = false;
             Func<bool> until = () =>
             {
                 Watch.Frame();
-                return stopped || settings.MaxSeconds > 0 && Time.realtimeSinceStartup >= settings.MaxSeconds;
+                played = played || play != null && play.Frame();
+                return played || stopped || settings.MaxSeconds > 0 && Time.realtimeSinceStartup >= settings.MaxSeconds;
             };
             EngineLoop.Run(until, FRAME_TIME, settings.MaxFrames, realTime: true);
             Debug.Log("[T2048Host] stopped after " + Time.frameCount + " frames");
-            return 0;
+            if (play == null)
+            {
+                return 0;
+            }
+            play.Stopped();
+            return play.ExitCode;
         }
     }
 }

@@ -1229,7 +1229,8 @@ public class TDownloadManager : MonoBehaviour
 	// this will ONLY download localization text
 	public void LoadLocalizationFiles (string iURL, Action iCallback)
 	{
-		if(m_IsLocalizationFileLoadFinish)
+		// not before the version check has given the file server's address
+		if(m_IsLocalizationFileLoadFinish || string.IsNullOrEmpty(iURL))
 			return;
 
 		// function callback

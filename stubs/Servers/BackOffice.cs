@@ -91,7 +91,7 @@ namespace T2048Servers
                 { "ios_version", m_Settings.Version }, { "ios_app_store_link", string.Empty }, { "ios_asset_bundle_url", files },
                 { "android_version", m_Settings.Version }, { "android_google_play_link", string.Empty }, { "android_asset_bundle_url", files },
                 { "android_refresh_token", string.Empty }, { "android_client_id", string.Empty }, { "android_client_secret", string.Empty },
-                { "is_open", 1 }, { "login_times", "1" }, { "time_zone", "0" }, { "player_status", "0" },
+                { "is_open", m_Settings.IsOpen }, { "login_times", "1" }, { "time_zone", "0" }, { "player_status", "0" },
                 { "ios_approval_ver", string.Empty }, { "encrypt", "none" }, { "coupon_link", string.Empty }
             };
             Dictionary<string, object> reply = Ok(info);

@@ -1,5 +1,6 @@
 // Stand-in for the game server: the project's own TSServerHandlerEx (RUNTYPE "Server", GAMENAME "T2048", the game's action list) on
-// 127.0.0.1:settings.GamePort, driven by calling its DoAction in a loop; the answers are in Game/GameRules.cs.
+// 127.0.0.1:settings.GamePort, driven by calling its DoAction in a loop; the answers are in Game/GameRules.cs. It is the portal too:
+// TSConfig's dispatch server list names this server for T2048/T2048, so TSPortal.Retrive on the client gets its address.
 using System;
 using System.IO;
 using System.Threading;
@@ -44,6 +45,12 @@ namespace T2048Servers
             TSConfig.IP = "127.0.0.1";
             TSConfig.PORT = settings.GamePort;
             TSConfig.ACTIONXMLNAME = ActionXml(settings);
+            // The portal: the library's own dispatch-info system action answers from this list, naming this server itself.
+            TSConfig.dispatchServerList.Add(new DispatchServer
+            {
+                GameName = TSConfig.GAMENAME, CoreName = TSConfig.GAMENAME, IP = TSConfig.IP, Port = TSConfig.PORT,
+                AssetsUrl = "https://127.0.0.1:" + settings.FilePort + "/"
+            });
             TSDebug.OnDebugMessage += message => Console.WriteLine("[game:net] " + message);
 
             PlayerStore store = new PlayerStore(PlayerDir());

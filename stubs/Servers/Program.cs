@@ -13,6 +13,8 @@ namespace T2048Servers
         // The version the back office reports; the game's own version (TSystem.m_VersionCode) must match.
         public string Version = Text("T2048_VERSION", "1.0.0");
         public string DataRoot = Text("T2048_DATA_DIR", FindDataRoot());
+        // The "is_open" the back office answers in config: 1 open, 0 closed (the game goes to module MAINTAIN).
+        public int IsOpen = Int("T2048_BO_IS_OPEN", 1);
 
         private static int Int(string name, int fallback)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input with nothing pressed (no touches, mouse at zero, no keys), Touch, TouchPhase and KeyCode.
+// Stand-in for the Unity engine: Input with nothing pressed (no touches, no keys; the mouse at zero unless a host moves it), Touch, TouchPhase and KeyCode.
 namespace UnityEngine
 {
     public enum TouchPhase
@@ -25,10 +25,8 @@ namespace UnityEngine
     {
         public static bool multiTouchEnabled { get; set; } = true;
 
-        public static Vector3 mousePosition
-        {
-            get { return new Vector3(0f, 0f, 0f); }
-        }
+        // Where the finger is, in screen pixels (y up); a host playing a player's input sets it.
+        public static Vector3 mousePosition { get; set; }
 
         public static bool GetMouseButtonDown(int button)
         {

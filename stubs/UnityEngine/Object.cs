@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Object (name, Destroy, Instantiate, "== null" after Destroy) and ScriptableObject.
+// Stand-in for the Unity engine: UnityEngine.Object (name, Destroy, Instantiate, FindObjectsOfType, "== null" after Destroy) and ScriptableObject.
 #pragma warning disable SYSLIB0050 // the NotSerialized/Serializable flags are what Unity's serializer looks at
 using System;
 using System.Collections;
@@ -134,6 +134,34 @@ namespace UnityEngine
             {
                 go.transform.root.gameObject.m_DontDestroyOnLoad = true;
             }
+        }
+
+        // ---- find ----
+
+        // The objects of that type on active GameObjects (the GameObjects themselves for
+        // typeof(GameObject)), in the order they were made.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in Scene.AllGameObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (type.IsInstanceOfType(go))
+                {
+                    found.Add(go);
+                }
+                foreach (Component c in go.m_Components)
+                {
+                    if (type.IsInstanceOfType(c) && !c.m_Destroyed)
+                    {
+                        found.Add(c);
+                    }
+                }
+            }
+            return found.ToArray();
         }
 
         // ---- instantiate ----

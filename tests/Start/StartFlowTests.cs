@@ -22,7 +22,7 @@ namespace Start.Tests
     [Collection("Start")]
     public class StartFlowTests : IDisposable
     {
-        private static readonly string Root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", ".."));
+        internal static readonly string Root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", ".."));
         private readonly string m_Temp = Path.Combine(Path.GetTempPath(), "t2048-start-" + Guid.NewGuid().ToString("N"));
         private readonly List<Process> m_Children = new List<Process>();
 
@@ -39,7 +39,13 @@ namespace Start.Tests
                     release.Invoke(null, null);
                 }
             }
-            foreach (Process child in m_Children)
+            Stop(m_Children, m_Temp);
+        }
+
+        // Kills the programs still running and deletes the folder they used.
+        internal static void Stop(List<Process> children, string temp)
+        {
+            foreach (Process child in children)
             {
                 if (!child.HasExited)
                 {
@@ -49,7 +55,7 @@ namespace Start.Tests
             }
             try
             {
-                Directory.Delete(m_Temp, true);
+                Directory.Delete(temp, true);
             }
             catch (IOException)
             {
@@ -61,7 +67,7 @@ namespace Start.Tests
         {
             int bo = FreePort(), files = FreePort(), game = FreePort();
             List<string> servers = new List<string>();
-            Process serverProcess = Start("Servers", "Fenvelin-Network-Server.dll", servers, new Dictionary<string, string>
+            Process serverProcess = Start(m_Children, "Servers", "Fenvelin-Network-Server.dll", servers, new Dictionary<string, string>
             {
                 { "T2048_BO_PORT", bo.ToString() }, { "T2048_FILE_PORT", files.ToString() }, { "T2048_GAME_PORT", game.ToString() },
                 { "T2048_DATA_DIR", Path.Combine(Root, "data") }, { "T2048_PLAYER_DIR", Path.Combine(m_Temp, "players") },
@@ -136,7 +142,7 @@ namespace Start.Tests
         {
             HostSettings settings = Settings(boPort);
             List<string> log = new List<string>();
-            Start("Host", "T2048Host.dll", log, new Dictionary<string, string>
+            Start(m_Children, "Host", "T2048Host.dll", log, new Dictionary<string, string>
             {
                 { "T2048_BO_URL", settings.BackOfficeUrl }, { "T2048_RESOURCES", settings.ResourcesPath },
                 { "T2048_DATA_PATH", settings.PersistentDataPath }, { "T2048_DEVICE_ID", settings.DeviceId }, { "T2048_MAX_SECONDS", "60" },
@@ -146,7 +152,7 @@ namespace Start.Tests
         }
 
         // Starts a built program of this repository (artifacts/bin/<project>/<configuration>/) with its output in lines.
-        private Process Start(string project, string dll, List<string> lines, Dictionary<string, string> env)
+        internal static Process Start(List<Process> children, string project, string dll, List<string> lines, Dictionary<string, string> env)
         {
             string bin = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", project, Path.GetFileName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar))));
             ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(bin, dll) + "\"")
@@ -160,7 +166,7 @@ namespace Start.Tests
                 info.Environment[pair.Key] = pair.Value;
             }
             Process process = Process.Start(info);
-            m_Children.Add(process);
+            children.Add(process);
             DataReceivedEventHandler add = (sender, e) =>
             {
                 if (e.Data != null)
@@ -178,7 +184,7 @@ namespace Start.Tests
             return process;
         }
 
-        private static bool WaitFor(List<string> lines, string text, int seconds)
+        internal static bool WaitFor(List<string> lines, string text, int seconds)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (watch.Elapsed.TotalSeconds < seconds)
@@ -192,7 +198,7 @@ namespace Start.Tests
             return false;
         }
 
-        private static List<string> Snapshot(List<string> lines)
+        internal static List<string> Snapshot(List<string> lines)
         {
             lock (lines)
             {
@@ -201,7 +207,7 @@ namespace Start.Tests
         }
 
         // Each text is found in a later line than the one before.
-        private static void AssertInOrder(List<string> log, params string[] texts)
+        internal static void AssertInOrder(List<string> log, params string[] texts)
         {
             int at = -1;
             foreach (string text in texts)
@@ -212,7 +218,7 @@ namespace Start.Tests
             }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

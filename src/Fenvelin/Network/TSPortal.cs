@@ -1,4 +1,4 @@
-// TSPortal: the portal client. The portal's replies (SysAction/SSend_*) fill pi and the asset fields and set their events.
+// TSPortal: the portal client. The portal's replies (SysAction/SSend_*) fill pi, the asset fields and the ping-pong echo and set their events.
 using System;
 using System.Threading;
 using Fenvelin.Network.SysAction;
@@ -20,6 +20,18 @@ namespace Fenvelin.Network
         // Set by the asset's MD5 answer, then by the asset download's answer.
         public static AutoResetEvent updateGameAssetEvent1 = new AutoResetEvent(false);
         public static AutoResetEvent updateGameAssetEvent2 = new AutoResetEvent(false);
+        public static AutoResetEvent pingPongDone = new AutoResetEvent(false);
+
+        /// <summary>
+        /// The last ping-pong answer: the bytes, ints and strings the server sent back.
+        /// </summary>
+        public static TSMessage pingPong = null;
+
+        /// <summary>
+        /// The asset download's answer flag: 1 when the asset came, 0 when the server could not
+        /// read it.
+        /// </summary>
+        public static int assetResult = 0;
 
         public static string serverMD5 = string.Empty;
 

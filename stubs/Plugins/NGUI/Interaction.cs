@@ -1,4 +1,4 @@
-// Stand-in for NGUI's input side: UIEventListener, UIButton, UIButtonScale, UIInput and UISlider; events arrive as NGUI's messages (SendMessage "OnClick", "OnPress", "OnDrag").
+// Stand-in for NGUI's input side: UIEventListener, UIButton, UIButtonMessage, UIButtonScale, UIInput and UISlider; events arrive as NGUI's messages (SendMessage "OnClick", "OnPress", "OnDrag").
 using UnityEngine;
 
 // Per-object listener whose delegates are called when the object gets NGUI's OnClick / OnPress / OnDrag.
@@ -64,6 +64,51 @@ public class UIButton : MonoBehaviour
                 col.enabled = value;
             }
         }
+    }
+}
+
+// Sends functionName to target (its own object when target is null) when its trigger arrives, with the
+// button's object as the argument, as an inspector-wired NGUI button does.
+public class UIButtonMessage : MonoBehaviour
+{
+    public enum Trigger
+    {
+        OnClick,
+        OnMouseOver,
+        OnMouseOut,
+        OnPress,
+        OnRelease,
+        OnDoubleClick
+    }
+
+    public GameObject target;
+    public string functionName;
+    public Trigger trigger = Trigger.OnClick;
+
+    void OnClick()
+    {
+        if (enabled && trigger == Trigger.OnClick)
+        {
+            Send();
+        }
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (enabled && trigger == (isPressed ? Trigger.OnPress : Trigger.OnRelease))
+        {
+            Send();
+        }
+    }
+
+    void Send()
+    {
+        if (string.IsNullOrEmpty(functionName))
+        {
+            return;
+        }
+        GameObject receiver = target != null ? target : gameObject;
+        receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }
 

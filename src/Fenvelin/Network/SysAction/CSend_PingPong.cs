@@ -4,10 +4,17 @@ using System.Collections.Generic;
 
 namespace Fenvelin.Network.SysAction
 {
-    class CSend_PingPong : TSActionBase
+    public class CSend_PingPong : TSActionBase
     {
         public CSend_PingPong()
         {        }
+
+        public CSend_PingPong(byte byteVal, int intVal, string strVal)
+        {
+            AddByte(byteVal);
+            AddInt(intVal);
+            AddString(strVal);
+        }
 
         public override void run(TSClient session)
         {

@@ -26,6 +26,7 @@ namespace Fenvelin.Network.SysAction
             string packageName = GetString(0);;
             string assetName = GetString(1);
             TSDebug.Info("[SSend_AssetInternal] run(" + packageName + ", " + assetName + ")");
+            TSPortal.assetResult = GetInt(0);
             if (GetInt(0) == 1)
             {
                 try

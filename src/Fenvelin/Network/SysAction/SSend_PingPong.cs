@@ -3,7 +3,7 @@ using Fenvelin.Network;
 
 namespace Fenvelin.Network.SysAction
 {
-    class SSend_PingPong : TSActionBase
+    public class SSend_PingPong : TSActionBase
     {
         public SSend_PingPong()
         {
@@ -23,6 +23,12 @@ namespace Fenvelin.Network.SysAction
             {
                 AddString(s);
             }            
+        }
+
+        public override void run(TSClient session)
+        {
+            TSPortal.pingPong = GetMessage();
+            TSPortal.pingPongDone.Set();
         }
     }
 }
