@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace T2048Host
 {
-    public static class Prefabs
+    public static partial class Prefabs
     {
         // Module roots (Resources "Module/<MODULE_TYPE>", loaded by TCommonModule) and the role head
         // atlas of the rolehead.tp bundle (TDownloadManager.GetHeadAtlasFile).
@@ -155,7 +155,7 @@ namespace T2048Host
         }
 
         // The objects the builder gave an array field, before the prefab sets the array the code indexes.
-        private static void Drop(Component[] items)
+        internal static void Drop(Component[] items)
         {
             foreach (Component item in items)
             {
@@ -163,7 +163,7 @@ namespace T2048Host
             }
         }
 
-        private static void Button(TMainMenuButton button, TMainMenuButton.BUTTON_TYPE type)
+        internal static void Button(TMainMenuButton button, TMainMenuButton.BUTTON_TYPE type)
         {
             button.e_ButtonType = type;
             button.name = type.ToString();
@@ -173,10 +173,11 @@ namespace T2048Host
             }
         }
 
-        // A button: a child with T, a widget and a collider.
-        private static T Clickable<T>(GameObject parent, string name) where T : Component
+        // A button: a child with T, a sprite (a blank placeholder named as the button) and a collider.
+        internal static T Clickable<T>(GameObject parent, string name) where T : Component
         {
-            UIWidget widget = Builder.Child<UIWidget>(parent, name);
+            UISprite widget = Builder.Child<UISprite>(parent, name);
+            widget.spriteName = name;
             widget.gameObject.AddComponent<BoxCollider>();
             return Builder.Add<T>(widget.gameObject);
         }
@@ -217,14 +218,14 @@ namespace T2048Host
 
         // A prefab is not in the scene: its root is made inactive before anything is added, so no
         // Awake runs on it; Instantiate gives active copies.
-        private static GameObject Root(string name)
+        internal static GameObject Root(string name)
         {
             GameObject obj = new GameObject(name);
             obj.SetActive(false);
             return obj;
         }
 
-        private static T Widget<T>(GameObject parent, string name) where T : Component
+        internal static T Widget<T>(GameObject parent, string name) where T : Component
         {
             GameObject obj = new GameObject(name);
             obj.transform.parent = parent.transform;

@@ -11,7 +11,7 @@ using Fenvelin.Network.T2048;
 
 namespace T2048Servers.Game
 {
-    public static class GameRules
+    public static partial class GameRules
     {
         // TGlobalEnum values the replies carry.
         private const int LOGIN_OK = 0, NO_ACCUNT = 1;

@@ -1,0 +1,78 @@
+// The servers of a play-script test class: one process, its store seeded from data/seed/, and the host program run as
+// `bash start.sh` runs it with T2048_INPUT.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Start.Tests
+{
+    public class SeededServers : IDisposable
+    {
+        public readonly string Temp = Path.Combine(Path.GetTempPath(), "t2048-play-" + Guid.NewGuid().ToString("N"));
+        public readonly int BackOfficePort = StartFlowTests.FreePort();
+        public readonly List<Process> Children = new List<Process>();
+
+        public SeededServers() : this("players.json")
+        {
+        }
+
+        // The store seeded with data/seed/<seed>.
+        protected SeededServers(string seed)
+        {
+            Directory.CreateDirectory(Path.Combine(Temp, "players"));
+            File.Copy(Path.Combine(StartFlowTests.Root, "data", "seed", seed), Path.Combine(Temp, "players", "players.json"));
+            List<string> log = new List<string>();
+            StartFlowTests.Start(Children, "Servers", "Fenvelin-Network-Server.dll", log, new Dictionary<string, string>
+            {
+                { "T2048_BO_PORT", BackOfficePort.ToString() }, { "T2048_FILE_PORT", StartFlowTests.FreePort().ToString() },
+                { "T2048_GAME_PORT", StartFlowTests.FreePort().ToString() }, { "T2048_PLAYER_DIR", Path.Combine(Temp, "players") },
+            });
+            Assert.True(StartFlowTests.WaitFor(log, "[servers] ready", 30), string.Join("\n", log));
+        }
+
+        // The host with the play script's lines, on the seeded device, until it stops; its output.
+        public List<string> Play(params string[] script)
+        {
+            return PlayAs("seed-device", script);
+        }
+
+        // The same on another device of the store (each device keeps its own saved data).
+        public List<string> PlayAs(string device, params string[] script)
+        {
+            string path = Path.Combine(Temp, Guid.NewGuid().ToString("N") + ".play");
+            File.WriteAllLines(path, script);
+            List<string> log = new List<string>();
+            Process host = StartFlowTests.Start(Children, "Host", "T2048Host.dll", log, new Dictionary<string, string>
+            {
+                { "T2048_BO_URL", "http://127.0.0.1:" + BackOfficePort + "/" }, { "T2048_RESOURCES", Path.Combine(StartFlowTests.Root, "Resources") },
+                { "T2048_DATA_PATH", Path.Combine(Temp, device) }, { "T2048_DEVICE_ID", device },
+                { "T2048_INPUT", path }, { "T2048_STEP_SECONDS", "60" }, { "T2048_MAX_SECONDS", "150" },
+            });
+            Assert.True(host.WaitForExit(170000));
+            host.WaitForExit();
+            List<string> lines = StartFlowTests.Snapshot(log);
+            Assert.True(host.ExitCode == 0, string.Join("\n", lines));
+            return lines;
+        }
+
+        // The lines of the log's last `show`, its header included.
+        public static List<string> LastShow(List<string> log)
+        {
+            int show = log.FindLastIndex(l => l.StartsWith("=== show"));
+            return log.GetRange(show, log.FindIndex(show, l => l.StartsWith("=== end of show")) - show);
+        }
+
+        // The game server's saved players, as JSON text.
+        public string Store()
+        {
+            return File.ReadAllText(Path.Combine(Temp, "players", "players.json"));
+        }
+
+        public void Dispose()
+        {
+            StartFlowTests.Stop(Children, Temp);
+        }
+    }
+}
