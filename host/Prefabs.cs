@@ -49,10 +49,35 @@ namespace T2048Host
             Builder.Wire(Builder.Child<UILabel>(reconnect, "Reconnect").gameObject, treconnect, "OnReconnect");
             Resources.AddAsset("Module/RECONNECT", reconnect);
 
+            // A role's or monster's art, "Monster/<DataID>", for every DataID of the role and monster tables beside the
+            // Resources folder: its "RoleSprite" with a blank texture, the "Effect" an enemy shows, and its shadow.
+            string tables = System.IO.Path.Combine(Resources.RootPath ?? ".", "..", "data", "T2048", "Release", "Android", "DATA");
+            foreach (string table in new[] { "role.tp", "monster.tp" })
+            {
+                string file = System.IO.Path.Combine(tables, table);
+                string text = System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : string.Empty;
+                foreach (System.Text.RegularExpressions.Match id in System.Text.RegularExpressions.Regex.Matches(text, "<DataID>([^<]+)</DataID>"))
+                {
+                    Resources.AddAsset("Monster/" + id.Groups[1].Value, Monster(id.Groups[1].Value));
+                }
+            }
+
             // The maintenance screen is a static one: no class of the game's, a label.
             GameObject maintain = Root("MAINTAIN");
             Builder.Child<UILabel>(maintain, "Maintain").text = "Under maintenance";
             Resources.AddAsset("Module/MAINTAIN", maintain);
+        }
+
+        private static GameObject Monster(string dataID)
+        {
+            GameObject root = Root(dataID);
+            GameObject sprite = Builder.Object(root, "RoleSprite");
+            sprite.AddComponent<tk2dSprite>();
+            sprite.AddComponent<MeshRenderer>();
+            sprite.AddComponent<tk2dSpriteFromTexture>().texture = new Texture2D(256, 256);
+            Builder.Object(root, "Effect");
+            Builder.Object(root, "Shadow").AddComponent<tk2dSprite>();
+            return root;
         }
 
         // The main menu: the player's figures, its buttons (each e_ButtonType, named by it), the team bar with its three
