@@ -23,6 +23,7 @@ namespace T2048Host
                 SystemInfo.deviceUniqueIdentifier = settings.DeviceId;
             }
             Application.version = settings.Version;
+            WebCamTexture.ImageFile = settings.CameraImage;
             Prefabs.Register();
 
             GameObject managers = new GameObject("Managers");
@@ -57,10 +58,22 @@ namespace T2048Host
             }
 
             managers.AddComponent<TAds>();
-            managers.AddComponent<TInAppPurchase>();
+            // The store's products as the inspector and the billing plug-in's settings name them: one by IAP_TYPE, with its title,
+            // description and price.
+            TInAppPurchase iap = managers.AddComponent<TInAppPurchase>();
+            string[] prices = { "$0.99", "$1.99", "$2.99", "$4.99", "$7.99", "$14.99", "$24.99", "$49.99", "$74.99" };
+            iap.m_ProductIDs = new string[(int)TGlobalEnum.IAP_TYPE.MAX];
+            for (int i = 0; i < iap.m_ProductIDs.Length; i++)
+            {
+                iap.m_ProductIDs[i] = "t2048.gems." + (i + 1);
+                UltimateMobileSettings.Instance.InAppProducts.Add(new UM_InAppProduct { AndroidId = iap.m_ProductIDs[i], IOSId = iap.m_ProductIDs[i],
+                    IsConsumable = true, Title = "Gem pack " + (i + 1), Description = "Gem pack " + (i + 1), LocalizedPrice = prices[i], ActualPrice = prices[i] });
+            }
             managers.AddComponent<TBattleTimeMachine>();
             TFormula formula = managers.AddComponent<TFormula>();
             formula.m_NumberType = TGlobalEnum.NUMBER_TYPE.NUMBER_256;
+            // A merged heart heals by its own number (one value per NUMBER_TYPE, 2 ... 2048).
+            formula.m_HeartHeal = (int[])TGlobal.s_NumberArray.Clone();
             // The mask UI with the synchronize overlay it finds among its children.
             GameObject mask = new GameObject("MaskUI");
             mask.transform.parent = managers.transform;
@@ -85,9 +98,14 @@ namespace T2048Host
             copyRight.m_CopyRightText.text = "(c) All rights reserved.";
             Builder.Child<TInsertPicToLabel>(gameUI, "InsertPicToLabel").m_Atlas = Builder.Child<UIAtlas>(gameUI, "SymbolAtlas");
             Builder.Child<TRoleShow>(gameUI, "RoleShow");
+            if (settings.Debug)
+            {
+                Prefabs.DebugSystem(system);
+            }
 
             TSystem tsystem = system.AddComponent<TSystem>();
             tsystem.m_FirstModuleID = settings.FirstModule;
+            tsystem.m_IsDebug = settings.Debug;
             tsystem.m_VersionCode = settings.Version;
             tsystem.m_TargetResolution = new Vector2(Screen.width, Screen.height);
             tsystem.m_TargetFPS = 30;

@@ -130,11 +130,15 @@ namespace T2048Host
                 case "show":
                     return w.Length == 1 ? null : "show takes nothing";
                 case "wait":
+                    if (w.Length == 3 && w[1] == "no")
+                    {
+                        return null;
+                    }
                     if (w.Length == 3 && w[1] == "module")
                     {
                         return Enum.TryParse(w[2], out module) ? null : "no MODULE_TYPE " + w[2];
                     }
-                    return w.Length == 2 ? null : "wait module <MODULE_TYPE>, wait <object> or wait <seconds>";
+                    return w.Length == 2 ? null : "wait module <MODULE_TYPE>, wait <object>, wait no <object> or wait <seconds>";
                 case "tap":
                     return w.Length == 2 ? null : "tap <object>";
                 case "hold":
@@ -147,6 +151,8 @@ namespace T2048Host
                     return w.Length >= 2 ? null : "type <object> <text>";
                 case "event":
                     return w.Length >= 3 ? null : "event <object> <message> [value]";
+                case "snap":
+                    return w.Length == 3 ? null : "snap <object> <file>";
                 default:
                     return "no step " + w[0];
             }
@@ -166,6 +172,15 @@ namespace T2048Host
             if (w[0] == "show")
             {
                 Show();
+                yield break;
+            }
+            // `wait no <object>`: until no active object's path ends with it.
+            if (w[0] == "wait" && w.Length == 3 && w[1] == "no")
+            {
+                while (Hierarchy().Exists(go => PathOf(go) == w[2] || PathOf(go).EndsWith("/" + w[2])))
+                {
+                    yield return "no active " + w[2];
+                }
                 yield break;
             }
             if (w[0] == "wait" && w.Length == 3)
@@ -246,6 +261,16 @@ namespace T2048Host
                 case "event":
                     Send(go, w[2], w.Length > 3 ? Value(string.Join(" ", w, 3, w.Length - 3)) : null);
                     break;
+                case "snap":
+                    // A photo of the screen: the picture the object's UITexture shows, written as a PNG file.
+                    UITexture picture = go.GetComponent<UITexture>();
+                    Texture2D shown = picture == null ? null : picture.mainTexture as Texture2D;
+                    if (shown == null)
+                    {
+                        throw new InvalidOperationException(w[1] + " shows no picture");
+                    }
+                    File.WriteAllBytes(w[2], shown.EncodeToPNG());
+                    break;
                 default:
                     break; // wait <object>
             }
@@ -282,6 +307,10 @@ namespace T2048Host
         // else null and what is missing.
         private static GameObject Target(string path, out string waiting)
         {
+            // `<path>#<n>`: the n-th (from 1, in hierarchy order) of the objects the path matches, for rows of one template.
+            Match nth = Regex.Match(path, @"^(.+)#([1-9][0-9]*)$");
+            int index = nth.Success ? int.Parse(nth.Groups[2].Value, CultureInfo.InvariantCulture) : 0;
+            path = nth.Success ? nth.Groups[1].Value : path;
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject go in Hierarchy())
             {
@@ -291,9 +320,13 @@ namespace T2048Host
                     found.Add(go);
                 }
             }
+            if (index > 0)
+            {
+                found = found.Count >= index ? found.GetRange(index - 1, 1) : new List<GameObject>();
+            }
             if (found.Count != 1)
             {
-                waiting = found.Count == 0 ? "active " + path : "one of " + found.Count + " active " + path;
+                waiting = found.Count == 0 ? "active " + path + (index > 0 ? " #" + index : string.Empty) : "one of " + found.Count + " active " + path;
                 return null;
             }
             Collider collider = found[0].GetComponent<Collider>();
@@ -366,6 +399,14 @@ namespace T2048Host
                         Debug.Log("sprite " + PathOf(go) + ": " + sprite.spriteName);
                     }
                 }
+            }
+            // The options (TGameSetting): the audio manager's state, and the PlayerPrefs the next start reads (with its defaults).
+            if (TAudioManager.Instance != null)
+            {
+                TAudioManager audio = TAudioManager.Instance;
+                Debug.Log(string.Format(CultureInfo.InvariantCulture, "audio  music mute {0} volume {1}, sound mute {2} volume {3}; prefs Music {4} Sound {5} MusicVolume {6} SoundVolume {7}",
+                    audio.IsBGMMute, audio.BGMVolume, audio.IsSEMute, audio.SEVolume, PlayerPrefs.GetInt("Music", 1), PlayerPrefs.GetInt("Sound", 1),
+                    PlayerPrefs.GetFloat("MusicVolume", 0.5f), PlayerPrefs.GetFloat("SoundVolume", 1f)));
             }
             Debug.Log("=== end of show ===");
         }

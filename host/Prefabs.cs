@@ -23,6 +23,7 @@ namespace T2048Host
             ttitle.m_BGSky = Widget<UITexture>(title, "BGSky");
             ttitle.m_Logo = Widget<UITexture>(title, "Logo");
             ttitle.m_TapToStart = Widget<UILabel>(title, "TapToStart").gameObject;
+            Clickable<TTitleButton>(ttitle.m_TapToStart, "TRANSFER").e_ButtonType = TTitleButton.BUTTON_TYPE.TRANSFER;
             InitialUI(title);
             Resources.AddAsset("Module/TITLE", title);
 
@@ -66,6 +67,14 @@ namespace T2048Host
             GameObject maintain = Root("MAINTAIN");
             Builder.Child<UILabel>(maintain, "Maintain").text = "Under maintenance";
             Resources.AddAsset("Module/MAINTAIN", maintain);
+            RegisterBattle();
+            RegisterMail();
+            RegisterAchievement();
+            RegisterOptions();
+            RegisterEvent();
+            RegisterTeam();
+            RegisterGacha();
+            RegisterTutorial();
         }
 
         private static GameObject Monster(string dataID)
@@ -86,6 +95,10 @@ namespace T2048Host
         {
             GameObject root = Root("MAINMENU");
             TMainMenuUI ui = Builder.Add<TMainMenuUI>(root);
+            // The hard mode switch "HardMode" sits in its root; it is its slider's thumb: dragged, then released on it.
+            ui.m_HardMode.transform.parent = ui.m_HardModeRoot.transform;
+            ui.m_HardMode.m_Slider.thumb = ui.m_HardMode.transform;
+            ui.m_HardMode.gameObject.AddComponent<BoxCollider>();
             Button(ui.m_AdvButton, TMainMenuButton.BUTTON_TYPE.ADVENTURE);
             Button(ui.m_GachaButton, TMainMenuButton.BUTTON_TYPE.GACHA);
             Button(ui.m_VillageButton, TMainMenuButton.BUTTON_TYPE.VILLAGE);
@@ -125,6 +138,7 @@ namespace T2048Host
             GameObject root = Root("Village");
             TVillage village = Builder.Add<TVillage>(root);
             village.m_VillageTopBaner.name = "TopBaner";
+            ScenarioTopButtons(root);
             foreach (TVillageFunction.FUNCTION_TYPE type in new[] { TVillageFunction.FUNCTION_TYPE.GACHA, TVillageFunction.FUNCTION_TYPE.PICTURE,
                 TVillageFunction.FUNCTION_TYPE.SOCIAL, TVillageFunction.FUNCTION_TYPE.STORE, TVillageFunction.FUNCTION_TYPE.EVENT })
             {

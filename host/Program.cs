@@ -19,6 +19,10 @@ namespace T2048Host
         public float MaxSeconds = Int("T2048_MAX_SECONDS", 0);
         public string Input = Text("T2048_INPUT", null);
         public float StepSeconds = Int("T2048_STEP_SECONDS", 30);
+        // 1: the testers' debug panel (TSystem's DebugSystem and TDebug) and the game's debug switch (TGameDebug.m_IsDebug).
+        public bool Debug = Int("T2048_DEBUG", 0) == 1;
+        // The image file the device's rear camera sees (a PNG); none: the device has no camera.
+        public string CameraImage = Text("T2048_CAMERA_IMAGE", null);
 
         private static string Text(string name, string fallback)
         {

@@ -638,6 +638,13 @@ public class TGameManager
 		if (boResult == BO_RETURN.SUCCESS)
 		{
 			OpenBulletin();
+
+			TRewardInfo lLoginReward = TBOManager.Instance.GetRewardList(TGlobalEnum.LOGIN_REWARD_TYPE.CONSECUTIVE);
+			if (lLoginReward != null && lLoginReward.set_reward.Count != 0)
+			{
+				TLoginRewardUI.se_Type = TGlobalEnum.LOGIN_REWARD_TYPE.CONSECUTIVE;
+				TMaskUI.Instance.EnableMaskUI(TMaskUI.MASK_TYPE.LOGIN_REWARD, lLoginReward);
+			}
 		}
 		else
 		{

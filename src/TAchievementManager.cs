@@ -247,13 +247,11 @@ public class TAchievementManager
     /// </summary>
     protected void CheckLeaderboard()
     {
-        // Both branches test m_RankFirstPlaceTimes == 3, so the else branch never runs and
-        // Ach60008 is never added.
         if (m_HideAchievementData.m_RankFirstPlaceTimes == 3)
         {
             m_AchIDList.Add("Ach60007");
         }
-        else if (m_HideAchievementData.m_RankFirstPlaceTimes == 3)
+        else if (m_HideAchievementData.m_RankTopThreeTimes == 3)
         {
             m_AchIDList.Add("Ach60008");
         }

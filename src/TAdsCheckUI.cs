@@ -141,6 +141,11 @@ public class TAdsCheckUI : MonoBehaviour
     {
         if (!TMaskUI.s_IsCanInput)
             return;
+        // The result screen, which stopped its input when it opened the dialog, takes taps again.
+        if (se_AdsType == ADS_REWARD_TYPE.RESULT && TResultUI.Instance != null)
+        {
+            TResultUI.Instance.CancelAd();
+        }
         TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.ADS);
         TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01004.ToString(), 1);
     }

@@ -123,6 +123,13 @@ public class TBackbagButton : MonoBehaviour
             case TBackbagButton.BUTTON_TYPE.POWER_UP_TO_EVO:
                 TBackbagUI.Instance.ChangSataus(TBackbagUI.STATUS_TYPE.EVOLUTION);
                 break;
+            // The sell confirmation (UI/SellCheckUI): check sells the picked members, and either button closes it.
+            case TBackbagButton.BUTTON_TYPE.SELL_CHECK:
+                TBackbagUI.Instance.SellOut();
+                goto case TBackbagButton.BUTTON_TYPE.SELL_CANCEL;
+            case TBackbagButton.BUTTON_TYPE.SELL_CANCEL:
+                TMaskUI.Instance.DeleteMaskUI(TMaskUI.MASK_TYPE.SELL_CHECK);
+                break;
         }
     }
 
@@ -151,6 +158,8 @@ public class TBackbagButton : MonoBehaviour
         /// No case handles SKIP or MAX, so buttons set to them only play their sound.
         /// </summary>
         SKIP,
+        SELL_CHECK,
+        SELL_CANCEL,
         MAX
     }
 }

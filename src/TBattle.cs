@@ -882,7 +882,7 @@ public class TBattle : TBattleRoleBase
         {
             if (TGlobal.s_CompeteModeType == TGlobalEnum.COMPETE_MODE_TYPE.SURMOUNT)
             {
-                if (member.BattleRoleData != null && member.IsAttackReady && member.IsSymbolSublimate1)
+                if (member.BattleRoleData != null && member.IsAttackReady && (member.IsSymbolSublimate1 || member.IsSymbolSublimate2))
                 {
                     if (BattleRoleData.e_Attack_Damage_Type == TGlobalEnum.ATTACK_DAMAGE_TRANSFORM.ATTACK_MAX_DISTRIBUTE)
                     {
@@ -894,7 +894,7 @@ public class TBattle : TBattleRoleBase
                     }
                 }
             }
-            else if (member.BattleRoleData != null && member.BattleRoleData.m_ColdDownValue == 0 && member.IsAttackReady && member.IsSymbolSublimate1)
+            else if (member.BattleRoleData != null && member.BattleRoleData.m_ColdDownValue == 0 && member.IsAttackReady && (member.IsSymbolSublimate1 || member.IsSymbolSublimate2))
             {
                 if (BattleRoleData.e_Attack_Damage_Type == TGlobalEnum.ATTACK_DAMAGE_TRANSFORM.ATTACK_MAX_DISTRIBUTE)
                 {

@@ -59,7 +59,7 @@ public class TFriendFullWarning : MonoBehaviour {
 		
 		TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01002.ToString(), 1);
         
-        if(TPlayer.Instance.PlayerData.m_Gems < TFenvelinCloudData.ENERGY_GEM)
+        if(TPlayer.Instance.PlayerData.m_Gems < TFenvelinCloudData.FRIEND_EXPAND_GEM)
         {
             // The full-list pop-up is closed before the warning opens, so only one mask is active
             // at a time.

@@ -114,12 +114,18 @@ public class TGachaUI : TSubMenu
                 if (Fenvelin.Network.T2048.TSSend_FirstGacha.s_IsFinish == false)
                 {
                     // While the first gacha is not finished the screen fades out and the reveal
-                    // effect loads; otherwise only the synchronize mask is removed.
+                    // effect loads; otherwise the synchronize mask is removed and tutorial 4 ends.
                     TFadeSystem.Instance.FadeOut(1.0f, ScreenFadeInFinish);
                 }
                 else
                 {
                     TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.SYNCHRONIZE_UI);
+                    // The kept role ends tutorial 4: its last step moves the player's progress on.
+                    if (TTutorial4.Instance != null && TTutorial4.Instance.e_Step == TTutorial4.STEP_TYPE.TUTORIAL_14)
+                    {
+                        TMaskUI.s_IsCanInput = true;
+                        TTutorial4.Instance.Next();
+                    }
                 }
             }
     

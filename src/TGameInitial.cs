@@ -104,11 +104,10 @@ public class TGameInitial : MonoBehaviour
                 TGameSetting.s_IsMusicOn            = false;
                 TAudioManager.Instance.IsBGMMute    = true;
             }
-            // The saved volume is applied after the Music on/off flag and overrides it. A volume
-            // of 0 mutes music even if "Music" is 1, and any volume above 0 unmutes it even if
-            // "Music" is 0.
+            // The saved volume is applied after the Music on/off flag: a volume of 0 mutes music
+            // even if "Music" is 1; above 0 the flag stands.
             TAudioManager.Instance.BGMVolume        = PlayerPrefs.GetFloat("MusicVolume", 0.5f);
-            if (TAudioManager.Instance.BGMVolume > 0f)
+            if (TAudioManager.Instance.BGMVolume > 0f && TGameSetting.s_IsMusicOn)
             {
                 TGameSetting.s_IsMusicOn            = true;
                 TAudioManager.Instance.IsBGMMute    = false;
@@ -129,10 +128,9 @@ public class TGameInitial : MonoBehaviour
                 TGameSetting.s_IsSoundOn           = false;
                 TAudioManager.Instance.IsSEMute    = true;
             }
-            // Same rule as music: the saved sound-effect volume, not the "Sound" flag, decides the
-            // final mute state.
+            // Same rule as music: a sound-effect volume of 0 mutes, above 0 the "Sound" flag stands.
             TAudioManager.Instance.SEVolume        = PlayerPrefs.GetFloat("SoundVolume", 1f);
-            if (TAudioManager.Instance.SEVolume > 0f)
+            if (TAudioManager.Instance.SEVolume > 0f && TGameSetting.s_IsSoundOn)
             {
                 TGameSetting.s_IsSoundOn           = true;
                 TAudioManager.Instance.IsSEMute    = false;

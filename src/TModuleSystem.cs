@@ -50,8 +50,8 @@ public class TModuleSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// iTime is the whole change: half to fade out, half to fade in. iCallback runs once the new
-    /// module is shown.
+    /// iTime is the whole change: half to fade out, half to fade in. iCallback runs once the fade-out
+    /// ends, while the old module is still there.
     /// </summary>
     public void ReadyChangeModule(int iModuleID, float iTime, Action iCallback = null)
     {
@@ -69,6 +69,12 @@ public class TModuleSystem : MonoBehaviour
 
     protected void ChangeModule()
     {
+        Action _Callback = m_Callback;
+        m_Callback = null;
+        if (_Callback != null)
+        {
+            _Callback();
+        }
         if (m_CurrentModule != null)
         {
             m_CurrentModule.DoLastRun();
@@ -77,9 +83,7 @@ public class TModuleSystem : MonoBehaviour
         m_NextModule = null;
         m_CurrentModule.DoFirstRun();
 
-        Action _Callback = m_Callback;
-        m_Callback = null;
-        TFadeSystem.Instance.FadeIn(m_FadeTime, _Callback);
+        TFadeSystem.Instance.FadeIn(m_FadeTime, null);
     }
 
     void Update()

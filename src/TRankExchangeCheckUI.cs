@@ -282,6 +282,7 @@ public class TRankExchangeCheckUI : MonoBehaviour          // 階級點數兌換
                 m_CancelButton.spriteName = m_ConfirButton.spriteName;
                 m_CancelLabel.text = TLocalizationSystem.Instance.GetText("CHECK_BUTTON");
                 TPointActivity.s_ExchangeData.GetOpen();
+                TPointActivity.Instance.Exchange();
             }
             else
             {

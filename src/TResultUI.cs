@@ -276,7 +276,12 @@ public class TResultUI : MonoBehaviour
 		{
 			return;
 		}
-		else if (e_Step == STEP_TYPE.PLAYER_DATA_UPDATE)
+
+		// This runs for every handled step, before a step that changes module reads the tutorial
+		// (after tutorial 3, GotoNextModule goes to the create role only in CREATE_ROLE).
+		TPlayer.Instance.TutorialNextStep();
+
+		if (e_Step == STEP_TYPE.PLAYER_DATA_UPDATE)
 		{
 			m_Coin.ForceFinish();
 			m_Exp.ForceFinish();
@@ -310,9 +315,6 @@ public class TResultUI : MonoBehaviour
 		{
 			DropRoleForceGet();
 		}
-
-		// This runs for every handled step, including ones that change module.
-		TPlayer.Instance.TutorialNextStep();
 
 		TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01002.ToString(), 1);
 	}

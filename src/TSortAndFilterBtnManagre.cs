@@ -331,6 +331,7 @@ public class TSortAndFilterBtnManagre : MonoBehaviour
         InitButton(m_FilterDragonBtn, OnFilterDragonCommand);
         InitButton(m_FilterExpBtn, OnFilterExpCommand);
         InitButton(m_FilterMoneyBtn, OnFilterMoneyCommand);
+        InitButton(m_FilterSkillUpBtn, OnFilterSkillUpCommand);
         InitButton(m_FilterEvolutionBtn, OnFilterEvolutionCommand);
         InitButton(m_FilterNumber_2Btn, OnFilterNumber_2Command);
         InitButton(m_FilterNumber_4Btn, OnFilterNumber_4Command);

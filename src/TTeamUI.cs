@@ -44,6 +44,7 @@ public class TTeamUI : TSubMenu
 	public TTeamRoleGroup m_RoleGroup;
 	
 	public TTeamChange m_ChangeRoot;
+	public TTeamMemberSwitch m_MemberSwitch;
 
 	public TTeamGroup[] m_TeamGroups;
 	public UISprite[] m_SelectCircles;
@@ -543,6 +544,8 @@ public class TTeamUI : TSubMenu
 			m_RoleGroup.MarkUpMember(m_TempTeam.m_TeamMember[2], TGlobalEnum.MEMBER_TYPE.MEMBER_THREE);
 			//--------------------------------------------------------------------------------
 			m_SingleSelectMember = iMember;
+			// The slot's member and the one picked, side by side; the team itself changes on CHECK.
+			m_MemberSwitch.FadeIn(m_EditTargetMember.MemberData, iMember);
 		}
 		else if(se_EditorMode == TTeamUI.EDITOR_MODE.MULTI)
 		{
@@ -784,16 +787,16 @@ public class TTeamUI : TSubMenu
 							m_EditTargetMember.OnRemove();
 						}
 						else if(se_EditorMode == TTeamUI.EDITOR_MODE.MULTI) {
-							// The slot was cleared just above, so these comparisons use its
-							// cleared serial number and not the removed member's.
-							if(m_TempTeam.m_TeamMember[i].m_SerialNumber == m_TeamGroups[m_TempTeam.m_Index].m_Leader.MemberData.m_SerialNumber) {
-								m_TeamGroups[m_TempTeam.m_Index].m_Leader.OnRemove();
+							// The removed member's slot is cleared in the group that shows the selected team.
+							TTeamGroup lGroup = System.Array.Find(m_TeamGroups, g => g.e_PositionType == TTeamGroup.POSITION_TYPE.CENTER);
+							if(iMember.m_SerialNumber == lGroup.m_Leader.MemberData.m_SerialNumber) {
+								lGroup.m_Leader.OnRemove();
 							}
-							else if(m_TempTeam.m_TeamMember[i].m_SerialNumber == m_TeamGroups[m_TempTeam.m_Index].m_Member2.MemberData.m_SerialNumber) {
-								m_TeamGroups[m_TempTeam.m_Index].m_Member2.OnRemove();
+							else if(iMember.m_SerialNumber == lGroup.m_Member2.MemberData.m_SerialNumber) {
+								lGroup.m_Member2.OnRemove();
 							}
-							else if(m_TempTeam.m_TeamMember[i].e_Status == TPlayerData.STATUS_TYPE.LEADER) {
-								m_TeamGroups[m_TempTeam.m_Index].m_Member3.OnRemove();
+							else if(iMember.m_SerialNumber == lGroup.m_Member3.MemberData.m_SerialNumber) {
+								lGroup.m_Member3.OnRemove();
 							}
 						}
 						break;

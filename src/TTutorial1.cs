@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
+using Fenvelin.Network.T2048;
 
 
 
@@ -480,6 +481,11 @@ public class TTutorial1 : MonoBehaviour
         }
         else if (e_Step == STEP_TYPE.TUTORIAL_36)
         {
+            // Last step: reports the tutorial finished and moves the player's progress on, as every
+            // other tutorial's end does.
+            TConnectServer.Instance.SendAction(new TCSend_TutorialStepFinish());
+            TPlayer.Instance.TutorialNextStep();
+
             // Module change is only requested when no fade is in progress.
             if (TFadeSystem.Instance.FadeType == TFadeSystem.FADE_TYPE.NONE)
             {

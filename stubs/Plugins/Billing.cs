@@ -1,4 +1,4 @@
-// Stand-in for the billing and notification plug-ins (Ultimate Mobile, Android native, iOS native): a store that answers unpaid, and a local notification list.
+// Stand-in for the billing and notification plug-ins (Ultimate Mobile, Android native, iOS native): a store that answers unpaid, and a local notification list (each schedule and cancel written to the log).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -378,11 +378,13 @@ public class AndroidNotificationManager : MonoBehaviour
     {
         m_LastId++;
         m_Scheduled.Add(new LocalNotificationTemplate { Id = m_LastId, Title = title, Message = message, DelaySeconds = seconds });
+        Debug.Log("[notifications] scheduled " + m_LastId + " in " + seconds + " s: " + title + " / " + message + " (" + m_Scheduled.Count + " scheduled)");
         return m_LastId;
     }
 
     public void CancelAllLocalNotifications()
     {
+        Debug.Log("[notifications] " + m_Scheduled.Count + " cancelled");
         m_Scheduled.Clear();
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the game's back office: answers the form POSTs of TBOManager (field "type") with the JSON TBO and the *Mgr parsers read.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
@@ -49,19 +50,36 @@ namespace T2048Servers
                         new Dictionary<string, object> { { "itemid", "2" }, { "name", "Gem" }, { "type", "gem" } }
                     }));
                 case "activity":
+                    return Json(List(type, Game.GameRules.Activities(PLATFORM_ANDROID)));
+                case "leaderboard":
+                    return Json(List(type, Game.GameRules.Leaderboards(PLATFORM_ANDROID)));
                 case "gashapon":
                 case "buff":
                 case "recharge":
-                case "feedback":
                 case "marquee":
-                case "leaderboard":
-                case "system_mail":
                     return Json(List(type, new object[0]));
-                case "login_reward":
-                    return Json(Ok(new Dictionary<string, object>
+                case "system_mail":
+                    return Json(List(type, Game.GameRules.SystemMails(Field(form, "id")).ToArray<object>()));
+                // One store feedback period, open from its start with no end (to_date 0), and its tiers: gems bought (price) and gems
+                // given back (count), as TStoreFeedbackDataMgr reads them (dates as numbers, tiers as texts).
+                case "feedback":
+                    return Json(List("feedback", new object[]
                     {
-                        { "login_reward", new object[0] }, { "login_consecutive_times", "1" }, { "login_total_times", "1" }
+                        new Dictionary<string, object>
+                        {
+                            { "platform", PLATFORM_ANDROID }, { "from_date", 1767225600L }, { "to_date", 0L },
+                            { "title", "Store feedback" }, { "content", "Gems back for gems bought." },
+                            { "feedback", new object[]
+                                {
+                                    new Dictionary<string, object> { { "price", "100" }, { "count", "5" } },
+                                    new Dictionary<string, object> { { "price", "300" }, { "count", "20" } },
+                                    new Dictionary<string, object> { { "price", "1000" }, { "count", "80" } }
+                                }
+                            }
+                        }
                     }));
+                case "login_reward":
+                    return Json(Ok(Game.GameRules.LoginRewards(Field(form, "id"))));
                 case "login":
                     return Json("1");
                 case "has_id":

@@ -15,6 +15,8 @@ namespace T2048Servers
         public string DataRoot = Text("T2048_DATA_DIR", FindDataRoot());
         // The "is_open" the back office answers in config: 1 open, 0 closed (the game goes to module MAINTAIN).
         public int IsOpen = Int("T2048_BO_IS_OPEN", 1);
+        // The redeem codes the game server accepts, comma-separated (each once per player; data/servers/redeem.json is the reward mail).
+        public string RedeemCodes = Text("T2048_REDEEM_CODES", "WELCOME2048");
 
         private static int Int(string name, int fallback)
         {

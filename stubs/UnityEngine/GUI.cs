@@ -123,12 +123,17 @@ namespace UnityEngine
     }
 
     // There is no camera device on this machine: devices is empty and a WebCamTexture stays 16x16
-    // and black, as Unity's does before a camera delivers a frame.
+    // and black, as Unity's does before a camera delivers a frame. A host may name an image file
+    // (ImageFile): then there is one rear camera, whose frame, once playing, is that image (a PNG)
+    // in the middle of a white frame of the screen's size, as a phone held up to a picture sees it.
     public class WebCamTexture : Texture
     {
+        public static string ImageFile;
+
         public string deviceName = string.Empty;
         public int requestedWidth;
         public int requestedHeight;
+        private Color32[] m_Frame;
 
         public WebCamTexture()
         {
@@ -144,7 +149,7 @@ namespace UnityEngine
 
         public static WebCamDevice[] devices
         {
-            get { return new WebCamDevice[0]; }
+            get { return ImageFile == null ? new WebCamDevice[0] : new WebCamDevice[] { new WebCamDevice { m_Name = "ImageCamera" } }; }
         }
 
         public int videoRotationAngle
@@ -154,18 +159,41 @@ namespace UnityEngine
 
         public void Play()
         {
+            Texture2D image = new Texture2D(1, 1);
+            if (ImageFile == null || !System.IO.File.Exists(ImageFile) || !image.LoadImage(System.IO.File.ReadAllBytes(ImageFile)))
+            {
+                return;
+            }
+            Color32[] pixels = image.GetPixels32();
+            m_Width = Math.Max(Screen.width, image.width);
+            m_Height = Math.Max(Screen.height, image.height);
+            m_Frame = new Color32[m_Width * m_Height];
+            for (int i = 0; i < m_Frame.Length; i++)
+            {
+                m_Frame[i] = new Color32(255, 255, 255, 255);
+            }
+            int left = (m_Width - image.width) / 2;
+            int bottom = (m_Height - image.height) / 2;
+            for (int row = 0; row < image.height; row++)
+            {
+                Array.Copy(pixels, row * image.width, m_Frame, (bottom + row) * m_Width + left, image.width);
+            }
         }
 
         public void Stop()
         {
         }
 
+        // Rows from the bottom up, as Unity's; outside the frame (or with no frame) black.
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             Color[] result = new Color[Math.Max(0, blockWidth) * Math.Max(0, blockHeight)];
             for (int i = 0; i < result.Length; i++)
             {
-                result[i] = Color.black;
+                int px = x + i % blockWidth;
+                int py = y + i / blockWidth;
+                bool inside = m_Frame != null && px >= 0 && py >= 0 && px < m_Width && py < m_Height;
+                result[i] = inside ? (Color)m_Frame[py * m_Width + px] : Color.black;
             }
             return result;
         }

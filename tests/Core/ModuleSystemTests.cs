@@ -50,7 +50,9 @@ namespace Core.Tests
 
             bool finished = false;
             calls.Clear();
-            TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.MAINMENU, 1.0f, () => finished = true);
+            // The callback runs once the fade-out ends, while the old module is still the current one.
+            TModuleSystem.Instance.ReadyChangeModule((int)TGlobalEnum.MODULE_TYPE.MAINMENU, 1.0f,
+                () => finished = TModuleSystem.Instance.CurrentModule().ModuleID == (int)TGlobalEnum.MODULE_TYPE.TITLE);
             EngineLoop.Step(0.1f);
             Assert.Equal(TFadeSystem.FADE_TYPE.FADE_OUT, TFadeSystem.Instance.FadeType);
             Assert.DoesNotContain("3.Last", calls);
@@ -59,9 +61,8 @@ namespace Core.Tests
             calls.Clear();
             EngineLoop.RunFor(0.5f, 0.1f);
             Assert.Equal(new[] { "3.Last", "4.First" }, calls.FindAll(c => !c.EndsWith(".Run")));
-            Assert.False(finished);
-            EngineLoop.RunFor(0.6f, 0.1f);
             Assert.True(finished);
+            EngineLoop.RunFor(0.6f, 0.1f);
             Assert.Equal((int)TGlobalEnum.MODULE_TYPE.MAINMENU, TModuleSystem.Instance.CurrentModule().ModuleID);
         }
 

@@ -122,7 +122,16 @@ namespace Replies.Tests
             reward.m_Get.gameObject.SetActive(false);
             reward.m_RankData = new TRankExchangeDataCenter.TRankExchangeData { Price = 300, ExchaType = 1, ExchaParameter1 = "2", ExchaParameter2 = 5000 };
             reward.e_Type = TGlobalEnum.SYSMAIL_TYPE.COIN;
+            reward.e_ExchangeType = TGlobalEnum.EXCHANGE_TYPE.ITEM_3;
+            TPointActivity.e_ItemType = TGlobalEnum.EXCHANGE_TYPE.MAX;
             TPointActivity.s_ExchangeData = reward;
+            // The point screen the reward sits on (it hides itself at Awake); a success marks the reward's type exchanged there.
+            GameObject points = new GameObject("PointActivity");
+            points.SetActive(false);
+            TPointActivity activity = points.AddComponent<TPointActivity>();
+            activity.m_Board = new GameObject("Board").transform;
+            activity.m_UsePoint = Widget<UILabel>("UsePoint");
+            points.SetActive(true);
 
             GameObject screen = new GameObject("RankExchangeCheckUI");
             screen.SetActive(false);
@@ -150,6 +159,7 @@ namespace Replies.Tests
             Assert.Equal(!iSuccess, check.m_ConfirButton.gameObject.activeSelf);
             Assert.Equal(iSuccess, reward.m_Get.gameObject.activeSelf);
             Assert.Equal(!iSuccess, reward.GetComponent<BoxCollider>().enabled);
+            Assert.Equal(iSuccess, TCoreTools.Has(TPointActivity.e_ItemType, reward.e_ExchangeType));
         }
 
         [Fact]

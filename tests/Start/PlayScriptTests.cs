@@ -4,7 +4,6 @@ using Xunit;
 
 namespace Start.Tests
 {
-    [Collection("Start")]
     public class PlayScriptTests : IClassFixture<SeededServers>
     {
         private readonly SeededServers m_Servers;

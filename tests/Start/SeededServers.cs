@@ -13,6 +13,10 @@ namespace Start.Tests
         public readonly string Temp = Path.Combine(Path.GetTempPath(), "t2048-play-" + Guid.NewGuid().ToString("N"));
         public readonly int BackOfficePort = StartFlowTests.FreePort();
         public readonly List<Process> Children = new List<Process>();
+        // How long the host may run (T2048_MAX_SECONDS): a script that plays a whole battle needs more.
+        public int MaxSeconds = 150;
+        // Settings the next host runs get besides the fixture's own (a camera image, the debug panel...).
+        public readonly Dictionary<string, string> HostSettings = new Dictionary<string, string>();
 
         public SeededServers() : this("players.json")
         {
@@ -44,13 +48,14 @@ namespace Start.Tests
             string path = Path.Combine(Temp, Guid.NewGuid().ToString("N") + ".play");
             File.WriteAllLines(path, script);
             List<string> log = new List<string>();
-            Process host = StartFlowTests.Start(Children, "Host", "T2048Host.dll", log, new Dictionary<string, string>
+            Dictionary<string, string> env = new Dictionary<string, string>(HostSettings)
             {
                 { "T2048_BO_URL", "http://127.0.0.1:" + BackOfficePort + "/" }, { "T2048_RESOURCES", Path.Combine(StartFlowTests.Root, "Resources") },
                 { "T2048_DATA_PATH", Path.Combine(Temp, device) }, { "T2048_DEVICE_ID", device },
-                { "T2048_INPUT", path }, { "T2048_STEP_SECONDS", "60" }, { "T2048_MAX_SECONDS", "150" },
-            });
-            Assert.True(host.WaitForExit(170000));
+                { "T2048_INPUT", path }, { "T2048_STEP_SECONDS", "60" }, { "T2048_MAX_SECONDS", MaxSeconds.ToString() },
+            };
+            Process host = StartFlowTests.Start(Children, "Host", "T2048Host.dll", log, env);
+            Assert.True(host.WaitForExit((MaxSeconds * 2 + 30) * 1000));
             host.WaitForExit();
             List<string> lines = StartFlowTests.Snapshot(log);
             Assert.True(host.ExitCode == 0, string.Join("\n", lines));

@@ -102,11 +102,12 @@ namespace Start.Tests
             Assert.Contains(log, l => l.EndsWith("step CREATE_ACCUNT"));
             Assert.Contains(servers, l => l.StartsWith("[game] account created: player " + TPlayer.Instance.PlayerData.m_PlayerID + " "));
 
-            // The synchronized player: a new account on the first island's first stage, with the preset's coins.
+            // The synchronized player: a new account on the first island's first stage, with the preset's coins and the preset's role
+            // (PreRole, the role table's Number) as its one member.
             TPlayerData player = TPlayer.Instance.PlayerData;
             Assert.Equal(TGlobalEnum.TUTORIAL_TYPE.TUTORIAL_1, player.m_ToturialType);
             Assert.Single(player.m_StageStatusData["I001"]);
-            Assert.Empty(player.m_MemberList);
+            Assert.Equal(TPlayerPresetDataCenter.Instance.GetData(0).PreRole, TRoleDataCenter.Instance.GetData(Assert.Single(player.m_MemberList).m_RoleID).Number);
             Assert.Equal(TStageDataCenter.Instance.GetIslandStage("I001")[0].MonsterGroupID, TGlobal.s_SelectMonsterGroupID);
             string id = player.m_PlayerID;
             Assert.False(string.IsNullOrEmpty(id));

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's input side: UIEventListener, UIButton, UIButtonMessage, UIButtonScale, UIInput and UISlider; events arrive as NGUI's messages (SendMessage "OnClick", "OnPress", "OnDrag").
+// Stand-in for NGUI's input side: UIEventListener, UIButton, UIButtonMessage, UIButtonScale, UIInput and UISlider (its thumb turns a drag into a value); events arrive as NGUI's messages (SendMessage "OnClick", "OnPress", "OnDrag").
 using UnityEngine;
 
 // Per-object listener whose delegates are called when the object gets NGUI's OnClick / OnPress / OnDrag.
@@ -165,9 +165,34 @@ public class UIInput : MonoBehaviour
     }
 }
 
+// A slider from 0 to 1. As NGUI's slider does, its thumb turns the finger's drag into a value (the drag over the slider's
+// length, fullSize.x) and sends functionName(value) to eventReceiver when the value changes.
 public class UISlider : MonoBehaviour
 {
     float mValue = 1f;
+
+    public Transform thumb;
+    public Vector2 fullSize = new Vector2(200f, 20f);
+    public GameObject eventReceiver;
+    public string functionName = "OnSliderChange";
+
+    void Start()
+    {
+        if (thumb != null)
+        {
+            UIEventListener.Get(thumb.gameObject).onDrag += OnDragThumb;
+        }
+    }
+
+    void OnDragThumb(GameObject go, Vector2 delta)
+    {
+        float before = mValue;
+        value = mValue + delta.x / fullSize.x;
+        if (mValue != before && eventReceiver != null && !string.IsNullOrEmpty(functionName))
+        {
+            eventReceiver.SendMessage(functionName, mValue, SendMessageOptions.DontRequireReceiver);
+        }
+    }
 
     public float value
     {

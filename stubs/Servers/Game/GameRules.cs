@@ -19,7 +19,7 @@ namespace T2048Servers.Game
         private const int STAGE_NEW = 1, STAGE_CLEAR = 3;
         private const int FRIEND_ADVENTURER = 1, FRIEND_FRIEND = 2;
         private const int BATTLE_ACTIVITY = 1, BATTLE_HARD = 3;
-        private const int INVITE_NEW_GET = 0, INVITE_NO_CODE = 2;
+        private const int INVITE_NEW_GET = 0, INVITE_NO_CODE = 2, INVITE_HAVE_GET = 3;
         private const int UPGRADE_EXP = 1;
         private const int MARQUEE_KEEP = 10;
 
@@ -62,7 +62,7 @@ namespace T2048Servers.Game
                 { "TCSend_RequestSynchronizeFriendData", (r, c) => SendFriendList(c, new TSSend_SynchronizeFriendData(), c.Player.Friends) },
                 { "TCSend_RequestSynchronizeInviteFriendData", (r, c) => SendFriendList(c, new TSSend_SynchronizeInviteFriendData(), c.Player.Invites) },
                 { "TCSend_RequestSynchronizeStageData", (r, c) => SendStages(c) },
-                { "TCSend_RequestSynchronizeBattleFriend", BattleFriends },
+                { "TCSend_RequestSynchronizeBattleFriend", BattleFriendsOrSystem },
                 { "TCSend_RequestSynchronizeAchievementData", Achievements },
                 { "TCSend_RequestSynchronizeMailData", (r, c) => SendMails(c) },
                 { "TCSend_RequestMail", (r, c) => SendMails(c) },
@@ -72,7 +72,7 @@ namespace T2048Servers.Game
                 { "TCSend_Marquee", Marquee },
                 { "TCSend_CheckMail", CheckMail },
                 { "TCSend_TutorialStepFinish", TutorialStepFinish },
-                { "TCSend_RequestAchievement", (r, c) => c.Send(new TSSend_Achievement().I(0)) },
+                { "TCSend_RequestAchievement", ReachAchievements },
                 { "TCSend_RequestHideAchievementData", HideAchievementData },
                 { "TCSend_HideAchievementReward", HideAchievementReward },
                 { "TCSend_CreateRole", CreateRole },
@@ -91,6 +91,7 @@ namespace T2048Servers.Game
                 { "TCSend_RequestBattleResult", BattleResult },
                 { "TCSend_BattleFail", (r, c) => c.Player.Battle = null },
                 { "TCSend_BattleExit", (r, c) => c.Player.Battle = null },
+                { "TCSend_BattleContinue", BattleContinue },
                 { "TCSend_RecoverEnergy", (r, c) => c.Send(new TSSend_RecoverEnergy().I(c.Player.Energy).S(c.Player.EnergyUseTime).S(c.Player.EnergyRecoverTime)
                     .S(DateTime.Now.Ticks)) },
                 { "TCSend_InviteFriendByID", InviteFriend },
@@ -99,7 +100,7 @@ namespace T2048Servers.Game
                 { "TCSend_RejectInviteFriend", (r, c) => c.Player.Invites.Remove(r.S()) },
                 { "TCSend_DeleteFriend", DeleteFriend },
                 { "TCSend_InviteCode", InviteCode },
-                { "TCSend_RedeemCode", (r, c) => c.Send(new TSSend_RedeemCode().I(0).I(1)) },
+                { "TCSend_RedeemCode", RedeemCode },
                 { "TCSend_LeaderboardAndPoint", Leaderboard },
                 { "TCSend_RankPointExchange", RankPointExchange },
                 { "TCSend_AccountTransferSet", AccountTransferSet },
@@ -110,6 +111,12 @@ namespace T2048Servers.Game
                 { "TCSend_Assist", Assist },
                 { "TCSend_AssistCheck", (r, c) => SendAssistCheck(c) },
                 { "TCSend_AssistUse", AssistUse },
+                { "TCSend_BuyCoin", BuyCoin },
+                { "TCSend_EnergyRecover", EnergyRecover },
+                { "TCSend_AddBags", AddBags },
+                { "TCSend_AddFrindSlot", AddFrindSlot },
+                { "TCSend_Ads", (r, c) => Ads(r, c, false) },
+                { "TCSend_AdsGameOver", (r, c) => Ads(r, c, true) },
             };
         }
 
@@ -117,8 +124,7 @@ namespace T2048Servers.Game
         // sends the debug commands or TCSend_StoryStage).
         private static bool IsQuiet(string action)
         {
-            return action == "TCSend_RebuildBattle" || action == "TCSend_BattleContinue" || action == "TCSend_AddBags" || action == "TCSend_AddFrindSlot"
-                || action == "TCSend_BuyCoin" || action == "TCSend_EnergyRecover" || action == "TCSend_Ads" || action == "TCSend_AdsGameOver"
+            return action == "TCSend_RebuildBattle"
                 || action == "TCSend_KickOut" || action == "TCSend_RemoteReboot" || action == "TCSend_StoryStage"
                 || action.StartsWith("TCSend_Debug", StringComparison.Ordinal);
         }
@@ -169,6 +175,7 @@ namespace T2048Servers.Game
                 return;
             }
             player.LoginCount++;
+            LoginDay(player);
             Store.Bind(c.Session, player);
             c.Player = player;
             c.Send(new TSSend_Login().B(LOGIN_OK).B(player.AccountType).S(player.PlayerID));
@@ -224,7 +231,7 @@ namespace T2048Servers.Game
             {
                 UDID = udid,
                 PlayerID = playerID,
-                InviteCode = playerID,
+                InviteCode = NewInviteCode(playerID),
                 Tutorial = TUTORIAL_1,
                 Coins = preset != null ? preset.Int("Coin") : 0,
                 Gems = preset != null ? preset.Int("Cash") : 0,
@@ -233,6 +240,8 @@ namespace T2048Servers.Game
                 MaxEnergy = level1 != null ? level1.Int("EnergyLimit") : 0,
             };
             player.Energy = player.MaxEnergy;
+            AddPresetMembers(player, preset);
+            AddTutorialMail(player);
             Row first = Tables.First("normalstage");
             if (first != null)
             {
@@ -309,6 +318,7 @@ namespace T2048Servers.Game
         private static void SendStages(Context c)
         {
             Player p = c.Player;
+            OpenEventStages(p);
             Reply reply = new TSSend_SynchronizeStageData();
             foreach (List<StageState> list in new[] { p.Stages, p.ActivityStages, p.HardStages })
             {
@@ -428,31 +438,6 @@ namespace T2048Servers.Game
             c.Player.Tutorial = s_NextTutorial.TryGetValue(step, out next) ? next : step;
         }
 
-        private static void HideAchievementData(Request r, Context c)
-        {
-            r.S();
-            int type = r.I();
-            List<int> values = new List<int>();
-            while (values.Count + 1 < r.GetIntCount())
-            {
-                values.Add(r.I());
-            }
-            c.Player.HiddenCounters[type.ToString()] = values;
-        }
-
-        private static void HideAchievementReward(Request r, Context c)
-        {
-            int count = r.I();
-            for (int i = 0; i < count; i++)
-            {
-                string id = r.S();
-                if (!c.Player.HiddenAchievements.Contains(id))
-                {
-                    c.Player.HiddenAchievements.Add(id);
-                }
-            }
-        }
-
         // ---- create role, first gacha ----
 
         private static void CreateRole(Request r, Context c)
@@ -478,12 +463,17 @@ namespace T2048Servers.Game
             return roles.Count == 0 ? string.Empty : roles[s_Random.Next(roles.Count)]["DataID"];
         }
 
-        // Byte 0: draw (again); byte 1 with a role ID: keep the role drawn last.
+        // Byte 0: draw (again; the first draw is paid, one high-rare draw as the tutorial takes it); byte 1 with a role ID: keep the
+        // role drawn last.
         private static void FirstGacha(Request r, Context c)
         {
             Player p = c.Player;
             if (r.B() == 0)
             {
+                if (p.FirstGachaRole.Length == 0)
+                {
+                    PayGacha(p, GACHA_HIGH_RARE, 1);
+                }
                 p.FirstGachaRole = Draw();
                 bool owned = p.Members.Any(m => m.RoleID == p.FirstGachaRole);
                 c.Send(new TSSend_FirstGacha().B(0).I(1).I(0).B(owned ? 0 : 1).S(p.FirstGachaRole));
@@ -506,21 +496,13 @@ namespace T2048Servers.Game
 
         // ---- gameplay: each request stored as it comes, answered from the store ----
 
-        // The claimed mail leaves the store; the reply carries the player's totals as the store holds them (nothing is credited here).
-        private static void CheckMail(Request r, Context c)
-        {
-            Player p = c.Player;
-            r.S();
-            string mailID = r.S();
-            p.Mails.RemoveAll(m => m.ID == mailID);
-            c.Send(new TSSend_CheckMail().I(p.Gems).I(p.Coins).I(p.FriendPoint).I(p.Energy).I(p.MonsterLimit).I(p.FriendLimit));
-        }
-
-        // Gacha type, count: each draw is a role of the role table (Draw); nothing is charged here.
+        // Gacha type, count: each draw is a role of the role table (Draw); the price is taken as the game took it (PayGacha).
         private static void Gacha(Request r, Context c)
         {
-            r.B();
-            List<string> roles = Enumerable.Range(0, Math.Max(r.B(), 1)).Select(i => Draw()).Where(id => id.Length > 0).ToList();
+            int type = r.B();
+            int count = r.B();
+            PayGacha(c.Player, type, count);
+            List<string> roles = Enumerable.Range(0, Math.Max(count, 1)).Select(i => Draw()).Where(id => id.Length > 0).ToList();
             c.Send(Give(c, new TSSend_Gacha(), roles));
             AddRecent(Store.RecentGacha, Tuple.Create(c.Player.Name, roles.Select(RoleName).ToList()));
         }
@@ -549,52 +531,7 @@ namespace T2048Servers.Game
             }
         }
 
-        // The sold members leave; no coins are worked out here.
-        private static void SellMember(Request r, Context c)
-        {
-            Player p = c.Player;
-            int count = r.B();
-            p.RemoveMembers(Enumerable.Range(0, count).Select(i => r.I()).ToList());
-            c.Send(new TSSend_SellMember().I(0).I(p.Coins));
-        }
-
-        // The fed members leave; the strengthened member keeps the values the store holds (no exp or cost is worked out here).
-        private static void PowerUp(Request r, Context c)
-        {
-            Player p = c.Player;
-            Member target = p.Find(r.I());
-            int count = r.B();
-            List<int> fed = Enumerable.Range(0, count).Select(i => r.I()).ToList();
-            if (target == null)
-            {
-                return;
-            }
-            fed.Remove(target.SN);
-            p.RemoveMembers(fed);
-            c.Send(new TSSend_PowerUp().I(target.SN).I(target.Exp).I(target.SkillLevel).I(p.Coins).B(0).B(0));
-        }
-
-        // The member becomes the role its role row names as EvolutionRole1 ("0": none), as the game shows it; nothing is used up or paid.
-        private static void Evolution(Request r, Context c)
-        {
-            Player p = c.Player;
-            Member target = p.Find(r.I());
-            if (target == null)
-            {
-                return;
-            }
-            Row role = Tables.Find("role", "DataID", target.RoleID);
-            string next = role != null ? role["EvolutionRole1"] : string.Empty;
-            if (next.Length > 0 && next != "0")
-            {
-                target.RoleID = next;
-                if (!p.RoleRecord.Contains(next))
-                {
-                    p.RoleRecord.Add(next);
-                }
-            }
-            c.Send(new TSSend_Evolution().I(target.SN).I(p.Coins).I(0));
-        }
+        // SellMember, PowerUp and Evolution: TeamRules.cs.
 
         // ---- battle ----
 
@@ -604,7 +541,7 @@ namespace T2048Servers.Game
         }
 
         // The stage's row (in its battle type's table) and its monster group's rows, one wave each; a monster whose group row names a
-        // drop table carries the stage's drop role. The energy stays as the store holds it.
+        // drop table carries the stage's drop role. The stage's energy (Stamina) is taken.
         private static void BattleLevel(Request r, Context c)
         {
             Player p = c.Player;
@@ -618,6 +555,7 @@ namespace T2048Servers.Game
             string dropRole = stage?["DropMonster"] ?? string.Empty;
             battle.Coin = stage?.Int("DropCoin") ?? 0;
             battle.Exp = stage?.Int("DropExp") ?? 0;
+            p.Energy = Math.Max(0, p.Energy - (stage?.Int("Stamina") ?? 0));
             List<Row> waves = Tables.Rows("monstergroup").Where(x => x["GroupID"] == group).OrderBy(x => x.Int("Wave")).ToList();
             Reply reply = new TSSend_BattleLevel().I(battle.SN).I(number).I(battle.Coin).I(battle.Exp).I(stage?.Int("DropDiamond") ?? 0).I(p.Energy)
                 .I(waves.Count).S(island).S(group).S(dropRole).S(p.EnergyUseTime).S(p.EnergyRecoverTime).S(DateTime.Now.Ticks);
@@ -668,6 +606,7 @@ namespace T2048Servers.Game
             if (p.Battle != null)
             {
                 ClearStage(p, battle);
+                OpenHardStages(p, battle);
                 AddRecent(Store.RecentClears, Tuple.Create(p.Name, battle.Island + "_" + battle.Stage, dropped.Select(RoleName).ToList()));
             }
             p.Battle = null;
@@ -679,6 +618,10 @@ namespace T2048Servers.Game
         // The stage is marked cleared; the stages of its table that require it are opened.
         private static void ClearStage(Player p, Battle battle)
         {
+            if (ClearEventStage(p, battle))
+            {
+                return;
+            }
             List<StageState> list = battle.Type == BATTLE_HARD ? p.HardStages : battle.Type == BATTLE_ACTIVITY ? p.ActivityStages : p.Stages;
             StageState stage = list.FirstOrDefault(s => s.ID == battle.Island && s.Number == battle.Stage);
             if (stage == null)
@@ -742,79 +685,22 @@ namespace T2048Servers.Game
             }
         }
 
-        // Another player's invite code is taken (the player is marked invited); any other code is no code. No reward is given here.
+        // Another player's invite code is taken once (the player is marked invited, the code's owner counts one more invite; a second
+        // code is HAVE_GET); any other code is no code. No reward is given here.
         private static void InviteCode(Request r, Context c)
         {
             string code = r.S();
-            bool known = Store.Players.Any(x => x != c.Player && x.InviteCode == code);
-            if (known)
+            Player inviter = Store.Players.FirstOrDefault(x => x != c.Player && x.InviteCode == code);
+            int result = inviter == null ? INVITE_NO_CODE : c.Player.IsInvited == 1 ? INVITE_HAVE_GET : INVITE_NEW_GET;
+            if (result == INVITE_NEW_GET)
             {
                 c.Player.IsInvited = 1;
+                inviter.InviteCount++;
             }
-            c.Send(new TSSend_InviteCode().I(known ? INVITE_NEW_GET : INVITE_NO_CODE));
-        }
-
-        // ---- leaderboard, rank points ----
-
-        // No board is kept here: the player is unranked, with the points the store holds; the exchange table is the game's first one.
-        private static void Leaderboard(Request r, Context c)
-        {
-            Row exchange = Tables.First("rankexchange");
-            c.Send(new TSSend_LeaderboardAndPoint().I(0).I(c.Player.RankPoint).I(c.Player.RankPointTotal).I(0)
-                .S(exchange != null ? exchange["ExchaID"] : string.Empty));
-        }
-
-        // Type, price, parameter 2, exchange type: the price the request names is paid from the points the store holds when they cover
-        // it. The reward itself is not given here.
-        private static void RankPointExchange(Request r, Context c)
-        {
-            Player p = c.Player;
-            r.I();
-            int price = r.I();
-            bool ok = price >= 0 && p.RankPoint >= price;
-            if (ok)
-            {
-                p.RankPoint -= price;
-            }
-            c.Send(new TSSend_RankPointExchange().B(ok ? 1 : 0).I(p.RankPoint));
-        }
-
-        // ---- account transfer ----
-
-        private static void AccountTransferSet(Request r, Context c)
-        {
-            r.S();
-            c.Player.TransferPassword = r.S();
-            c.Send(new TSSend_AccountTransferSet().S(c.Player.PlayerID).S(c.Player.TransferPassword));
-        }
-
-        // 1: the account, whose password the request gives, is moved to this device; 2: wrong password; 0: no such account.
-        private static void AccountTransferChange(Request r, Context c)
-        {
-            string udid = r.S();
-            Player target = Store.ById(r.S());
-            string password = r.S();
-            int result = target == null || target.TransferPassword.Length == 0 ? 0 : target.TransferPassword == password ? 1 : 2;
-            if (result == 1)
-            {
-                foreach (Player other in Store.Players.Where(x => x.UDID == udid && x != target))
-                {
-                    other.UDID = string.Empty;
-                }
-                target.UDID = udid;
-                Store.Bind(c.Session, target);
-            }
-            c.Send(new TSSend_AccountTransferChange().I(result));
+            c.Send(new TSSend_InviteCode().I(result));
         }
 
         // ---- assist ----
-
-        // The request is kept with its time; the game waits for the assist check after it.
-        private static void AssistRequest(Request r, Context c)
-        {
-            c.Player.Assists.Add(new AssistEntry { Type = r.B(), StageName = r.S(), Ticks = DateTime.Now.Ticks });
-            SendAssistCheck(c);
-        }
 
         // The counts the store holds and the open help requests of the other players.
         private static void AssistList(Request r, Context c)
@@ -829,19 +715,6 @@ namespace T2048Servers.Game
                 reply.S(o.Item1.PlayerID).S(o.Item1.Name).S(o.Item2.Ticks).S(offered != null ? offered.RoleID : string.Empty).S(o.Item2.StageName);
             }
             c.Send(reply);
-        }
-
-        // Help to another player's open request: it is marked helped (one help); the helped player sees it in its next assist check.
-        private static void Assist(Request r, Context c)
-        {
-            Player target = Store.ById(r.S());
-            AssistEntry entry = target?.Assists.FirstOrDefault(a => a.HelperID.Length == 0 && !a.Used);
-            if (entry != null)
-            {
-                entry.HelperID = c.Player.PlayerID;
-                entry.Point = 1;
-            }
-            c.Send(new TSSend_AssistResult());
         }
 
         private static void SendAssistCheck(Context c)

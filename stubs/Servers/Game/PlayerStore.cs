@@ -104,6 +104,11 @@ namespace T2048Servers.Game
         public long EnergyRecoverTime;
         public int RankPoint;
         public int RankPointTotal;
+        // The days of login (all, and in a row up to the last), the last one and the last one whose login reward was given.
+        public int LoginDays;
+        public int LoginStreak;
+        public string LastLoginDay = string.Empty;
+        public string LastRewardDay = string.Empty;
         public int StoreFeedbackReceived;
         public int SelectTeam;
         public int OfferSN = -1;
@@ -119,11 +124,17 @@ namespace T2048Servers.Game
         public List<string> HiddenAchievements = new List<string>();
         public Dictionary<string, List<int>> HiddenCounters = new Dictionary<string, List<int>>();
         public List<Mail> Mails = new List<Mail>();
+        // The back office's system mails (mail_id) the player claimed: the back office sends them no more.
+        public List<string> ClaimedSystemMails = new List<string>();
         public List<string> RoleRecord = new List<string>();
         public List<string> Friends = new List<string>();
         public List<string> Invites = new List<string>();
         public List<AssistEntry> Assists = new List<AssistEntry>();
         public string TransferPassword = string.Empty;
+        // The 10-character code another device takes the account over with (with TransferPassword), issued at the first set.
+        public string TransferID = string.Empty;
+        // The redeem codes the player used.
+        public List<string> RedeemedCodes = new List<string>();
         public string FirstGachaRole = string.Empty;
         public Battle Battle;
 
@@ -246,6 +257,12 @@ namespace T2048Servers.Game
         {
             string id;
             return session != null && m_Sessions.TryGetValue(session, out id) ? ById(id) : null;
+        }
+
+        // The session a player is logged in with, or null.
+        public TSClient SessionOf(Player player)
+        {
+            return m_Sessions.FirstOrDefault(s => s.Value == player.PlayerID).Key;
         }
 
         public void Unbind(TSClient session)

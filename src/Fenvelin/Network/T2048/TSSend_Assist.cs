@@ -43,9 +43,10 @@ namespace Fenvelin.Network.T2048
             int tPoint = this.GetInt(tOffset++);
             TPlayer.Instance.PlayerData.m_BeAssistCount = this.GetInt(tOffset++);
 
-            // Both strings come before the message string, since strings have their own index.
+            // The helper's ID, name and offered role come before the message string, since strings have their own index.
             string tPlayerID = this.GetString(tNewOffset2++);
             string tPlayetName = this.GetString(tNewOffset2++);
+            string tRoleID = this.GetString(tNewOffset2++);
 
             string tMsg = this.GetString(tNewOffset2++);
             // Empty messages take the next fallback line, and the index wraps back to 0 after the
@@ -67,7 +68,7 @@ namespace Fenvelin.Network.T2048
             {
                 if (TBattleAssistButton.Instance != null)
                 {
-                    TBattleAssistButton.Instance.ReceiveAssist(tPoint, tPlayerID, tPlayetName, tMsg);
+                    TBattleAssistButton.Instance.ReceiveAssist(tPoint, tPlayetName, tRoleID, tMsg);
                 }
             }
 

@@ -30,6 +30,8 @@ namespace Fenvelin.Network.T2048
             tData.m_MonsterLimit = this.GetInt(tOffset++);
             tData.m_FriendLimitPoint = this.GetInt(tOffset++);
 
+            TPlayer.Instance.AchievementManager.CheckRewardReachAch();
+
             // Set last; TMailRoot then removes the claimed mail.
             s_IsReceive = true;
 

@@ -33,12 +33,14 @@ namespace Fenvelin.Network.T2048
             {
                 TPlayerData.TAchievementData tAchData = new TPlayerData.TAchievementData();
                 tAchData.m_AchievementID = this.GetString(tNewOffset2++);
+                tAchData.m_JustGet = true;
                 TPlayer.Instance.PlayerData.m_AchievementList.Add(tAchData);
             }
             for (int i = 0; i < tHideCount; i++)
             {
                 TPlayerData.TAchievementData tAchData = new TPlayerData.TAchievementData();
                 tAchData.m_AchievementID = this.GetString(tNewOffset2++);
+                tAchData.m_JustGet = true;
                 TPlayer.Instance.PlayerData.m_HideAchievementList.Add(tAchData);
             }
 

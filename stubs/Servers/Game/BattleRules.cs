@@ -1,0 +1,57 @@
+// Stand-in game server: the battle's requests besides the level and the result (GameRules.cs): the helpers of a lone player,
+// the gems a continue takes, and the hard stages a cleared stage opens.
+#if T2048_GAME_SERVER
+using System.Collections.Generic;
+using System.Linq;
+using Fenvelin.Network;
+using Fenvelin.Network.T2048;
+
+namespace T2048Servers.Game
+{
+    public static partial class GameRules
+    {
+        // The players who can lend a role (BattleFriends); with none, the system friends of systemfriend.tp, as the game's
+        // TFriendGroup.Offline lists them: rank, friend type and role level from the table, skill level 1, no passives.
+        private static void BattleFriendsOrSystem(Request r, Context c)
+        {
+            bool others = c.Player.Friends.Any(id => Store.ById(id) != null) || Store.Players.Any(p => p != c.Player && p.Members.Count > 0);
+            List<Row> system = Tables.Rows("systemfriend");
+            if (others || system.Count == 0)
+            {
+                BattleFriends(r, c);
+                return;
+            }
+            Reply reply = new TSSend_BattleFriend().I(system.Count);
+            system.ForEach(row => reply.I(row.Int("Rank")).I(row.Int("FriendType")).I(row.Int("RoleLV")).I(1));
+            system.ForEach(row => reply.B(0).B(0));
+            system.ForEach(row => reply.S(string.Empty).S(row["Name"]).S(row["RoleID"]));
+            c.Send(reply);
+        }
+
+        // Byte 1: the game took the continue's gems (TFenvelinCloudData.BATTLE_CONTINUE_GEM) before sending; the store takes them too.
+        private static void BattleContinue(Request r, Context c)
+        {
+            if (r.B() == 1)
+            {
+                c.Player.Gems = System.Math.Max(0, c.Player.Gems - TFenvelinCloudData.BATTLE_CONTINUE_GEM);
+            }
+        }
+
+        // The hard stages whose RequireStage is the cleared normal stage of their island open.
+        private static void OpenHardStages(Player p, Battle battle)
+        {
+            if (battle.Type == BATTLE_HARD || battle.Type == BATTLE_ACTIVITY)
+            {
+                return;
+            }
+            foreach (Row next in Tables.Rows("hardstage").Where(x => x["IslandID"] == battle.Island && x.Int("RequireStage") == battle.Stage))
+            {
+                if (!p.HardStages.Any(s => s.ID == next["IslandID"] && s.Number == next.Int("StageNumber")))
+                {
+                    p.HardStages.Add(new StageState { ID = next["IslandID"], Number = next.Int("StageNumber"), Status = STAGE_NEW });
+                }
+            }
+        }
+    }
+}
+#endif
