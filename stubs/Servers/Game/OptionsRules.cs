@@ -5,9 +5,7 @@
 #if T2048_GAME_SERVER
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Fenvelin.Network;
 using Fenvelin.Network.T2048;
 
