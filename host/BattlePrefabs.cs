@@ -257,7 +257,7 @@ namespace T2048Host
             TFriendGroup friends = Builder.Child<TFriendGroup>(friendPanel, "FriendGroup");
             Object.DestroyImmediate(friends.m_Source.gameObject);
             friends.m_Source = Builder.Child<UIWidget>(friends.gameObject, "Friend");
-            Builder.Add<TFriend>(friends.m_Source.gameObject);
+            Builder.Add<TFriend>(friends.m_Source.gameObject).m_Source.gameObject.AddComponent<UIDragScrollView>();
             friends.m_Source.gameObject.AddComponent<BoxCollider>();
             friends.m_Offset = new Vector3(0f, -120f, 0f);
             ui.m_FriendGroup = friends;

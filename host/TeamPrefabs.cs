@@ -60,6 +60,9 @@ namespace T2048Host
             memberSwitch.m_CancelButton.name = "SwitchCancel";
             Builder.Wire(memberSwitch.m_CheckButton.gameObject, memberSwitch, "FadeOut");
             Builder.Wire(memberSwitch.m_CancelButton.gameObject, memberSwitch, "FadeOut");
+            // Its two heads' groups can be dragged too (a head of an unfinished tutorial turns that off).
+            memberSwitch.m_OriginalMember.m_HeadInfo.m_Group.gameObject.AddComponent<UIDragScrollView>();
+            memberSwitch.m_TargetMember.m_HeadInfo.m_Group.gameObject.AddComponent<UIDragScrollView>();
 
             UnityEngine.Object.DestroyImmediate(ui.m_EditButton);
             UnityEngine.Object.DestroyImmediate(ui.m_CheckButton);
@@ -234,6 +237,8 @@ namespace T2048Host
             {
                 Clickable<TBackbagButton>(root, type.ToString()).e_ButtonType = type;
             }
+            // Tutorial 2 frames the tagged button (TTutorialButtonFrame.Resize by tag).
+            root.transform.Find(TBackbagButton.BUTTON_TYPE.POWER_UP_SELECT.ToString()).gameObject.tag = "TUTORIAL_2_15";
             return root;
         }
 
@@ -256,6 +261,11 @@ namespace T2048Host
             {
                 button.AddComponent<BoxCollider>();
             }
+            // Tutorial 2 frames the power up (step 10) and evolution (step 31) buttons by their tags and sprites.
+            ui.m_PowerUpButton.AddComponent<UISprite>();
+            ui.m_PowerUpButton.tag = "TUTORIAL_2_10";
+            ui.m_EvolutionButton.AddComponent<UISprite>();
+            ui.m_EvolutionButton.tag = "TUTORIAL_2_31";
             return root;
         }
 

@@ -125,6 +125,9 @@ public class TRoleCheckUI : MonoBehaviour
         if (TMaskUI.s_IsCanInput == false) return;
         TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01002.ToString(), 1);
         e_NextStatus = TBackbagUI.STATUS_TYPE.POWERUP;
+        // Tutorial 2 frames this button at step 10 and goes on when it is pressed.
+        if (TTutorial2.Instance != null && TTutorial2.Instance.e_Step == TTutorial2.STEP_TYPE.TUTORIAL_10)
+            TTutorial2.Instance.Next();
         TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.ROLE_CHECk);
     }
 
@@ -133,6 +136,9 @@ public class TRoleCheckUI : MonoBehaviour
         if (TMaskUI.s_IsCanInput == false) return;
         TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01002.ToString(), 1);
         e_NextStatus = TBackbagUI.STATUS_TYPE.EVOLUTION;
+        // Tutorial 2 frames this button at step 31 and goes on when it is pressed.
+        if (TTutorial2.Instance != null && TTutorial2.Instance.e_Step == TTutorial2.STEP_TYPE.TUTORIAL_31)
+            TTutorial2.Instance.Next();
         TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.ROLE_CHECk);
     }
 

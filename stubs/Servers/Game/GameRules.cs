@@ -436,6 +436,10 @@ namespace T2048Servers.Game
             int step = r.I();
             int next;
             c.Player.Tutorial = s_NextTutorial.TryGetValue(step, out next) ? next : step;
+            if (step == TUTORIAL_1)
+            {
+                WinTutorialBattle(c);
+            }
         }
 
         // ---- create role, first gacha ----
