@@ -25,7 +25,7 @@ namespace Start.Tests
             m_Servers = servers;
         }
 
-        // Tutorial 1's battle, tutorial 2's power up, evolution, team and adventure, tutorial 3's battle, the create role (an
+        // Tutorial 1's battle, tutorial 2's power up (a rare material asks first), evolution, team and adventure, tutorial 3's battle, the create role (an
         // empty name refused and nothing sent), tutorial 4's mail and first gacha: FINISH on both sides, and the next start goes
         // to the main menu.
         [Fact]
@@ -34,6 +34,7 @@ namespace Start.Tests
             List<string> log = m_Servers.PlayAs("tutorial-new", GachaPlay.Lines("tutorial.play"));
 
             Assert.Contains("victory from generate", log);
+            Assert.Contains("label  Managers/MaskUI/WarningUI(Clone)/Information: A rare partner will be used up. Power up?", log);
             Assert.Contains("[Action End]--TSSend_PowerUp", log);
             Assert.Contains("label  TSystem/GameUISystem/RoleInfo(Clone)/RoleName: Flame Lord", log);
             Assert.Contains("[T2048Host] module SCENARIO entered", log);
