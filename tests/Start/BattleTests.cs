@@ -34,15 +34,10 @@ namespace Start.Tests
             m_DefeatServers = defeatServers;
         }
 
-        private static string[] Script(string name)
-        {
-            return File.ReadAllLines(Path.Combine(StartFlowTests.Root, "data", "seed", name));
-        }
-
         [Fact]
         public void AWonBattleCountsItsCoinsTakesItsEnergyAndOpensTheNextAndTheHardStage()
         {
-            List<string> log = m_Servers.Play(Script("battle.play"));
+            List<string> log = m_Servers.Play(SeededServers.Lines("battle.play"));
 
             Assert.Contains(log, l => l.EndsWith("Member0/SkillAction0/SkillName: Strike"));
             Assert.Contains(log, l => l.Contains("victory from generate"));
@@ -64,7 +59,7 @@ namespace Start.Tests
             Directory.CreateDirectory(device);
             File.Copy(Path.Combine(StartFlowTests.Root, "data", "seed", "battle-defeat-prefs.json"), Path.Combine(device, "PlayerPrefs.json"));
 
-            List<string> log = m_DefeatServers.Play(Script("battle-defeat.play"));
+            List<string> log = m_DefeatServers.Play(SeededServers.Lines("battle-defeat.play"));
 
             Assert.Contains(log, l => l.EndsWith("BattleUI2(Clone)/HPLabel: 0/1303"));
             Assert.Contains(log, l => l.EndsWith("StoreWarningCheckUI(Clone)/Title: Not enough gems"));

@@ -2,7 +2,6 @@
 // on the finished player of data/seed/hevent.json ("Seeded", level 5, 150 of 300 rank points; "Rival" 420 points), or of
 // data/seed/hevent-login.json (the same, last logged in on an earlier day).
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -16,11 +15,6 @@ namespace Start.Tests
 
         protected EventServers(string seed) : base(seed)
         {
-        }
-
-        public static string[] Script(string name)
-        {
-            return File.ReadAllLines(Path.Combine(StartFlowTests.Root, "data", "seed", name));
         }
 
         // The store's first player (the seeded one), as JSON text up to the next player.
@@ -52,7 +46,7 @@ namespace Start.Tests
         [Fact]
         public void ReachedAchievementIsAnnouncedOnceAndStaysFinishedAfterARestart()
         {
-            List<string> log = m_Servers.Play(EventServers.Script("hevent-achievements.play"));
+            List<string> log = m_Servers.Play(SeededServers.Lines("hevent-achievements.play"));
 
             Assert.Contains(log, l => l.EndsWith("AchievementBoardUI(Clone)/AchName: Reach level 5"));
             List<string> list = SeededServers.LastShow(log);
@@ -60,7 +54,7 @@ namespace Start.Tests
             Assert.Contains(list, l => l.EndsWith("/Source(Clone)/Percent: 13%"));
             Assert.Contains("\"A001\"", m_Servers.Seeded());
 
-            log = m_Servers.Play(EventServers.Script("hevent-achievements.play").Where(l => !l.Contains("AchName")).ToArray());
+            log = m_Servers.Play(SeededServers.Lines("hevent-achievements.play").Where(l => !l.Contains("AchName")).ToArray());
 
             Assert.DoesNotContain(log, l => l.Contains("AchievementBoardUI(Clone)/AchName"));
             Assert.Contains(SeededServers.LastShow(log), l => l.EndsWith("AchievementRoot(Clone)/Board/Source/CompletePic: Achievement_finished"));
@@ -81,7 +75,7 @@ namespace Start.Tests
         [Fact]
         public void ExchangeDeliversItsRewardAndTheLeaderboardListsTheStore()
         {
-            List<string> log = m_Servers.Play(EventServers.Script("hevent-leaderboard.play"));
+            List<string> log = m_Servers.Play(SeededServers.Lines("hevent-leaderboard.play"));
 
             Assert.Contains(log, l => l.EndsWith("WarningUI(Clone)/Information: Not enough rank points"));
             Assert.Single(log, l => l == "[Action End]--TSSend_RankPointExchange");
@@ -109,9 +103,9 @@ namespace Start.Tests
         [Fact]
         public void LoginRewardIsTakenThenTheScenarioIsReplayedToTheMainMenu()
         {
-            List<string> script = EventServers.Script("hevent-login.play").ToList();
+            List<string> script = SeededServers.Lines("hevent-login.play").ToList();
             script.AddRange(new[] { "tap MAINMENU(Clone)/VILLAGE", "wait 3" });
-            script.AddRange(EventServers.Script("hevent-scenario.play").SkipWhile(l => !l.StartsWith("tap PICTURE")));
+            script.AddRange(SeededServers.Lines("hevent-scenario.play").SkipWhile(l => !l.StartsWith("tap PICTURE")));
             List<string> log = m_Servers.Play(script.ToArray());
 
             Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Title: Login bonus"));

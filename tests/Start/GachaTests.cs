@@ -1,7 +1,6 @@
 // The gacha and the store played by their scripts (data/seed/gacha.play, data/seed/store.play) through the host, and what the game
 // server keeps of them.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using Xunit;
@@ -18,11 +17,6 @@ namespace Start.Tests
 
     internal static class GachaPlay
     {
-        public static string[] Lines(string name)
-        {
-            return File.ReadAllLines(Path.Combine(StartFlowTests.Root, "data", "seed", name));
-        }
-
         // The seeded player as the game server saved it.
         public static JsonElement Player(SeededServers servers)
         {
@@ -32,10 +26,9 @@ namespace Start.Tests
         // The show that holds a line ending with `end`.
         public static List<string> ShowWith(List<string> log, string end)
         {
-            int line = log.FindIndex(l => l.EndsWith(end));
-            Assert.True(line >= 0, "no show with " + end + "\n" + string.Join("\n", log));
-            int start = log.FindLastIndex(line, l => l.StartsWith("=== show"));
-            return log.GetRange(start, log.FindIndex(line, l => l.StartsWith("=== end of show")) - start);
+            List<string> show = SeededServers.Shows(log).FirstOrDefault(s => s.Any(l => l.EndsWith(end)));
+            Assert.True(show != null, "no show with " + end + "\n" + string.Join("\n", log));
+            return show;
         }
     }
 
@@ -51,7 +44,7 @@ namespace Start.Tests
         [Fact]
         public void SingleMultiAndFriendDrawsArePaidAndKeptAndTheSpentGemsAskForMore()
         {
-            List<string> log = m_Servers.Play(GachaPlay.Lines("gacha.play"));
+            List<string> log = m_Servers.Play(SeededServers.Lines("gacha.play"));
 
             Assert.Contains(GachaPlay.ShowWith(log, "HighRareGacha/GachaValueLabel: Gems: 100 pt"), l => l.Contains("GachaEffect2(Clone)/RoleHeadModeRoot/Head0/HeadPic: R"));
             List<string> multi = GachaPlay.ShowWith(log, "HighRareGacha/GachaValueLabel: Gems: 0 pt");
@@ -78,7 +71,7 @@ namespace Start.Tests
         [Fact]
         public void RefusedGemPurchaseChangesNothingWhileCoinsSlotsAndEnergyAreBoughtAndKept()
         {
-            List<string> log = m_Servers.Play(GachaPlay.Lines("store.play"));
+            List<string> log = m_Servers.Play(SeededServers.Lines("store.play"));
 
             Assert.Contains(log, l => l.Contains("Purchase not paid"));
             Assert.Contains(GachaPlay.ShowWith(log, "WarningUI(Clone)/Information: The purchase was not completed."),
@@ -119,7 +112,7 @@ namespace Start.Tests
         [Fact]
         public void FailedAdAfterAWonBattleIsAnsweredWithNoRewardAndThePauseSchedulesTheEnergyNotification()
         {
-            List<string> log = m_Servers.Play(GachaPlay.Lines("ads.play"));
+            List<string> log = m_Servers.Play(SeededServers.Lines("ads.play"));
 
             int answered = log.IndexOf("[Action End]--TSSend_Ads");
             Assert.True(answered > 0, string.Join("\n", log));

@@ -17,7 +17,7 @@ namespace Start.Tests
         // A play script of data/seed/, its QR photo file moved into this fixture's folder.
         public string[] Script(string name)
         {
-            return File.ReadAllLines(Path.Combine(StartFlowTests.Root, "data", "seed", name)).Select(l => l.Replace(MailTests.QR_FILE, QrFile)).ToArray();
+            return Lines(name).Select(l => l.Replace(MailTests.QR_FILE, QrFile)).ToArray();
         }
 
         public string QrFile

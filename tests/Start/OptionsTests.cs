@@ -3,7 +3,6 @@
 // transfer-new.play); the redeem code (redeem.play); the testers' debug panel in a battle (debug-battle.play, T2048_DEBUG=1).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -18,32 +17,17 @@ namespace Start.Tests
             m_Servers = servers;
         }
 
-        internal static string[] Script(string name)
-        {
-            return File.ReadAllLines(Path.Combine(StartFlowTests.Root, "data", "seed", name));
-        }
-
         // The shows of a log, each a list of its lines.
-        internal static List<List<string>> Shows(List<string> log)
-        {
-            List<List<string>> shows = new List<List<string>>();
-            for (int i = log.FindIndex(l => l.StartsWith("=== show")); i >= 0; i = log.FindIndex(i + 1, l => l.StartsWith("=== show")))
-            {
-                shows.Add(log.GetRange(i, log.FindIndex(i, l => l.StartsWith("=== end of show")) - i));
-            }
-            return shows;
-        }
-
         [Fact]
         public void OptionsAreKeptOverARestartAndTheLanguageHelpCreditsAndMarqueeShowTheirTexts()
         {
-            List<List<string>> shows = Shows(m_Servers.Play(Script("options.play")));
+            List<List<string>> shows = SeededServers.Shows(m_Servers.Play(SeededServers.Lines("options.play")));
             Assert.Contains(shows[2], l => l.EndsWith("GameSetting(Clone)/MusicSprite: Common_SwitchOff"));
             Assert.Contains(shows[3], l => l.EndsWith("GameSetting(Clone)/MUSIC: Music"));
             Assert.Contains(shows[4], l => l.EndsWith("GameSetting(Clone)/MUSIC: 音樂"));
 
-            List<string> log = m_Servers.Play(Script("help.play"));
-            shows = Shows(log);
+            List<string> log = m_Servers.Play(SeededServers.Lines("help.play"));
+            shows = SeededServers.Shows(log);
             string kept = "audio  music mute True volume 0.25, sound mute True volume 1; prefs Music 0 Sound 0 MusicVolume 0.25 SoundVolume 1";
             Assert.Contains(kept, shows[0]);
             string first = shows[0].Single(l => l.Contains("MarqueeSource0/Label: "));
@@ -57,7 +41,7 @@ namespace Start.Tests
         [Fact]
         public void AListedRedeemCodeIsAcceptedOnceWithItsMailAndAnEmptyOrUnlistedCodeIsRefused()
         {
-            List<List<string>> shows = Shows(m_Servers.Play(Script("redeem.play")));
+            List<List<string>> shows = SeededServers.Shows(m_Servers.Play(SeededServers.Lines("redeem.play")));
 
             Assert.Contains(shows[0], l => l.EndsWith("RedeemCodeUI(Clone)/SystemInfo: Wrong code."));
             Assert.DoesNotContain(shows[0], l => l.Contains("WarningUI"));
@@ -87,12 +71,12 @@ namespace Start.Tests
         [Fact]
         public void APasswordSetOnOneDeviceLetsASecondDeviceTakeTheAccountOverButNotWithAWrongPassword()
         {
-            List<string> screen = SeededServers.LastShow(m_Servers.Play(OptionsTests.Script("transfer-old.play")));
+            List<string> screen = SeededServers.LastShow(m_Servers.Play(SeededServers.Lines("transfer-old.play")));
             Assert.Contains(screen, l => l.EndsWith("AccountTransferInputUI(Clone)/Board/TopInput/TopInputLabel: 0100000001"));
             Assert.Contains(screen, l => l.EndsWith("AccountTransferInputUI(Clone)/Board/BottomInput/BottomInputLabel: pass1234"));
 
-            List<string> log = m_Servers.PlayAs("new-device", OptionsTests.Script("transfer-new.play"));
-            Assert.Contains(OptionsTests.Shows(log)[0], l => l.EndsWith("WarningUI(Clone)/Information: Wrong password."));
+            List<string> log = m_Servers.PlayAs("new-device", SeededServers.Lines("transfer-new.play"));
+            Assert.Contains(SeededServers.Shows(log)[0], l => l.EndsWith("WarningUI(Clone)/Information: Wrong password."));
             Assert.Contains("LoginStatus : LOGIN_OK : NORMAL : 100000001", log);
             Assert.Contains(SeededServers.LastShow(log), l => l.EndsWith("MAINMENU(Clone)/PlayerName: Seeded"));
             Assert.Matches("\"PlayerID\": \"100000001\",\\s*\"UDID\": \"new-device\"", m_Servers.Store());
@@ -112,9 +96,9 @@ namespace Start.Tests
         public void TheDebugPanelListsTheLogAndShowsTheBattlesValues()
         {
             m_Servers.HostSettings["T2048_DEBUG"] = "1";
-            List<string> log = m_Servers.Play(OptionsTests.Script("debug-battle.play"));
+            List<string> log = m_Servers.Play(SeededServers.Lines("debug-battle.play"));
 
-            List<List<string>> shows = OptionsTests.Shows(log);
+            List<List<string>> shows = SeededServers.Shows(log);
             Assert.Contains(shows[0], l => l.Contains("DebugSystem/Debug/DragMsgPanel/DebugText: [FFFFFF][Log List][-]"));
             Assert.Contains(shows[0], l => l.EndsWith("DebugFunctionButton/Label: 戰鬥訊息開關"));
             Assert.Contains(shows[0], l => l.Contains("BattleMsg/EnemyInfo0/InfoText: [F0000F]基本HP : "));

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Start.Tests
@@ -62,11 +63,27 @@ namespace Start.Tests
             return lines;
         }
 
+        // A play script of data/seed/, its lines.
+        public static string[] Lines(string name)
+        {
+            return File.ReadAllLines(Path.Combine(StartFlowTests.Root, "data", "seed", name));
+        }
+
         // The lines of the log's last `show`, its header included.
         public static List<string> LastShow(List<string> log)
         {
-            int show = log.FindLastIndex(l => l.StartsWith("=== show"));
-            return log.GetRange(show, log.FindIndex(show, l => l.StartsWith("=== end of show")) - show);
+            return Shows(log).Last();
+        }
+
+        // The shows of a log, each a list of its lines, its header included.
+        public static List<List<string>> Shows(List<string> log)
+        {
+            List<List<string>> shows = new List<List<string>>();
+            for (int i = log.FindIndex(l => l.StartsWith("=== show")); i >= 0; i = log.FindIndex(i + 1, l => l.StartsWith("=== show")))
+            {
+                shows.Add(log.GetRange(i, log.FindIndex(i, l => l.StartsWith("=== end of show")) - i));
+            }
+            return shows;
         }
 
         // The game server's saved players, as JSON text.

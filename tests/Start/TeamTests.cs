@@ -1,7 +1,6 @@
 // Jobs 4 and 5 played from the main menu by their scripts (data/seed/team.play, data/seed/team-backbag.play), the store
 // seeded with data/seed/team.json: a player whose tutorial is finished, with ten members over a limit of eight.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -15,14 +14,13 @@ namespace Start.Tests
 
         public List<string> PlayFile(string name)
         {
-            return Play(File.ReadAllLines(Path.Combine(StartFlowTests.Root, "data", "seed", name)));
+            return Play(Lines(name));
         }
 
         // The lines of the log's n-th `show` (from 1).
         public static List<string> Show(List<string> log, int n)
         {
-            int start = Enumerable.Range(0, log.Count).Where(i => log[i].StartsWith("=== show")).ElementAt(n - 1);
-            return log.GetRange(start, log.FindIndex(start, l => l.StartsWith("=== end of show")) - start);
+            return Shows(log)[n - 1];
         }
     }
 

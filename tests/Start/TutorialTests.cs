@@ -31,7 +31,7 @@ namespace Start.Tests
         [Fact]
         public void ANewPlayerPlaysEveryTutorialToTheEnd()
         {
-            List<string> log = m_Servers.PlayAs("tutorial-new", GachaPlay.Lines("tutorial.play"));
+            List<string> log = m_Servers.PlayAs("tutorial-new", SeededServers.Lines("tutorial.play"));
 
             Assert.Contains("victory from generate", log);
             Assert.Contains("label  Managers/MaskUI/WarningUI(Clone)/Information: A rare partner will be used up. Power up?", log);
