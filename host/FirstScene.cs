@@ -24,6 +24,7 @@ namespace T2048Host
             }
             Application.version = settings.Version;
             WebCamTexture.ImageFile = settings.CameraImage;
+            UnityEngine.Random.InitState(settings.Seed);
             Prefabs.Register();
 
             GameObject managers = new GameObject("Managers");

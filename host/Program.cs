@@ -21,6 +21,8 @@ namespace T2048Host
         public float StepSeconds = Int("T2048_STEP_SECONDS", 30);
         // 1: the testers' debug panel (TSystem's DebugSystem and TDebug) and the game's debug switch (TGameDebug.m_IsDebug).
         public bool Debug = Int("T2048_DEBUG", 0) == 1;
+        // The engine's Random starts from this seed (unset: from the clock), so a play script meets the same boards.
+        public int Seed = Int("T2048_SEED", Environment.TickCount);
         // The image file the device's rear camera sees (a PNG); none: the device has no camera.
         public string CameraImage = Text("T2048_CAMERA_IMAGE", null);
 

@@ -706,9 +706,17 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static int s_Seed = Environment.TickCount;
-        private static System.Random s_Random = new System.Random(s_Seed);
+        private static System.Random s_Random = new System.Random(Environment.TickCount);
         private static readonly object s_Lock = new object();
+
+        // Starts the sequence again from a seed, as Unity's Random.InitState.
+        public static void InitState(int seed)
+        {
+            lock (s_Lock)
+            {
+                s_Random = new System.Random(seed);
+            }
+        }
 
         // Min inclusive, max exclusive; returns min when max <= min.
         public static int Range(int min, int max)
