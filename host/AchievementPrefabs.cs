@@ -142,7 +142,7 @@ namespace T2048Host
         }
 
         // A scenario: its characters (by scenario role ID), the role template they are made from, its lines (the speaker says the
-        // first ones, the last is told), the dialog box and the screen a tap on which goes on ("Tap").
+        // first ones, the last is told), the dialog box with its "Skip" button and the screen a tap on which goes on ("Tap").
         private static GameObject Scenario(string id, string role, params string[] lines)
         {
             GameObject root = Root(id);
@@ -156,6 +156,8 @@ namespace T2048Host
                 scenario.m_Sequence.m_Dialog.Add(new TDialog { m_ID = i < lines.Length - 1 ? role : string.Empty, m_Content = lines[i] });
             }
             Builder.Child<UISprite>(root, "Tap").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<TCollidee>();
+            scenario.m_Dialog.m_SkipBtn.name = "Skip";
+            Builder.Wire(scenario.m_Dialog.m_SkipBtn, scenario, "Skip");
             return root;
         }
 

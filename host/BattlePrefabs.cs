@@ -197,7 +197,7 @@ namespace T2048Host
             wave.m_TemplateText = "WAVE 1/3";
             tbattle.m_WaveEffect = wave;
             Builder.Add<TBattle>(root);
-            tbattle.m_HPChange.gameObject.AddComponent<TBattleHPControl>().m_HPLabel = tbattle.m_HPLabel;
+            tbattle.m_HPChange.gameObject.AddComponent<TBattleHPControl>().m_HPLabel = tbattle.m_HPChange;
             foreach (TNumberProgress progress in new[] { tbattle.m_CoinNumberProgress, tbattle.m_EggNumberProgress, tbattle.m_GoldEggNumberProgress })
             {
                 progress.gameObject.AddComponent<UILabel>();

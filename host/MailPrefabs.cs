@@ -154,7 +154,7 @@ namespace T2048Host
             return root;
         }
 
-        // The help popup: the message, and "AssistOK" (AssistCheck), "AssistCancel" and "AssistMsgSubmit" (OnSubmit).
+        // The help popup: the message typed in "AssistMsg", and "AssistOK" (AssistCheck), "AssistCancel" and "AssistMsgSubmit" (OnSubmit).
         private static GameObject AssistCheck()
         {
             GameObject root = Root("AssistCheckUI");
@@ -162,6 +162,8 @@ namespace T2048Host
             Builder.Wire(Builder.Child<UISprite>(root, "AssistOK").gameObject, check, "AssistCheck");
             Builder.Wire(Builder.Child<UISprite>(root, "AssistCancel").gameObject, check, "AssistCancel");
             Builder.Wire(Builder.Child<UISprite>(root, "AssistMsgSubmit").gameObject, check, "OnSubmit");
+            check.m_MsgLabel.name = "AssistMsg";
+            check.m_MsgLabel.gameObject.AddComponent<UIInput>().label = check.m_MsgLabel;
             return root;
         }
 

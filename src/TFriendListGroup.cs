@@ -568,9 +568,8 @@ public class TFriendListGroup : MonoBehaviour
 				// Row i+1 moves to slot i, so removing row 1 of 4 puts rows 2 and 3 at slots 1 and
 				// 2.
 				m_FriendList[i+1].cachedTransform.localPosition = m_SourcePos + m_Offset*i;
-				// Renumbers entry i before the removal below; after removal the moved entry sits
-				// at index i.
-				m_FriendInfoList[i].m_Index = i;
+				// The entry moving to slot i takes index i, where it sits after the removal below.
+				m_FriendInfoList[i+1].m_Index = i;
 			}
 		}
 		if(iIndex == 0)

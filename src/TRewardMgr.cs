@@ -153,10 +153,10 @@ public class TRewardReturn
                                     lSet.type = (string)lSet_Dic["type"];
                             
                                     List<System.Object> lItemList = (List<System.Object>)lSet_Dic["value"];
-                                    // A set with more than five items is dropped whole, not
-                                    // trimmed; a set whose value is JSON null is kept with an
-                                    // empty list.
-                                    if(null != lItemList && lItemList.Count > 5)
+                                    // A set with more than fourteen items (the longest table
+                                    // TLoginRewardUI shows) is dropped whole, not trimmed; a set
+                                    // whose value is JSON null is kept with an empty list.
+                                    if(null != lItemList && lItemList.Count > 14)
                                         continue;
 
                                     lSet.value = new List<TItemPack>();

@@ -148,6 +148,14 @@ public class TScenarioManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The dialog's skip button: the scenario ends as its last line does.
+    /// </summary>
+    public void Skip()
+    {
+        End();
+    }
+
+    /// <summary>
     /// A scenario before a battle goes on to the battle, one watched from the list goes back to
     /// the menu; the one after a battle goes to role creation during that tutorial, else to the
     /// menu with the battle's achievement check.

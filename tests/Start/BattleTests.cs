@@ -62,6 +62,10 @@ namespace Start.Tests
             List<string> log = m_DefeatServers.Play(SeededServers.Lines("battle-defeat.play"));
 
             Assert.Contains(log, l => l.EndsWith("BattleUI2(Clone)/HPLabel: 0/1303"));
+            // After the Continue: the team's HP and the heal's floating number, each in its own label.
+            List<string> continued = SeededServers.Shows(log)[2];
+            Assert.Contains(continued, l => l.EndsWith("BattleUI2(Clone)/HPLabel: 1303/1303"));
+            Assert.Contains(continued, l => l.EndsWith("BattleUI2(Clone)/HPChange(Clone): +1303"));
             Assert.Contains(log, l => l.EndsWith("StoreWarningCheckUI(Clone)/Title: Not enough gems"));
             List<string> screen = SeededServers.LastShow(log);
             Assert.Contains(screen, l => l.EndsWith("MAINMENU(Clone)/PalyerGems: 0"));

@@ -90,7 +90,8 @@ namespace Start.Tests
         }
     }
 
-    // Job 13: the login reward shown and taken (the mailbox opens), then a scenario replayed line by line back to the main menu.
+    // Job 13: the login reward shown and taken (the mailbox opens), then a scenario replayed line by line back to the main menu,
+    // and again, left by its Skip at the first line.
     public class LoginRewardAndScenarioTests : IClassFixture<LoginRewardServers>
     {
         private readonly LoginRewardServers m_Servers;
@@ -106,15 +107,20 @@ namespace Start.Tests
             List<string> script = SeededServers.Lines("hevent-login.play").ToList();
             script.AddRange(new[] { "tap MAINMENU(Clone)/VILLAGE", "wait 3" });
             script.AddRange(SeededServers.Lines("hevent-scenario.play").SkipWhile(l => !l.StartsWith("tap PICTURE")));
+            script.Add("tap ScenarioListRoot(Clone)/Panel/Source");
+            script.AddRange(SeededServers.Lines("scenario-skip.play").SkipWhile(l => !l.StartsWith("wait module SCENARIO")));
             List<string> log = m_Servers.Play(script.ToArray());
 
             Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Title: Login bonus"));
+            Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Day6/DayLabel: Day 7"));
             Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Title: Login reward"));
             Assert.Contains(log, l => l.Contains("MailRoot(Clone)/Count"));
             Assert.Contains(log, l => l.EndsWith("SC001(Clone)/Dialog/DialogLabel: The island is quiet tonight."));
             Assert.Contains(log, l => l.EndsWith("SC001(Clone)/Dialog/DialogLabel: Runes glow on the shore..."));
+            int skipped = log.FindLastIndex(l => l == "[T2048Host] module SCENARIO entered");
             int last = log.FindLastIndex(l => l == "[T2048Host] module MAINMENU entered");
-            Assert.True(last > log.FindIndex(l => l == "[T2048Host] module SCENARIO entered"));
+            Assert.True(last > skipped && skipped > log.FindIndex(l => l == "[T2048Host] module SCENARIO entered"));
+            Assert.DoesNotContain(log.GetRange(skipped, last - skipped), l => l.EndsWith("DialogLabel: Runes glow on the shore..."));
             Assert.Contains(SeededServers.LastShow(log), l => l.EndsWith("ScenarioListRoot(Clone)/Panel/Source/Label: Prologue"));
         }
     }

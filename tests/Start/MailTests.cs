@@ -35,6 +35,13 @@ namespace Start.Tests
         }
     }
 
+    public class FriendRowsServers : SeededServers
+    {
+        public FriendRowsServers() : base("friends-rows.json")
+        {
+        }
+    }
+
     public class MailTests : IClassFixture<FriendsServers>
     {
         public const string QR_FILE = "/tmp/t2048-friend-b-qr.png";
@@ -116,6 +123,25 @@ namespace Start.Tests
             List<string> b2 = m_Servers.PlayAs("friend-b", m_Servers.Script("friends-b2.play"));
             Assert.Contains(b2, l => l.EndsWith("WarningUI(Clone)/Information: You turned down the invitation of\\nAnn"));
             Assert.Contains("\"Invites\": []", m_Servers.Player("200000002"));
+        }
+    }
+
+    // A list of three invitations (Dee, Cid, Bob): the first row accepted, then the row that moved up into its place; Bob's is left.
+    public class FriendRowsTests : IClassFixture<FriendRowsServers>
+    {
+        private readonly FriendRowsServers m_Servers;
+
+        public FriendRowsTests(FriendRowsServers servers)
+        {
+            m_Servers = servers;
+        }
+
+        [Fact]
+        public void TheRowThatMovedUpIsTheOneAccepted()
+        {
+            List<string> screen = SeededServers.LastShow(m_Servers.PlayAs("friend-a", SeededServers.Lines("friends-rows.play")));
+            Assert.Single(screen, l => l.Contains("/FriendName: "));
+            Assert.Contains(screen, l => l.EndsWith("FriendListRoot(Clone)/Friend(Clone)/FriendName: Bob"));
         }
     }
 

@@ -92,7 +92,8 @@ namespace T2048Servers.Game
 
         // ---- login reward ----
 
-        private const int LOGIN_REWARD_DAYS = 5;
+        // A table has the board's seven cells (TLoginRewardUI).
+        private const int LOGIN_REWARD_DAYS = 7;
 
         // A login on a later day than the one recorded counts a day (in a row when it was the day before); an account's first recorded
         // day counts none and gives no reward.
@@ -116,7 +117,7 @@ namespace T2048Servers.Game
         }
 
         // The back office's login reward for a player (by player id or the back office's id of its device): on the first request of a
-        // day it logged in, a consecutive table (coins) and a total table (gems) of five days each (the most a set may hold), with its days in a row and in all;
+        // day it logged in, a consecutive table (coins) and a total table (gems) of seven days each, with its days in a row and in all;
         // else no table.
         public static Dictionary<string, object> LoginRewards(string id)
         {
@@ -138,7 +139,7 @@ namespace T2048Servers.Game
             }
         }
 
-        // Five days of one item (TLoginRewardInfo's item id: 1 gems, 2 coins), day n giving n times the count.
+        // The days of one item (TLoginRewardInfo's item id: 1 gems, 2 coins), day n giving n times the count.
         private static Dictionary<string, object> RewardTable(string type, string item, int count)
         {
             return new Dictionary<string, object>
