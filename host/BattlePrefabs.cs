@@ -26,9 +26,11 @@ namespace T2048Host
 
             Resources.AddAsset("UI/BattleUI2", BattleUI());
 
-            // The first HEART, UNIVERSAL, SPIKE, STONE or WOOD_BOX rune: the overlay with its picture and "NextCollide".
+            // The first HEART, UNIVERSAL, SPIKE, STONE or WOOD_BOX rune: the overlay with its picture, its text (TUTORIAL_5) and
+            // "NextCollide".
             GameObject tutorial5 = Root("Tutorial5");
             TTutorial5 ttutorial5 = Builder.Add<TTutorial5>(tutorial5);
+            ttutorial5.m_TutorialText.gameObject.AddComponent<TLocalization>().m_Key = "TUTORIAL_5";
             ttutorial5.m_NextCollide.name = "NextCollide";
             ttutorial5.m_NextCollide.AddComponent<TTutorial5Input>();
             ttutorial5.m_NextCollide.AddComponent<BoxCollider>();

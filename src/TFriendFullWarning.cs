@@ -76,7 +76,7 @@ public class TFriendFullWarning : MonoBehaviour {
 		TPlayer.Instance.PlayerData.m_FriendLimitPoint += TFenvelinCloudData.GEM_GET_FRIEND_LIMIT;
 		TConnectServer.Instance.SendAction(new Fenvelin.Network.T2048.TCSend_AddFrindSlot());
 		TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.FRIEND_LIST_FULL);
-		string info = TLocalizationSystem.Instance.GetText("BUY_FRIENDLIST_OK_MSG");
+		string info = TLocalizationSystem.Instance.GetText("BUY_FRIENDLIST_OK_MSG") + TPlayer.Instance.PlayerData.m_FriendLimitPoint.ToString();
         TMaskUI.Instance.EnableWarningUI(TLocalizationSystem.Instance.GetText("BUY_FRIENDLIST"), info, TLocalizationSystem.Instance.GetText("CHECK_BUTTON"),
         TWarningUIButton.BUTTON_TYPE.NONE,
         string.Empty, TWarningUIButton.BUTTON_TYPE.CANCEL);

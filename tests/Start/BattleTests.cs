@@ -41,13 +41,16 @@ namespace Start.Tests
 
             Assert.Contains(log, l => l.EndsWith("Member0/SkillAction0/SkillName: Strike"));
             Assert.Contains(log, l => l.Contains("victory from generate"));
+            Assert.Contains(log, l => l.EndsWith("StageGroup/Stage/Waves: 2WAVES"));
             Assert.Contains(log, l => l.EndsWith("RESULT(Clone)/COIN/Value1: +200"));
+            Assert.Contains(log, l => l.EndsWith("RESULT(Clone)/GEM/Value1: +1"));
             List<string> screen = SeededServers.LastShow(log);
             Assert.Contains(screen, l => l.EndsWith("MAINMENU(Clone)/PlayerCoins: 4521"));
             Assert.Contains(screen, l => l.EndsWith("MAINMENU(Clone)/PlayerEnergy: 12/23"));
             string store = m_Servers.Store();
             Assert.Contains("\"Coins\": 4521", store);
             Assert.Contains("\"Energy\": 12", store);
+            Assert.Contains("\"Gems\": 66", store);
             Assert.Matches("\"ID\": \"I001\",\\s*\"Number\": 4,\\s*\"Status\": 1", store);
             Assert.Matches("\"HardStages\": \\[\\s*\\{\\s*\"ID\": \"I001\",\\s*\"Number\": 1", store);
         }

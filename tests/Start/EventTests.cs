@@ -33,6 +33,13 @@ namespace Start.Tests
         }
     }
 
+    public class AchievementMailServers : EventServers
+    {
+        public AchievementMailServers() : base("achievement-mail.json")
+        {
+        }
+    }
+
     // Job 11: the reached achievement is announced once, listed finished, and still finished after a restart.
     public class AchievementTests : IClassFixture<EventServers>
     {
@@ -84,9 +91,39 @@ namespace Start.Tests
             Assert.Contains(log, l => l.EndsWith("PointActivity/Board/Slot0/Get: "));
             Assert.Contains(log, l => l.EndsWith("LeaderboardGroup/Panel/Source/PlayerName: Rival"));
             Assert.Contains(log, l => l.EndsWith("LeaderboardGroup/Panel/Source(Clone)/PlayerName: Seeded"));
+            Assert.Contains(log, l => l.EndsWith("LeaderboardRewardUI(Clone)/Panel/Source/Reward0/Num: 100"));
             string seeded = m_Servers.Seeded();
             Assert.Contains("\"RankPoint\": 50,", seeded);
             Assert.Contains("\"Gems\": 75,", seeded);
+        }
+    }
+
+    // Job 11: the rewards of the achievements reached come as mails and are credited when claimed; the hidden one's mail, made
+    // after the mailbox was read, at the next start.
+    public class AchievementMailTests : IClassFixture<AchievementMailServers>
+    {
+        private readonly AchievementMailServers m_Servers;
+
+        public AchievementMailTests(AchievementMailServers servers)
+        {
+            m_Servers = servers;
+        }
+
+        [Fact]
+        public void ReachedAchievementsRewardsAreMailedAndCreditedWhenClaimed()
+        {
+            List<string> log = m_Servers.Play(SeededServers.Lines("achievement-mail.play"));
+
+            Assert.Contains(log, l => l.EndsWith("Mail(Clone)/Title: [成就獎勵] Reach level 5"));
+            List<string> screen = SeededServers.LastShow(log);
+            Assert.Contains(screen, l => l.EndsWith("MAINMENU(Clone)/PlayerCoins: 1000500"));
+            Assert.Contains(screen, l => l.EndsWith("MAINMENU(Clone)/PalyerGems: 70"));
+
+            log = m_Servers.Play(SeededServers.Lines("achievement-mail-next.play"));
+
+            Assert.Contains(log, l => l.EndsWith("Mail(Clone)/Title: [成就獎勵] A million coins"));
+            Assert.Contains(SeededServers.LastShow(log), l => l.EndsWith("MAINMENU(Clone)/PalyerGems: 80"));
+            Assert.Contains("\"Gems\": 80,", m_Servers.Seeded());
         }
     }
 
@@ -113,6 +150,11 @@ namespace Start.Tests
 
             Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Title: Login bonus"));
             Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Day6/DayLabel: Day 7"));
+            // The stamped days' reward mail, claimed: 100 coins (day 1 in a row) and 20 gems (day 4 in all).
+            Assert.Contains(log, l => l.EndsWith("Mail(Clone)/Title: [系統獎勵] Login reward"));
+            string seeded = m_Servers.Seeded();
+            Assert.Contains("\"Coins\": 1000000,", seeded);
+            Assert.Contains("\"Gems\": 85,", seeded);
             Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Title: Login reward"));
             Assert.Contains(log, l => l.Contains("MailRoot(Clone)/Count"));
             Assert.Contains(log, l => l.EndsWith("SC001(Clone)/Dialog/DialogLabel: The island is quiet tonight."));

@@ -104,6 +104,7 @@ namespace Start.Tests
             List<string> a = m_Servers.PlayAs("friend-a", m_Servers.Script("friends-a.play"));
             m_Servers.HostSettings.Remove("T2048_CAMERA_IMAGE");
             Assert.Contains(a, l => l.EndsWith("FriendFullWarning(Clone)/MaxCount: 0"));
+            Assert.Contains(a, l => l.EndsWith("WarningUI(Clone)/Information: Friend slots: 5"));
             Assert.Contains(a, l => l.EndsWith("WarningUI(Clone)/Information: You are now friends with\\nBob"));
             Assert.Contains(a, l => l.EndsWith("Village(Clone)/FriendCount: 好友數:1/5"));
             Assert.Contains(a, l => l.EndsWith("WarningUI(Clone)/Information: You are no longer friends with\\nBob"));
@@ -164,13 +165,13 @@ namespace Start.Tests
             List<string> b1 = m_Servers.PlayAs("friend-b", m_Servers.Script("assist-b1.play"));
             Assert.Contains(b1, l => l.EndsWith("AssistUI(Clone)/AssistPlayer/Desc: [FFFF00]Ann[-] in [FFFF00]Cliff[-] needs help."));
             Assert.Contains(b1, l => l.EndsWith("WarningUI(Clone)/Information: 體力不夠無法應援"));
-            List<string> screen = SeededServers.LastShow(b1);
+            List<string> screen = SeededServers.Shows(b1).Last(s => s.Any(l => l.Contains("AssistUI(Clone)")));
             Assert.Contains(screen, l => l.EndsWith("AssistUI(Clone)/AssistCount: Helped today：1"));
             Assert.DoesNotContain(screen, l => l.Contains("AssistPlayer/PlayerName"));
             string bob = m_Servers.Player("200000002");
             Assert.Contains("\"Energy\": 13", bob);
             Assert.Contains("\"AssistTotalCount\": 1", bob);
-            Assert.Contains("\"Type\": 7", bob);
+            Assert.Contains("\"RoleID\": \"M04030155\"", bob);
             string ann = m_Servers.Player("200000001");
             Assert.Contains("\"BeAssistCount\": 1", ann);
             Assert.Contains("\"HelperID\": \"200000002\"", ann);

@@ -53,7 +53,7 @@ namespace Start.Tests
             {
                 { "T2048_BO_URL", "http://127.0.0.1:" + BackOfficePort + "/" }, { "T2048_RESOURCES", Path.Combine(StartFlowTests.Root, "Resources") },
                 { "T2048_DATA_PATH", Path.Combine(Temp, device) }, { "T2048_DEVICE_ID", device },
-                { "T2048_INPUT", path }, { "T2048_STEP_SECONDS", "60" }, { "T2048_MAX_SECONDS", MaxSeconds.ToString() },
+                { "T2048_INPUT", path }, { "T2048_STEP_SECONDS", "120" }, { "T2048_MAX_SECONDS", MaxSeconds.ToString() },
                 { "T2048_SEED", "1" }, // the boards the scripts of data/seed/ were written for
             };
             Process host = StartFlowTests.Start(Children, "Host", "T2048Host.dll", log, env);

@@ -33,6 +33,7 @@ namespace T2048Servers.Game
             List<string> reached = Tables.Rows("achievement").Where(x => !p.Achievements.Contains(x["AchID"]) && Meets(p, x.Int("AchType"), x.Int("AchNumber")))
                 .Select(x => x["AchID"]).ToList();
             p.Achievements.AddRange(reached);
+            reached.ForEach(id => AchievementMail(p, id));
             Reply reply = new TSSend_Achievement().I(reached.Count);
             reached.ForEach(id => reply.S(id));
             c.Send(reply);
@@ -85,15 +86,27 @@ namespace T2048Servers.Game
                 }
             }
             c.Player.HiddenAchievements.AddRange(got);
+            got.ForEach(id => AchievementMail(c.Player, id));
             Reply reply = new TSSend_HideAchievementReward().I(got.Count);
             got.ForEach(id => reply.S(id));
             c.Send(reply);
         }
 
-        // ---- login reward ----
+        // The reward of an achievement got (its row's type and parameters, as the mail's reward), by a mail of the game's ACHIEVEMENT
+        // type under the achievement's ID (the mail's title is its text).
+        private static void AchievementMail(Player p, string achID)
+        {
+            Row row = Tables.Find("achievement", "AchID", achID);
+            if (row != null)
+            {
+                AddMail(p, MAIL_ACHIEVEMENT, achID, string.Empty, string.Empty, new List<Reward>
+                {
+                    new Reward { Type = row.Int("RewardTypeA"), P1 = row.Int("RewParameterA1"), P2 = row.Int("RewParameterA2"), P3 = row["RewParameterA3"] }
+                });
+            }
+        }
 
-        // A table has the board's seven cells (TLoginRewardUI).
-        private const int LOGIN_REWARD_DAYS = 7;
+        // ---- login reward ----
 
         // A login on a later day than the one recorded counts a day (in a row when it was the day before); an account's first recorded
         // day counts none and gives no reward.
@@ -117,8 +130,8 @@ namespace T2048Servers.Game
         }
 
         // The back office's login reward for a player (by player id or the back office's id of its device): on the first request of a
-        // day it logged in, a consecutive table (coins) and a total table (gems) of seven days each, with its days in a row and in all;
-        // else no table.
+        // day it logged in, the tables of data/servers/loginreward.json (a consecutive and a total table of the board's seven days),
+        // with its days in a row and in all, and the stamped days' items by mail (the board then opens the mailbox); else no table.
         public static Dictionary<string, object> LoginRewards(string id)
         {
             lock (s_Lock)
@@ -126,35 +139,32 @@ namespace T2048Servers.Game
                 Player p = Store.Players.FirstOrDefault(x => x.PlayerID == id || BackOffice.PlayerId(x.UDID) == id);
                 string today = DateTime.Now.ToString("yyyy-MM-dd");
                 bool due = p != null && p.LastLoginDay == today && p.LastRewardDay != today;
+                List<LoginRewardTable> tables = ServerData<List<LoginRewardTable>>("loginreward.json");
                 if (due)
                 {
                     p.LastRewardDay = today;
+                    List<Reward> rewards = new List<Reward>();
+                    foreach (LoginRewardTable table in tables.Where(t => t.set_reward.Count > 0))
+                    {
+                        int day = table.reward_type == "consecutive" ? p.LoginStreak : p.LoginDays;
+                        List<Dictionary<string, string>> items = table.set_reward[0].value;
+                        if (day >= 1 && day <= items.Count)
+                        {
+                            rewards.Add(new Reward { Type = REWARD_CURRENCY, P1 = int.Parse(items[day - 1]["item_id"]), P2 = int.Parse(items[day - 1]["item_count"]) });
+                        }
+                    }
+                    if (rewards.Count > 0)
+                    {
+                        AddMail(p, MAIL_SYSTEM_REWARD, "Login" + today, "Login reward", string.Empty, rewards);
+                    }
                     Store.Save();
                 }
                 return new Dictionary<string, object>
                 {
-                    { "login_reward", due ? new object[] { RewardTable("consecutive", "2", 100), RewardTable("total", "1", 5) } : new object[0] },
+                    { "login_reward", due ? tables.ToArray<object>() : new object[0] },
                     { "login_consecutive_times", (p != null ? p.LoginStreak : 0).ToString() }, { "login_total_times", (p != null ? p.LoginDays : 0).ToString() }
                 };
             }
-        }
-
-        // The days of one item (TLoginRewardInfo's item id: 1 gems, 2 coins), day n giving n times the count.
-        private static Dictionary<string, object> RewardTable(string type, string item, int count)
-        {
-            return new Dictionary<string, object>
-            {
-                { "from_date", 0L }, { "to_date", 0L }, { "reward_type", type }, { "circulation_way", "none" },
-                { "set_reward", new object[]
-                    {
-                        new Dictionary<string, object>
-                        {
-                            { "type", type }, { "value", Enumerable.Range(1, LOGIN_REWARD_DAYS).Select(d => (object)new Dictionary<string, object>
-                                { { "item_id", item }, { "item_count", (d * count).ToString() }, { "item_note", string.Empty } }).ToArray() }
-                        }
-                    }
-                }
-            };
         }
 
         // ---- events ----

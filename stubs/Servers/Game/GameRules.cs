@@ -5,6 +5,7 @@
 #if T2048_GAME_SERVER
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Fenvelin.Network;
 using Fenvelin.Network.T2048;
@@ -559,9 +560,10 @@ namespace T2048Servers.Game
             string dropRole = stage?["DropMonster"] ?? string.Empty;
             battle.Coin = stage?.Int("DropCoin") ?? 0;
             battle.Exp = stage?.Int("DropExp") ?? 0;
+            battle.Gem = stage?.Int("DropDiamond") ?? 0;
             p.Energy = Math.Max(0, p.Energy - (stage?.Int("Stamina") ?? 0));
             List<Row> waves = Tables.Rows("monstergroup").Where(x => x["GroupID"] == group).OrderBy(x => x.Int("Wave")).ToList();
-            Reply reply = new TSSend_BattleLevel().I(battle.SN).I(number).I(battle.Coin).I(battle.Exp).I(stage?.Int("DropDiamond") ?? 0).I(p.Energy)
+            Reply reply = new TSSend_BattleLevel().I(battle.SN).I(number).I(battle.Coin).I(battle.Exp).I(battle.Gem).I(p.Energy)
                 .I(waves.Count).S(island).S(group).S(dropRole).S(p.EnergyUseTime).S(p.EnergyRecoverTime).S(DateTime.Now.Ticks);
             foreach (Row wave in waves)
             {
@@ -582,8 +584,8 @@ namespace T2048Servers.Game
             c.Send(reply);
         }
 
-        // The battle set up by BattleLevel, won: the roles of the monsters the game says dropped join the members, the battle's coins
-        // and exp (its stage row's, the game's multipliers not applied; no gems) are added, and its stage is marked cleared.
+        // The battle set up by BattleLevel, won: the roles of the monsters the game says dropped join the members, the battle's coins,
+        // exp and gems (its stage row's, the game's multipliers not applied) are added, and its stage is marked cleared.
         private static void BattleResult(Request r, Context c)
         {
             Player p = c.Player;
@@ -607,14 +609,15 @@ namespace T2048Servers.Game
             }
             p.Coins += battle.Coin;
             p.Exp += battle.Exp;
+            p.Gems += battle.Gem;
             if (p.Battle != null)
             {
                 ClearStage(p, battle);
                 OpenHardStages(p, battle);
-                AddRecent(Store.RecentClears, Tuple.Create(p.Name, battle.Island + "_" + battle.Stage, dropped.Select(RoleName).ToList()));
+                AddRecent(Store.RecentClears, Tuple.Create(p.Name, StageName(battle), dropped.Select(RoleName).ToList()));
             }
             p.Battle = null;
-            Reply reply = Give(c, new TSSend_SynchronizeBattleResult().I(p.Rank).I(battle.Coin).I(battle.Exp).I(0).I(p.Coins).I(p.Exp).I(p.FriendPoint), dropped);
+            Reply reply = Give(c, new TSSend_SynchronizeBattleResult().I(p.Rank).I(battle.Coin).I(battle.Exp).I(battle.Gem).I(p.Coins).I(p.Exp).I(p.FriendPoint), dropped);
             SendStages(c);
             c.Send(reply);
         }
@@ -763,6 +766,16 @@ namespace T2048Servers.Game
         {
             Row role = Tables.Find("role", "DataID", roleID);
             return role != null && role["Name"].Length > 0 ? role["Name"] : roleID;
+        }
+
+        // A stage's name as the game shows it: the text of its row's StageStrID in the file server's stage texts (their first column).
+        private static string StageName(Battle battle)
+        {
+            Row stage = Tables.Rows(StageTable(battle.Type)).FirstOrDefault(x => x["IslandID"] == battle.Island && x.Int("StageNumber") == battle.Stage);
+            string key = stage != null ? stage["StageStrID"] : battle.Island + "_" + battle.Stage;
+            string file = Path.Combine(new Settings().DataRoot, "T2048", "Release", "Localization", "StageLocalization.txt");
+            string line = File.Exists(file) ? File.ReadLines(file).FirstOrDefault(l => l.StartsWith(key + "\t", StringComparison.Ordinal)) : null;
+            return line != null ? line.Split('\t')[1] : key;
         }
 
         // The highest level of the role's EXP upgrade row whose exp the member has reached (level 1 at least).

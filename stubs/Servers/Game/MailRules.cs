@@ -25,6 +25,22 @@ namespace T2048Servers.Game
         public List<Dictionary<string, string>> item { get; set; } = new List<Dictionary<string, string>>();
     }
 
+    // The back office's login reward tables (data/servers/loginreward.json), in the fields TRewardMgr reads.
+    public sealed class LoginRewardTable
+    {
+        public long from_date { get; set; }
+        public long to_date { get; set; }
+        public string reward_type { get; set; } = string.Empty;
+        public string circulation_way { get; set; } = string.Empty;
+        public List<LoginRewardSet> set_reward { get; set; } = new List<LoginRewardSet>();
+    }
+
+    public sealed class LoginRewardSet
+    {
+        public string type { get; set; } = string.Empty;
+        public List<Dictionary<string, string>> value { get; set; } = new List<Dictionary<string, string>>();
+    }
+
     // The mails the servers make, from data/servers/mail.json.
     public sealed class MailData
     {
@@ -39,7 +55,7 @@ namespace T2048Servers.Game
         // TMailRewardInfo's reward types: 1 currency (P1 1 gems, 2 coins, 3 friend points), 2 a role (P3), 3 an extension (P1 1 member
         // limit, 2 friend limit, 3 energy); the leaderboard mail reads 3 as a role with skill level P2 and 4 as the extension.
         private const int REWARD_CURRENCY = 1, REWARD_ROLE = 2, REWARD_EXTEND = 3, LEADER_REWARD_ROLE_SKILL = 3, LEADER_REWARD_EXTEND = 4;
-        private const int MAIL_LEADERBOARD = 6, MAIL_ASSIST = 7;
+        private const int MAIL_SYSTEM_REWARD = 1, MAIL_ACHIEVEMENT = 2, MAIL_LEADERBOARD = 6, MAIL_ASSIST = 7;
         // A help costs the helper the energy TAssistCheckUI.AssistCheck requires; a repeated request costs the gem TAssistFunctionUI
         // requires (the request's last byte 1).
         private const int ASSIST_ENERGY = 10, ASSIST_REPEAT_GEM = 1;
@@ -118,9 +134,9 @@ namespace T2048Servers.Game
             }
         }
 
-        // A claim: the mail the store holds (or a system mail not claimed yet, whose rewards the request lists as the game built them
-        // from the back office's items) leaves, its rewards are credited (a role first as TSSend_AddNewTeamMember), and the reply
-        // carries the player's totals. Any other mail id credits nothing.
+        // A claim: the mail the store holds (or a system mail not claimed yet, whose rewards are the back office's own items, turned
+        // into rewards as the game turns them) leaves, its rewards are credited (a role first as TSSend_AddNewTeamMember), and the
+        // reply carries the player's totals. Any other mail id credits nothing.
         private static void CheckMail(Request r, Context c)
         {
             Player p = c.Player;
@@ -131,9 +147,6 @@ namespace T2048Servers.Game
             r.S();
             r.S();
             r.I();
-            int count = r.I();
-            List<Reward> sent = Enumerable.Range(0, count).Select(i => new Reward { Type = r.I(), P1 = r.I(), P2 = r.I() }).ToList();
-            sent.ForEach(w => w.P3 = r.S());
             Mail mail = p.Mails.FirstOrDefault(m => m.ID == mailID);
             List<Reward> rewards = null;
             if (mail != null)
@@ -145,10 +158,20 @@ namespace T2048Servers.Game
             else if (Mails.SystemMail.Any(m => m.mail_id == mailID) && !p.ClaimedSystemMails.Contains(mailID))
             {
                 p.ClaimedSystemMails.Add(mailID);
-                rewards = sent;
+                rewards = Mails.SystemMail.First(m => m.mail_id == mailID).item.Select(ItemReward).ToList();
             }
             Credit(c, rewards ?? new List<Reward>(), type == MAIL_LEADERBOARD);
             c.Send(new TSSend_CheckMail().I(p.Gems).I(p.Coins).I(p.FriendPoint).I(p.Energy).I(p.MonsterLimit).I(p.FriendLimit));
+        }
+
+        // A back office item as TMailRoot turns it into a reward: items 1-3 a currency (P1 the item id), 4 the role its note names,
+        // 5-7 reward type 3 (P1 1-3); the count is P2.
+        private static Reward ItemReward(Dictionary<string, string> item)
+        {
+            int id = int.Parse(item["item_id"]);
+            Reward reward = new Reward { Type = id <= 3 ? REWARD_CURRENCY : id == 4 ? REWARD_ROLE : REWARD_EXTEND, P1 = id <= 3 ? id : id - 4, P2 = int.Parse(item["item_count"]) };
+            reward.P3 = id == 4 ? item["item_note"] : "0";
+            return reward;
         }
 
         private static void Credit(Context c, List<Reward> rewards, bool leaderboard)

@@ -70,6 +70,7 @@ namespace T2048Servers.Game
         public string Island = string.Empty;
         public int Coin;
         public int Exp;
+        public int Gem;
         public List<List<string>> DropRoles = new List<List<string>>();
     }
 
