@@ -104,6 +104,8 @@ namespace T2048Host
             Button(ui.m_VillageButton, TMainMenuButton.BUTTON_TYPE.VILLAGE);
             Button(ui.m_OfferRoleButton, TMainMenuButton.BUTTON_TYPE.OFFER_ROLE);
             Button(ui.m_StoreButton, TMainMenuButton.BUTTON_TYPE.STORE);
+            Badge(ui.m_StoreButton, TCountNumber.STATUS_TYPE.STORE);
+            Badge(ui.m_GachaButton, TCountNumber.STATUS_TYPE.GASHA);
             Button(ui.m_EventButton, TMainMenuButton.BUTTON_TYPE.ACTIVITY);
             Button(ui.m_CompeteButton, TMainMenuButton.BUTTON_TYPE.COMPETE);
             Button(ui.m_BagsButton, TMainMenuButton.BUTTON_TYPE.BACKBAG);
@@ -129,6 +131,14 @@ namespace T2048Host
             marquee.m_PlayAry = Builder.Children<TMarqueeSource>(marquee.gameObject, "MarqueeSource", 3);
             Builder.Child<TNewsboard>(root, "Newsboard");
             return root;
+        }
+
+        // A button's badge "Count" (TCountNumber, its sprite and its label): "!" while the back office has a store or gacha bonus.
+        private static void Badge(Component button, TCountNumber.STATUS_TYPE type)
+        {
+            TCountNumber badge = Builder.Child<TCountNumber>(button.gameObject, "Count");
+            badge.gameObject.AddComponent<UISprite>();
+            badge.e_Type = type;
         }
 
         // The village: its function buttons, the picture and social centres (their items are their buttons), the banner
@@ -157,12 +167,15 @@ namespace T2048Host
             return root;
         }
 
-        // The bulletin: its row template, and the OK button wired to OnCheck.
+        // The bulletin: its row template (its picture hidden until one loads, and the picture's frame), and the OK button wired to
+        // OnCheck.
         private static GameObject Bulletin()
         {
             GameObject root = Root("BulletinUI");
             TBulletinUI bulletin = Builder.Add<TBulletinUI>(root);
-            Builder.Add<TBulletinUIInfo>(bulletin.m_Source.gameObject);
+            TBulletinUIInfo row = Builder.Add<TBulletinUIInfo>(bulletin.m_Source.gameObject);
+            row.m_Img.gameObject.SetActive(false);
+            row.m_TextureBG = Builder.Child<UISprite>(row.gameObject, "TextureBG");
             Builder.Wire(Builder.Child<UILabel>(root, "OK").gameObject, bulletin, "OnCheck");
             return root;
         }

@@ -1,6 +1,9 @@
-// Stand-in for the game's back office: answers the form POSTs of TBOManager (field "type") with the JSON TBO and the *Mgr parsers read.
+// Stand-in for the game's back office: answers the form POSTs of TBOManager (field "type") with the JSON TBO and the *Mgr parsers read;
+// its content lists (bulletin, activity, gashapon, buff, recharge, marquee) come from data/servers/backoffice.json, and the
+// pictures they name are the GETs of img/<name> (TBOManager.m_Img_URL), from data/servers/img/.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -13,51 +16,51 @@ namespace T2048Servers
         private const int PLATFORM_ANDROID = 2;
 
         private readonly Settings m_Settings;
+        private readonly FileServer m_Pictures;
+        private static Dictionary<string, object[]> s_Content;
 
         public BackOffice(Settings settings)
         {
             m_Settings = settings;
+            m_Pictures = new FileServer(Path.Combine(settings.DataRoot, "servers"));
+        }
+
+        // The list of the content file that a "type" asks for (the game server reads its "buff" too), null for a type it has not.
+        public static object[] Content(string type)
+        {
+            s_Content = s_Content ?? JsonSerializer.Deserialize<Dictionary<string, object[]>>(
+                File.ReadAllText(Path.Combine(new Settings().DataRoot, "servers", "backoffice.json")));
+            object[] items;
+            return s_Content.TryGetValue(type, out items) ? items : null;
         }
 
         public HttpResponse Handle(HttpRequest request)
         {
             if (request.Method != "POST")
             {
-                return HttpResponse.NotFound();
+                return request.Path.StartsWith("/img/", StringComparison.Ordinal) ? m_Pictures.Handle(request) : HttpResponse.NotFound();
             }
             Dictionary<string, string> form = request.Form();
             string type;
             form.TryGetValue("type", out type);
             Console.WriteLine("[BO] type=" + type);
+            object[] content = Content(type ?? string.Empty);
+            if (content != null)
+            {
+                return Json(List(type, content));
+            }
             switch (type)
             {
                 case "config":
                     return Json(Config(Field(form, "udid")));
-                case "bulletin":
-                    return Json(List("bulletin", new object[]
-                    {
-                        new Dictionary<string, object>
-                        {
-                            { "platform", PLATFORM_ANDROID }, { "from_date", 0L }, { "to_date", 0L },
-                            { "title", "Welcome" }, { "content", "Stand-in back office on 127.0.0.1." },
-                            { "img", string.Empty }, { "link", string.Empty }, { "is_top", 1 }
-                        }
-                    }));
                 case "item_list":
                     return Json(List("item_list", new object[]
                     {
                         new Dictionary<string, object> { { "itemid", "1" }, { "name", "Coin" }, { "type", "coin" } },
                         new Dictionary<string, object> { { "itemid", "2" }, { "name", "Gem" }, { "type", "gem" } }
                     }));
-                case "activity":
-                    return Json(List(type, Game.GameRules.Activities(PLATFORM_ANDROID)));
                 case "leaderboard":
                     return Json(List(type, Game.GameRules.Leaderboards(PLATFORM_ANDROID)));
-                case "gashapon":
-                case "buff":
-                case "recharge":
-                case "marquee":
-                    return Json(List(type, new object[0]));
                 case "system_mail":
                     return Json(List(type, Game.GameRules.SystemMails(Field(form, "id")).ToArray<object>()));
                 // One store feedback period, open from its start with no end (to_date 0), and its tiers: gems bought (price) and gems

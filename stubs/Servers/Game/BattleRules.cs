@@ -1,8 +1,9 @@
 // Stand-in game server: the battle's requests besides the level and the result (GameRules.cs): the helpers of a lone player,
-// the gems a continue takes, and the hard stages a cleared stage opens.
+// the gems a continue takes, the hard stages a cleared stage opens, and the energy a stage takes with the back office's stage buff.
 #if T2048_GAME_SERVER
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using Fenvelin.Network;
 using Fenvelin.Network.T2048;
 
@@ -35,6 +36,30 @@ namespace T2048Servers.Game
             {
                 c.Player.Gems = System.Math.Max(0, c.Player.Gems - TFenvelinCloudData.BATTLE_CONTINUE_GEM);
             }
+        }
+
+        // The energy a stage takes: its Stamina, cut as the game cuts it (TStage, TEventStoryStageItem, TEventActivityStageItem) by the
+        // last stage buff that targets it among the back office's "buff" entries open now (buffstage.tp rows: Target 1 the property's
+        // BUFFSTAGE_PARAMETER bit and 2 the island of an adventure stage, 3 the island of an event or a role's story; each BuffType 1
+        // takes its Effect in thousandths). A compete stage has none.
+        private static int Stamina(Row stage, int battleType, string island)
+        {
+            long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            int target = battleType == BATTLE_ACTIVITY || battleType == BATTLE_ROLE ? 3 : battleType == BATTLE_COMPETE ? 0 : 2;
+            int property = stage?.Int("Property") ?? 0;
+            Row buff = BackOffice.Content("buff").Cast<JsonElement>()
+                .Where(e => e.GetProperty("to_date").GetInt64() == 0
+                    || e.GetProperty("from_date").GetInt64() <= now && now <= e.GetProperty("to_date").GetInt64())
+                .SelectMany(e => e.GetProperty("buff_id").EnumerateArray())
+                .Select(id => Tables.Find("buffstage", "BuffID", id.GetProperty("id").GetString()))
+                .LastOrDefault(b => b != null && (b.Int("Target") == target && b["TargetParameter"] == island
+                    || target == 2 && b.Int("Target") == 1 && property > 0 && (b.Int("TargetParameter") >> (property - 1) & 1) == 1));
+            int stamina = stage?.Int("Stamina") ?? 0;
+            for (int n = 1; buff != null && n <= 2; n++)
+            {
+                stamina = buff.Int("BuffType" + n) == 1 ? (int)(stamina * (buff.Int("Effect" + n) / 1000.0f)) : stamina;
+            }
+            return stamina;
         }
 
         // The hard stages whose RequireStage is the cleared normal stage of their island open.

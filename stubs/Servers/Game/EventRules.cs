@@ -1,6 +1,6 @@
 // Stand-in game server's answers for achievements, the login reward, events, story and compete stages, the leaderboard and rank
 // points: the reached achievements from the achievement table against the store's player, the hidden achievement counters and
-// rewards kept in the store, the back office's event, leaderboard and login reward entries from the game's tables and the store.
+// rewards kept in the store, the back office's leaderboard and login reward entries from the game's tables and the store.
 // Compiled in the servers program only (T2048_GAME_SERVER, set by Servers.csproj).
 #if T2048_GAME_SERVER
 using System;
@@ -153,24 +153,6 @@ namespace T2048Servers.Game
                                 { { "item_id", item }, { "item_count", (d * count).ToString() }, { "item_note", string.Empty } }).ToArray() }
                         }
                     }
-                }
-            };
-        }
-
-        // ---- events ----
-
-        // The back office's events: one, open now, for the first island of the game's special stage table, played without limit.
-        public static object[] Activities(int platform)
-        {
-            Row first = Tables.First("specialstage");
-            string island = first != null ? first["IslandID"] : string.Empty;
-            return new object[]
-            {
-                new Dictionary<string, object>
-                {
-                    { "platform", platform }, { "from_date", 1767225600L }, { "to_date", 1893456000L }, { "title", island }, { "content", island },
-                    { "img", string.Empty }, { "xml_id", new object[] { new Dictionary<string, object> { { "type", "special" }, { "id", island } } } },
-                    { "play_times", new Dictionary<string, object> { { "times", 0 }, { "interval", 0 } } }
                 }
             };
         }

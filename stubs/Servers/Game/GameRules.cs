@@ -545,7 +545,7 @@ namespace T2048Servers.Game
         }
 
         // The stage's row (in its battle type's table) and its monster group's rows, one wave each; a monster whose group row names a
-        // drop table carries the stage's drop role. The stage's energy (Stamina) is taken.
+        // drop table carries the stage's drop role. The stage's energy (Stamina, less a stage buff's cut: BattleRules.cs) is taken.
         private static void BattleLevel(Request r, Context c)
         {
             Player p = c.Player;
@@ -559,7 +559,7 @@ namespace T2048Servers.Game
             string dropRole = stage?["DropMonster"] ?? string.Empty;
             battle.Coin = stage?.Int("DropCoin") ?? 0;
             battle.Exp = stage?.Int("DropExp") ?? 0;
-            p.Energy = Math.Max(0, p.Energy - (stage?.Int("Stamina") ?? 0));
+            p.Energy = Math.Max(0, p.Energy - Stamina(stage, battleType, island));
             List<Row> waves = Tables.Rows("monstergroup").Where(x => x["GroupID"] == group).OrderBy(x => x.Int("Wave")).ToList();
             Reply reply = new TSSend_BattleLevel().I(battle.SN).I(number).I(battle.Coin).I(battle.Exp).I(stage?.Int("DropDiamond") ?? 0).I(p.Energy)
                 .I(waves.Count).S(island).S(group).S(dropRole).S(p.EnergyUseTime).S(p.EnergyRecoverTime).S(DateTime.Now.Ticks);
