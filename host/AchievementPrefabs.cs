@@ -59,7 +59,7 @@ namespace T2048Host
             friends.transform.parent = panel.transform;
             Object.DestroyImmediate(friends.m_Source.gameObject);
             friends.m_Source = Builder.Child<UIWidget>(friends.m_Panel.gameObject, "Friend");
-            Builder.Add<TFriend>(friends.m_Source.gameObject);
+            PressHead(Builder.Add<TFriend>(friends.m_Source.gameObject).m_FriendPic.gameObject);
             friends.m_Source.gameObject.AddComponent<BoxCollider>();
             friends.m_Offset = new Vector3(0f, -120f, 0f);
         }
@@ -76,6 +76,7 @@ namespace T2048Host
                 for (int m = 0; m < 4; m++)
                 {
                     groups[i].m_BattleMember[m].e_MemberType = (TGlobalEnum.MEMBER_TYPE)m;
+                    PressHead(groups[i].m_BattleMember[m].gameObject);
                 }
             }
             check.m_BattleGroupAry = groups;

@@ -1,6 +1,6 @@
 // The game's host: the prefabs of stage select and the board battle (UI/Adventure, Module/BATTLE, BattleScene,
-// BattleScene/<StageSceneID>, UI/BattleUI2, Module/RESULT and the masks the battle opens), made by code as an inspector
-// would set them. Tap targets are named by their enum values (I001, BATTLECHECK, VICTORY, OPTION...).
+// BattleScene/<StageSceneID>, UI/BattleUI2, Module/RESULT, the masks the battle opens and a stage card's energy refill offer),
+// made by code as an inspector would set them. Tap targets are named by their enum values (I001, BATTLECHECK, VICTORY, OPTION...).
 using UnityEngine;
 
 namespace T2048Host
@@ -53,6 +53,38 @@ namespace T2048Host
             Builder.Wire(Builder.Child<UILabel>(exit, "ExitCheck").gameObject, texit, "OnCheck");
             Builder.Wire(Builder.Child<UILabel>(exit, "ExitCancel").gameObject, texit, "OnCancel");
             Resources.AddAsset("UI/ExitBattleUI", exit);
+
+            // The stage's rewards (RewardCheck): the drops' labels, closed by RewardClose wired to OnCancel.
+            GameObject rewards = Root("RewardListUI");
+            TRewardListUI trewards = Builder.Add<TRewardListUI>(rewards);
+            Builder.Wire(Builder.Child<UILabel>(rewards, "RewardClose").gameObject, trewards, "OnCancel");
+            Resources.AddAsset("UI/RewardListUI", rewards);
+
+            // The recording overlay (RecordCheck, then the warning's OK): its button, the pause sprite a tap or hold pauses the
+            // recording with (the hold asks to stop it), the finish board with SHARING, REVIEW and RecordClose (CencelShareAndReviwe).
+            GameObject record = Root("RecordUI");
+            TRecordSystem trecord = Builder.Add<TRecordSystem>(record);
+            trecord.m_IsCanClick = true;
+            trecord.m_PauseAndResume.spriteName = "button-stop";
+            trecord.m_PauseAndResume.gameObject.AddComponent<BoxCollider>();
+            trecord.m_PauseAndResume.gameObject.AddComponent<TRecordButton>().e_Type = TRecordButton.STATUS_TYPE.PAUSE;
+            foreach (TRecordButton.STATUS_TYPE type in new[] { TRecordButton.STATUS_TYPE.SHARING, TRecordButton.STATUS_TYPE.REVIEW })
+            {
+                Clickable<TRecordButton>(trecord.m_RecordFinishUI, type.ToString()).e_Type = type;
+            }
+            Builder.Wire(Clickable<UISprite>(trecord.m_RecordFinishUI, "RecordClose").gameObject, trecord, "CencelShareAndReviwe");
+            Resources.AddAsset("UI/RecordUI", record);
+
+            // The energy refill offer of a stage card: its captions, Check (OnCheck) and Cancel (OnCancel).
+            GameObject energy = Root("EnergyWarning");
+            TEnergyWarning tenergy = Builder.Add<TEnergyWarning>(energy);
+            foreach (string key in new[] { "BUY_STAMINA", "STAMINA_FULL_MSG" })
+            {
+                Builder.Child<UILabel>(energy, key).gameObject.AddComponent<TLocalization>().m_Key = key;
+            }
+            Builder.Wire(Clickable<UISprite>(energy, "Check").gameObject, tenergy, "OnCheck");
+            Builder.Wire(Clickable<UISprite>(energy, "Cancel").gameObject, tenergy, "OnCancel");
+            Resources.AddAsset("UI/EnergyWarning", energy);
 
             Resources.AddAsset("Module/RESULT", Result());
         }
@@ -257,7 +289,9 @@ namespace T2048Host
             TFriendGroup friends = Builder.Child<TFriendGroup>(friendPanel, "FriendGroup");
             Object.DestroyImmediate(friends.m_Source.gameObject);
             friends.m_Source = Builder.Child<UIWidget>(friends.gameObject, "Friend");
-            Builder.Add<TFriend>(friends.m_Source.gameObject).m_Source.gameObject.AddComponent<UIDragScrollView>();
+            TFriend friend = Builder.Add<TFriend>(friends.m_Source.gameObject);
+            friend.m_Source.gameObject.AddComponent<UIDragScrollView>();
+            PressHead(friend.m_FriendPic.gameObject);
             friends.m_Source.gameObject.AddComponent<BoxCollider>();
             friends.m_Offset = new Vector3(0f, -120f, 0f);
             ui.m_FriendGroup = friends;

@@ -80,6 +80,10 @@ namespace T2048Host
             effect.m_TenBoard = Builder.Object(effect.m_RoleHeadModeRoot, "TenBoard");
             effect.m_SingleBoard = Builder.Object(effect.m_RoleHeadModeRoot, "SingleBoard");
             effect.m_GachaRoleHeads = Builder.Children<TGachaRoleHead>(effect.m_RoleHeadModeRoot, "Head", 11);
+            foreach (TGachaRoleHead head in effect.m_GachaRoleHeads)
+            {
+                PressHead(head.gameObject);
+            }
             effect.m_ConfirmButton = Builder.Wire(Builder.Object(effect.m_RoleHeadModeRoot, "Confirm"), effect, "OnFinishClick");
             effect.m_CancelButton = Builder.Wire(Builder.Object(effect.m_RoleHeadModeRoot, "Cancel"), effect, "GiveUpFirstGachaRole");
             effect.m_SkipButton = Builder.Wire(Builder.Object(root, "Skip"), effect, "OnSkipButton");

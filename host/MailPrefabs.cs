@@ -76,7 +76,7 @@ namespace T2048Host
             TFriendListGroup list = Builder.Add<TFriendListGroup>(root);
             list.m_Source.name = "Friend";
             list.m_Source.gameObject.AddComponent<BoxCollider>();
-            Builder.Add<TFriendInfo>(list.m_Source.gameObject);
+            PressHead(Builder.Add<TFriendInfo>(list.m_Source.gameObject).m_FriendPic.gameObject);
             list.m_Offset = new Vector3(0f, -120f, 0f);
             return root;
         }

@@ -1,6 +1,6 @@
-// The game's host: the prefabs of the options, help, credits, account transfer and redeem code screens (jobs 14 and 15), and the
-// testers' debug panel of the first scene with the battle's message panel (job 17), made as an inspector would set them and
-// registered with the engine stand-in's Resources.
+// The game's host: the prefabs of the options, help, credits, role handbook, account transfer and redeem code screens (jobs 14
+// and 15), and the testers' debug panel of the first scene with the battle's message panel (job 17), made as an inspector would
+// set them and registered with the engine stand-in's Resources.
 using System;
 using UnityEngine;
 
@@ -16,6 +16,7 @@ namespace T2048Host
             Resources.AddAsset("UI/GameSetting", GameSetting());
             Resources.AddAsset("UI/HelpRoot", HelpRoot());
             Resources.AddAsset("UI/CrediRoot", CrediRoot());
+            Resources.AddAsset("UI/RoleManualPanel", RoleManualPanel());
             Resources.AddAsset("UI/AccountTransfer", AccountTransfer());
             Resources.AddAsset("UI/AccountTransferInputUI", AccountTransferInput());
             Resources.AddAsset("UI/RedeemCodeUI", RedeemCode());
@@ -141,6 +142,20 @@ namespace T2048Host
             group.m_Source.name = "Credit";
             group.m_Source.transform.parent = group.m_Panel.transform;
             Builder.Add<TCreditList>(group.m_Source.gameObject);
+            return root;
+        }
+
+        // The role handbook: the panel its cells go in, and the cell template "Role" (the frame holds the head and the number).
+        private static GameObject RoleManualPanel()
+        {
+            GameObject root = Root("RoleManualPanel");
+            TRoleManualPanel panel = Builder.Add<TRoleManualPanel>(root);
+            panel.m_Source.name = "Role";
+            panel.m_Source.transform.parent = panel.m_Panel.transform;
+            panel.m_Offset = new Vector3(120f, -120f, 0f);
+            TRoleManualInfo cell = Builder.Add<TRoleManualInfo>(panel.m_Source.gameObject);
+            cell.m_Head.transform.parent = cell.m_Frame.transform;
+            cell.m_Label.transform.parent = cell.m_Frame.transform;
             return root;
         }
 

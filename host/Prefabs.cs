@@ -212,6 +212,16 @@ namespace T2048Host
             }
         }
 
+        // A role head the player holds for its role card: TPressHeadShowRole (the head's own script gives it the role) and a collider.
+        internal static void PressHead(GameObject head)
+        {
+            head.AddComponent<TPressHeadShowRole>();
+            if (head.GetComponent<Collider>() == null)
+            {
+                head.AddComponent<BoxCollider>();
+            }
+        }
+
         // A button: a child with T, a sprite (a blank placeholder named as the button) and a collider.
         internal static T Clickable<T>(GameObject parent, string name) where T : Component
         {

@@ -20,6 +20,12 @@ namespace T2048Host
             Resources.AddAsset("UI/EvolutionEffect", EvolutionEffect());
             Resources.AddAsset("UI/SequencePanel", SequencePanel());
             Resources.AddAsset("UI/FilterBoard", FilterBoard());
+
+            // A material's description (a tap on a filled evolution material): its name and text; a tap on its board closes it.
+            GameObject materials = Root("MaterialsMsg");
+            TMaterialsMsg tmaterials = Builder.Add<TMaterialsMsg>(materials);
+            Builder.Wire(tmaterials.m_Board.gameObject, tmaterials, "Click");
+            Resources.AddAsset("UI/MaterialsMsg", materials);
         }
 
         // The team screen: three team groups (LEFT, CENTER, RIGHT by where they start), each with its three member slots whose
@@ -85,7 +91,7 @@ namespace T2048Host
         private static void TeamMember(TTeamMember member, TGlobalEnum.MEMBER_TYPE type)
         {
             member.e_MemberType = type;
-            member.gameObject.AddComponent<BoxCollider>();
+            PressHead(member.gameObject);
             member.m_HeadFrame.transform.parent = member.m_HeadRoot.transform;
             member.m_HeadPic.transform.parent = member.m_HeadRoot.transform;
             member.m_RemoveButton.name = "Remove";

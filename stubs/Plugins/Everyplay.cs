@@ -1,4 +1,8 @@
-// Stand-in for the Everyplay SDK: recording starts and stops (raising its two events) but captures nothing; nothing is uploaded or shown.
+// Stand-in for the Everyplay SDK: recording starts and stops but captures nothing; nothing is uploaded or shown. As the
+// service answers from its native side on a later frame, its two events are raised by an object of its own in its next Update.
+using System.Collections.Generic;
+using UnityEngine;
+
 public class Everyplay
 {
     public delegate void RecordingStartedDelegate();
@@ -16,6 +20,7 @@ public class Everyplay
 #pragma warning restore CS0067
 
     private static bool s_IsRecording;
+    private static EveryplayEvents s_Events;
 
     public static void StartRecording()
     {
@@ -24,10 +29,7 @@ public class Everyplay
             return;
         }
         s_IsRecording = true;
-        if (RecordingStarted != null)
-        {
-            RecordingStarted();
-        }
+        Later(() => RecordingStarted?.Invoke());
     }
 
     public static void StopRecording()
@@ -37,10 +39,7 @@ public class Everyplay
             return;
         }
         s_IsRecording = false;
-        if (RecordingStopped != null)
-        {
-            RecordingStopped();
-        }
+        Later(() => RecordingStopped?.Invoke());
     }
 
     public static void PauseRecording()
@@ -57,5 +56,32 @@ public class Everyplay
 
     public static void ShowSharingModal()
     {
+    }
+
+    private static void Later(System.Action raise)
+    {
+        if (s_Events == null)
+        {
+            GameObject obj = new GameObject("Everyplay");
+            Object.DontDestroyOnLoad(obj);
+            s_Events = obj.AddComponent<EveryplayEvents>();
+        }
+        s_Events.m_Pending.Add(raise);
+    }
+}
+
+// The Everyplay object: raises the events asked for before this frame.
+public class EveryplayEvents : MonoBehaviour
+{
+    public readonly List<System.Action> m_Pending = new List<System.Action>();
+
+    private void Update()
+    {
+        System.Action[] pending = m_Pending.ToArray();
+        m_Pending.Clear();
+        foreach (System.Action raise in pending)
+        {
+            raise();
+        }
     }
 }
