@@ -335,6 +335,8 @@ public class TGameManager
         TPlayer.e_AccuntType = ieAccuntType;
 		TPlayer.Instance.PlayerData.m_PlayerID = iPlayerID; 
         e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.LOGIN_OK;
+		// Logged in to the game server: from now on a queued action that finds the link down runs TBreakLineProcess.
+		TConnectServer.Instance.m_IsLoginServer = true;
 		TDebug.Log("LoginStatus : " + ieLoginType.ToString() + " : " + ieAccuntType.ToString() + " : " + iPlayerID);
     }
 
@@ -578,12 +580,13 @@ public class TGameManager
         e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.NONE;
         e_SynDataType = SYN_DATA_TYPE.NONE;
 
-        // When connected, only a disconnect is issued here. The module change happens later
-        // through the disconnect path. When already offline, it returns to the initial module
-        // directly.
+        // When connected, it disconnects on purpose (no longer logged in, so TBreakLineProcess
+        // leaves this drop alone) and then goes on as offline: back to the initial module.
         if (TConnectServer.Instance.IsConnected2())
         {
+            TConnectServer.Instance.m_IsLoginServer = false;
             TConnectServer.Instance.Client.Disconnect();
+            ReConnect();
         }
         else
         {
@@ -698,7 +701,9 @@ public class TGameManager
 		e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.NONE;
         if (TConnectServer.Instance.IsConnected2())
         {
+            TConnectServer.Instance.m_IsLoginServer = false;
             TConnectServer.Instance.Client.Disconnect();
+            ReInitial();
         }
         else
         {
@@ -710,7 +715,8 @@ public class TGameManager
 
 	/// <summary>
 	/// Does nothing while already on the disconnect screen, mid-fade, or with no current module.
-	/// When connected, it only disconnects and leaves the rest to the disconnect path.
+	/// When connected, it disconnects on purpose (no longer logged in, so TBreakLineProcess leaves
+	/// this drop alone) and then goes on as offline.
 	/// </summary>
 	public void GoToReconnectUI()
 	{
@@ -720,7 +726,9 @@ public class TGameManager
 		{
 			if (TConnectServer.Instance.IsConnected2())
 			{
+				TConnectServer.Instance.m_IsLoginServer = false;
 				TConnectServer.Instance.Client.Disconnect();
+				GoToReconnectUI();
 			}
 			else
 			{

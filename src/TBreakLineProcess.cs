@@ -137,7 +137,7 @@ public class TBreakLineProcess
             TDebug.Error("Network Is Disconnect ---- TCSend_ReLogin");
             // Re-login is sent only when the socket is connected again; otherwise the player goes
             // to the reconnect UI.
-            TConnectServer.Instance.DirectSendAction(new Fenvelin.Network.T2048.TCSend_ReLogin()); // must add
+            TConnectServer.Instance.DirectSendAction(new Fenvelin.Network.T2048.TCSend_ReLogin());
         }
         else
         {
@@ -149,6 +149,8 @@ public class TBreakLineProcess
     public void ReLoginOK()
     {
         TDebug.Error("Network Is Disconnect ---- ReLoginOK");
+        // Logged in again (TSSend_ReLogin): a later drop is handled the same way.
+        TConnectServer.Instance.m_IsLoginServer = true;
         // Closes the sync mask opened in DisconnectProcess.
         TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.SYNCHRONIZE_UI);
     }

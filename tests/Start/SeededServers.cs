@@ -18,6 +18,11 @@ namespace Start.Tests
         public int MaxSeconds = 150;
         // Settings the next host runs get besides the fixture's own (a camera image, the debug panel...).
         public readonly Dictionary<string, string> HostSettings = new Dictionary<string, string>();
+        // A text of the host's log at which the servers program ends and starts again on the same ports and store (null: never).
+        public string RestartServersAt;
+        // The servers program's output since its last start.
+        public readonly List<string> ServersLog = new List<string>();
+        private readonly Dictionary<string, string> m_ServersSettings;
 
         public SeededServers() : this("players.json")
         {
@@ -28,13 +33,18 @@ namespace Start.Tests
         {
             Directory.CreateDirectory(Path.Combine(Temp, "players"));
             File.Copy(Path.Combine(StartFlowTests.Root, "data", "seed", seed), Path.Combine(Temp, "players", "players.json"));
-            List<string> log = new List<string>();
-            StartFlowTests.Start(Children, "Servers", "Fenvelin-Network-Server.dll", log, new Dictionary<string, string>
+            m_ServersSettings = new Dictionary<string, string>
             {
                 { "T2048_BO_PORT", BackOfficePort.ToString() }, { "T2048_FILE_PORT", StartFlowTests.FreePort().ToString() },
                 { "T2048_GAME_PORT", StartFlowTests.FreePort().ToString() }, { "T2048_PLAYER_DIR", Path.Combine(Temp, "players") },
-            });
-            Assert.True(StartFlowTests.WaitFor(log, "[servers] ready", 30), string.Join("\n", log));
+            };
+            StartServers();
+        }
+
+        private void StartServers()
+        {
+            StartFlowTests.Start(Children, "Servers", "Fenvelin-Network-Server.dll", ServersLog, m_ServersSettings);
+            Assert.True(StartFlowTests.WaitFor(ServersLog, "[servers] ready", 30), string.Join("\n", ServersLog));
         }
 
         // The host with the play script's lines, on the seeded device, until it stops; its output.
@@ -57,6 +67,17 @@ namespace Start.Tests
                 { "T2048_SEED", "1" }, // the boards the scripts of data/seed/ were written for
             };
             Process host = StartFlowTests.Start(Children, "Host", "T2048Host.dll", log, env);
+            if (RestartServersAt != null)
+            {
+                Assert.True(StartFlowTests.WaitFor(log, RestartServersAt, MaxSeconds), string.Join("\n", StartFlowTests.Snapshot(log)));
+                Children[0].Kill(true);
+                Children[0].WaitForExit();
+                lock (ServersLog)
+                {
+                    ServersLog.Clear();
+                }
+                StartServers();
+            }
             Assert.True(host.WaitForExit((MaxSeconds * 2 + 30) * 1000));
             host.WaitForExit();
             List<string> lines = StartFlowTests.Snapshot(log);

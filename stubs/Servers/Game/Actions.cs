@@ -169,6 +169,7 @@ namespace Fenvelin.Network.T2048
     public sealed class TSSend_Marquee : Reply { }
     public sealed class TSSend_PowerUp : Reply { }
     public sealed class TSSend_RankPointExchange : Reply { }
+    public sealed class TSSend_ReLogin : Reply { }
     public sealed class TSSend_RecoverEnergy : Reply { }
     public sealed class TSSend_RedeemCode : Reply { }
     public sealed class TSSend_ResponeInviteFriend : Reply { }

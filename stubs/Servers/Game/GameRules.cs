@@ -143,7 +143,8 @@ namespace T2048Servers.Game
                 bool needsPlayer = action != "TCSend_Login" && action != "TCSend_ReLogin" && action != "TCSend_CreateAccunt" && action != "TCSend_AccountTransferChange";
                 if (needsPlayer && context.Player == null)
                 {
-                    Console.WriteLine("[game] " + action + " from a session that has not logged in: ignored");
+                    Console.WriteLine("[game] " + action + " from a session that has not logged in: kept for its TCSend_ReLogin");
+                    Held(session).Add(() => Handle(action, request, session));
                     return;
                 }
                 handler(request, context);
@@ -157,6 +158,7 @@ namespace T2048Servers.Game
             lock (s_Lock)
             {
                 Store.Unbind(session);
+                s_Held.Remove(session);
             }
         }
 
@@ -182,14 +184,38 @@ namespace T2048Servers.Game
             Console.WriteLine("[game] login: player " + player.PlayerID + " (login " + player.LoginCount + ")");
         }
 
+        // Requests of a session before it has logged in, in order: the one that found the connection dropped goes out on the new
+        // connection before TCSend_ReLogin, and is answered once TCSend_ReLogin has named the player.
+        private static readonly Dictionary<TSClient, List<Action>> s_Held = new Dictionary<TSClient, List<Action>>();
+
+        private static List<Action> Held(TSClient session)
+        {
+            if (!s_Held.ContainsKey(session))
+            {
+                s_Held[session] = new List<Action>();
+            }
+            return s_Held[session];
+        }
+
+        // The device and player ID name a player: the session is that player's again, its held requests are answered, then
+        // TSSend_ReLogin (its ReLoginOK closes the sync mask those screens wait under). Else no reply: the game's sync mask times
+        // out to its RECONNECT screen.
         private static void ReLogin(Request r, Context c)
         {
             Player player = Store.ByUdid(r.S());
-            if (player != null)
+            string playerID = r.S();
+            if (player == null || player.PlayerID != playerID)
             {
-                Store.Bind(c.Session, player);
-                c.Player = player;
+                Console.WriteLine("[game] relogin: no player " + playerID + " on this device");
+                return;
             }
+            Store.Bind(c.Session, player);
+            c.Player = player;
+            Console.WriteLine("[game] relogin: player " + player.PlayerID);
+            List<Action> held = Held(c.Session);
+            s_Held.Remove(c.Session);
+            held.ForEach(h => h());
+            c.Send(new TSSend_ReLogin());
         }
 
         private static void CreateAccunt(Request r, Context c)
