@@ -99,7 +99,7 @@ public class TDownloadManager : MonoBehaviour
 		
 		m_AudioList.Clear();
 		m_BundleList.Clear();
-		m_LocalizationList.Clear();
+		// m_LocalizationList is left to the texts' download (LoadLocalizationFiles), which may still be going through it.
 		
 		// load saved data from file
 		TSavedDataManager.Instance.LoadSavedData();
@@ -1251,6 +1251,8 @@ public class TDownloadManager : MonoBehaviour
 			m_OnLocalizationLoaded();
 			m_OnLocalizationLoaded = null;
 		}
+		// a data download that ended while the texts were loading waited for them
+		DownLoadFinish();
 	}
 
 	private IEnumerator GetLocalizationFileList ()

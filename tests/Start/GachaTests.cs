@@ -122,7 +122,8 @@ namespace Start.Tests
             int pause = log.IndexOf("[OnApplicationPause] : true");
             Assert.Contains(log.Skip(pause), l => l.StartsWith("[notifications] scheduled") && l.EndsWith("Your energy is full: time for a battle! (2 scheduled)"));
             Assert.Contains(log.Skip(log.IndexOf("[OnApplicationPause] : false")), l => l == "[notifications] 2 cancelled");
-            Assert.Equal(65, GachaPlay.Player(m_Servers).GetProperty("Gems").GetInt32());
+            // The battle's gem (I001/3's DropDiamond) and no ad reward.
+            Assert.Equal(65 + 1, GachaPlay.Player(m_Servers).GetProperty("Gems").GetInt32());
         }
     }
 }
