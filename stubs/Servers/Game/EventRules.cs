@@ -1,6 +1,7 @@
 // Stand-in game server's answers for achievements, the login reward, events, story and compete stages, the leaderboard and rank
-// points: the reached achievements from the achievement table against the store's player, the hidden achievement counters and
-// rewards kept in the store, the back office's leaderboard and login reward entries from the game's tables and the store.
+// points: the reached achievements from the achievement table against the store's player (their rewards by mail), the hidden
+// achievement counters and rewards kept in the store, the back office's leaderboard entries from the game's tables and its login
+// reward tables from data/servers/loginreward.json (the stamped days' items by mail).
 // Compiled in the servers program only (T2048_GAME_SERVER, set by Servers.csproj).
 #if T2048_GAME_SERVER
 using System;
