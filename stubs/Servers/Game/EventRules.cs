@@ -109,8 +109,9 @@ namespace T2048Servers.Game
 
         // ---- login reward ----
 
-        // A login on a later day than the one recorded counts a day (in a row when it was the day before); an account's first recorded
-        // day counts none and gives no reward.
+        // A login on a later day than the one recorded counts a day (in a row when it was the day before), and the days the login
+        // reward's boards will stamp give their items by mail, there before the game asks for its mail (the board then opens the
+        // mailbox); an account's first recorded day counts none and gives no reward.
         private static void LoginDay(Player p)
         {
             string today = DateTime.Now.ToString("yyyy-MM-dd");
@@ -126,13 +127,32 @@ namespace T2048Servers.Game
             {
                 p.LoginStreak = p.LastLoginDay == DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") ? p.LoginStreak + 1 : 1;
                 p.LoginDays++;
+                List<Reward> rewards = new List<Reward>();
+                foreach (LoginRewardTable table in LoginRewardTables().Where(t => t.set_reward.Count > 0))
+                {
+                    int day = table.reward_type == "consecutive" ? p.LoginStreak : p.LoginDays;
+                    List<Dictionary<string, string>> items = table.set_reward[0].value;
+                    if (day >= 1 && day <= items.Count)
+                    {
+                        rewards.Add(new Reward { Type = REWARD_CURRENCY, P1 = int.Parse(items[day - 1]["item_id"]), P2 = int.Parse(items[day - 1]["item_count"]) });
+                    }
+                }
+                if (rewards.Count > 0)
+                {
+                    AddMail(p, MAIL_SYSTEM_REWARD, "Login" + today, "Login reward", string.Empty, rewards);
+                }
             }
             p.LastLoginDay = today;
         }
 
+        private static List<LoginRewardTable> LoginRewardTables()
+        {
+            return ServerData<List<LoginRewardTable>>("loginreward.json");
+        }
+
         // The back office's login reward for a player (by player id or the back office's id of its device): on the first request of a
         // day it logged in, the tables of data/servers/loginreward.json (a consecutive and a total table of the board's seven days),
-        // with its days in a row and in all, and the stamped days' items by mail (the board then opens the mailbox); else no table.
+        // with its days in a row and in all; else no table.
         public static Dictionary<string, object> LoginRewards(string id)
         {
             lock (s_Lock)
@@ -140,24 +160,10 @@ namespace T2048Servers.Game
                 Player p = Store.Players.FirstOrDefault(x => x.PlayerID == id || BackOffice.PlayerId(x.UDID) == id);
                 string today = DateTime.Now.ToString("yyyy-MM-dd");
                 bool due = p != null && p.LastLoginDay == today && p.LastRewardDay != today;
-                List<LoginRewardTable> tables = ServerData<List<LoginRewardTable>>("loginreward.json");
+                List<LoginRewardTable> tables = LoginRewardTables();
                 if (due)
                 {
                     p.LastRewardDay = today;
-                    List<Reward> rewards = new List<Reward>();
-                    foreach (LoginRewardTable table in tables.Where(t => t.set_reward.Count > 0))
-                    {
-                        int day = table.reward_type == "consecutive" ? p.LoginStreak : p.LoginDays;
-                        List<Dictionary<string, string>> items = table.set_reward[0].value;
-                        if (day >= 1 && day <= items.Count)
-                        {
-                            rewards.Add(new Reward { Type = REWARD_CURRENCY, P1 = int.Parse(items[day - 1]["item_id"]), P2 = int.Parse(items[day - 1]["item_count"]) });
-                        }
-                    }
-                    if (rewards.Count > 0)
-                    {
-                        AddMail(p, MAIL_SYSTEM_REWARD, "Login" + today, "Login reward", string.Empty, rewards);
-                    }
                     Store.Save();
                 }
                 return new Dictionary<string, object>
