@@ -200,6 +200,12 @@ namespace T2048Host
                     point.m_PointSprite[i] = Builder.Object(point.gameObject, "PointMark" + i);
                 }
             }
+            // The banner's head, name, message and dialog stand under its root, which slides and fades them together.
+            TBattleAssistShow show = button.m_AssistShow;
+            foreach (Component part in new Component[] { show.m_HeadFrame, show.m_HeadPic, show.m_NameLabel, show.m_Msg, show.m_Dialog })
+            {
+                part.transform.parent = show.m_Root.transform;
+            }
             if (battle.GetComponentInChildren<TBattleAssistBuff>(true) == null)
             {
                 Builder.Child<TBattleAssistBuff>(battle, "BattleAssistBuff");

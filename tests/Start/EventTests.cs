@@ -40,6 +40,13 @@ namespace Start.Tests
         }
     }
 
+    public class StagesPassedServers : EventServers
+    {
+        public StagesPassedServers() : base("battle-pass.json")
+        {
+        }
+    }
+
     // Job 11: the reached achievement is announced once, listed finished, and still finished after a restart.
     public class AchievementTests : IClassFixture<EventServers>
     {
@@ -124,6 +131,32 @@ namespace Start.Tests
             Assert.Contains(log, l => l.EndsWith("Mail(Clone)/Title: [成就獎勵] A million coins"));
             Assert.Contains(SeededServers.LastShow(log), l => l.EndsWith("MAINMENU(Clone)/PalyerGems: 80"));
             Assert.Contains("\"Gems\": 80,", m_Servers.Seeded());
+        }
+    }
+
+    // Job 11: a player at 9 stages cleared (data/seed/battle-pass.json, battle.json's player) wins a 10th: "Clear 10 stages" is
+    // reached, and its mail (50 friend points) is claimed at the next start.
+    public class StagesPassedTests : IClassFixture<StagesPassedServers>
+    {
+        private readonly StagesPassedServers m_Servers;
+
+        public StagesPassedTests(StagesPassedServers servers)
+        {
+            m_Servers = servers;
+        }
+
+        [Fact]
+        public void TheTenthStageWonReachesClearTenStages()
+        {
+            List<string> log = m_Servers.Play(SeededServers.Lines("battle.play"));
+
+            Assert.Contains(log, l => l.EndsWith("AchievementBoardUI(Clone)/AchName: Clear 10 stages"));
+            Assert.Contains("\"PassCount\": 10,", m_Servers.Seeded());
+
+            log = m_Servers.Play(SeededServers.Lines("achievement-mail-next.play"));
+
+            Assert.Contains(log, l => l.EndsWith("Mail(Clone)/Title: [成就獎勵] Clear 10 stages"));
+            Assert.Contains("\"FriendPoint\": 90,", m_Servers.Seeded());
         }
     }
 

@@ -143,6 +143,13 @@ namespace Start.Tests
             List<string> screen = SeededServers.LastShow(m_Servers.PlayAs("friend-a", SeededServers.Lines("friends-rows.play")));
             Assert.Single(screen, l => l.Contains("/FriendName: "));
             Assert.Contains(screen, l => l.EndsWith("FriendListRoot(Clone)/Friend(Clone)/FriendName: Bob"));
+
+            // The adventure's helper list: the two friends once each, and Bob, an adventurer.
+            List<string> helpers = SeededServers.LastShow(m_Servers.PlayAs("friend-a", SeededServers.Lines("helpers.play"))).Where(l => l.Contains("FriendGroup/")).ToList();
+            foreach (string name in new[] { "Bob", "Cid", "Dee" })
+            {
+                Assert.Single(helpers, l => l.EndsWith("/FriendName: " + name));
+            }
         }
     }
 
@@ -161,6 +168,7 @@ namespace Start.Tests
         {
             List<string> a1 = m_Servers.PlayAs("friend-a", m_Servers.Script("assist-a1.play"));
             Assert.Contains(a1, l => l.Contains("BattleUI2(Clone)/AssistButton/AssistTime: 19:"));
+            Assert.DoesNotContain(a1, l => l.Contains("/AssistShow/"));
 
             List<string> b1 = m_Servers.PlayAs("friend-b", m_Servers.Script("assist-b1.play"));
             Assert.Contains(b1, l => l.EndsWith("AssistUI(Clone)/AssistPlayer/Desc: [FFFF00]Ann[-] in [FFFF00]Cliff[-] needs help."));
@@ -168,6 +176,7 @@ namespace Start.Tests
             List<string> screen = SeededServers.Shows(b1).Last(s => s.Any(l => l.Contains("AssistUI(Clone)")));
             Assert.Contains(screen, l => l.EndsWith("AssistUI(Clone)/AssistCount: Helped today：1"));
             Assert.DoesNotContain(screen, l => l.Contains("AssistPlayer/PlayerName"));
+            Assert.Contains(screen, l => l.EndsWith("MAINMENU(Clone)/PlayerEnergy: 13/23"));
             string bob = m_Servers.Player("200000002");
             Assert.Contains("\"Energy\": 13", bob);
             Assert.Contains("\"AssistTotalCount\": 1", bob);

@@ -363,13 +363,12 @@ namespace T2048Servers.Game
             c.Send(reply);
         }
 
-        // The players who can lend a role: the friends, then other players who have a role to offer.
+        // The adventurers who can lend a role: other players, not friends (the game adds its friend list itself), who have a role to offer.
         private static void BattleFriends(Request r, Context c)
         {
-            List<Player> players = c.Player.Friends.Select(Store.ById).Where(p => p != null).ToList();
-            players.AddRange(Store.Players.Where(p => p != c.Player && !players.Contains(p) && p.Members.Count > 0).Take(5));
+            List<Player> players = Store.Players.Where(p => p != c.Player && !c.Player.Friends.Contains(p.PlayerID) && p.Members.Count > 0).Take(5).ToList();
             Reply reply = new TSSend_BattleFriend();
-            AddFriends(reply, players, p => c.Player.Friends.Contains(p.PlayerID) ? FRIEND_FRIEND : FRIEND_ADVENTURER, false);
+            AddFriends(reply, players, p => FRIEND_ADVENTURER, false);
             c.Send(reply);
         }
 
@@ -648,9 +647,10 @@ namespace T2048Servers.Game
             c.Send(reply);
         }
 
-        // The stage is marked cleared; the stages of its table that require it are opened.
+        // The stage is marked cleared and the player's stages passed counted; the stages of its table that require it are opened.
         private static void ClearStage(Player p, Battle battle)
         {
+            p.PassCount++;
             if (ClearEventStage(p, battle))
             {
                 return;

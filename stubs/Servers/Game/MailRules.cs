@@ -227,7 +227,7 @@ namespace T2048Servers.Game
         }
 
         // Help to another player's request the game shows (the last open one): marked helped with one point, counted on both sides,
-        // the helper's energy charged and its reward mail made; the helped player, when logged in, is told at once (TSSend_Assist).
+        // the helper's energy charged (the reply carries it) and its reward mail made; the helped player, when logged in, is told at once (TSSend_Assist).
         private static void Assist(Request r, Context c)
         {
             Player p = c.Player;
@@ -253,7 +253,7 @@ namespace T2048Servers.Game
                         .S(offered != null ? offered.RoleID : string.Empty).S(msg ?? string.Empty));
                 }
             }
-            c.Send(new TSSend_AssistResult());
+            c.Send(new TSSend_AssistResult().I(p.Energy).S(p.EnergyUseTime).S(p.EnergyRecoverTime).S(DateTime.Now.Ticks));
         }
     }
 }
