@@ -121,7 +121,8 @@ namespace Start.Tests
             Assert.True(log.FindIndex(answered, l => l == "[T2048Host] module MAINMENU entered") > answered);
             int pause = log.IndexOf("[OnApplicationPause] : true");
             Assert.Contains(log.Skip(pause), l => l.StartsWith("[notifications] scheduled") && l.EndsWith("Your energy is full: time for a battle! (2 scheduled)"));
-            Assert.Contains(log.Skip(log.IndexOf("[OnApplicationPause] : false")), l => l == "[notifications] 2 cancelled");
+            Assert.Contains(log.Skip(pause), l => l.StartsWith("[notifications] scheduled") && l.EndsWith("Season event(2029/1/1 00:00:00 ~ 2029/2/1 00:00:00) / 〝Rune tide〞 is on now! (3 scheduled)"));
+            Assert.Contains(log.Skip(log.IndexOf("[OnApplicationPause] : false")), l => l == "[notifications] 3 cancelled");
             // The battle's gem (I001/3's DropDiamond) and no ad reward.
             Assert.Equal(65 + 1, GachaPlay.Player(m_Servers).GetProperty("Gems").GetInt32());
         }
