@@ -173,11 +173,12 @@ namespace T2048Host
             return root;
         }
 
-        // The role card: its stars (one per rarity), and its buttons named by their type.
+        // The role card: its passive lines (the second with descriptions), its stars (one per rarity), and its buttons named by their type.
         private static GameObject RoleInfo()
         {
             GameObject root = Root("RoleInfo");
             TRoleInfoUI ui = Builder.Add<TRoleInfoUI>(root);
+            ui.m_PassiveInfo.e_Type = TRolePassiveSkill.STATUS_TYPE.DESC;
             foreach (GameObject star in ui.m_StarGroup)
             {
                 UnityEngine.Object.DestroyImmediate(star);
