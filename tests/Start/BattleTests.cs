@@ -42,6 +42,7 @@ namespace Start.Tests
             Assert.Contains(log, l => l.EndsWith("Member0/SkillAction0/SkillName: Strike"));
             Assert.Contains(log, l => l.Contains("victory from generate"));
             Assert.Contains(log, l => l.EndsWith("StageGroup/Stage/Waves: 2WAVES"));
+            Assert.Contains(log, l => l.EndsWith("Adventure(Clone)/TopBaner/BanerText: 選擇助戰夥伴"));
             Assert.Contains(log, l => l.EndsWith("RESULT(Clone)/COIN/Value1: +200"));
             Assert.Contains(log, l => l.EndsWith("RESULT(Clone)/GEM/Value1: +1"));
             List<string> screen = SeededServers.LastShow(log);

@@ -90,6 +90,7 @@ namespace Start.Tests
             Assert.Contains(log, l => l.EndsWith("PointActivity/UsePoint: 50"));
             Assert.Contains(log, l => l.EndsWith("PointActivity/Board/Slot0/Get: "));
             Assert.Contains(log, l => l.EndsWith("LeaderboardGroup/Panel/Source/PlayerName: Rival"));
+            Assert.Contains(log, l => l.EndsWith("LeaderboardGroup/NoRewardTips: 尚未進入獎勵名次。"));
             Assert.Contains(log, l => l.EndsWith("LeaderboardGroup/Panel/Source(Clone)/PlayerName: Seeded"));
             Assert.Contains(log, l => l.EndsWith("LeaderboardRewardUI(Clone)/Panel/Source/Reward0/Num: 100"));
             string seeded = m_Servers.Seeded();

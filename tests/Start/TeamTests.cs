@@ -80,6 +80,7 @@ namespace Start.Tests
             List<string> evolved = TeamServers.Show(log, 12);
             Assert.Contains(evolved, l => l.EndsWith("RoleInfo(Clone)/RoleName: Slime King"));
             Assert.Contains(evolved, l => l.EndsWith("RoleInfo(Clone)/Level: 1"));
+            Assert.Contains(TeamServers.Show(log, 14), l => l.EndsWith("Backbag(Clone)/SortText: 稀有度"));
             List<string> sorted = TeamServers.Show(log, 14).Where(l => l.Contains("MonsterGroup/Tile") && l.Contains("/Head: ")).ToList();
             Assert.Equal(new[] { "R0001", "R0002", "R0003", "R0005", "R0005", "R0004" }, sorted.Select(l => l.Substring(l.Length - 5)));
             List<string> filtered = SeededServers.LastShow(log).Where(l => l.Contains("MonsterGroup/Tile") && l.Contains("/Head: ")).ToList();

@@ -41,7 +41,7 @@ namespace Start.Tests
             Assert.Contains(GachaPlay.ShowWith(log, "WarningUI(Clone)/Title: Team name"), l => l.EndsWith("WarningUI(Clone)/Information: A name has 1 to 8 characters."));
             Assert.Single(log, l => l == "[Action End]--TSSend_CreateRole");
             Assert.Contains("[T2048Host] start-up step GACHA", log);
-            Assert.Contains(log, l => l.StartsWith("label  GachaEffect2(Clone)/FirstGachaCheck/Info: "));
+            Assert.Contains(log, l => l.StartsWith("label  GachaEffect2(Clone)/FirstGachaCheck/Info: 確定選擇"));
             Assert.DoesNotContain(SeededServers.LastShow(log), l => l.Contains("Tutorial4(Clone)"));
             JsonElement player = JsonDocument.Parse(m_Servers.Store()).RootElement.EnumerateArray().First(p => p.GetProperty("UDID").GetString() == "tutorial-new");
             Assert.Equal(10, player.GetProperty("Tutorial").GetInt32());
