@@ -161,8 +161,8 @@ namespace Start.Tests
         }
     }
 
-    // Job 13: the login reward shown and taken (the mailbox opens), then a scenario replayed line by line back to the main menu,
-    // and again, left by its Skip at the first line.
+    // Job 13: the login reward shown and taken (the mailbox opens), the event list's row, then a scenario replayed line by line
+    // back to the main menu, and again, left by its Skip at the first line.
     public class LoginRewardAndScenarioTests : IClassFixture<LoginRewardServers>
     {
         private readonly LoginRewardServers m_Servers;
@@ -176,7 +176,9 @@ namespace Start.Tests
         public void LoginRewardIsTakenThenTheScenarioIsReplayedToTheMainMenu()
         {
             List<string> script = SeededServers.Lines("hevent-login.play").ToList();
-            script.AddRange(new[] { "tap MAINMENU(Clone)/VILLAGE", "wait 3" });
+            // The event list (hevent-event.play up to its row), then back.
+            script.AddRange(SeededServers.Lines("hevent-event.play").SkipWhile(l => !l.StartsWith("tap MAINMENU(Clone)/ACTIVITY")).TakeWhile(l => l != "tap Classify"));
+            script.AddRange(new[] { "tap EventUI(Clone)/BACK", "wait 3", "tap MAINMENU(Clone)/VILLAGE", "wait 3" });
             script.AddRange(SeededServers.Lines("hevent-scenario.play").SkipWhile(l => !l.StartsWith("tap PICTURE")));
             script.Add("tap ScenarioListRoot(Clone)/Panel/Source");
             script.AddRange(SeededServers.Lines("scenario-skip.play").SkipWhile(l => !l.StartsWith("wait module SCENARIO")));
@@ -190,6 +192,7 @@ namespace Start.Tests
             Assert.Contains("\"Coins\": 1000000,", seeded);
             Assert.Contains("\"Gems\": 85,", seeded);
             Assert.Contains(log, l => l.EndsWith("LoginRewardUI(Clone)/Title: Login reward"));
+            Assert.Contains(log, l => l.EndsWith("ActivityClassify/Panel/Classify/TypeName: 活動"));
             Assert.Contains(log, l => l.Contains("MailRoot(Clone)/Count"));
             Assert.Contains(log, l => l.EndsWith("SC001(Clone)/Dialog/DialogLabel: The island is quiet tonight."));
             Assert.Contains(log, l => l.EndsWith("SC001(Clone)/Dialog/DialogLabel: Runes glow on the shore..."));

@@ -11,11 +11,12 @@ namespace T2048Servers.Game
 {
     public static partial class GameRules
     {
-        // The players who can lend a role (BattleFriends); with none, the system friends of systemfriend.tp, as the game's
-        // TFriendGroup.Offline lists them: rank, friend type and role level from the table, skill level 1, no passives.
+        // The adventurers who can lend a role (BattleFriends); with none, the system friends of systemfriend.tp, as the game's
+        // TFriendGroup.Offline lists them: rank, friend type and role level from the table, skill level 1, no passives. The game
+        // adds the player's friends to either list.
         private static void BattleFriendsOrSystem(Request r, Context c)
         {
-            bool others = c.Player.Friends.Any(id => Store.ById(id) != null) || Store.Players.Any(p => p != c.Player && p.Members.Count > 0);
+            bool others = Store.Players.Any(p => p != c.Player && !c.Player.Friends.Contains(p.PlayerID) && p.Members.Count > 0);
             List<Row> system = Tables.Rows("systemfriend");
             if (others || system.Count == 0)
             {
