@@ -38,8 +38,8 @@ namespace Start.Tests
             Assert.Contains(shows[4], l => l.EndsWith("MAINMENU(Clone)/PlayerEnergy: [FFFF00]25[-]/23"));
             Assert.Contains(shows[4], l => l.EndsWith("MAINMENU(Clone)/PalyerGems: 63"));
             // No other player than the friend Broke: the system friend (an adventurer) answers, the friend follows.
-            Assert.Contains(shows[5], l => l.EndsWith("FriendGroup/Friend/FriendType: 冒險者"));
-            Assert.Contains(shows[5], l => l.EndsWith("FriendGroup/Friend(Clone)/FriendName: Broke"));
+            Assert.Contains(shows[6], l => l.EndsWith("FriendGroup/Friend/FriendType: 冒險者"));
+            Assert.Contains(shows[6], l => l.EndsWith("FriendGroup/Friend(Clone)/FriendName: Broke"));
             Assert.Matches("\"Name\": \"Seeded\",[^}]*\"Energy\": 25,[^}]*\"Gems\": 63,", m_Servers.Store());
 
             shows = SeededServers.Shows(m_Servers.PlayAs("broke-device", SeededServers.Lines("energy-broke.play")));
