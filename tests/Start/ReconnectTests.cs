@@ -24,7 +24,7 @@ namespace Start.Tests
 
             StartFlowTests.AssertInOrder(log, "Network Is Disconnect ---- Now Check Network", "data got from BO with SUCCESS",
                 "Connected Callback Invoke", "Network Is Disconnect ---- TCSend_ReLogin", "TSSend_BattleLevel", "Network Is Disconnect ---- ReLoginOK");
-            Assert.Contains(m_Servers.ServersLog, l => l == "[game] TCSend_ReLogin (player 100000001)");
+            Assert.Contains(StartFlowTests.Snapshot(m_Servers.ServersLog), l => l == "[game] TCSend_ReLogin (player 100000001)");
             Assert.Contains(SeededServers.LastShow(log), l => l.EndsWith("BattleUI2(Clone)/WaveInfo: 1/2"));
         }
     }

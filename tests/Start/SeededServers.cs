@@ -44,7 +44,7 @@ namespace Start.Tests
         private void StartServers()
         {
             StartFlowTests.Start(Children, "Servers", "Fenvelin-Network-Server.dll", ServersLog, m_ServersSettings);
-            Assert.True(StartFlowTests.WaitFor(ServersLog, "[servers] ready", 30), string.Join("\n", ServersLog));
+            Assert.True(StartFlowTests.WaitFor(ServersLog, "[servers] ready", 30), string.Join("\n", StartFlowTests.Snapshot(ServersLog)));
         }
 
         // The host with the play script's lines, on the seeded device, until it stops; its output.

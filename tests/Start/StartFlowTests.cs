@@ -72,7 +72,7 @@ namespace Start.Tests
                 { "T2048_BO_PORT", bo.ToString() }, { "T2048_FILE_PORT", files.ToString() }, { "T2048_GAME_PORT", game.ToString() },
                 { "T2048_DATA_DIR", Path.Combine(Root, "data") }, { "T2048_PLAYER_DIR", Path.Combine(m_Temp, "players") },
             });
-            Assert.True(WaitFor(servers, "[servers] ready", 30), string.Join("\n", servers));
+            Assert.True(WaitFor(servers, "[servers] ready", 30), string.Join("\n", Snapshot(servers)));
 
             // The host's part, in this process: its first scene, then frames until the game leaves the title.
             HostSettings settings = Settings(bo);
@@ -100,7 +100,7 @@ namespace Start.Tests
             AssertInOrder(log, "module TITLE entered", "CHECK_VERSION_OK", "CONNECT_SERVER_OK", "LOGIN_OK", "screen TITLE shown",
                 "CREATE_ACCUNT_OK", "UPDATE_DATA_OK", "LOAD_GAME_DATA_OK", "SYNCHRONIZE_PLAYER_DATA", "INITIAL_OK", "TUTORIAL_1", "module BATTLE entered");
             Assert.Contains(log, l => l.EndsWith("step CREATE_ACCUNT"));
-            Assert.Contains(servers, l => l.StartsWith("[game] account created: player " + TPlayer.Instance.PlayerData.m_PlayerID + " "));
+            Assert.Contains(Snapshot(servers), l => l.StartsWith("[game] account created: player " + TPlayer.Instance.PlayerData.m_PlayerID + " "));
 
             // The synchronized player: a new account on the first island's first stage, with the preset's coins and the preset's role
             // (PreRole, the role table's Number) as its one member.
