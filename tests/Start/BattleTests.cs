@@ -52,6 +52,8 @@ namespace Start.Tests
             Assert.Contains("\"Coins\": 4521", store);
             Assert.Contains("\"Energy\": 12", store);
             Assert.Contains("\"Gems\": 66", store);
+            // The system friend Guide (an adventurer) helped: its 10 friend points on the seeded 40.
+            Assert.Contains("\"FriendPoint\": 50", store);
             Assert.Matches("\"ID\": \"I001\",\\s*\"Number\": 4,\\s*\"Status\": 1", store);
             Assert.Matches("\"HardStages\": \\[\\s*\\{\\s*\"ID\": \"I001\",\\s*\"Number\": 1", store);
         }

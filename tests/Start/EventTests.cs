@@ -157,7 +157,7 @@ namespace Start.Tests
             log = m_Servers.Play(SeededServers.Lines("achievement-mail-next.play"));
 
             Assert.Contains(log, l => l.EndsWith("Mail(Clone)/Title: [成就獎勵] Clear 10 stages"));
-            Assert.Contains("\"FriendPoint\": 90,", m_Servers.Seeded());
+            Assert.Contains("\"FriendPoint\": 100,", m_Servers.Seeded());
         }
     }
 

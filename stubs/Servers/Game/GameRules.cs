@@ -19,6 +19,8 @@ namespace T2048Servers.Game
         private const int TUTORIAL_1 = 1, TUTORIAL_2 = 2, TUTORIAL_3 = 3, CREATE_ROLE = 8, GACHA = 9, FINISH = 10;
         private const int STAGE_NEW = 1, STAGE_CLEAR = 3;
         private const int FRIEND_ADVENTURER = 1, FRIEND_FRIEND = 2;
+        // The friend points a won battle gives for its helper's friend type (TFormula m_AdventurerPoint, m_FriendPoint).
+        private const int ADVENTURER_POINT = 10, FRIEND_POINT = 20;
         private const int BATTLE_ACTIVITY = 1, BATTLE_HARD = 3;
         private const int INVITE_NEW_GET = 0, INVITE_NO_CODE = 2, INVITE_HAVE_GET = 3;
         private const int UPGRADE_EXP = 1;
@@ -577,9 +579,11 @@ namespace T2048Servers.Game
             Player p = c.Player;
             int battleType = r.B();
             int number = r.I();
+            r.B();
+            int helperType = r.B();
             r.S();
             string island = r.S();
-            Battle battle = new Battle { SN = p.NextBattleSN++, Type = battleType, Stage = number, Island = island };
+            Battle battle = new Battle { SN = p.NextBattleSN++, Type = battleType, Stage = number, Island = island, HelperType = helperType };
             Row stage = Tables.Rows(StageTable(battleType)).FirstOrDefault(x => x["IslandID"] == island && x.Int("StageNumber") == number);
             string group = stage?["MonsterGroupID"] ?? string.Empty;
             string dropRole = stage?["DropMonster"] ?? string.Empty;
@@ -610,7 +614,8 @@ namespace T2048Servers.Game
         }
 
         // The battle set up by BattleLevel, won: the roles of the monsters the game says dropped join the members, the battle's coins,
-        // exp and gems (its stage row's, the game's multipliers not applied) are added, and its stage is marked cleared.
+        // exp and gems (its stage row's, the game's multipliers not applied) and its helper's friend points are added, and its stage is
+        // marked cleared.
         private static void BattleResult(Request r, Context c)
         {
             Player p = c.Player;
@@ -635,6 +640,7 @@ namespace T2048Servers.Game
             p.Coins += battle.Coin;
             p.Exp += battle.Exp;
             p.Gems += battle.Gem;
+            p.FriendPoint += battle.HelperType == FRIEND_ADVENTURER ? ADVENTURER_POINT : battle.HelperType == FRIEND_FRIEND ? FRIEND_POINT : 0;
             if (p.Battle != null)
             {
                 ClearStage(p, battle);

@@ -71,6 +71,7 @@ namespace T2048Servers.Game
         public int Coin;
         public int Exp;
         public int Gem;
+        public int HelperType;
         public List<List<string>> DropRoles = new List<List<string>>();
     }
 
