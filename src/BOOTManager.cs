@@ -255,6 +255,7 @@ public class TShakeEffect : UnityEngine.MonoBehaviour {
     }
     private void Start() {
         if (this.m_IsPlayOnAwake) {
+            this.enabled = false;
             this.Shake(this.m_Intensity, this.m_Time, null);
         } else {
             this.enabled = false;
