@@ -162,7 +162,10 @@ namespace Fenvelin.Network
                 m_AcceptThread.Abort();
                 m_AcceptThread = null;
             }
-            m_Server.Server.Shutdown(SocketShutdown.Both);
+            if (m_Server.Server.Connected)
+            {
+                m_Server.Server.Shutdown(SocketShutdown.Both);
+            }
             m_Server.Server.Close();
             TSDebug.Info2("[TSActionTestServer] Server stopped.");
         }
