@@ -216,7 +216,10 @@ namespace Fenvelin.Network
                     m_SocketEvent.OnDisconnected();
             }
 
+            Socket _Sock = m_Socket;
             m_Socket = null;
+            if (_Sock != null)
+                _Sock.Close();
             Interlocked.Exchange(ref m_iState, TSSOCK_Disconnect);
             TSDebug.Info("[TSCoreSocket.Close] Socket closed.");
         }
@@ -253,6 +256,7 @@ namespace Fenvelin.Network
             {
                 TSDebug.Err("[TSCoreSocket.ConnectCallback] " + _DEx.Message);
                 TSDebug.Err(_DEx.StackTrace);
+                _S.Close();
                 Interlocked.Exchange(ref m_iState, TSSOCK_Disconnect);
             }
         }
@@ -269,12 +273,12 @@ namespace Fenvelin.Network
 
             // A null or empty send only tries to flush the queue. SendCallback uses this to send
             // the next item.
-            if (iData != null && iData.Length > 0)
-                m_SendQ.Enqueue(iData);
-
             //fix data injection problem.
             lock (m_SendQ)
             {
+                if (iData != null && iData.Length > 0)
+                    m_SendQ.Enqueue(iData);
+
                 // If the state is not Idle it is set to Sending anyway, so both paths end in
                 // Sending and the send below always runs.
                 if (Interlocked.CompareExchange(ref m_iSendState, TSSOCK_Sending, TSSOCK_Idle) != TSSOCK_Idle)
