@@ -56,7 +56,7 @@ namespace Fenvelin.Network
 		public static void Info(string iMsg) {
 			if (TSConfig.DEBUGLEVEL < 1) return;
  
-			lock (m_Info)
+			lock (m_Lock)
 			{
 				m_Info = DoMsg(iMsg, m_Info, string.Empty);
 			}
@@ -64,12 +64,12 @@ namespace Fenvelin.Network
  
 		public static void Warning(string iMsg)
 		{
-			lock (m_Warning)
+			lock (m_Lock)
 				m_Warning = DoMsg(iMsg, m_Warning, "@Warning ");
 		}
  
 		public static void Err(string iMsg) {
-			lock (m_Err)
+			lock (m_Lock)
 			{
 				// Each error also flushes the whole queued log to disk at once.
 				m_Err = DoMsg(iMsg, m_Err, "!!!ERROR!!! ");
