@@ -29,9 +29,7 @@ public class TGameManager
     };
 
 	/// <summary>
-	/// Subscribes to static events. The finalizer detaches them, but while the handlers stay
-	/// subscribed the static delegates hold this instance reachable, so the finalizer will not run
-	/// because of Release alone.
+	/// Subscribes to static events. Release and the finalizer detach them.
 	/// </summary>
 	protected TGameManager()
 	{
@@ -50,7 +48,7 @@ public class TGameManager
 	protected static TGameManager s_Instance = null;
 	/// <summary>
 	/// Lazily creates the singleton on first access. Release followed by another access builds a
-	/// new instance and adds another set of handlers.
+	/// new instance, which subscribes its own handlers.
 	/// </summary>
 	public static TGameManager Instance
 	{
@@ -101,7 +99,13 @@ public class TGameManager
 	public static void Release()
 	{
 		if (s_Instance!=null)
+		{
+			TBOManager.m_OnGetDataFinished -= s_Instance.OnDataGotFromBO;
+			TDownloadManager.m_OnCheckFileFinished -= s_Instance.OnDLCChecked;
+			TConnectServer.s_ConnectedCB -= s_Instance.OnConnected;
+			TConnectServer.s_DisconnectedCB -= s_Instance.OnDisconnected;
 			s_Instance = null;
+		}
 	}
 
 	public void Update()
@@ -276,6 +280,7 @@ public class TGameManager
 		{
 			TPlayer.Instance.PlayerData.m_PlayerID = TBOManager.Instance.GetPlayerID();
 			TDebug.Log("ID:"+ TPlayer.Instance.PlayerData.m_PlayerID);
+			m_IsCheckVersionOK = true;
 			e_InitialType = TGlobalEnum.GAME_INITIAL_TYPE.CHECK_VERSION_OK;
 		}
 		else
