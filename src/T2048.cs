@@ -894,9 +894,8 @@ public class T2048 : MonoBehaviour
                             if (tOrderList.m_GridElements[k].m_SymbolBoard == null)
                             {
                                 int tFollowingTwoSymbolPosition = k + 1;
-                                // Index 3 is treated as the last slot here, which matches lines
-                                // with four slots.
-                                if (tFollowingTwoSymbolPosition > 3)
+                                // Stops once the position runs past the last slot of the line.
+                                if (tFollowingTwoSymbolPosition > tOrderList.m_GridElements.Length - 1)
                                 {
                                     break;
                                 }
@@ -917,7 +916,7 @@ public class T2048 : MonoBehaviour
                                 else
                                 {
                                     tFollowingTwoSymbolPosition = k + 2;
-                                    if (tFollowingTwoSymbolPosition > 3)
+                                    if (tFollowingTwoSymbolPosition > tOrderList.m_GridElements.Length - 1)
                                     {
                                         break;
                                     }
@@ -983,9 +982,9 @@ public class T2048 : MonoBehaviour
                             // hole.
                             if (tTrapOrderList.m_TrapElements[k].TrapType == TGlobalEnum.TRAP_TYPE.BLACK_HOLE)
                             {
-                                // Only holes at slot 0 or 1 are considered, so that k + 2 stays
-                                // within a four-slot line.
-                                if (k > 1)
+                                // Only holes with two slots behind them are considered, so that
+                                // k + 2 stays within the line.
+                                if (k + 2 > tOrderList.m_GridElements.Length - 1)
                                 {
                                     break;
                                 }
@@ -1216,8 +1215,8 @@ public class T2048 : MonoBehaviour
                             int tFollowingTwoSymbolPosition = k + 1;
                             bool tMoveComponent = true;
                             bool tIsBlackHolePerform  = false;
-                            // Again, 3 is taken as the last slot of a line.
-                            if (tFollowingTwoSymbolPosition > 3)
+                            // Stops once the position runs past the last slot of the line.
+                            if (tFollowingTwoSymbolPosition > tOrderList.m_GridElements.Length - 1)
                             {
                                 break;
                             }
@@ -1268,7 +1267,7 @@ public class T2048 : MonoBehaviour
                             }
 
                             tFollowingTwoSymbolPosition = k + 2;
-                            if (tFollowingTwoSymbolPosition > 3)
+                            if (tFollowingTwoSymbolPosition > tOrderList.m_GridElements.Length - 1)
                             {
                                 break;
                             }
@@ -2955,7 +2954,7 @@ public class T2048 : MonoBehaviour
                 tRoundElement.Add(tOrderList.m_GridElements[tJ-1]);
             }
         }
-        if (tOrder + 1 <= m_CurrentOrderList.Count - 1)
+        if (tOrder >= 0 && tOrder + 1 <= m_CurrentOrderList.Count - 1)
         {
             GridElementOrder tOrderList = m_CurrentOrderList[tOrder + 1];
             if (tOrderList.m_GridElements[tJ].m_SymbolBoard != null &&
