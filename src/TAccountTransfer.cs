@@ -23,6 +23,8 @@ public class TAccountTransfer : MonoBehaviour
 
     protected bool m_IsReadyFadeIn;
 
+    protected int m_FadeOutPending;
+
     public static TAccountTransfer Instance
     {
         get { return s_Instance; }
@@ -97,6 +99,7 @@ public class TAccountTransfer : MonoBehaviour
         TMainMenuUI.Instance.EnableMask(null);
 
         float OFFSET = TGlobal.s_UISliderTime * 0.5f;
+        m_FadeOutPending = m_SourceAry.Length;
         for (int i = 0; i < m_SourceAry.Length; i++)
         {
             Vector3 target = m_SourceAry[i].transform.localPosition;
@@ -113,6 +116,11 @@ public class TAccountTransfer : MonoBehaviour
 
     protected void FadeOutFinish()
     {
+        if (--m_FadeOutPending > 0)
+        {
+            return;
+        }
+
         TMainMenuUI.Instance.DisableMask();
 
         if (m_FadeOutCallBack != null)
