@@ -61,7 +61,7 @@ public class TAccuntExchangeUI : MonoBehaviour
 
         gameObject.SetActive(false);
 
-        TMaskUI.Instance.DeleteMaskUI(TMaskUI.MASK_TYPE.MAIL_CHECK);
+        TMaskUI.Instance.DeleteMaskUI(TMaskUI.MASK_TYPE.ACCUNT_EXCHANGE_WARNNING);
     }
 
 
