@@ -70,8 +70,8 @@ public class TAchievementManager
     /// </summary>
     public List<TBackbagMonsterInfo>    m_SellMembers;
     /// <summary>
-    /// These flag sets are only ever added to and never reset here, so bits collected by one check
-    /// persist into later calls.
+    /// e_AttributeType and e_MainRoleType are only ever added to and never reset here, so bits
+    /// collected by one check persist into later calls; e_MushroomType is cleared in CheckBattleMember.
     /// </summary>
     protected TGlobalEnum.BUFFSTAGE_PARAMETER    e_AttributeType;
     protected MAIM_ROLE e_MainRoleType;
@@ -324,6 +324,7 @@ public class TAchievementManager
         // slot's role differs from the friend's role.
         bool checkValue = true;
         int manNumber = 0;
+        e_MushroomType = MUSHROOM.NONE;
         for (int i = 0; i < TPlayer.Instance.SelectedTeam.m_TeamMember.Length; i++)
         {
             if (TPlayer.Instance.SelectedTeam.m_TeamMember[i].m_RoleID.Equals("M05030158")
