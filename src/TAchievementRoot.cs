@@ -157,6 +157,7 @@ public class TAchievementRoot : MonoBehaviour {
                 TAchievementInfo lInfo = m_AchievementList[i].GetComponent<TAchievementInfo>();
 
                 for (int j = m_AchievementList.Count - 1; j > i; j--) {
+                    lInfo = m_AchievementList[i].GetComponent<TAchievementInfo>();
                     TAchievementInfo lInfo2 = m_AchievementList[j].GetComponent<TAchievementInfo>();
 
                     if (lInfo.m_IsFinish == true) {
