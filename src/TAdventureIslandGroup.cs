@@ -200,13 +200,11 @@ public class TAdventureIslandGroup : MonoBehaviour
 		{
 			return;
 		}
-		TAdventureIslandGroup.s_IsCanInput = false;
-		// Input stays locked when the tutorial is unfinished, because the flag is cleared before
-		// this check.
 		if (TPlayer.Instance.PlayerData.m_ToturialType != TGlobalEnum.TUTORIAL_TYPE.FINISH)
 		{
 			return;
 		}
+		TAdventureIslandGroup.s_IsCanInput = false;
 		int num = (int)(this.e_SelectIsland + 1);
 		if (num > 5)
 		{
