@@ -37,9 +37,9 @@ public class TAssistCheckUI : MonoBehaviour
 		TCreateRoleUI.s_IsCanInput = false;
 		Holoville.HOTween.HOTween.Kill(m_Panel);
 		
-		// No completion callback is passed here, so FadeOutFinish is never invoked from this fade.
+		// FadeOutFinish is passed as the completion callback, so it runs when this fade ends.
 		TCoreTools.BlendingToZero(m_Panel, "alpha" , 0.5f, Holoville.HOTween.EaseType.EaseOutSine, 
-			0.0f, 1, true, null, null);
+			0.0f, 1, true, FadeOutFinish, null);
 	}
 	
 	protected void FadeOutFinish()
