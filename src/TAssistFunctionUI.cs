@@ -36,7 +36,7 @@ public class TAssistFunctionUI : MonoBehaviour
 		m_Panel.alpha = 0.0f;
 		
 		TCoreTools.BlendingToOne(m_Panel, "alpha", 0.5f, Holoville.HOTween.EaseType.EaseOutSine, 
-			0.0f, 1, true, null);
+			0.0f, 1, true, FadeInFinish);
 		
 		// The gem-cost label is hidden while the next help is still free.
 		m_UseGem.gameObject.SetActive(!TBattleAssistButton.s_IsFirstAssist);
