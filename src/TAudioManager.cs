@@ -373,10 +373,15 @@ public class TAudioManager : MonoBehaviour {
             if (m_CurSEGroupList[i].m_GroupName != iGroupName)
                 continue;
 
+            if (m_CurSEGroupList[i].m_AudioClipList.Count == 0)
+            {
+                break;
+            }
+
             if (m_CurSEGroupList[i].m_PlayMode == eSEPlayMode.RANDOM)
             {
                 // Random.Range with int bounds excludes the max, so the index stays inside the
-                // clip list; an empty list throws here.
+                // clip list; an empty list is skipped above.
                 int _Index = Random.Range(0, m_CurSEGroupList[i].m_AudioClipList.Count);
                 if (m_CurSEGroupList[i].m_AudioClipList[_Index] != null)
                 {
@@ -390,6 +395,10 @@ public class TAudioManager : MonoBehaviour {
             }
             else
             {
+                if (m_CurSEGroupList[i].m_PlayIndex >= m_CurSEGroupList[i].m_AudioClipList.Count)
+                {
+                    m_CurSEGroupList[i].m_PlayIndex = 0;
+                }
                 if (m_CurSEGroupList[i].m_AudioClipList[m_CurSEGroupList[i].m_PlayIndex] != null)
                 {
                     _AC = m_CurSEGroupList[i].m_AudioClipList[m_CurSEGroupList[i].m_PlayIndex];
