@@ -442,8 +442,9 @@ public class TBOManager : MonoBehaviour
 			_Result = _WWW.text;
 			TDebug.Log (_Result);
 			m_RewardReturn = TRewardReturn.Parse(_Result);
-			// This log reads content[0] even when result is 0, so it runs before the result check.
-			TDebug.Log (m_RewardReturn.content[0].ToString ());
+			// This log reads content[0], so it runs only when result is not 0.
+			if(m_RewardReturn.result != 0)
+				TDebug.Log (m_RewardReturn.content[0].ToString ());
 			if(m_RewardReturn.result == 0)
 			{
 				m_BO_Return = BO_RETURN.BO_ERROR;
@@ -1103,7 +1104,7 @@ public class TBOManager : MonoBehaviour
 		{
 			string _Content = TBOManager.Instance.Decode(_WWW.text);
 			Dictionary<string, object> _Dict = MiniJSON.Json.Deserialize(_Content) as Dictionary<string, object>;
-			if(_Dict != null)
+			if(_Dict != null && _Dict.ContainsKey("inherited_id") && _Dict.ContainsKey("new_id"))
 			{
 				_SourceID = (string)_Dict["inherited_id"];
 				_NewID = (string)_Dict["new_id"];
