@@ -122,6 +122,7 @@ public class TBackbagMonsterGroup : MonoBehaviour
 
 				if (iCallback != null)
 				{
+					m_FadeInCallBack -= iCallback;
 					iCallback();
 				}
 				
@@ -190,6 +191,7 @@ public class TBackbagMonsterGroup : MonoBehaviour
 					// Only this branch resets the template to its saved position; the filtered
 					// branch leaves it where ReSort last placed it.
 					m_MonsterSource.transform.localPosition = m_SourcePos;
+					m_MonsterSource.gameObject.SetActive(true);
 					
 					TBackbagMonsterInfo tBackbagMonsterInfo = m_MonsterSource.GetComponent<TBackbagMonsterInfo>();
 					if (tBackbagMonsterInfo != null)
@@ -399,6 +401,7 @@ public class TBackbagMonsterGroup : MonoBehaviour
 					m_MonsterList.Add(m_MonsterSource);
 
 					m_MonsterSource.transform.localPosition = m_SourcePos;
+					m_MonsterSource.gameObject.SetActive(true);
 
 					TBackbagMonsterInfo tBackbagMonsterInfo = m_MonsterSource.GetComponent<TBackbagMonsterInfo>();
 					if (tBackbagMonsterInfo != null)
