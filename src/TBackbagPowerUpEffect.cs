@@ -114,7 +114,7 @@ public class TBackbagPowerUpEffect : MonoBehaviour
 
 	public void StopAllEffect()
 	{
-		HOTween.Kill(m_PowerParticle);
+		HOTween.Kill(m_PowerParticle.transform);
 		HOTween.Kill(m_BigSuccess);
 
 		// Skipping the tweens must still leave the banner visible on the same condition that
