@@ -126,6 +126,15 @@ public class TBackbagUI : TSubMenu
 		{
 			s_Instance = null;
 			s_SelectMember = null;
+			
+			// Restores the shared sequence type and mask state when the screen closes, so other bag
+			// screens do not inherit the backpack settings.
+			TSequenceAndFilter.se_Type = TSequenceAndFilter.BAGS_TYPE.MAX;
+			
+			TSortAndFilterBtnManagre.Clear();
+			TMaskUI.Instance.DeleteMaskUI(TMaskUI.MASK_TYPE.SORT);
+			TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.FILTER_BOARD);
+			TSequenceAndFilter.se_SequenceType = TGlobalEnum.SEQUENCE_TYPE.TIME;		
 		}
 		
 		m_FadeInCallback = null;
@@ -136,15 +145,6 @@ public class TBackbagUI : TSubMenu
 		
 		m_SelectMemberList.Clear();	
 		m_SelectMemberList = null;
-		
-		// Restores the shared sequence type and mask state when the screen closes, so other bag
-		// screens do not inherit the backpack settings.
-		TSequenceAndFilter.se_Type = TSequenceAndFilter.BAGS_TYPE.MAX;
-		
-		TSortAndFilterBtnManagre.Clear();
-		TMaskUI.Instance.DeleteMaskUI(TMaskUI.MASK_TYPE.SORT);
-		TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.FILTER_BOARD);
-		TSequenceAndFilter.se_SequenceType = TGlobalEnum.SEQUENCE_TYPE.TIME;		
 		
 		StopAllCoroutines();
 	}
