@@ -1012,7 +1012,6 @@ public class TBattle : TBattleRoleBase
     {
         int recoverValue = m_BattleRoleData.GetValue(TGlobalEnum.BATTLE_PROPERTY.RECOVER);
         int fixedDamage = m_BattleRoleData.GetValue(TGlobalEnum.BATTLE_PROPERTY.FIXED_DAMAGE);
-        int deltaValue = recoverValue - fixedDamage;
         if (recoverValue == 0 && fixedDamage == 0)
         {
             m_IsRecoverFinish = true;
@@ -1020,7 +1019,6 @@ public class TBattle : TBattleRoleBase
         else
         {
             m_IsRecoverFinish = false;
-            NewUpdateHP(-deltaValue);
             TCoreTools.BlendingToOne(this, "DummyF", 0.3f, EaseType.EaseOutSine, 0f, 1, true, RecoverFinish, null, false, false);
             if (recoverValue > 0)
             {
