@@ -99,7 +99,7 @@ public class TBattleAssistButton : MonoBehaviour {
             // Hidden unless energy is at least a tenth of max, using integer division, e.g. max 95
             // needs 9. Update shows it again once the same test passes with no assist data.
             if (TPlayer.Instance.PlayerData.m_CurrentEnergyPoint < TPlayer.Instance.PlayerData.m_MaxEnergyPoint / 10) {
-                gameObject.SetActive(false);
+                m_AssistRoot.gameObject.SetActive(false);
             }
             m_AssistTime.text = string.Empty;
 
@@ -285,8 +285,8 @@ public class TBattleAssistButton : MonoBehaviour {
         else {
 
             // 註冊鈕顯示
-            if (TPlayer.Instance.PlayerData.m_AssistData.Count == 0 && !gameObject.activeSelf && TPlayer.Instance.PlayerData.m_CurrentEnergyPoint >= TPlayer.Instance.PlayerData.m_MaxEnergyPoint / 10) {
-                gameObject.SetActive(true);
+            if (TPlayer.Instance.PlayerData.m_AssistData.Count == 0 && !m_AssistRoot.gameObject.activeSelf && TPlayer.Instance.PlayerData.m_CurrentEnergyPoint >= TPlayer.Instance.PlayerData.m_MaxEnergyPoint / 10) {
+                m_AssistRoot.gameObject.SetActive(true);
 
                 m_AssistRoot.alpha = 0;
                 TCoreTools.BlendingToOne(m_AssistRoot, "alpha", 0.5f);
