@@ -74,9 +74,9 @@ public class TBattleAssistShow : MonoBehaviour {
 
             m_AssistShowList.Add(data);
 
-            // Only the first queued entry starts the animation; later entries are picked up by
+            // Only an entry queued while nothing is showing starts the animation; later entries are picked up by
             // FadeOutFinish.
-            if (m_AssistShowList.Count == 1) {
+            if (m_AssistShowList.Count == 1 && !m_Root.gameObject.activeSelf) {
                 FadeIn();
             }
         }
