@@ -22,6 +22,7 @@ public class TBattleCheckBossInfo : MonoBehaviour {
     public UILabel m_StageLevelLabel;
 
     public void Initial(){
+        this.gameObject.SetActive(true);
         m_StageLevel.cachedGameObject.SetActive(true);
 
         string tBossID = string.Empty;
