@@ -316,7 +316,7 @@ public class TBattleEffectManager : MonoBehaviour
 						
 						// The instance is parented first, then given the prefab's local rotation,
 						// so the rotation is relative to this manager.
-						m_AttackEffect[ii].transform.localRotation = vOriginalQuaternion;
+						m_AttackEffect[ii].transform.localRotation = vEffect.transform.localRotation;
 						m_AttackEffect[ii].SetActive( false );
 						
 						if( vEffect2 != null )
@@ -721,6 +721,13 @@ public class TBattleEffectManager : MonoBehaviour
 				vEffect = m_AttackEffect[ii];
 				break;
 			}
+		}
+		
+		if ( vEffect == null )
+		{
+			// No free trail: the hit is dealt at once, as the trail would on arrival.
+			TBattle.Instance.EnemyDamage( iMember.e_Member, iEnemy );
+			return;
 		}
 		
 		vEffect.SetActive( true );
