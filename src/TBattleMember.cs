@@ -708,8 +708,9 @@ public class TBattleMember : TBattleRoleBase
         m_BattleRoleData.m_ColdDownValue = Mathf.Max(m_BattleRoleData.m_ColdDownValue, 0);
 
         // While auto-switch is on, the skill cooldown stays where it is; only the action countdown
-        // keeps going down. Both values are clamped so they never fall below 0.
-        if (m_BattleRoleData.SkillSwitch == false)
+        // keeps going down. Both values are clamped so they never fall below 0; a skill cooldown
+        // of -1, meaning no active skill, is left as it is.
+        if (m_BattleRoleData.SkillSwitch == false && m_BattleRoleData.m_SkillOneCDValue >= 0)
         {
             m_BattleRoleData.m_SkillOneCDValue--;
             m_BattleRoleData.m_SkillOneCDValue = Mathf.Max(m_BattleRoleData.m_SkillOneCDValue, 0);
