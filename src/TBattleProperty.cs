@@ -280,17 +280,17 @@ public class TBattleProperty : ScriptableObject
 	{
 		TBattleMember tTarget = TBattle.Instance.GetMember (iMemberType) as TBattleMember;
 		if (iTimeMode == TGlobalEnum.TIME_MODE.SWITCH_CONDITION) {
-			if (tTarget.BattleRoleData.PassiveSwitchTimeMode == TGlobalEnum.TIME_MODE.SWITCH_CONDITION && tTarget.BattleRoleData.PassiveSwitchTimeParameter == iTimeParameter && tTarget != null && tTarget.e_Member == iMemberType) {
+			if (tTarget != null && tTarget.BattleRoleData.PassiveSwitchTimeMode == TGlobalEnum.TIME_MODE.SWITCH_CONDITION && tTarget.BattleRoleData.PassiveSwitchTimeParameter == iTimeParameter && tTarget.e_Member == iMemberType) {
 				tTarget.BattleRoleData.e_Extra_Recorver_Type = TGlobalEnum.EXTRA_RECORVER_TYPE.NONE;
 				TExtraRecoverBank.Instance.ShowExtraRecover (false);
 			}
 		} else if (iTimeMode == TGlobalEnum.TIME_MODE.SWITCH_ROUND) {
-			if (tTarget.BattleRoleData.PassiveSwitchTimeMode == TGlobalEnum.TIME_MODE.SWITCH_ROUND && tTarget != null && tTarget.e_Member == iMemberType) {
+			if (tTarget != null && tTarget.BattleRoleData.PassiveSwitchTimeMode == TGlobalEnum.TIME_MODE.SWITCH_ROUND && tTarget.e_Member == iMemberType) {
 				tTarget.BattleRoleData.e_Extra_Recorver_Type = TGlobalEnum.EXTRA_RECORVER_TYPE.NONE;
 				TExtraRecoverBank.Instance.ShowExtraRecover (false);
 			}
 		} else if (iTimeMode == TGlobalEnum.TIME_MODE.ROUND) {
-			if (tTarget.BattleRoleData.PassiveSwitchTimeMode == TGlobalEnum.TIME_MODE.ROUND) {
+			if (tTarget != null && tTarget.BattleRoleData.PassiveSwitchTimeMode == TGlobalEnum.TIME_MODE.ROUND) {
 			}
 		} else {
 			TDebug.Error ("Check Extra Recover Transfer is Error");
