@@ -151,7 +151,7 @@ public class TBattleScene : MonoBehaviour
 		if (null != m_FollowCameraObj)
 		{
 			// m_Camera is used without a null check here even though InitialCamera allows null.
-			m_FollowSourcePosition = m_Camera.transform.localPosition - m_FollowCameraObj.transform.localPosition;
+			m_FollowSourcePosition = m_FollowCameraObj.transform.localPosition - m_Camera.transform.localPosition;
 		}
 
 		InitialFog();
