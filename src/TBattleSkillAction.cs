@@ -83,6 +83,13 @@ public class TBattleSkillAction : MonoBehaviour
             {
                 m_SpriteList = new System.Collections.Generic.List<UISprite>();
             }
+            else
+            {
+                for (int i = 0; i < m_SpriteList.Count; i++)
+                {
+                    Destroy(m_SpriteList[i].gameObject);
+                }
+            }
 
             // The returned list replaces the one made just above and holds the icon sprites added
             // to the label; Hide destroys them.
@@ -149,9 +156,9 @@ public class TBattleSkillAction : MonoBehaviour
 
         this.gameObject.SetActive(true);
 
-        // If the panel is still visible from an earlier message, the count records one more
-        // pending close, so only the last fade-in's close hides the panel. For example, three
-        // quick calls leave the count at 2: the first two closes lower it and the third fades out.
+        // Each call records one more pending close, so only the last fade-in's close hides the
+        // panel. For example, three quick calls leave the count at 3: the first two closes lower
+        // it and the third brings it to zero and fades out.
         if (m_Widget.alpha != 0.0f)
         {
             m_ClickCount++;
@@ -160,6 +167,8 @@ public class TBattleSkillAction : MonoBehaviour
         }
         else
         {
+            m_ClickCount++;
+
             m_Widget.alpha = 0.0f;
 
             TCoreTools.BlendingToOne(m_Widget, "alpha", 0.25f, Holoville.HOTween.EaseType.EaseOutSine, 0.0f, 1, true, CloseConditionIsNotConform);
@@ -167,19 +176,19 @@ public class TBattleSkillAction : MonoBehaviour
     }
 
     /// <summary>
-    /// Each earlier close lowers the count and returns; only the close that sees zero starts the
+    /// Each close lowers the count; only the close that brings it to zero starts the
     /// fade-out.
     /// </summary>
     protected void CloseConditionIsNotConform()
     {
+        m_ClickCount--;
+
         if (m_ClickCount == 0)
         {
             TCoreTools.BlendingToZero(m_Widget, "alpha", 0.5f, Holoville.HOTween.EaseType.EaseOutSine, 1.0f, 1, true, HideFinish);
         }
         else
         {
-            m_ClickCount--;
-
             return;
         }
     }
