@@ -238,6 +238,7 @@ public class TBattleTeamData : TBattleRoleData
 	// ---------------------------------------------------
 	public override void Refresh()
 	{
+		m_MaxHP = 0;
 		// Iterates every MEMBER_TYPE except the MAX sentinel and asks the battle for each member.
 		System.Array types = System.Enum.GetValues(typeof(TGlobalEnum.MEMBER_TYPE)); 
 		foreach( TGlobalEnum.MEMBER_TYPE type in types) {
@@ -252,8 +253,7 @@ public class TBattleTeamData : TBattleRoleData
 				continue;
 			}
 			
-			// Adds to the existing m_MaxHP without resetting it, so calling Refresh twice counts
-			// each member twice; for example members of 100 and 200 give 300, then 600.
+			// Adds each member's HP to m_MaxHP, which is reset to 0 at the start of Refresh.
 			m_MaxHP += member.BattleRoleData.GetValue(TGlobalEnum.BATTLE_PROPERTY.HP);
 		}
 		// Refresh heals the party to full.
