@@ -39,6 +39,9 @@ public class TBlackCover : MonoBehaviour
 
         if (iType == FADETYPE.IMMEDIATELY)
         {
+            m_TweenPosScript.enabled = false;
+            m_TweenAlphaScript.enabled = false;
+            m_TweenAlphaScript.value = 1f;
             transform.localPosition = Vector3.zero;
         }
         else if (iType == FADETYPE.FADE_IN)
@@ -46,6 +49,7 @@ public class TBlackCover : MonoBehaviour
             // Only one tween runs at a time. The other is disabled so it cannot fight over the
             // cover's state.
             m_TweenPosScript.enabled = false;
+            transform.localPosition = Vector3.zero;
 
             m_TweenAlphaScript.ResetToBeginning();
             m_TweenAlphaScript.from = 0f;
