@@ -74,6 +74,7 @@ public class TBulletinUI : MonoBehaviour
 		// The template row is entry 0 and is added only once; the list is emptied on fade-out.
 		if ( m_SourceList.Count == 0)
 		{
+			m_Source.gameObject.SetActive(true);
 			m_SourceList.Add(m_Source);
 			next = UIinfo.Initial(m_SourcePos);
 		}
