@@ -185,8 +185,8 @@ public class TBulletinUIInfo : MonoBehaviour
 		// On a failed download the chain stops here and the remaining IDs are not requested.
 		if(m_IsResultOK && m_ByteAry != null)
 		{
-			// _LastY is reset on every call, so an extra image is placed relative to 0 rather than
-			// under the previous one.
+			// _LastY is the bottom of the image placed in this call; an extra image is placed under
+			// the previous one.
 			float _LastY = 0;
 			Texture2D _Texture2D = new Texture2D(1, 1);
 			_Texture2D.LoadImage(m_ByteAry);
@@ -208,6 +208,7 @@ public class TBulletinUIInfo : MonoBehaviour
 				_Texture.mainTexture = _Texture2D;
 				m_TextureBG.width = _Texture.width;
 				m_TextureBG.height = _Texture.height;
+				_LastY = m_List[m_List.Count - 1].transform.localPosition.y - m_List[m_List.Count - 1].height;
 				_New.transform.localPosition = new Vector3(0, _LastY - INTERVAL, 0);
 				_LastY = _New.transform.localPosition.y - _Texture.height;
 				m_List.Add(_Texture);
