@@ -221,7 +221,12 @@ public class TCardPanel : MonoBehaviour
 				UIWidget _DWidget = m_DeleteCard[i].GetComponent<UIWidget>();
 				m_CardList.Remove(_DWidget);
 				m_CardInfoList.Remove(m_DeleteCard[i]);
-				Destroy(_DWidget.gameObject);
+				if(_DWidget == m_CardSource)
+				{
+					_DWidget.gameObject.SetActive(false);
+				}else{
+					Destroy(_DWidget.gameObject);
+				}
 			}
 			m_DeleteCard.Clear();
 		}
@@ -263,7 +268,7 @@ public class TCardPanel : MonoBehaviour
 		for(int i=0; i<m_CardList.Count; i++)
 		{
 			if(i == 0){
-				m_CardSource.transform.localPosition = m_SourcePos;
+				m_CardList[i].transform.localPosition = m_SourcePos;
 			}else{
 				int _Col = i % ROW_COUNT;
 				int _Row = i / ROW_COUNT;
