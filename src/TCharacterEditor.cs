@@ -62,6 +62,7 @@ public class TCharacterEditor : MonoBehaviour
 		
 		m_UIPreview = iUIPreview;
 		m_RolePreview = iRolePreview;
+		s_RolePreview = m_RolePreview;
 		
 		TCoreTools.AddChild(m_UIPreviewRoot, m_UIPreview.transform);
 		// The UI preview goes on layer 11 and the role on layer 12 so each camera can draw only
