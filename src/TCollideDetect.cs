@@ -56,6 +56,14 @@ public class TCollideDetect : MonoBehaviour
         return false;
     }
 
+    private static bool IsStraddle_LTL(Vector3 iP1Start, Vector3 iP1End, Vector3 iP2Start, Vector3 iP2End)
+    {
+        Vector3 _Dir = iP1End - iP1Start;
+        Vector3 _C1 = Vector3.Cross(_Dir, iP2Start - iP1Start);
+        Vector3 _C2 = Vector3.Cross(_Dir, iP2End - iP1Start);
+        return Vector3.Dot(_C1, _C2) <= 0;
+    }
+
     /// <summary>
     /// Returns Vector3.one as a hit flag and Vector3.zero for no hit; no point is computed.
     /// </summary>
@@ -66,7 +74,7 @@ public class TCollideDetect : MonoBehaviour
             return Vector3.zero;
         }
 
-        if (IsSameSide_LTL(iP1Start, iP1End, iP2Start, iP2End))
+        if (!IsStraddle_LTL(iP1Start, iP1End, iP2Start, iP2End))
         {
             return Vector3.zero;
         }
