@@ -81,12 +81,16 @@ public class TCompeteUI : TSubMenu {
 		TMainMenuUI.Instance.EnableMask(null);
 		TMainMenuUI.Instance.HideTeadGroup();
 
+		if ( iCallback != null ) {
+			m_FadeInCallBack += iCallback;
+		}
+
 		m_Panel.BlendingToOne( "alpha", 0.3f, EaseType.EaseOutSine, 0.0f, 1, true, FadeInFinish, null );
 	}
 
 	/// <summary>
-	/// Nothing in FadeIn adds to m_FadeInCallBack, so this branch runs only if the event was filled
-	/// elsewhere.
+	/// FadeIn adds its callback to m_FadeInCallBack, so this branch runs that callback once and
+	/// then clears it.
 	/// </summary>
 	protected void FadeInFinish() {
 		if ( m_FadeInCallBack != null ) {
