@@ -122,9 +122,8 @@ public class TConditionAtkTarget : TConditionBase
 		{
 		case PARAMETER_ONE.RARE:
 			{
-				// The rarity, race, attribute and level tests here read the role's own data, not
-				// its attack target's.
-				if( TTools.CompareFunction( iCompareType , iRole.RoleData.Rare , m_Condition.Parameter2 ) )
+				// The rarity, race, attribute and level tests here read the attack target's data.
+				if( TTools.CompareFunction( iCompareType , iRole.AtkTarget.RoleData.Rare , m_Condition.Parameter2 ) )
 				{
 					iResult = true;
 				}
@@ -132,7 +131,7 @@ public class TConditionAtkTarget : TConditionBase
 			break;
 		case PARAMETER_ONE.RACE:
 			{
-				if( TTools.CompareFunction( TGlobalEnum.COMPARE_TYPE.EQUAL , iRole.RoleData.Race , m_Condition.Parameter2 ) )
+				if( TTools.CompareFunction( TGlobalEnum.COMPARE_TYPE.EQUAL , iRole.AtkTarget.RoleData.Race , m_Condition.Parameter2 ) )
 				{
 					iResult = true;
 				}
@@ -140,7 +139,7 @@ public class TConditionAtkTarget : TConditionBase
 			break;
 		case PARAMETER_ONE.ATTRIBUTE:
 			{
-				if( TTools.CompareFunction( TGlobalEnum.COMPARE_TYPE.EQUAL , iRole.RoleData.Property1 , m_Condition.Parameter2 ) )
+				if( TTools.CompareFunction( TGlobalEnum.COMPARE_TYPE.EQUAL , iRole.AtkTarget.RoleData.Property1 , m_Condition.Parameter2 ) )
 				{
 					iResult = true;
 				}
@@ -159,7 +158,7 @@ public class TConditionAtkTarget : TConditionBase
             break;
 		case PARAMETER_ONE.LEVEL:
 			{
-				if( TTools.CompareFunction( TGlobalEnum.COMPARE_TYPE.EQUAL , iRole.RoleData.Number , m_Condition.Parameter2 ) )
+				if( TTools.CompareFunction( TGlobalEnum.COMPARE_TYPE.EQUAL , iRole.AtkTarget.RoleData.Number , m_Condition.Parameter2 ) )
 				{
 					iResult = true;
 				}
