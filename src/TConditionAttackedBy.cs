@@ -147,9 +147,9 @@ public class TConditionAttackedBy : TConditionBase
         case PARAMETER_ONE.MONSTER_ID:
             {
                 TRoleDataCenter.TRoleData iMonsterData = TRoleDataCenter.Instance.GetData(m_Condition.Parameter2 - 1);
-                // Here the role passed in is the attacker, so this compares its own attack
-                // target's enemy data, not the attacker's.
-                if (iMonsterData != null && iRole.AtkTarget.EnemyData != null && iMonsterData.DataID.Equals(iRole.AtkTarget.EnemyData.DataID))
+                // Here the role passed in is the attacker, so this compares the attacker's
+                // own enemy data.
+                if (iMonsterData != null && iRole.EnemyData != null && iMonsterData.DataID.Equals(iRole.EnemyData.DataID))
                 {
                     iResult = true;
                 }
