@@ -321,6 +321,10 @@ public class TConditionBattleState : TConditionBase
         }
         else if (m_Condition.Parameter2 == (int)PARAMETER_TWO.STATE_CONDITION)
         {
+
+        }
+        else if (m_Condition.Parameter2 == (int)PARAMETER_TWO.ROUND_CONDITION)
+        {
             return RoundCase(iRole);
         }
         else
