@@ -127,6 +127,7 @@ public class TConditionComplex : TConditionBase
                     // The full party is listed first, so that TransformTarget calls made with ALL
                     // can drop non-matching members from it.
                     AllMemberInList();//所有對像紀錄
+                    int iStartCount = TBattle.Instance.m_RoleList.Count;
                     foreach (var condition in m_ConditionList)
                     {
                         if (condition.IsOK(iRole))
@@ -135,27 +136,30 @@ public class TConditionComplex : TConditionBase
                         }
                         else
                         {   //有任一個FALSE, 則ALL為FALSE 
-                            // Returns early, so m_RoleList keeps whatever targets the earlier
-                            // sub-conditions added.
+                            // Returns early, dropping the targets the earlier sub-conditions added.
+                            if (TBattle.Instance.m_RoleList.Count > iStartCount)
+                                TBattle.Instance.m_RoleList.RemoveRange(iStartCount, TBattle.Instance.m_RoleList.Count - iStartCount);
                             return false;
                         }
                     }
-                    // This assigns the same list object, not a copy. When TargetCheck clears
-                    // m_RoleList it also clears m_AllMemberList.
-                    TBattle.Instance.m_RoleList = TBattle.Instance.m_AllMemberList;
+                    // m_RoleList becomes a copy of the remaining members, not the same list object,
+                    // so clearing one does not clear the other.
+                    TBattle.Instance.m_RoleList = new List<TBattleRoleBase>(TBattle.Instance.m_AllMemberList);
                 }
                 break;
 
             case PARAMETER_ONE.ANY:
                 {
 
-                    // Every sub-condition is evaluated and adds its targets. In spite of the mode
-                    // name, bRet ends true only if all of them pass.
+                    // Every sub-condition is evaluated and adds its targets. The check passes
+                    // if any of them pass.
+                    bool bAny = false;
                     foreach (var condition in m_ConditionList)
                     {
                         if (condition.IsOK(iRole))
                         {
                             condition.TransformTarget(iRole, COMPLEX_TYPE.ANY);
+                            bAny = true;
                         }
                         else
                         {
@@ -163,7 +167,7 @@ public class TConditionComplex : TConditionBase
                         }
                     }
 
-                    if (bRet == true)
+                    if (bAny == true)
                     {
                         return true;
                     }
