@@ -47,7 +47,9 @@ public class TCountNumber : MonoBehaviour {
     /// Stops the periodic refresh until Open recounts and restarts it.
     /// </summary>
     public void Close() {
-        m_CountSprite.alpha = 0f;
+        if (m_CountSprite != null) {
+            m_CountSprite.alpha = 0f;
+        }
         m_CountLabel.cachedGameObject.SetActive(false);
         m_IsStart = false;
     }
