@@ -101,11 +101,11 @@ public class TDarkEffectRoute : TIEffectRoute
         // along it.
         if( iDistance <= m_Distance1 )
         {
-            iWorldPos = m_FromW + m_V1 * iDistance;
+            iWorldPos = m_FromW + (m_MidPoint1 - m_FromW).normalized * iDistance;
         }
         else if( iDistance > m_Distance1 && iDistance <= m_Distance1 + m_Distance2 )
         {
-            iWorldPos = m_MidPoint1 + m_V2 * (iDistance - m_Distance1);
+            iWorldPos = m_MidPoint1 + (m_MidPoint2 - m_MidPoint1).normalized * (iDistance - m_Distance1);
         }
         else
         {
