@@ -129,6 +129,7 @@ public class TDigitComboEffect : MonoBehaviour
         m_RatioWidget.gameObject.SetActive(false);
 
         ComboShow();
+        this.enabled = true;
         // Sets the accumulated ratio directly, with no count-up animation.
         m_ComboRatio = TFormula.TotalComboPlus( TBattleParameter.s_ComboCount );
         SetComboRatio();
