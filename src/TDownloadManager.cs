@@ -18,6 +18,7 @@ public class TDownloadManager : MonoBehaviour
 	protected string m_PlatformPath;
 	public string m_BuildType; // Release, Beta, Preview
 	protected DL_RETURN m_DL_Return;
+	protected bool m_DL_FailReported;
 	protected List <TAudioData> m_AudioList;
 	protected List <TBundleData> m_BundleList;
 	protected List <TLocalizationDataDownloadInfo> m_LocalizationList;
@@ -104,6 +105,7 @@ public class TDownloadManager : MonoBehaviour
 		// load saved data from file
 		TSavedDataManager.Instance.LoadSavedData();
 
+		m_DL_FailReported = false;
 		m_DL_Return  = DL_RETURN.SUCCESS; // should be fast to start
 		StartCoroutine(GetXMLGroup1());
 		StartCoroutine(GetXMLGroup2());
@@ -163,8 +165,7 @@ public class TDownloadManager : MonoBehaviour
 		yield return StartCoroutine(XMLGroup1());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
@@ -179,8 +180,7 @@ public class TDownloadManager : MonoBehaviour
 		yield return StartCoroutine(XMLGroup2());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
@@ -195,8 +195,7 @@ public class TDownloadManager : MonoBehaviour
 		yield return StartCoroutine(XMLGroup3());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
@@ -211,8 +210,7 @@ public class TDownloadManager : MonoBehaviour
 		yield return StartCoroutine(XMLGroup4());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
@@ -227,8 +225,7 @@ public class TDownloadManager : MonoBehaviour
 		yield return StartCoroutine(XMLGroup5());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
@@ -244,8 +241,7 @@ public class TDownloadManager : MonoBehaviour
 		yield return StartCoroutine(GetHeadAtlasFile());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
@@ -271,22 +267,29 @@ public class TDownloadManager : MonoBehaviour
 			m_OnCheckFileFinished(0);
 	}
 	
+	private void DownLoadFail ()
+	{
+		if(m_DL_FailReported)
+			return;
+		m_DL_FailReported = true;
+		if(m_OnCheckFileFinished != null)
+			m_OnCheckFileFinished(2);
+	}
+	
 	private IEnumerator CheckFiles ()
 	{
 		m_DL_Status[6] = DL_STATUS.DOWNLOADING;
 		yield return StartCoroutine(GetFileList());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
 		yield return StartCoroutine(GetFiles());
 		if(m_DL_Return != DL_RETURN.SUCCESS)
 		{
-			if(m_OnCheckFileFinished != null)
-				m_OnCheckFileFinished(2);
+			DownLoadFail();
 			yield break;
 		}
 		
@@ -952,11 +955,11 @@ public class TDownloadManager : MonoBehaviour
 
 			_xmlDoc.RemoveAll();
 			_xmlDoc = null;
-			m_DL_Return = DL_RETURN.SUCCESS;
 		}
 		catch (Exception e)
 		{
 			TDebug.Error ("ParseFileList EXCEPTION! : " + e.Message);
+			m_DL_Return = DL_RETURN.NETWORK_ERROR;
 		}
 	}
 
@@ -1320,7 +1323,6 @@ public class TDownloadManager : MonoBehaviour
 
 			_xmlDoc.RemoveAll();
 			_xmlDoc = null;
-			m_DL_Return = DL_RETURN.SUCCESS;
 		}
 		catch (Exception e)
 		{
