@@ -31,12 +31,12 @@ public class TDrawLine
     public static void DrawLine(Camera iCam, Vector3 iPointA, Vector3 iPointB, Color iColor, float iWidth)
     {
         Vector2 pA = Vector2.zero;
-        // Screen y points up while GUI y points down, and no flip is applied here.
+        // Screen y points up while GUI y points down, so y is flipped here.
         pA.x = iCam.WorldToScreenPoint(iPointA).x;
-        pA.y = iCam.WorldToScreenPoint(iPointA).y;
+        pA.y = Screen.height - iCam.WorldToScreenPoint(iPointA).y;
         Vector2 pB = Vector2.zero;
         pB.x = iCam.WorldToScreenPoint(iPointB).x;
-        pB.y = iCam.WorldToScreenPoint(iPointB).y;
+        pB.y = Screen.height - iCam.WorldToScreenPoint(iPointB).y;
         DrawLine(pA, pB, iColor, iWidth);
     }
 
