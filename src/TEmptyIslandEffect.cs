@@ -116,6 +116,12 @@ public class TEmptyIslandEffect : MonoBehaviour {
         HOTween.Kill(m_Cloud2);
         HOTween.Kill(m_Cloud3);
         HOTween.Kill(m_Cloud4);
+        HOTween.Kill(m_EmptyIsland.transform);
+        HOTween.Kill(m_MainLight.transform);
+        HOTween.Kill(m_Cloud1.transform);
+        HOTween.Kill(m_Cloud2.transform);
+        HOTween.Kill(m_Cloud3.transform);
+        HOTween.Kill(m_Cloud4.transform);
 
         m_IsShake = false;
         m_Cloud1.transform.localPosition = m_CloudPos[0];
@@ -124,6 +130,8 @@ public class TEmptyIslandEffect : MonoBehaviour {
         m_Cloud4.transform.localPosition = m_CloudPos[3];
 
         for(int i = 0;i < m_Beams.Length;i++){
+            HOTween.Kill(m_Beams[i]);
+            HOTween.Kill(m_Beams[i].transform);
             m_Beams[i].cachedGameObject.SetActive(false);
         }
         m_MainLight.gameObject.SetActive(false);
