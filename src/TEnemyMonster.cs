@@ -329,7 +329,7 @@ public class TEnemyMonster : TBattleRoleBase
 		else if (m_EnemyData.CDMode == 2)
 		{
 			// Indexes the active skill list directly, so modes 2–5 depend on the skills having
-			// been created above. When skill 1 is absent, index 1 holds nothing for mode 4/5.
+			// been created above. When skill 1 is absent, skill 2 sits at the list's last index.
 			if (m_ActiveSkillList[0].IsCanUse())
 			{
 				m_NextAttackType = ATTACK_TYPE.SKILL_1;
@@ -358,7 +358,7 @@ public class TEnemyMonster : TBattleRoleBase
 		}
 		else if (m_EnemyData.CDMode == 4)
 		{
-			if (m_ActiveSkillList[1].IsCanUse())
+			if (m_ActiveSkillList[m_ActiveSkillList.Count-1].IsCanUse())
 			{
 				m_NextAttackType = ATTACK_TYPE.SKILL_2;
 				TDebug.Log(this.name + " can use skill2");
@@ -372,7 +372,7 @@ public class TEnemyMonster : TBattleRoleBase
 		}
 		else if (m_EnemyData.CDMode == 5)
 		{
-			if (m_ActiveSkillList[1].IsCanUse())
+			if (m_ActiveSkillList[m_ActiveSkillList.Count-1].IsCanUse())
 			{
 				m_NextAttackType = ATTACK_TYPE.SKILL_2;
 				TDebug.Log(this.name + " can use skill2");
@@ -1154,7 +1154,7 @@ public class TEnemyMonster : TBattleRoleBase
 		}
 		else
 		{
-			if (m_ActiveSkillList[1].IsCanUse())
+			if (m_ActiveSkillList[m_ActiveSkillList.Count-1].IsCanUse())
 			{
 				m_NextAttackType = ATTACK_TYPE.SKILL_2;
 				m_BattleRoleData.m_ColdDownValue = m_BattleRoleData.m_SkillTwoCDValue;
@@ -1355,8 +1355,8 @@ public class TEnemyMonster : TBattleRoleBase
 			TDebug.Log("monster use skill2");
 			e_AtkkMode = TCoreTools.Add(e_AtkkMode, TGlobalEnum.ATK_MODE.SKILL);
 			
-			SkillNameFadeIn(m_ActiveSkillList[1]);
-			m_ActiveSkillList[1].Run();
+			SkillNameFadeIn(m_ActiveSkillList[m_ActiveSkillList.Count-1]);
+			m_ActiveSkillList[m_ActiveSkillList.Count-1].Run();
 			
 			RunPassive(TGlobalEnum.PASSIVE_RUN_TYPE.PRE_SKILL);
 		}
