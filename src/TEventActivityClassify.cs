@@ -186,11 +186,13 @@ public class TEventActivityClassify : MonoBehaviour {
 	{
 		List<TActivityInfo> list = TBOManager.Instance.GetActivity();
 
-		// With no events the screen is never activated, but the callback is still cleared and the
-		// mask released.
+		// With no events the screen is never activated, but the callback still runs and the mask is
+		// released.
 		if( list == null || list.Count == 0 )
 		{
 			TDebug.Warning("NO Activity");
+			if( iCallback != null )
+			this.m_FadeInCallBack += iCallback;
 			FadeInFinish();
 			return;
 		}
