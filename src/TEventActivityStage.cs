@@ -212,6 +212,7 @@ public class TEventActivityStage : MonoBehaviour {
 				// m_Source may have been faded to zero by an earlier FadeOut, so its alpha is
 				// restored before it is reused or cloned.
 				m_Source.alpha = 1.0f;	// It triggers error if you don't do this step.
+				m_Source.gameObject.SetActive(true);
 				m_Source.transform.localPosition = m_SourcePos + m_Outpos;
 				TEventActivityStageItem item = m_Source.GetComponent<TEventActivityStageItem>();
 				if( item != null )
