@@ -149,7 +149,7 @@ public class TEventActivityStageItem : MonoBehaviour
         }
 
         UIAtlas _HeadAtlas = null;
-        // The boss's rarity picks the head atlas, which is also reused for the drop head below.
+        // The boss's rarity picks the boss head atlas.
         var _RoleData = TRoleDataCenter.Instance.GetData(iStageData.BossId);
         if (_RoleData != null)
         {
@@ -202,10 +202,11 @@ public class TEventActivityStageItem : MonoBehaviour
                     m_DropRoleHead.gameObject.SetActive(true);
 
                     m_DropRoleFrame.spriteName = TTools.AttributeToFrameSpriteName(_RoleItem.Property1);
-                    if (_HeadAtlas != null)
+                    UIAtlas _DropAtlas = TGameInitial.GetHeadAtlas(_RoleItem.Rare);
+                    if (_DropAtlas != null)
                     {
-                        // The drop head uses the boss's rarity atlas, not the dropped role's.
-                        m_DropRoleHead.atlas = _HeadAtlas;
+                        // The drop head uses the dropped role's rarity atlas.
+                        m_DropRoleHead.atlas = _DropAtlas;
                     }
                     m_DropRoleHead.spriteName = _RoleItem.DataID;
 
