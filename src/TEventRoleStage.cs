@@ -134,7 +134,6 @@ public class TEventRoleStage : MonoBehaviour
         m_IsReadyFadeIn = true;
         m_Panel.transform.localPosition = Vector3.zero;
         m_Panel.clipOffset = Vector2.zero;
-        m_SourceList.Clear();
 
         if (m_SourceList.Count == 0)
         {
@@ -177,8 +176,8 @@ public class TEventRoleStage : MonoBehaviour
         }
 
         // Index of the last visible entry. Visible entries stagger in visible order, so this one
-        // ends last and carries FadeOutFinish. If none is visible it stays 0.
-        int _maxVisible = 0;
+        // ends last and carries FadeOutFinish. If none is visible it stays -1.
+        int _maxVisible = -1;
         for (int i = 0; i < m_SourceList.Count; i++)
         {
             UISprite _sprite_Item = m_SourceList[i];
@@ -210,7 +209,10 @@ public class TEventRoleStage : MonoBehaviour
                 else
                 {
                     // Clipped entries just fade, with no delay and no movement.
-                    TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true);
+                    if (_maxVisible < 0 && i == m_SourceList.Count - 1)
+                        TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true, FadeOutFinish);
+                    else
+                        TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true);
                 }
             }
         }
