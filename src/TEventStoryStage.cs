@@ -130,6 +130,7 @@ public class TEventStoryStage : MonoBehaviour
         }
 
         gameObject.SetActive(true);
+        m_Source.gameObject.SetActive(true);
         m_StoryStageList.Clear();
         m_StoryStageItemList.Clear();    
 
@@ -224,11 +225,12 @@ public class TEventStoryStage : MonoBehaviour
             }
         }
 
-        // With no NEW stage, hide the template and finish at once, before the callback is
-        // registered.
+        // With no NEW stage, hide the template and finish at once.
         if (m_StoryStageItemList.Count == 0)
         {
             m_Source.gameObject.SetActive(false);
+            if (iCallback != null)
+                m_FadeInCallBack += iCallback;
             FadeInFinish();
             return;
         }
