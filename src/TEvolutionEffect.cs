@@ -193,10 +193,26 @@ public class TEvolutionEffect : MonoBehaviour
 		m_Mask.gameObject.SetActive(false);
 		// Sacrificed characters leave a quarter second apart: with three, they start at 0, 0.25
 		// and 0.5 seconds.
-		for(int i = 0; i < m_EatCount; i++)
+		int iPlayed = 0;
+		for(int i = 0; i < 5 && iPlayed < m_EatCount; i++)
 		{
-			m_EatRoles[i].Play( i * 0.25f );
+			if(!IsEatSlotFilled(i))
+			{
+				continue;
+			}
+			m_EatRoles[i].Play( iPlayed * 0.25f );
+			iPlayed++;
 		}
+	}
+
+	private bool IsEatSlotFilled(int iIndex)
+	{
+		if(null == m_EvoData)
+		{
+			return false;
+		}
+		string iID = iIndex == 0 ? m_EvoData.RoleID1 : iIndex == 1 ? m_EvoData.RoleID2 : iIndex == 2 ? m_EvoData.RoleID3 : iIndex == 3 ? m_EvoData.RoleID4 : m_EvoData.RoleID5;
+		return !iID.Equals("0");
 	}
 
 	public void PlayHolyLight()
