@@ -76,13 +76,13 @@ public class TFilterReceiver : MonoBehaviour
 			return;
 		}
 
-		// A slot already showing this criterion means the tap is a toggle. Only ClosePic is called
+		// A slot already showing this criterion means the tap is a toggle. FilterRemoveAt is called
 		// here and the method returns without adding.
 		for(int i=0; i<m_FilterInfoAry.Length; i++)
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.FIRE)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.FIRE);
 				return;
 			} 
 		}
@@ -109,7 +109,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE. WATER)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.WATER);
 				return;
 			} 
 		}
@@ -130,7 +130,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE. WOOD)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.WOOD);
 				return;
 			} 
 		}
@@ -151,7 +151,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.LIGHT)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.LIGHT);
 				return;
 			} 
 		}
@@ -172,7 +172,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.DARK)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.DARK);
 				return;
 			} 
 		}
@@ -193,7 +193,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.HUMAN)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.HUMAN);
 				return;
 			} 
 		}
@@ -214,7 +214,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.ELF)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.ELF);
 				return;
 			} 
 		}
@@ -235,7 +235,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.BEAST)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.BEAST);
 				return;
 			} 
 		}
@@ -256,7 +256,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.GOD)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.GOD);
 				return;
 			} 
 		}
@@ -277,7 +277,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.DEVIL)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.DEVIL);
 				return;
 			} 
 		}
@@ -298,7 +298,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.DRAGON)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.DRAGON);
 				return;
 			} 
 		}
@@ -319,7 +319,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.EXP)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.EXP);
 				return;
 			} 
 		}
@@ -340,7 +340,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.MONEY)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.MONEY);
 				return;
 			} 
 		}
@@ -361,7 +361,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.SKILLUP)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.SKILLUP);
 				return;
 			} 
 		}
@@ -382,7 +382,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.EVOLUTION)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.EVOLUTION);
 				return;
 			} 
 		}
@@ -403,7 +403,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.NUMBER_2)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.NUMBER_2);
 				return;
 			} 
 		}
@@ -424,7 +424,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.NUMBER_4)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.NUMBER_4);
 				return;
 			} 
 		}
@@ -445,7 +445,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.NUMBER_8)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.NUMBER_8);
 				return;
 			} 
 		}
@@ -466,7 +466,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.NUMBER_16)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.NUMBER_16);
 				return;
 			} 
 		}
@@ -487,7 +487,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.NUMBER_32)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.NUMBER_32);
 				return;
 			} 
 		}
@@ -508,7 +508,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.NUMBER_64)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.NUMBER_64);
 				return;
 			} 
 		}
@@ -529,7 +529,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.NUMBER_128)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.NUMBER_128);
 				return;
 			} 
 		}
@@ -550,7 +550,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.CD_3)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.CD_3);
 				return;
 			} 
 		}
@@ -571,7 +571,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.CD_6)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.CD_6);
 				return;
 			} 
 		}
@@ -592,7 +592,7 @@ public class TFilterReceiver : MonoBehaviour
 		{
 			if(m_FilterInfoAry[i].e_Type == TGlobalEnum.FILTER_TYPE.CD_9)
 			{
-				m_FilterInfoAry[i].ClosePic();
+				FilterRemoveAt(TGlobalEnum.FILTER_TYPE.CD_9);
 				return;
 			} 
 		}
