@@ -58,9 +58,9 @@ public class TFirstGachaCheckUI : MonoBehaviour
 		}
 		if (iCallback != null)
 		{
-			// Callbacks are added, not replaced; the event is cleared only after ConfirmFinish
-			// calls them, so a dialog reopened before confirming runs the callback more than once.
-			this.m_Callback += iCallback;
+			// A new callback replaces the stored one, so a dialog reopened before confirming
+			// runs its callback only once.
+			this.m_Callback = iCallback;
 		}
 		TFirstGachaCheckUI.s_IsCanInput = true;
 	}
