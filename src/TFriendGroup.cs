@@ -165,6 +165,13 @@ public class TFriendGroup : MonoBehaviour
         // m_IsReadyFadeIn.
         Online(iCallback);
 
+        // With no entries there is nothing to animate, so release the mask here.
+        if (m_FriendList.Count == 0)
+        {
+            TMainMenuUI.Instance.DisableMask();
+            return;
+        }
+
         m_IsReadyFadeIn = true;
 
         //完成動作
@@ -418,6 +425,8 @@ public class TFriendGroup : MonoBehaviour
         {
             m_Source.gameObject.SetActive(false);
             FadeOutFinish();
+            if (iCallBack != null)
+                iCallBack();
             return;
         }
 
