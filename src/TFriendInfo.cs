@@ -65,14 +65,14 @@ public class TFriendInfo : MonoBehaviour
         {
             m_CD.text = roleData.ActionRound.ToString();
             m_Symbol1.spriteName = TTools.NumberToSymbolBoard(roleData.Rune1);
-            // A Rune2 of 0 means no second rune; the sprite is hidden but never re-enabled here,
-            // so a reused entry stays hidden.
+            // A Rune2 of 0 means no second rune; the sprite is hidden, and shown again otherwise.
             if (roleData.Rune2 == 0)
             {
                 m_Symbol2.gameObject.SetActive(false);
             }
             else
             {
+                m_Symbol2.gameObject.SetActive(true);
                 m_Symbol2.spriteName = TTools.NumberToSymbolBoard(roleData.Rune2);
                 m_Symbol2.MakePixelPerfect();
             }
