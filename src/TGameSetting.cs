@@ -191,10 +191,10 @@ public class TGameSetting : MonoBehaviour
 	public void OnMusicVolumeChange(float iVolume)
 	{
 		// Uses the slider value rather than the callback argument. A volume of exactly 0 counts as
-		// muted, and any value above it unmutes.
+		// muted, and any value above it follows the music switch.
 		TAudioManager.Instance.BGMVolume = m_MusicVolumeSlider.value;
 		if(TAudioManager.Instance.BGMVolume > 0.0f){
-			TAudioManager.Instance.IsBGMMute = false;
+			TAudioManager.Instance.IsBGMMute = !s_IsMusicOn;
 		}else{
 			TAudioManager.Instance.IsBGMMute = true;
 		}
@@ -208,7 +208,7 @@ public class TGameSetting : MonoBehaviour
 	{
 		TAudioManager.Instance.SEVolume = m_SoundVolumeSlider.value;
 		if(TAudioManager.Instance.SEVolume > 0.0f){
-			TAudioManager.Instance.IsSEMute = false;
+			TAudioManager.Instance.IsSEMute = !s_IsSoundOn;
 		}else{
 			TAudioManager.Instance.IsSEMute = true;
 		}

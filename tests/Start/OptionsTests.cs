@@ -23,6 +23,8 @@ namespace Start.Tests
         {
             List<List<string>> shows = SeededServers.Shows(m_Servers.Play(SeededServers.Lines("options.play")));
             Assert.Contains(shows[2], l => l.EndsWith("GameSetting(Clone)/MusicSprite: Common_SwitchOff"));
+            // The slider moved after the switch leaves the music off.
+            Assert.Contains(shows[2], l => l.StartsWith("audio  music mute True volume 0.25,"));
             Assert.Contains(shows[3], l => l.EndsWith("GameSetting(Clone)/MUSIC: Music"));
             Assert.Contains(shows[4], l => l.EndsWith("GameSetting(Clone)/MUSIC: 音樂"));
 
