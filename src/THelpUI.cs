@@ -16,6 +16,7 @@ public class THelpUI : MonoBehaviour
     protected UISprite m_BoardSprite;
 
     protected string m_LoadTextureName;
+    private bool m_LoadFromServer;
 
 
     void Start()
@@ -57,6 +58,7 @@ public class THelpUI : MonoBehaviour
         m_Panel.alpha = 0.0f;
         TMaskUI.Instance.EnableMaskUI(TMaskUI.MASK_TYPE.SYNCHRONIZE_UI);
         m_LoadTextureName = iTexName;
+        m_LoadFromServer = false;
         TTextureLoader.LoadTexture(iTexName, "Texture/SymbolStatus", LoadSkillNameTextureFinish, "LoadTexture");
     }
 
@@ -89,9 +91,16 @@ public class THelpUI : MonoBehaviour
     protected void LoadSkillNameTextureFinish(Texture iTexture)
     {
         // If the local load fails, the same name is retried as a .png from the file server with
-        // the same callback. Another failure retries again.
+        // the same callback. Another failure closes the pop-up.
         if (null == iTexture)
         {
+            if (m_LoadFromServer)
+            {
+                TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.SYNCHRONIZE_UI);
+                FadeOutFinish();
+                return;
+            }
+            m_LoadFromServer = true;
             TTextureLoader.LoadTexture("https://" + TBOManager.Instance.GetFileServerIP() + "/" + TBOManager.Instance.m_GameName + "/"
             + TDownloadManager.Instance.m_BuildType + "/TEX/" + m_LoadTextureName + ".png", LoadSkillNameTextureFinish, "LoadTexture");
             return;
