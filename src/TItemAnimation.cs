@@ -133,10 +133,10 @@ public class TItemAnimation : MonoBehaviour
         {            
             // Finds the last visible item, whose fade ends the sequence. Visible items are
             // staggered by their count, not by index; hidden ones fade at once and do not move.
-            int sFinishIndex = 0;
+            int sFinishIndex = -1;
             for( int i = 0; i < m_Items.Length; ++i )
             {
-                // If no item is visible, no tween gets FadeOutFinish and the callback never runs.
+                // If no item is visible, FadeOutFinish is called directly after the loops.
                 if( m_Panel.IsVisible( m_Items[ i ] ) == true )
                 {
                     sFinishIndex = i;
@@ -167,6 +167,15 @@ public class TItemAnimation : MonoBehaviour
                 {
                     TCoreTools.BlendingToZero( sWidget, "alpha" , TGlobal.s_UISliderTime , EaseType.EaseOutSine, 0, 1, true, null, null );
                 }
+            }
+            if( sFinishIndex < 0 )
+            {
+                if( iCallback != null )
+                {
+                    m_FadeOutCallBack += iCallback;
+                }
+                FadeOutFinish();
+                return;
             }
         }
         
