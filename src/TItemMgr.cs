@@ -99,7 +99,7 @@ public class TItemReturn
         lRetVal.result = int.Parse((string)lTmpDic["result"]);
         lRetVal.error = (string)lTmpDic["error"];
 
-        // Zero leaves content null; ToString on such a reply throws.
+        // Zero leaves content null; ToString then prints only result and error.
         if (0 == lRetVal.result)
             lRetVal.content = null;
         else
@@ -177,7 +177,7 @@ public class TItemReturn
     {
         string lStr = string.Empty;
         lStr += string.Format("result:{0},error:{1}\n", this.result, this.error);
-        for (int i = 0; i < this.content.Count; ++i)
+        for (int i = 0; null != this.content && i < this.content.Count; ++i)
             lStr += this.content[i].ToString();
 
         return lStr;
