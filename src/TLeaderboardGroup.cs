@@ -134,9 +134,10 @@ public class TLeaderboardGroup : MonoBehaviour
 		m_Panel.clipOffset 				= Vector2.zero;
 		transform.gameObject.SetActive(true);
 		
-		// Only the first entry's xml_id_2 is read. A non-null but empty list would throw here.
+		// Only the first entry's xml_id_2 is read. An empty list is treated like a missing one.
 		List<TLeaderboardAndPointInfo>			leaderboard		= TBOManager.Instance.GetTLeaderboardAndPointData();
-		if(leaderboard != null)
+		m_NoRewardTips.cachedGameObject.SetActive(true);
+		if(leaderboard != null && leaderboard.Count > 0)
 		{
 			string	iDataID				= leaderboard[0].xml_id_2;
 			
@@ -226,6 +227,7 @@ public class TLeaderboardGroup : MonoBehaviour
 			// it; the template already carries the off-screen offset, so the clones do as well.
 			if(i == 0)
 			{
+				m_Source.cachedGameObject.SetActive(true);
 				m_Source.transform.localPosition	= m_SourcePos + m_Outpos;
 				m_RankList.Add(m_Source);
 
@@ -305,7 +307,7 @@ public class TLeaderboardGroup : MonoBehaviour
 	public void FadeOut(System.Action iCallback)
 	{
 		float intervalTime 		= TGlobal.s_UISliderTime * 0.5f;
-		int   lastIndex			= 0;
+		int   lastIndex			= -1;
 		
 		TMainMenuUI.Instance.EnableMask();
 		
@@ -322,7 +324,7 @@ public class TLeaderboardGroup : MonoBehaviour
 		}
 		
 		// The first pass finds the last visible row so the finish callback is attached to the
-		// tween that ends last. If nothing is visible, FadeOutFinish is never called.
+		// tween that ends last. If nothing is visible, the last hidden row carries it instead.
 		for(int i = 0;i < m_RankList.Count;i++)
 		{
 			UIWidget widget = m_RankList[i];
@@ -352,6 +354,10 @@ public class TLeaderboardGroup : MonoBehaviour
 				
 				TCoreTools.LocalPositionTo(widget.transform,widget.transform.localPosition + m_Outpos, TGlobal.s_UISliderTime, EaseType.EaseInOutBack,idx * intervalTime);
 				idx++;
+			}
+			else if(lastIndex < 0 && i == m_RankList.Count - 1)
+			{
+				TCoreTools.BlendingToZero(widget,"alpha", TGlobal.s_UISliderTime, EaseType.EaseInOutBack,0f,1,true,FadeOutFinish);
 			}
 			else
 			{
