@@ -86,7 +86,8 @@ public class TLeaderboardRewardInfo : MonoBehaviour
 			TPressHeadShowRole	pressHeadShowRole	= gameObject.AddComponent<TPressHeadShowRole>();
 			if(pressHeadShowRole != null)
 			{
-				// m_SkillLevel is still 0 at this point; it is only set from iCount afterwards.
+				// m_SkillLevel is set from iCount before the role press info is initialised.
+				m_SkillLevel = iCount;
 				pressHeadShowRole.RoleInitial(m_RoleData,TPressHeadShowRole.STATUS_TYPE.ROLE,m_SkillLevel,1,false,false);
 			}
 			
