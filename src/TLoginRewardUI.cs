@@ -125,11 +125,11 @@ public class TLoginRewardUI : MonoBehaviour
                     lRepeatIndex = iRewardInfo.set_reward[0].value.Count - 1;
                     if(lLoginDayTimes == REWARD_DAY)
                     {
-                        lLoginDayTimes = 7;
+                        lLoginDayTimes = (REWARD_DAY - 1) % iRewardInfo.set_reward[0].value.Count + 1;
                     }
                     else
                     {
-                        lLoginDayTimes %= NEXT_WEEK_DAY;  
+                        lLoginDayTimes = (lLoginDayTimes - 1) % iRewardInfo.set_reward[0].value.Count + 1;
                     }
                 }
             }
@@ -167,7 +167,7 @@ public class TLoginRewardUI : MonoBehaviour
                     iRepeatIndex++;
                 }
                 else
-                    m_RewardInfo[i].Initial(iRewardSet.value[i], iDay, iIndex, false, 0);
+                    m_RewardInfo[i].Initial(iRewardSet.value[(iDay - 1) % iRewardSet.value.Count], iDay, iIndex, false, 0);
 
                 iDay++;
             }
