@@ -29,6 +29,9 @@ public class TMailRewardInfo : MonoBehaviour
     public void Initial(TPlayerData.TRewardInfo iRewardInfo, TGlobalEnum.MAIL_TYPE ieType)
     {
         this.gameObject.SetActive(true);
+        this.m_Icon.cachedGameObject.SetActive(true);
+        this.m_Head.cachedGameObject.SetActive(true);
+        this.m_Frame.cachedGameObject.SetActive(true);
         this.RewardIconSpriteName(iRewardInfo, ieType);
     }
 
