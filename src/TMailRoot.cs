@@ -394,18 +394,18 @@ public class TMailRoot : TSubMenu
                 }
 
                 //---剩餘時間計算-----
-                System.DateTime tEndDateTime = TCoreTools.PHPTimeToCSharpTime(tPlatformRepair[i].from_date, TSystem.Instance.m_TimeZone);
-                // from_date is read into tEndDateTime and to_date into tStartDateTime, so the span
-                // below is from_date minus to_date.
-                System.DateTime tStartDateTime = TCoreTools.PHPTimeToCSharpTime(tPlatformRepair[i].to_date, TSystem.Instance.m_TimeZone);
+                System.DateTime tEndDateTime = TCoreTools.PHPTimeToCSharpTime(tPlatformRepair[i].to_date, TSystem.Instance.m_TimeZone);
+                // to_date is read into tEndDateTime and from_date into tStartDateTime, so the span
+                // below is to_date minus from_date.
+                System.DateTime tStartDateTime = TCoreTools.PHPTimeToCSharpTime(tPlatformRepair[i].from_date, TSystem.Instance.m_TimeZone);
 
                 // The span is in ticks, not seconds: one day is 864,000,000,000 ticks, more than
                 // an int holds.
                 long tTotalDaySecond = tEndDateTime.Ticks - tStartDateTime.Ticks;
 
-                iSysMail.m_DateTime = tEndDateTime.Ticks;
-                // The cast to int keeps only the low 32 bits of the tick span.
-                iSysMail.m_LimitDay = (int)tTotalDaySecond;
+                iSysMail.m_DateTime = tStartDateTime.Ticks;
+                // The tick span is converted to whole days before the cast to int.
+                iSysMail.m_LimitDay = (int)(tTotalDaySecond / TimeSpan.TicksPerDay);
                 iMailInfoList.Add(iSysMail);
                 //--------------------
             }
@@ -466,12 +466,13 @@ public class TMailRoot : TSubMenu
         }
 
         // The last visible row has the largest delay, so its tween calls FadeOutFinish.
-        int fadeOutFinishIndex = 0;
+        int fadeOutFinishIndex = -1;
         //抓出最後做Fade Out動畫的物件
         for (int i = 0; i < m_RewardList.Count; i++)
         {
             UIWidget child = m_RewardList[i];
-            // If no row is visible, fadeOutFinishIndex stays 0 and no tween calls FadeOutFinish.
+            // If no row is visible, fadeOutFinishIndex stays -1 and the last row's fade calls
+            // FadeOutFinish.
             if (m_Panel.IsVisible(child))
             {
                 fadeOutFinishIndex = i;
@@ -502,7 +503,10 @@ public class TMailRoot : TSubMenu
                 else
                 {
                     // Rows outside the panel clip only fade, at once, and do not slide.
-                    TCoreTools.BlendingToZero(tRewardUI, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0);
+                    if (fadeOutFinishIndex < 0 && i == m_RewardList.Count - 1)
+                        TCoreTools.BlendingToZero(tRewardUI, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0, 1, true, new TweenDelegate.TweenCallback(FadeOutFinish));
+                    else
+                        TCoreTools.BlendingToZero(tRewardUI, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0);
                 }
             }
         }
