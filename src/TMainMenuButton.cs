@@ -85,8 +85,8 @@ public class TMainMenuButton : MonoBehaviour
 	void OnClick()
 	{
 		// Blocks every button while a fade-out or prefab load is in progress; LoadFinish clears
-		// the flag once the new section is shown. If a load returns null, LoadFinish returns
-		// before clearing it, and every later click is ignored.
+		// the flag once the new section is shown. If a load returns null, LoadFinish clears
+		// it and removes the mask.
 		if(s_IsChange)  // 是否處于切換狀態
 		{
 			return;
@@ -528,6 +528,8 @@ public class TMainMenuButton : MonoBehaviour
 	{
 		if (iObj == null)
 		{
+			TMainMenuUI.Instance.DisableMask();
+			s_IsChange = false;
 			return;
 		}
 		
