@@ -243,9 +243,8 @@ public class TMarqueeManage : MonoBehaviour {
                     continue;
                 }
                 System.DateTime _StartTime = TCoreTools.PHPTimeToCSharpTime(_BaseData[i].from_date, TSystem.Instance.m_TimeZone);
-                // 600000 ticks is 60 ms, since one tick is 100 ns. The window therefore opens only
-                // 60 ms before the start.
-                long _StartTimeTick = _StartTime.Ticks - 600000L;
+                // The window opens 10 minutes before the start.
+                long _StartTimeTick = _StartTime.Ticks - new System.TimeSpan(0, 10, 0).Ticks;
 
                 // Only activities starting between now and the next check time are kept.
                 if(_StartTimeTick <= m_NextInsertTime && _StartTimeTick >= _NowTime) {
