@@ -152,6 +152,7 @@ public class TMarqueeUI : MonoBehaviour {
                         e_Type = STATUS_TYPE.NOMAL;
                         Play();
                     } else {
+                        e_Type = STATUS_TYPE.NOMAL;
                         Wait();
                         CloseMarquee();
                     }
