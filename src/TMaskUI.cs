@@ -408,13 +408,19 @@ public class TMaskUI : MonoBehaviour
 
     protected void LoadFinish(GameObject iObj)
     {
-        // A failed load only releases the main menu mask. The queue entry for e_LoadType remains,
-        // so later EnableMaskUI calls for that type are ignored and the next load is blocked.
+        // A failed load releases the main menu mask, drops the queue entry for e_LoadType and
+        // starts the next queued load.
         if (iObj == null)
         {
             if (TMainMenuUI.Instance != null)
             {
                 TMainMenuUI.Instance.DisableMask();
+            }
+            m_LoadProcess.Remove(e_LoadType.ToString());
+            foreach (var lData in m_LoadProcess)
+            {
+                LoadMaskUI((MASK_TYPE)System.Enum.Parse(typeof(MASK_TYPE), lData.Key), lData.Value);
+                break;
             }
             return;
         }
@@ -598,11 +604,11 @@ public class TMaskUI : MonoBehaviour
         for (int i = 0; i < (int)MASK_TYPE.MAX; ++i)
         {
             // The synchronize panel is only faded, never destroyed, so its scene instance
-            // survives. This assumes the slot is filled, which Initial does only if the child was
-            // found.
+            // survives. An empty slot is skipped.
             if (i == (int)MASK_TYPE.SYNCHRONIZE_UI)
             {
-                m_UIArray[(int)MASK_TYPE.SYNCHRONIZE_UI].SendMessage("FadeOut", SendMessageOptions.DontRequireReceiver);
+                if (m_UIArray[(int)MASK_TYPE.SYNCHRONIZE_UI] != null)
+                    m_UIArray[(int)MASK_TYPE.SYNCHRONIZE_UI].SendMessage("FadeOut", SendMessageOptions.DontRequireReceiver);
                 continue;
             }
 
