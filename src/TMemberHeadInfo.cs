@@ -53,6 +53,8 @@ public class TMemberHeadInfo : MonoBehaviour
 
     protected bool m_IsPress;
 
+    private bool m_LongPressFired;
+
     void Awake()
     {
 
@@ -142,6 +144,7 @@ public class TMemberHeadInfo : MonoBehaviour
 
             TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01003.ToString());
             m_IsPress = false;
+            m_LongPressFired = true;
         }
 
         // The status label shares one fade value held by the team screen, so every NEW tag pulses
@@ -165,6 +168,7 @@ public class TMemberHeadInfo : MonoBehaviour
         if (iIsPress)
         {
             m_IsPress = true;
+            m_LongPressFired = false;
             m_Timer = Time.time;            
         }
         else
@@ -217,6 +221,12 @@ public class TMemberHeadInfo : MonoBehaviour
             }
 
             TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01003.ToString());
+            return;
+        }
+
+        if (m_LongPressFired)
+        {
+            m_LongPressFired = false;
             return;
         }
 
