@@ -288,6 +288,7 @@ public class TMeshTrail : MonoBehaviour
 
         if (m_ElementList.Count < 2)
         {
+            UpdateTimeTransition(deltaTime);
             return;
         }
 
@@ -343,6 +344,11 @@ public class TMeshTrail : MonoBehaviour
         m_Mesh.triangles = triangles;
 
         // 讓拖尾時間逐漸趨近期望值
+        UpdateTimeTransition(deltaTime);
+    }
+
+    private void UpdateTimeTransition(float deltaTime)
+    {
         if (m_Time > m_DesiredTime)
         {
             m_Time -= deltaTime * m_TimeTransitionSpeed;
