@@ -78,6 +78,9 @@ public class TOfferRoleSelectMemberGroup : MonoBehaviour {
 		// type.
 		TSequenceAndFilter.SequenceAndFilter(false);
 		TOfferRoleSelectUI.Instance.m_SortLabel.text = TLocalizationSystem.Instance.GetText(TGlobal.s_SortNameAry[(int)TSequenceAndFilter.se_SequenceType]);
+		for(int i=1;i<m_MonsterList.Count;i++) {
+			Destroy(m_MonsterList[i].gameObject);
+		}
 		m_MonsterList.Clear();
 		m_MonsterWidgetList.Clear();
 		// The template is slot 0, and every copy's position is derived from the list count at the
@@ -185,6 +188,7 @@ public class TOfferRoleSelectMemberGroup : MonoBehaviour {
 				m_MonsterSource.gameObject.SetActive(false);
 				return;
 			}
+			m_MonsterSource.gameObject.SetActive(true);
 			bool lIsHaveOfferRoleMember = false;
 			for(int i=0;i<TSequenceAndFilter.s_SequenceMemberList.Count;i++) {
 				if(TSequenceAndFilter.s_SequenceMemberList[i] == TPlayer.Instance.PlayerData.m_OfferRoleMember) {
