@@ -118,6 +118,7 @@ public class TOfferRoleSelectUI : TSubMenu {
 	/// The callers run before the team group is shown again and this object is destroyed.
 	/// </summary>
 	protected void FadeOutFinish() {
+		TMainMenuUI.Instance.DisableMask();
 		if(m_FadeOutCallback != null) {
 			m_FadeOutCallback();
 			m_FadeOutCallback = null;
