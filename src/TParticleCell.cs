@@ -125,7 +125,7 @@ public class TParticleCell : MonoBehaviour
 
             //设置颜色
             float rate = m_LifeTime / m_RealMaxLiftTime;
-            for (int i = 0; i < m_ColorKeyList.Length; i++)
+            for (int i = 1; i < m_ColorKeyList.Length; i++)
             {
                 if (rate < m_ColorKeyList[i].m_KeyFrame)
                 {
@@ -137,7 +137,7 @@ public class TParticleCell : MonoBehaviour
             }
 
             //设置缩放
-            for (int i = 0; i < m_ScaleKeyList.Length; i++)
+            for (int i = 1; i < m_ScaleKeyList.Length; i++)
             {
                 if (rate < m_ScaleKeyList[i].m_KeyFrame)
                 {
