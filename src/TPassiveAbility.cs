@@ -253,10 +253,14 @@ public class TPassiveAbility : TPassiveBase
         {
             if (m_StateData.StateParameter2 == 1)
             {
+                AddBuffByMultiply(TGlobalEnum.BATTLE_PROPERTY.ATK_SKILL, iTarget);
+                AddBuffByMultiply(TGlobalEnum.BATTLE_PROPERTY.CURE_SKILL, iTarget);
                 AddBuffByMultiply(TGlobalEnum.BATTLE_PROPERTY.GUARD_SKILL, iTarget);
             }
             else if (m_StateData.StateParameter2 == 2)
             {
+                AddBuffByAddSub(TGlobalEnum.BATTLE_PROPERTY.ATK_SKILL, iTarget);
+                AddBuffByAddSub(TGlobalEnum.BATTLE_PROPERTY.CURE_SKILL, iTarget);
                 AddBuffByAddSub(TGlobalEnum.BATTLE_PROPERTY.GUARD_SKILL, iTarget);
             }
         }
