@@ -81,15 +81,13 @@ static public float s_AccTime;
 	}
 	
 	/// <summary>
-	/// The finalizer clears the static unlock list shared by every instance. It can run after a new
-	/// instance from Create has already replaced s_UnlockIsland, and it then wipes that newer list.
+	/// The finalizer leaves the static unlock list shared by every instance alone: a newer instance
+	/// from Create may already hold it, and Initail builds a fresh one for each instance.
 	/// </summary>
 	~TPlayer()
 	{
 		m_PlayerData = null;
 		m_SelectFriend = null;
-		s_UnlockIsland.Clear();
-		s_UnlockIsland = null;
 	}
 
 	public static void Create()
@@ -926,9 +924,16 @@ static public float s_AccTime;
 
 						List<TPlayerData.TStageData> _newStageData = new List<TPlayerData.TStageData>();
 						_newStageData.Add ( _newStage );
-						// Dictionary.Add throws if one island has two or more stages with
-						// RequireStage 0, because the key was added on the first one.
-						this.PlayerData.m_ActivityStageStatusData.Add ( _eventXml.id, _newStageData );
+						// Later stages with RequireStage 0 on the same island join the list added
+						// for the first one.
+						if ( this.PlayerData.m_ActivityStageStatusData.ContainsKey ( _eventXml.id ) )
+						{
+							this.PlayerData.m_ActivityStageStatusData[ _eventXml.id ].Add ( _newStage );
+						}
+						else
+						{
+							this.PlayerData.m_ActivityStageStatusData.Add ( _eventXml.id, _newStageData );
+						}
 					}
 				}
 			}
