@@ -81,14 +81,14 @@ public class TPointActivity : MonoBehaviour
 		m_UsePoint.text = TPlayer.Instance.PlayerData.m_LeaderboardPointData.m_UsePoint.ToString();
 
 		List<TRankExchangeDataCenter.TRankExchangeData> iDataList = TPlayer.Instance.PlayerData.m_LeaderboardPointData.m_RankExchangeDataList;
-		// With no exchange data, or more entries than reward slots, the screen closes at once
-		// instead of showing partial slots.
+		// With no exchange data, or an entry count that differs from the reward slots, the screen
+		// closes at once instead of showing partial slots.
 		if(iDataList == null || 0 == iDataList.Count)
 		{
 			FadeOutFinish();
 			return;
 		}
-		else if( iDataList.Count > m_PointSource.Length )
+		else if( iDataList.Count != m_PointSource.Length )
 		{
 			TDebug.Log("獎勵數量異常");
 			FadeOutFinish();
