@@ -52,7 +52,7 @@ public class TProjectileMotion : MonoBehaviour
     public void Launch(Vector3 iPosition)
     {
         // 求出彈道的發射方向和射出距離
-        m_Dir = iPosition - transform.localPosition;
+        m_Dir = iPosition - transform.position;
         // Horizontal distance only; for example, dx 3 and dz 4 give 5.
         m_Dist = Mathf.Sqrt(m_Dir.x * m_Dir.x + m_Dir.z * m_Dir.z);
         m_Dir.Normalize();
@@ -80,7 +80,7 @@ public class TProjectileMotion : MonoBehaviour
         }
 
 
-        m_FirePosition = transform.localPosition;
+        m_FirePosition = transform.position;
         m_Time = Time.time;
         m_IsLaunch = true;
     }
