@@ -78,13 +78,13 @@ public class TPropertyBase : ScriptableObject
 
         // The owner key is written only when the owner is a TBattleMember with a member type other
         // than MAX.
-        if (lType == TGlobalEnum.MEMBER_TYPE.MAX) return;
+        if (lType == TGlobalEnum.MEMBER_TYPE.MAX) { PlayerPrefs.DeleteKey(iName + "_BuffOwner"); return; }
         PlayerPrefs.SetInt(iName + "_BuffOwner", (int)lType);
     }
 	
     /// <summary>
-    /// PlayerPrefs.GetInt returns 0 for a key that is absent, so each field restores as 0 when its
-    /// key is missing.
+    /// PlayerPrefs.GetInt returns 0 for a key that is absent, so each field other than the owner
+    /// restores as 0 when its key is missing; a missing owner key restores no owner.
     /// </summary>
     public virtual void RestoreDataFromSnapshot(string iName)
     {
@@ -92,8 +92,8 @@ public class TPropertyBase : ScriptableObject
         m_Value = PlayerPrefs.GetInt(iName + "_Value");
         m_TimeMode = (TGlobalEnum.TIME_MODE)PlayerPrefs.GetInt(iName + "_TimeMode");
         m_TimesLeft = PlayerPrefs.GetInt(iName + "_TimesLeft");
-        int lID = PlayerPrefs.GetInt(iName + "_BuffOwner");
-        m_BuffOwner = TBattle.Instance.GetMember((TGlobalEnum.MEMBER_TYPE)lID);
+        int lID = PlayerPrefs.GetInt(iName + "_BuffOwner", (int)TGlobalEnum.MEMBER_TYPE.MAX);
+        m_BuffOwner = lID == (int)TGlobalEnum.MEMBER_TYPE.MAX ? null : TBattle.Instance.GetMember((TGlobalEnum.MEMBER_TYPE)lID);
     }
 	
     /// <summary>

@@ -71,6 +71,15 @@ namespace UnityEngine
             s.Strings.Remove(key);
         }
 
+        public static void DeleteKey(string key)
+        {
+            lock (s_Lock)
+            {
+                Remove(Data, key);
+                s_Dirty = true;
+            }
+        }
+
         public static void SetInt(string key, int value)
         {
             lock (s_Lock)
