@@ -41,8 +41,8 @@ public class TRecordButton : MonoBehaviour
     }
 
     /// <summary>
-    /// A hold longer than half a second opens the stop prompt. m_IsPress is never reset here, so
-    /// StopCheck keeps running each frame; m_IsCanClick keeps it to one prompt.
+    /// A hold longer than half a second opens the stop prompt. m_IsPress is only reset on release, so
+    /// StopCheck keeps running each frame of a long hold; m_IsCanClick keeps it to one prompt.
     /// </summary>
     private void Update()
     {
@@ -61,6 +61,11 @@ public class TRecordButton : MonoBehaviour
         if (iIsPress)
         {
             m_IsPress = true;
+            m_Time = 0.0f;
+        }
+        else
+        {
+            m_IsPress = false;
             m_Time = 0.0f;
         }
     }
