@@ -85,7 +85,8 @@ public class TRecordButton : MonoBehaviour
         TRecordSystem.Instance.m_IsCanClick = false;
 
         m_Time = 0.0f;
-        TRecordSystem.Instance.PauseAndResumeRecording();        
+        if (!TRecordSystem.Instance.m_IsPaused)
+            TRecordSystem.Instance.PauseAndResumeRecording();        
         TMaskUI.Instance.EnableWarningUI(TLocalizationSystem.Instance.GetText("RECORD"), TLocalizationSystem.Instance.GetText("RECORD_STOP"), TLocalizationSystem.Instance.GetText("CHECK_BUTTON"), TWarningUIButton.BUTTON_TYPE.RECORD_STOP, TLocalizationSystem.Instance.GetText("RECORD_RSUME"), TWarningUIButton.BUTTON_TYPE.RECORD_RESUME);        
         TAudioManager.Instance.PlaySound(TGlobalEnum.SE_TYPE.SE01002.ToString(), 1);
     }

@@ -120,8 +120,8 @@ public class TRecordSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Swaps the button sprite to match the state. m_IsPaused is never changed here, so every call
-    /// takes the pause branch.
+    /// Swaps the button sprite to match the state and toggles m_IsPaused between pause and
+    /// resume.
     /// </summary>
     public void PauseAndResumeRecording() 
     {
@@ -130,11 +130,13 @@ public class TRecordSystem : MonoBehaviour
             if (!m_IsPaused)
             {
                 Everyplay.PauseRecording();
+                m_IsPaused = true;
                 m_PauseAndResume.spriteName = "button-record";
             }
             else
             {
                 Everyplay.ResumeRecording();
+                m_IsPaused = false;
                 m_PauseAndResume.spriteName = "button-stop";
             }
         }
