@@ -250,16 +250,19 @@ public class TResultComponent : MonoBehaviour
         {
             m_Value1.text = string.Empty;
             m_Value2.text = TPlayer.Instance.PlayerData.m_Coins.ToString();
+            m_TempValue = TPlayer.Instance.PlayerData.m_Coins;
         }
         else if (e_ComponentTYpe == COMPONENT_TYPE.GEM)
         {
             m_Value1.text = string.Empty;
             m_Value2.text = TPlayer.Instance.PlayerData.m_Gems.ToString();
+            m_TempValue = TPlayer.Instance.PlayerData.m_Gems;
         }
         else if (e_ComponentTYpe == COMPONENT_TYPE.EXP)
         {
             m_Value1.text = string.Empty;
             m_Value2.text = TResultAgent.s_GetExp.ToString();
+            m_TempValue = TResultAgent.s_GetExp;
         }
         else if (e_ComponentTYpe == COMPONENT_TYPE.RANK)
         {
@@ -275,12 +278,14 @@ public class TResultComponent : MonoBehaviour
             // is killed.
             TPlayer.Instance.PlayerData.EXP += TResultAgent.s_GetExp;
             TPlayer.Instance.PlayerData.m_Rank = TResultAgent.s_Rank;
+            m_TempValue = TResultAgent.s_Rank;
             m_Value1.text = TResultAgent.s_Rank.ToString();
             m_NextExpTable = TPlayerUpgradeDataCenter.Instance.GetExpTable(TResultAgent.s_Rank + 1);
             m_CurrentExpTable = TPlayerUpgradeDataCenter.Instance.GetExpTable(TResultAgent.s_Rank);
             int aTempExp = TPlayer.Instance.PlayerData.EXP - m_CurrentExpTable.m_AccumulationExp;
             m_Value2.text = aTempExp.ToString() + " / " + m_NextExpTable.m_NeedExp.ToString();
             m_Slider.value = (float)aTempExp / (float)m_NextExpTable.m_NeedExp;
+            TAudioManager.Instance.StopSound("SE01015");
         }
         m_IsRun = false;
     }
