@@ -81,6 +81,10 @@ public class TRoleManualPanel : MonoBehaviour
 
                 TCoreTools.BlendingToOne(target, "alpha", TGlobal.s_UISliderTime * 2, EaseType.EaseOutSine, 0, 1, true, null, null, false, false);
             }
+            if (m_RoleList.Count == 0)
+            {
+                FadeInFinish();
+            }
             m_IsReadyFadeIn = false;
         }
     }
