@@ -177,7 +177,7 @@ public class TRolePassiveBank : MonoBehaviour
             {
                 RoundCD(tData);
             }
-
+            TBattleParameter.s_IsRolePassivePerformFinished = true;
         }
         else if (tData.m_Parameter1 == 5)
         {
