@@ -61,7 +61,10 @@ public class TScenarioDialog : MonoBehaviour
             s_Instance = this;
         }
         else
+        {
             Destroy(s_Instance);
+            s_Instance = this;
+        }
 
         TCollidee.onCollideeClicked += this.OnCollideeClicked;
         m_IsFinished = true;
@@ -135,12 +138,16 @@ public class TScenarioDialog : MonoBehaviour
 
     protected void UpdateDialog()
     {
-        // An empty text returns here without ever calling FinishSentence.
+        // An empty text finishes here at once.
         if (m_TextIndex >= m_DialogText.Length)
+        {
+            FinishSentence();
             return;
+        }
 
         // Runs any commands tied to the current index before that character is appended.
         ParseCode();
+        int iStepIndex = m_TextIndex;
 
         int iNextIndex = m_TextIndex + 1;
         // Clamped so a lone final character can compare against itself instead of indexing past
@@ -153,43 +160,35 @@ public class TScenarioDialog : MonoBehaviour
             m_DialogLabel.text += m_DialogText[m_TextIndex];
             m_DialogLabel.text += m_DialogText[iNextIndex];
 
-            // Appends one extra character after "\n" and advances by 3, otherwise advances by 2.
-            if (iNextIndex < m_DialogText.Length - 1)
-            {
-                m_DialogLabel.text += m_DialogText[iNextIndex + 1];
-                m_TextIndex += COLORCODE_END;
-            }
-            else
-            {
-                m_TextIndex += NEXTLINE_LENGTH;
-            }
+            // Advances past the two characters of "\n".
+            m_TextIndex += NEXTLINE_LENGTH;
         }
         else if (m_DialogText[m_TextIndex] == '[' &&
                 m_TextIndex + COLORCODE_END - 1 <= (m_DialogText.Length - 1) &&
                 (m_DialogText[iNextIndex] == '-' && m_DialogText[iNextIndex + 1] == ']'))
         {
-            for (int i = 0; i < COLORCODE_END + 1; ++i)
+            for (int i = 0; i < COLORCODE_END; ++i)
             {
                 if (m_TextIndex + i > (m_DialogText.Length - 1))
                     break;
                 m_DialogLabel.text += m_DialogText[m_TextIndex + i];
             }
-            m_TextIndex += (COLORCODE_END + 1);
+            m_TextIndex += COLORCODE_END;
         }
         else if (m_DialogText[m_TextIndex] == '[' &&
                 m_TextIndex + COLORCODE_LENGTH - 1 <= (m_DialogText.Length - 1) &&
                 m_DialogText[m_TextIndex + COLORCODE_LENGTH - 1] == ']'
                  )
         {
-            // Copies 9 characters, one past the 8 character tag, and advances by 9. The loop stops
+            // Copies the 8 character tag and advances by 8. The loop stops
             // at the end of the string.
-            for (int i = 0; i < COLORCODE_LENGTH + 1; ++i)
+            for (int i = 0; i < COLORCODE_LENGTH; ++i)
             {
                 if (m_TextIndex + i > (m_DialogText.Length - 1))
                     break;
                 m_DialogLabel.text += m_DialogText[m_TextIndex + i];
             }
-            m_TextIndex += (COLORCODE_LENGTH + 1);
+            m_TextIndex += COLORCODE_LENGTH;
         }
         else
         {
@@ -198,7 +197,12 @@ public class TScenarioDialog : MonoBehaviour
         }
 
         if (m_TextIndex >= m_DialogText.Length)
+        {
+            // A last step spanning several characters never sat on the last index in ParseCode.
+            if (iStepIndex != m_DialogText.Length - 1)
+                ParseEndCode();
             FinishSentence();
+        }
     }
 
     /// <summary>
@@ -333,6 +337,18 @@ public class TScenarioDialog : MonoBehaviour
         else if (iCommand[0].Equals("FX"))
         {
             TScenarioUI.Instance.PlayFX(iCommand[1], int.Parse(iCommand[2]), int.Parse(iCommand[3]));
+        }
+    }
+
+    private void ParseEndCode()
+    {
+        if (m_CommandList == null)
+            return;
+
+        foreach (TCommand iCommand in m_CommandList)
+        {
+            if (iCommand.m_Index == -1)
+                ParseCode(iCommand.m_Command);
         }
     }
 
