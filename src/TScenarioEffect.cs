@@ -25,12 +25,13 @@ public class TScenarioEffect : MonoBehaviour
             m_LoopFxDict = new Dictionary<string, GameObject>();
         }
         else
-            Destroy(s_Instance);
+            Destroy(this);
     }
 
     private void OnDestroy()
     {
-        m_LoopFxDict.Clear();
+        if (m_LoopFxDict != null)
+            m_LoopFxDict.Clear();
     }
 
     /// <summary>
