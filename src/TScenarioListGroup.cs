@@ -483,15 +483,24 @@ public  class TScenarioListGroup : MonoBehaviour {
                     StoryScenario(tempStageData, tempStoryStage.m_Stage2Status);
                 }
 
-                m_IsReadyFadeIn = true;
+                if (m_StageList.Count == 0)
+                {
+                    FadeInFinish();
+                    m_Source.cachedGameObject.SetActive(false);
+                }
+                else
+                {
+                    m_IsReadyFadeIn = true;
+                }
                 return;
             }
         }
 
-        // With no stage data this returns before setting m_IsReadyFadeIn, so the mask taken above
-        // stays up.
+        // With no stage data this releases the mask taken above and returns.
         if(tempStageDatas == null || tempStageDatas.Count == 0)
         {
+            FadeInFinish();
+            m_Source.cachedGameObject.SetActive(false);
             return;
         }
 
@@ -567,7 +576,15 @@ public  class TScenarioListGroup : MonoBehaviour {
 			}
 		}
 
-        m_IsReadyFadeIn = true;
+        if (m_StageList.Count == 0)
+        {
+            FadeInFinish();
+            m_Source.cachedGameObject.SetActive(false);
+        }
+        else
+        {
+            m_IsReadyFadeIn = true;
+        }
 	}
 
     protected void StoryScenario(TStageDataCenter.TStageData iStageData, TGlobalEnum.STAGE_STATUS iStatus)
