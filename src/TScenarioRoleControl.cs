@@ -133,7 +133,11 @@ public class TScenarioRoleControl : MonoBehaviour
     protected void LoadRoleFinish(GameObject iObj)
     {
         if (iObj == null)
+        {
+            Resources.UnloadUnusedAssets();
+            m_IsReady = true;
             return;
+        }
 
         Transform rSprite = TCoreTools.GetChildByEquals(iObj.transform, "RoleSprite");
 
@@ -329,21 +333,21 @@ public class TScenarioRoleControl : MonoBehaviour
                 switch (iPosition)
                 {
                 case POSITION_TYPE.LEFT:
-                    // The Y offset is added to the current position again here, so the start point
-                    // sits ROLE_Y_OFFSET lower than where the role stands.
-                    ShowMove(transform.localPosition + s_DefaultHeightPos, rTime, -s_PositionOffset + s_DefaultHeightPos, rSrc, iTar);
+                    // The current position already holds the Y offset, so the start point is
+                    // where the role stands.
+                    ShowMove(transform.localPosition, rTime, -s_PositionOffset + s_DefaultHeightPos, rSrc, iTar);
                     break;
 
                 case POSITION_TYPE.CENTER:
-                    ShowMove(transform.localPosition + s_DefaultHeightPos, rTime, s_DefaultHeightPos, rSrc, iTar);
+                    ShowMove(transform.localPosition, rTime, s_DefaultHeightPos, rSrc, iTar);
                     break;
 
                 case POSITION_TYPE.RIGHT:
-                    ShowMove(transform.localPosition + s_DefaultHeightPos, rTime, s_PositionOffset + s_DefaultHeightPos, rSrc, iTar);
+                    ShowMove(transform.localPosition, rTime, s_PositionOffset + s_DefaultHeightPos, rSrc, iTar);
                     break;
 
                 case POSITION_TYPE.OUTSIDE:
-                    ShowMove(transform.localPosition + s_DefaultHeightPos, 0.1f, m_OutPositionOffset + s_DefaultHeightPos, rSrc, iTar);
+                    ShowMove(transform.localPosition, 0.1f, m_OutPositionOffset + s_DefaultHeightPos, rSrc, iTar);
                     e_FadeType = FADE_TYPE.NONE;
                     break;
                 }
@@ -423,16 +427,20 @@ public class TScenarioRoleControl : MonoBehaviour
     public void FadeOut(MOTION_TYPE iMotion, SPEED_TYPE iSpeed, POSITION_TYPE iPosition, System.Action iCallback)
     {
         // Only a role that is fading in or fully in can fade out. A second FadeOut while one is
-        // running is ignored, and its callback is dropped.
+        // running is ignored, but its callback still runs at once.
         if (e_FadeType != FADE_TYPE.FADE_IN)
+        {
+            if (iCallback != null)
+                iCallback();
+
             return;
+        }
 
         e_FadeType = FADE_TYPE.FADE_OUT;
 
         float rTime = GetTime(iSpeed);
 
-        // TOPOSITION has no case here, so the state becomes FADE_OUT with no tween started.
-        // FadeOutFinish never runs and the callback is kept until a later fade ends.
+        // TOPOSITION fades out in place, the same as ONPOSITION.
         switch (iMotion)
         {
         case MOTION_TYPE.IMMEDIATELY:
@@ -441,6 +449,7 @@ public class TScenarioRoleControl : MonoBehaviour
             }
             break;
 
+        case MOTION_TYPE.TOPOSITION:
         case MOTION_TYPE.ONPOSITION:
             {
                 ShowOff(rTime, Vector3.zero);
