@@ -80,6 +80,9 @@ public class TScenarioUI : MonoBehaviour {
             s_Instance = this;
         }
 
+        if (s_Instance != this)
+            return;
+
         Destroy(m_EffectObject);
         m_EffectObject = null;
 
