@@ -805,6 +805,11 @@ public class TSequenceAndFilter
         {
             if (s_FilterList.Count == 0)
             {
+                if (_AttackTypeList != null)
+                {
+                    return;
+                }
+
                 for (int i = 0; i < _BallTypeList.Count; i++)
                 {
                     s_FilterList.Add(_BallTypeList[i]);
