@@ -134,6 +134,7 @@ public class TSequencePanel : MonoBehaviour
 		TMaskUI.s_IsCanInput = false;
 		m_RoleUpUse.SetActive (false);
 		m_FriendLoginTimeBtn.SetActive (false);
+		m_TimeBtn.SetActive (true);
 		// Adventurer and event lists show the friend-list sort at the origin and hide the normal
 		// sort.
 		if ((TSequenceAndFilter.se_Type == TSequenceAndFilter.BAGS_TYPE.ADVENTUR)
@@ -154,7 +155,7 @@ public class TSequencePanel : MonoBehaviour
 			// Friend lists swap the time button for the last-login button.
 			m_FriendListObj.SetActive (false);
 			m_SortNormal.SetActive (true);
-			// The time button is only hidden here and never shown again in FadeIn.
+			// The time button is hidden here and shown again at the start of each FadeIn.
 			m_TimeBtn.SetActive (false);
 			m_FriendLoginTimeBtn.SetActive(true);
 		}
