@@ -119,8 +119,8 @@ public class TShake : MonoBehaviour
     }    
     
     /// <summary>
-    /// The start position is read on every call, so calling this again mid-shake saves the already
-    /// offset position as the new origin.
+    /// The start position is read only when no shake is active, so calling this again mid-shake
+    /// keeps the existing origin.
     /// </summary>
     public void Shake(SHAKE_TYPE iShakeType, SHAKETIME_TYPE iTimeType,SHAKERANGE_TYPE iRangeType)
     {                       
@@ -130,8 +130,9 @@ public class TShake : MonoBehaviour
         m_IsRandom = false;         
         e_ShakeType = iShakeType;
         m_Timer = 0;
+        if (!this.enabled)
+            m_OriginalPos = m_MyTransform.localPosition;
         this.enabled = true;
-        m_OriginalPos = m_MyTransform.localPosition;
     }
 
     public void Stop()
