@@ -18,6 +18,7 @@ public class TSkillSwitchEffect : MonoBehaviour
     protected Vector3 m_UpPos;
     protected Vector3 m_RightPos;
     protected Vector3 m_DownPos;
+    protected bool m_PosSaved = false;
 
 
 
@@ -56,12 +57,16 @@ public class TSkillSwitchEffect : MonoBehaviour
         m_Down.alpha = 0.0f;
 
 
-        // Positions are recaptured on every PlayEffect, so calling it while points are mid-move
-        // would store those mid-move spots as new start positions.
-        m_LeftPos = m_Left.transform.localPosition;
-        m_UpPos = m_Up.transform.localPosition;
-        m_RightPos = m_Right.transform.localPosition;
-        m_DownPos = m_Down.transform.localPosition;
+        // Positions are captured only on the first PlayEffect, so later calls reuse the original
+        // start positions even while points are mid-move.
+        if (!m_PosSaved)
+        {
+            m_LeftPos = m_Left.transform.localPosition;
+            m_UpPos = m_Up.transform.localPosition;
+            m_RightPos = m_Right.transform.localPosition;
+            m_DownPos = m_Down.transform.localPosition;
+            m_PosSaved = true;
+        }
 
         // Starting left and right together gives two points half a lap apart; each chain then
         // continues on its own.
