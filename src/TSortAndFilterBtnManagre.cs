@@ -238,7 +238,10 @@ public class TSortAndFilterBtnManagre : MonoBehaviour
         if (null == s_Instance)
             s_Instance = this;
         else
+        {
             Destroy(this);
+            return;
+        }
 
         m_FilterFireCommand = new TFilterFireCommand(m_FilterRecevier);
         m_FilterWaterCommand = new TFilterWaterCommand(m_FilterRecevier);
@@ -394,7 +397,8 @@ public class TSortAndFilterBtnManagre : MonoBehaviour
         m_FilterCD_3Command = null;
         m_FilterCD_6Command = null;
         m_FilterCD_9Command = null;
-        m_FilterClearCommand = null;
+        if (s_Instance == this)
+            m_FilterClearCommand = null;
         m_FilterConfirmCommand = null;
         m_SequenceTimeCommand = null;
         m_SequenceRareCommand = null;
