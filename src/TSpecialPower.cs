@@ -24,8 +24,8 @@ public class TSpecialPower : MonoBehaviour
     protected TBattleMember   	m_BattleMember;
 
     /// <summary>
-    /// Callbacks accumulate with +=, so each Initial call adds another subscriber that fires on
-    /// every later Finish.
+    /// Each Initial call clears earlier subscribers before adding its own, so Finish fires only
+    /// the latest callback.
     /// </summary>
     protected event Action m_CompleteCB;
 
@@ -65,6 +65,8 @@ public class TSpecialPower : MonoBehaviour
         {
             m_SkillName.text = string.Empty;
         }
+
+        m_CompleteCB = null;
 
         if (iCallback != null)
         {
