@@ -140,10 +140,17 @@ public class TStage : MonoBehaviour
                 m_StageStatus.effectColor = Color.black;
             }
         }
+        else
+        {
+            m_PlayerStageData = null;
+            m_OutlineTweener.Pause();
+            m_StageStatus.text = string.Empty;
+        }
 
         m_Waves.text = iStageData.Steps + "WAVES";
         if (m_StageData.StageType == 1)
         {
+            m_StageNumber.gameObject.SetActive(true);
             if (_iType == TGlobalEnum.ISLAND_TYPE.I001)
             {
                 // For the first island.
@@ -185,6 +192,7 @@ public class TStage : MonoBehaviour
         }
         else
         {
+            m_RewardRoot.SetActive(true);
             bool _Show = false;
             if (iStageData.DropDiamond == 0)
             {
@@ -236,6 +244,10 @@ public class TStage : MonoBehaviour
         // Event UI starts hidden and is shown only if CheckBuff finds a matching buff.
         m_DontRoot.SetActive(false);
         m_EventRoot.SetActive(false);
+
+        StopAllCoroutines();
+        m_BuffInfo = null;
+        m_BuffStageData = null;
 
         // Check the Buff.
         CheckBuff();
