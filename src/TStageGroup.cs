@@ -267,8 +267,12 @@ public class TStageGroup : MonoBehaviour
         if (iCallback != null)
         {
             // This is invoked and cleared by FadeInFinish when the carrying tween completes. With
-            // no cards, no tween carries it.
+            // no cards, FadeInFinish is called here at once.
             m_FadeInCallBack += iCallback;
+        }
+        if (m_StageList.Count == 0)
+        {
+            FadeInFinish();
         }
     }
 
