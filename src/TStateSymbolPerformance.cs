@@ -3,7 +3,7 @@ using Holoville.HOTween;
 using System.Collections.Generic;
 
 /// <summary>
-/// Plays each symbol performance in order, pausing 2 seconds for a skill when the first symbol has
+/// Plays each symbol performance in order, pausing 2 seconds for a skill when a finished symbol has
 /// a skill group.
 /// </summary>
 public class TStateSymbolPerformance : TState
@@ -48,7 +48,7 @@ public class TStateSymbolPerformance : TState
 
 		// GetPerformanceSymbol must return at least one symbol; an empty list throws here.
 		m_PerformanceList[0].StartPerformance();
-		// Only the first symbol's skill group is read, once per entry to this state.
+		// The skill group is read from each symbol as its performance starts.
 		m_SkillGroupID = m_PerformanceList[0].m_SkillGroupID;
 		
 		m_PerformState = PERFORM_STATE.SYMBOL_PERFORMING;
@@ -80,6 +80,7 @@ public class TStateSymbolPerformance : TState
 					else
 					{
 						m_PerformanceList[0].StartPerformance();
+						m_SkillGroupID = m_PerformanceList[0].m_SkillGroupID;
 						m_PerformState = PERFORM_STATE.SYMBOL_PERFORMING;
 					}
 				}
@@ -92,8 +93,7 @@ public class TStateSymbolPerformance : TState
 					m_IsUsingSkill = true;
 					Debug.Log( "use skill of group " + m_SkillGroupID );
 					
-					// m_SkillGroupID is unchanged afterwards, so every later finished performance
-					// triggers the skill again.
+					// m_SkillGroupID is refreshed when the next performance starts.
 					TIndieSkillAgent.Instance.UseASkillInGroup( m_SkillGroupID );
 		
 					m_PerformState = PERFORM_STATE.USING_SKILL;
@@ -121,6 +121,7 @@ public class TStateSymbolPerformance : TState
 				else
 				{
 					m_PerformanceList[0].StartPerformance();
+					m_SkillGroupID = m_PerformanceList[0].m_SkillGroupID;
 					m_PerformState = PERFORM_STATE.SYMBOL_PERFORMING;
 				}
 			}
