@@ -533,7 +533,7 @@ public class TSymbolElement : TBattleRoleBase {
             }
         }
         else {
-            RotateSymbol(false);
+            RotateSymbol(m_IsLastOneRotate);
         }
     }
 
