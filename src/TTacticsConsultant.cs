@@ -558,9 +558,9 @@ public class TTacticsConsultant : MonoBehaviour
                 {
                     for (int i = 0; i < l_AttackResultList.Count; i++)
                     {//總成員數就代表什麼都不做
-                        // Picks the first plan whose attacker count equals the full member count.
+                        // Picks the first plan whose attacker count equals the full single-target member count.
                         // If none matches, index 0 is used.
-                        if (l_AttackResultList[i].m_AttackResultList[0].m_AttackerList.Count == m_BattleMember.Count)
+                        if (l_AttackResultList[i].m_AttackResultList[0].m_AttackerList.Count == m_BattleMemberAttackingSingle.Count)
                         {
                             l_ResultIndex = i;
                             break;
