@@ -91,6 +91,7 @@ public class TTeamRoleGroup : MonoBehaviour {
         }
 
         m_MemberHeadList.Clear();
+        m_MemberWidgeList.Clear();
     }
 
     public void FadeIn(Action iCallback) {
