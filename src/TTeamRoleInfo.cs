@@ -54,9 +54,11 @@ public class TTeamRoleInfo : MonoBehaviour {
             m_Head.width = 114;
             m_Head.height = 114;
         }
-        // The in-use text is only ever set, never cleared, so a reused tile can keep an old label.
+        // The in-use text is set for a used member and cleared for any other member.
         if(m_Status != null && TCoreTools.Has(m_PlayerMember.e_Status, TPlayerData.STATUS_TYPE.USED)){
             m_Status.text = TLocalizationSystem.Instance.GetText("INUSED_LABEL");
+        } else if (m_Status != null) {
+            m_Status.text = "";
         }
     }
 
