@@ -44,9 +44,10 @@ public class TTeamSwitchMember : MonoBehaviour {
 
         m_Symbol1.spriteName = TTools.NumberToSymbolBoard(_Role.Rune1);
 
-        // A Rune2 of 0 or less means there is no second rune, so its symbol is hidden. Nothing
-        // here reactivates it for a later member who has one.
+        // A Rune2 of 0 or less means there is no second rune, so its symbol is hidden. It is
+        // shown again for a later member who has one.
         if (_Role.Rune2 > 0) {
+            m_Symbol2.gameObject.SetActive(true);
             m_Symbol2.spriteName = TTools.NumberToSymbolBoard(_Role.Rune2);
         } else {
             m_Symbol2.gameObject.SetActive(false);
