@@ -329,8 +329,7 @@ public class TTextEffect : MonoBehaviour
 
 		if(iEvent != null)
 		{
-			// Events are added each call and never removed, so repeated fades run earlier actions
-			// again.
+			// Events are added each call and cleared once the fade finishes, so each runs once.
 			m_FadeInFinishEvent += iEvent;
 		}
 	}
@@ -396,7 +395,9 @@ public class TTextEffect : MonoBehaviour
 	{
 		if(this.m_FadeInFinishEvent != null)
 		{
-			this.m_FadeInFinishEvent();
+			Action aEvent = this.m_FadeInFinishEvent;
+			this.m_FadeInFinishEvent = null;
+			aEvent();
 		}
 	}
 
@@ -404,7 +405,9 @@ public class TTextEffect : MonoBehaviour
 	{
 		if(this.m_FadeOutFinishEvent != null)
 		{
-			this.m_FadeOutFinishEvent();
+			Action aEvent = this.m_FadeOutFinishEvent;
+			this.m_FadeOutFinishEvent = null;
+			aEvent();
 		}
 
 		// Letters and the background are hidden after the events run.
