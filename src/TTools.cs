@@ -451,9 +451,9 @@ public class TTools  {
 
 	public static long GetNextDay() {
 		TimeSpan ts = TTools.Get24Hour();
-		DateTime dt = new DateTime(ts.Ticks + DateTime.UtcNow.Ticks);
+		DateTime dt = new DateTime(ts.Ticks + TTools.GetNowTimeTick());
 		dt = new DateTime(dt.Year, dt.Month, dt.Day, 0, 0, 0 , DateTimeKind.Utc);
-		return dt.Ticks + TSystem.s_TimeZoneSpan.Ticks;
+		return dt.Ticks;
 	}
 
 	public static long GetNextHour() {
