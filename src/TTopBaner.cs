@@ -94,8 +94,8 @@ public class TTopBaner : MonoBehaviour
     }
 
     /// <summary>
-    /// An empty or null island event hides the event group; a non-empty one sets its text but does
-    /// not reactivate the group.
+    /// An empty or null island event hides the event group; a non-empty one sets its text and
+    /// shows the group.
     /// </summary>
     public void SetInfoForStage()
     {
@@ -107,6 +107,7 @@ public class TTopBaner : MonoBehaviour
         }
         else
         {
+            m_EventGroup.gameObject.SetActive(true);
             m_EventText.text = TGlobal.s_SelectIslandEvent;
         }
     }
