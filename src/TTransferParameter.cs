@@ -18,11 +18,11 @@ public class TTransferParameter : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Always the newest member entry. GetAttackDamage reads it even when enemy transfers are being
-    /// processed.
+    /// Always the newest member entry.
     /// </summary>
     protected TRoleAttackDamageTransfer m_RoleAttackDamageTransfer;
     protected TRoleAttackDamageTransfer m_EnemyAttackDamageTransfer;
+    private TRoleAttackDamageTransfer m_CurrentAttackDamageTransfer;//本次處理中的攻擊力集中
     public enum PARAMETER_FIVE//攻擊力增益參數
     {
         NONE = 0,
@@ -63,6 +63,7 @@ public class TTransferParameter : MonoBehaviour
         //獲取本次使用者的攻擊力集中
         
         m_RoleAttackDamageTransfer = TBattle.Instance.BattleRoleData.RoleAttackDamageTransfer[TBattle.Instance.BattleRoleData.RoleAttackDamageTransfer.Count - 1];
+        m_CurrentAttackDamageTransfer = m_RoleAttackDamageTransfer;
         TBattleRoleBase l_ATKGetter = m_RoleAttackDamageTransfer.m_Role;//其他角色傳入攻擊力
         TConditionDataCenter.TConditionData l_ConditionData = TConditionDataCenter.Instance.GetData(m_RoleAttackDamageTransfer.m_ConditionID);//找條件
         // A null condition means every other member gives attack power to the receiver.
@@ -111,6 +112,7 @@ public class TTransferParameter : MonoBehaviour
             return;
         }
         m_EnemyAttackDamageTransfer = TBattle.Instance.BattleRoleData.EnemyAttackDamageTransfer[TBattle.Instance.BattleRoleData.EnemyAttackDamageTransfer.Count - 1];//獲取本次使用者的攻擊力集中
+        m_CurrentAttackDamageTransfer = m_EnemyAttackDamageTransfer;
         TBattleRoleBase l_ATKGetter = m_EnemyAttackDamageTransfer.m_Role;//其他角色傳入攻擊力
         TConditionDataCenter.TConditionData l_ConditionData = TConditionDataCenter.Instance.GetData(m_EnemyAttackDamageTransfer.m_ConditionID);//找條件
         TConditionBase l_Condition = TFactory.CreateCondition(l_ConditionData);//創造條件
@@ -180,8 +182,7 @@ public class TTransferParameter : MonoBehaviour
         // to move is calculated.
         iRole.BattleRoleData.AtkTransferProperty.SetValue(l_ATK);
         l_ATK = iRole.BattleRoleData.AtkTransferProperty.GetValue();
-        // Parameter 5 and 6 are read from the member transfer entry, even when called from
-        // EnemyAttackFocusStart.
+        // Parameter 5 and 6 are read from the transfer entry currently being processed.
         int tAttackDamage = GetAttackDamage(l_ATK);
 
         // Zero or negative amounts move nothing, so neither buff is added.
@@ -201,11 +202,11 @@ public class TTransferParameter : MonoBehaviour
     protected int GetAttackDamage(int iATK)
     {
         int l_Damage = 0;
-        if (m_RoleAttackDamageTransfer.m_Parameter5 == (int)PARAMETER_FIVE.MULTIPLY)
+        if (m_CurrentAttackDamageTransfer.m_Parameter5 == (int)PARAMETER_FIVE.MULTIPLY)
         {
             l_Damage = GetAttackDamageMultiply(iATK);
         }
-        else if (m_RoleAttackDamageTransfer.m_Parameter5 == (int)PARAMETER_FIVE.FIXEDVALUE)
+        else if (m_CurrentAttackDamageTransfer.m_Parameter5 == (int)PARAMETER_FIVE.FIXEDVALUE)
         {
             l_Damage = GetAttackDamageFixedvalue(iATK);
         }
@@ -225,7 +226,7 @@ public class TTransferParameter : MonoBehaviour
     protected int GetAttackDamageMultiply(int iATK)
     {
         // Parameter 6 is in thousandths. Example: 250 with ATK 480 moves floor(480 × 0.25) = 120.
-        float l_Percentage = m_RoleAttackDamageTransfer.m_Parameter6 * 0.001f;
+        float l_Percentage = m_CurrentAttackDamageTransfer.m_Parameter6 * 0.001f;
         return Mathf.FloorToInt(iATK * l_Percentage); ;
 
     }
@@ -239,13 +240,13 @@ public class TTransferParameter : MonoBehaviour
     {
         // Capped at the giver's ATK, so a giver never goes below zero from this transfer. Example:
         // 300 against ATK 200 moves 200.
-        if (m_RoleAttackDamageTransfer.m_Parameter6 > iATK)
+        if (m_CurrentAttackDamageTransfer.m_Parameter6 > iATK)
         {
             return iATK;
         }
         else
         {
-            return m_RoleAttackDamageTransfer.m_Parameter6;
+            return m_CurrentAttackDamageTransfer.m_Parameter6;
         }
     }
 
