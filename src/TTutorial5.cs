@@ -26,6 +26,7 @@ public class TTutorial5 : MonoBehaviour
 	public UITexture				m_TutorialBoard				= null;
 
 	protected string				m_LoadTextureName			= null;
+	private bool					m_ServerLoadTried			= false;
 	protected int					m_MsgCount					= 1;
 
 	public static TTutorial5 Instance
@@ -121,15 +122,17 @@ public class TTutorial5 : MonoBehaviour
 	protected void GetSymbolStatusTexture( string iStatusName )
 	{
 		m_LoadTextureName = iStatusName;
+		m_ServerLoadTried = false;
 		TTextureLoader.LoadTexture( iStatusName, "Texture/SymbolStatus", LoadSkillNameTextureFinish, "LoadTexture" );
 	}
 
 	protected void LoadSkillNameTextureFinish( Texture iTexture )
 	{
-		// A missing local texture falls back to the file server as <name>.png; the retry reuses
-		// this callback, so repeated failures retry again.
-		if( iTexture == null )
+		// A missing local texture falls back to the file server as <name>.png once; if that also
+		// fails, the tutorial continues and the board keeps the texture it had.
+		if( iTexture == null && !m_ServerLoadTried )
 		{
+			m_ServerLoadTried = true;
 			TTextureLoader.LoadTexture(	"https://" +
 										TBOManager.Instance.GetFileServerIP() + "/" +
 										TBOManager.Instance.m_GameName + "/" +
@@ -141,10 +144,13 @@ public class TTutorial5 : MonoBehaviour
 			return;
 		}
 
-		m_TutorialBoard.mainTexture = iTexture;
-		m_TutorialBoard.MakePixelPerfect();
-		// Frees the previous board texture now that it has been replaced.
-		Resources.UnloadUnusedAssets();
+		if( iTexture != null )
+		{
+			m_TutorialBoard.mainTexture = iTexture;
+			m_TutorialBoard.MakePixelPerfect();
+			// Frees the previous board texture now that it has been replaced.
+			Resources.UnloadUnusedAssets();
+		}
 		
 		TCoreTools.BlendingToOne( m_Slayer, "alpha", 0.25f, EaseType.Linear, 0.0f, 1, true, FadeInFinish );
 	}
