@@ -429,13 +429,13 @@ public class TUpgradeDataCenter
 					}
 					else if( i == l_Iter.Value.Length - 1 )
 					{
-						// Experience at or above every threshold caps at 99 with percent 100; this
-						// is on a 0-100 scale while the branch above uses 0-1.
+						// Experience at or above every threshold caps at 99 with a full fraction of
+						// 1, on the same 0-1 scale as the branch above.
 						m_TempOutput.m_Level 		= l_Iter.Value.Length;
 						m_TempOutput.m_Exp	 		= l_Iter.Value[ l_Iter.Value.Length - 1 ];
 						m_TempOutput.m_NextExp		= l_Iter.Value[ l_Iter.Value.Length - 1 ];
 						m_TempOutput.m_ExpGap       = 0;
-						m_TempOutput.m_Percent		= 100;
+						m_TempOutput.m_Percent		= 1f;
 
 						return m_TempOutput;
 					}
