@@ -144,6 +144,11 @@ public class TVillage : TSubMenu
 	{
 
 		TMainMenuUI.Instance.DisableMask();
+		if (m_FadeInCallback != null)
+		{
+			m_FadeInCallback();
+			m_FadeInCallback = null;
+		}
 	}
 	
 	//村庄淡出方法
@@ -804,8 +809,8 @@ public class TVillage : TSubMenu
 				Instance.FriendCount();
 			}
 			// This runs before the status is restored, so the banner text is looked up with the
-			// key that is current at this point.
-			m_VillageTopBaner.FadeIn(TLocalizationSystem.Instance.GetText(e_Status.ToString()));
+			// key of the status being returned to.
+			m_VillageTopBaner.FadeIn(TLocalizationSystem.Instance.GetText(e_PreStatus.ToString()));
 			TMaskUI.Instance.DisableMaskUI(TMaskUI.MASK_TYPE.SORT);
 			TFriendListGroup.Instance.Refresh();
 			// The two statuses are swapped, not just restored. Afterwards e_PreStatus is
