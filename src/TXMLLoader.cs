@@ -17,7 +17,6 @@ public class TXMLLoader<T> {
     }
     ~TXMLLoader() {
         if (this.m_DataList != null) {
-            this.m_DataList.Clear();
             this.m_DataList = null;
         }
         if (this.m_Thread != null) {
