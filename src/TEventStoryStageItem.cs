@@ -101,8 +101,7 @@ public class TEventStoryStageItem : MonoBehaviour
 		if (_BossData != null)
 		{
 			m_HeadFrame.spriteName = TTools.AttributeToFrameSpriteName(_BossData.Property1);
-			// The head atlas is chosen from the boss's rarity and is reused below for the drop
-			// monster's head.
+			// The head atlas is chosen from the boss's rarity.
 			_Atlas = TGameInitial.GetHeadAtlas(_BossData.Rare);
 			if (_Atlas != null)
 			{
@@ -141,9 +140,10 @@ public class TEventStoryStageItem : MonoBehaviour
 				m_DropRoleFrame.gameObject.SetActive(true);
 				m_DropRoleHead.gameObject.SetActive(true);
 				m_DropRoleFrame.spriteName = TTools.AttributeToFrameSpriteName(_RoleData.Property1);
-				if (_Atlas != null)
+				UIAtlas _DropAtlas = TGameInitial.GetHeadAtlas(_RoleData.Rare);
+				if (_DropAtlas != null)
 				{
-					m_DropRoleHead.atlas = _Atlas;
+					m_DropRoleHead.atlas = _DropAtlas;
 				}
 				m_DropRoleHead.spriteName = _RoleData.DataID;
 				_IsShowReward = true;

@@ -98,8 +98,7 @@ public class TStage : MonoBehaviour
             TRoleDataCenter.TRoleData _RoleData = TRoleDataCenter.Instance.GetData(iStageData.BossId);
             if (_RoleData != null)
             {
-                // The head atlas is chosen by the boss's rarity. The drop monster head below
-                // reuses this same atlas, so its sprite must exist in the boss's rarity atlas.
+                // The head atlas is chosen by the boss's rarity.
                 _Altas = TGameInitial.GetHeadAtlas(_RoleData.Rare);
                 if (_Altas != null)
                 {
@@ -219,9 +218,10 @@ public class TStage : MonoBehaviour
                     m_DropRoleFrame.gameObject.SetActive(true);
                     m_DropRoleHead.gameObject.SetActive(true);
                     m_DropRoleFrame.spriteName = TTools.AttributeToFrameSpriteName(_iRoleData.Property1);
-                    if (_Altas != null)
+                    UIAtlas _DropAltas = TGameInitial.GetHeadAtlas(_iRoleData.Rare);
+                    if (_DropAltas != null)
                     {
-                        m_DropRoleHead.atlas = _Altas;
+                        m_DropRoleHead.atlas = _DropAltas;
                     }
                     m_DropRoleHead.spriteName = _iRoleData.DataID;
                     _Show = true;
