@@ -144,8 +144,8 @@ public class TBuffReturn
         rReturn.m_Result = int.Parse((string)dicContent["result"]);
         rReturn.m_Error = (string)dicContent["error"];
 
-        // A result of 0 leaves m_Content null, so ToString and any caller iterating m_Content must
-        // check the result first or they will throw.
+        // A result of 0 leaves m_Content null, so any caller iterating m_Content must check the
+        // result first or it will throw; ToString then prints only result and error.
         if (rReturn.m_Result == 0)
         {
             rReturn.m_Content = null;
@@ -292,14 +292,14 @@ public class TBuffReturn
         return rReturn;
     }
     /// <summary>
-    /// Throws NullReferenceException when the result was 0, because m_Content is null then.
+    /// When the result was 0, m_Content is null and only result and error are printed.
     /// </summary>
     public override string ToString()
     {
         string iRet = string.Empty;
         iRet += string.Format("result:{0},error:{1}\n", m_Result, m_Error);
 
-        for (int iContent = 0; iContent < m_Content.Count; ++iContent)
+        for (int iContent = 0; null != m_Content && iContent < m_Content.Count; ++iContent)
         {
             iRet += m_Content[iContent].ToString();
         }
@@ -461,7 +461,7 @@ public class TBulletinReturn
         string iRet = string.Empty;
         iRet += string.Format("result:{0},error:{1}\n", result, error);
 
-        for (int iContent = 0; iContent < content.Count; ++iContent)
+        for (int iContent = 0; null != content && iContent < content.Count; ++iContent)
         {
             iRet += content[iContent].ToString();
         }
@@ -650,7 +650,7 @@ public class TCashBuffReturn
         string iRet = string.Empty;
         iRet += string.Format("result:{0},error:{1}\n", m_Result, m_Error);
 
-        for (int iContent = 0; iContent < m_Content.Count; ++iContent)
+        for (int iContent = 0; null != m_Content && iContent < m_Content.Count; ++iContent)
         {
             iRet += m_Content[iContent].ToString();
         }
@@ -855,7 +855,7 @@ public class TConfigReturn
         string iRet = string.Empty;
         iRet += string.Format("result:{0},error:{1}\n", result, error);
 
-        for (int iContent = 0; iContent < content.Count; ++iContent)
+        for (int iContent = 0; null != content && iContent < content.Count; ++iContent)
         {
             iRet += content[iContent].ToString();
         }

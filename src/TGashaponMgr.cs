@@ -144,8 +144,8 @@ public class TGashaponReturn
         lRetVal.result = int.Parse((string)lTmpDic["result"]);
         lRetVal.error  = (string)lTmpDic["error"];
 
-        // A zero result leaves content null, so callers must check result before walking content,
-        // and ToString throws in that case.
+        // A zero result leaves content null, so callers must check result before walking content;
+        // ToString then prints only result and error.
         if(0 == lRetVal.result)
             lRetVal.content = null;
         else
@@ -264,7 +264,7 @@ public class TGashaponReturn
     {
         string lStr = string.Empty;
         lStr += string.Format("result:{0},error:{1}\n", this.result, this.error);
-        for (int i = 0; i < this.content.Count; ++i)
+        for (int i = 0; null != this.content && i < this.content.Count; ++i)
             lStr += this.content[i].ToString();
 
         return lStr;

@@ -196,7 +196,7 @@ public class TRewardReturn
         string lStr = string.Empty;
         lStr += string.Format("result:{0},error:{1}\n", this.result, this.error);
 
-        for (int i = 0; i < this.content.Count; ++i)
+        for (int i = 0; null != this.content && i < this.content.Count; ++i)
             lStr += this.content[i].ToString();
 
         return lStr;
