@@ -287,7 +287,7 @@ public class TAssistUIRoot : TSubMenu
 
         // Keeps the highest index the panel can see, so the finish callback goes on the last
         // visible row, which fades last.
-        int showCount = 0;
+        int showCount = -1;
         for (int i = 0; i < m_AssistList.Count; ++i)
         {
             UIWidget tWidget = m_AssistList[i];
@@ -307,8 +307,6 @@ public class TAssistUIRoot : TSubMenu
                 {
                     if (i == showCount)
                     {
-                        // If no row is visible, no row gets the callback and FadeOutFinish does
-                        // not run.
                         TCoreTools.BlendingToZero(tWidget, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, t * tIntervalTime, 1, true, new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish));
                     }
                     else
@@ -318,6 +316,11 @@ public class TAssistUIRoot : TSubMenu
 
                     TCoreTools.LocalPositionTo(tWidget.transform, tWidget.transform.localPosition + new Vector3(Mathf.Max(TSystem.Instance.m_TargetResolution.x, Screen.width), 0, 0), TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, t * tIntervalTime, 1, true);
                     ++t;
+                }
+                else if (showCount < 0 && i == m_AssistList.Count - 1)
+                {
+                    // If no row is visible, the last row's fade carries FadeOutFinish.
+                    TCoreTools.BlendingToZero(tWidget, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true, new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish));
                 }
                 else
                 {

@@ -348,7 +348,7 @@ public class TEventActivityClassify : MonoBehaviour {
 
 		// Finds the last entry the panel clips as visible; its fade-out tween carries the finish
 		// callback.
-		int theLastOne = 0;
+		int theLastOne = -1;
 		for( int i = 0; i < m_ClassifyList.Count; ++i )
 		{
 			UIWidget item = m_ClassifyList[i];
@@ -365,14 +365,16 @@ public class TEventActivityClassify : MonoBehaviour {
 			if( !m_Panel.IsVisible(item) )
 			{
 				// Entries scrolled out of view only fade, with no delay and no slide, so the
-				// stagger counts visible entries only.
+				// stagger counts visible entries only. If none is visible, the last one's fade
+				// carries the finish callback.
 				TCoreTools.BlendingToZero(item,
 				                          "alpha",
 				                          TGlobal.s_UISliderTime,
 				                          Holoville.HOTween.EaseType.EaseOutSine,
 				                          0.0f,
 				                          1,
-				                          true);
+				                          true,
+				                          ( theLastOne < 0 && i == m_ClassifyList.Count - 1 ) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
 				continue;
 			}
 			

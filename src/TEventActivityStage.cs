@@ -309,7 +309,7 @@ public class TEventActivityStage : MonoBehaviour {
 
 		float sliderTime = TGlobal.s_UISliderTime * 0.5f;
 		
-		int theLastOne = 0;
+		int theLastOne = -1;
 		for( int i = 0; i < m_ActivityStageList.Count; ++i )
 		{
 			UIWidget item = m_ActivityStageList[i];
@@ -324,6 +324,7 @@ public class TEventActivityStage : MonoBehaviour {
 		{
 			UIWidget item = m_ActivityStageList[i];
 			// Entries out of view fade at once; only visible entries count toward the stagger.
+			// If none is visible, the last one's fade carries the finish callback.
 			if( !m_Panel.IsVisible(item) )
 			{
 				TCoreTools.BlendingToZero(item,
@@ -332,7 +333,8 @@ public class TEventActivityStage : MonoBehaviour {
 				                          Holoville.HOTween.EaseType.EaseOutSine,
 				                          0.0f,
 				                          1,
-				                          true);
+				                          true,
+				                          ( theLastOne < 0 && i == m_ActivityStageList.Count - 1 ) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
 				continue;
 			}
 			

@@ -272,12 +272,12 @@ public class TEventStoryStage : MonoBehaviour
         float _offsetTime = TGlobal.s_UISliderTime * 0.5f;
 
         // find out max visible
-        int _maxVisible = 0;
+        int _maxVisible = -1;
         for (int i = 0; i < m_StoryStageList.Count; i++)
         {
             UIWidget _sprite_Item = m_StoryStageList[i];
             // Only the index of the last panel-visible entry is kept. It ends last and carries
-            // FadeOutFinish.
+            // FadeOutFinish. If none is visible it stays -1.
             if (m_Panel.IsVisible(_sprite_Item))
             {
                 _maxVisible = i;
@@ -301,7 +301,10 @@ public class TEventStoryStage : MonoBehaviour
             else
             {
                 // Clipped entries fade right away, with no delay and no movement.
-                TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true);
+                if (_maxVisible < 0 && i == m_StoryStageList.Count - 1)
+                    TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true, FadeOutFinish);
+                else
+                    TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true);
             }
         }
 

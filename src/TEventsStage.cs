@@ -173,8 +173,8 @@ public class TEventsStage : MonoBehaviour
             return;
         }
         // Finds the last visible entry; its fade carries the finish callback, so the finish comes
-        // after the last staggered fade.
-        int index = 0;
+        // after the last staggered fade. With none visible, the last entry's fade carries it.
+        int index = -1;
         for (int i = 0; i < m_SourceList.Count; i++)
         {
             UISprite sprite = m_SourceList[i];
@@ -209,7 +209,7 @@ public class TEventsStage : MonoBehaviour
                 else
                 {
                     // Hidden entries fade with no delay and no callback.
-                    TCoreTools.BlendingToZero(sprite, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine);
+                    TCoreTools.BlendingToZero(sprite, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0, 1, true, (index < 0 && i == m_SourceList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
                 }
             }
         }

@@ -196,7 +196,7 @@ public class TFriendGroup : MonoBehaviour
     public void FadeOut(System.Action iCallback)
     {
         float fixTime = TGlobal.s_UISliderTime * 0.5f;
-        int lastVisibleIndex = 0;
+        int lastVisibleIndex = -1;
 
         //TMask - 生成
         TMainMenuUI.Instance.EnableMask(null); //生成遮罩
@@ -213,7 +213,8 @@ public class TFriendGroup : MonoBehaviour
             return;
         }
 
-        // Find the last visible entry. That entry's tween is the one that calls FadeOutFinish.
+        // Find the last visible entry. That entry's tween is the one that calls FadeOutFinish; with
+        // none visible, the last entry's fade calls it.
         for (int i = 0; i < m_FriendList.Count; ++i)
         {
             UIWidget group = m_FriendList[i];
@@ -247,7 +248,7 @@ public class TFriendGroup : MonoBehaviour
             }
             else
             {
-                TCoreTools.BlendingToZero(group, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0.0f);
+                TCoreTools.BlendingToZero(group, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0.0f, 1, true, (lastVisibleIndex < 0 && i == m_FriendList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
             }
         }
 

@@ -338,12 +338,12 @@ public class TFriendListGroup : MonoBehaviour
 		}
 		TMainMenuUI.Instance.EnableMask(null);
 		float iOffset = TGlobal.s_UISliderTime * 0.5f;
-		int iStopIndex = 0;
+		int iStopIndex = -1;
 		for(int i=0; i<m_FriendList.Count; i++)
 		{
 			UIWidget iWidget = m_FriendList[i];
-			// The last visible row gets FadeOutFinish; with no visible rows, row 0's fade carries
-			// it.
+			// The last visible row gets FadeOutFinish; with no visible rows, the last row's fade
+			// carries it.
 			if(m_Panel.IsVisible(iWidget) == true)
 			{
 				iStopIndex = i;
@@ -394,7 +394,7 @@ public class TFriendListGroup : MonoBehaviour
 					0.0f,
 					1, //LoopTimes
 					true, //MapPosition
-					null);
+					(iStopIndex < 0 && i == m_FriendList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
 			}
 		}
 		if(iCallback != null)

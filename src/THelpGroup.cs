@@ -312,7 +312,8 @@ public class THelpGroup : MonoBehaviour
 			FadeOutFinish();
 			return;
 		}
-		int iStopIndex = 0;
+		// With no visible row, iStopIndex stays -1 and the last row's fade carries FadeOutFinish.
+		int iStopIndex = -1;
 		for(int i=0; i<m_HelpList.Count; i++)
 		{
 			UISprite iWidget = m_HelpList[i];
@@ -367,7 +368,7 @@ public class THelpGroup : MonoBehaviour
 						0.0f,
 						1, //LoopTimes
 						true, //MapPosition
-						null);
+						(iStopIndex < 0 && i == m_HelpList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
 				}
 			}
 		}

@@ -209,9 +209,9 @@ public class TRewardGroup : MonoBehaviour
 			FadeOutFinish();
 			return;
 		}
-		int index = 0;
+		int index = -1;
 		// Leaves index at the last visible item, which fades out last in the stagger and so
-		// reports the end.
+		// reports the end. With none visible it stays -1 and the last item's fade reports it.
 		for(int i =0;i<m_RewardList.Count;i++)
 		{
 			UIWidget target = m_RewardList[i];
@@ -250,7 +250,7 @@ public class TRewardGroup : MonoBehaviour
 					// Items outside the clip fade at once without moving or advancing the stagger
 					// count.
 					TCoreTools.BlendingToZero(target,"alpha",TGlobal.s_UISliderTime,EaseType.EaseOutSine,0,1,
-						true,null,null,false,false);
+						true,(index < 0 && i == m_RewardList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null,null,false,false);
 				}
 			}
 

@@ -660,7 +660,8 @@ public  class TScenarioListGroup : MonoBehaviour {
             return;
         }
 
-        int currentIndex = 0;
+        // With no visible row, currentIndex stays -1 and the last row's fade carries FadeOutFinish.
+        int currentIndex = -1;
         for(int i = 0; i < m_StageList.Count; ++i)
         {
             if (m_Panel.IsVisible(m_StageList[i]))
@@ -692,7 +693,7 @@ public  class TScenarioListGroup : MonoBehaviour {
 			    }
                 else
                 {
-                    TCoreTools.BlendingToZero(showSprite, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutQuart, 0f, 1, true);
+                    TCoreTools.BlendingToZero(showSprite, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutQuart, 0f, 1, true, (currentIndex < 0 && i == m_StageList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
                 }
             }
         }

@@ -298,9 +298,9 @@ public class TStageGroup : MonoBehaviour
         }
 
         float _Unit = TGlobal.s_UISliderTime * 0.5f;
-        int _MaxLimit = 0;
+        int _MaxLimit = -1;
         // Finds the last card currently inside the panel's view. That card gets the longest delay
-        // and carries the finish callback.
+        // and carries the finish callback; with none in view, the last card's fade carries it.
         for (int i = 0; i < m_StageList.Count; ++i)
         {
             UIWidget _iWidget = m_StageList[i];
@@ -332,7 +332,7 @@ public class TStageGroup : MonoBehaviour
             }
             else
             {
-                _iWidget.BlendingToZero("alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0);
+                _iWidget.BlendingToZero("alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0, 1, true, (_MaxLimit < 0 && i == m_StageList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
             }
         }
         
