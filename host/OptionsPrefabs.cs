@@ -1,5 +1,5 @@
-// The game's host: the prefabs of the options, help, credits, role handbook, account transfer and redeem code screens (jobs 14
-// and 15), and the testers' debug panel of the first scene with the battle's message panel (job 17), made as an inspector would
+// The game's host: the prefabs of the options, help, credits, role handbook, account transfer and redeem code screens,
+// and the testers' debug panel of the first scene with the battle's message panel, made as an inspector would
 // set them and registered with the engine stand-in's Resources.
 using System;
 using UnityEngine;

@@ -1,5 +1,5 @@
 // The game's host: the team screen, the offer role screens, the backpack and its dialogs, the role card and the sort and filter
-// screens (jobs 4 and 5), made by code with the fields an inspector would set.
+// screens, made by code with the fields an inspector would set.
 using UnityEngine;
 
 namespace T2048Host

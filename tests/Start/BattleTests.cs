@@ -1,4 +1,4 @@
-// Job 3, the board battle, played through the host. A won battle: the player seeded in data/seed/battle.json (I001 stages
+// The board battle, played through the host. A won battle: the player seeded in data/seed/battle.json (I001 stages
 // 1-2 cleared, stage 3 open) plays data/seed/battle.play from the main menu to a won battle (member 0's active skill cast
 // on the way), its result and the main menu again. A lost one: data/seed/battle-defeat.json (stage 4 open, 2 gems) plays
 // data/seed/battle-defeat.play on a device whose gem offer was bought today: continue for the 2 gems, lose again, continue

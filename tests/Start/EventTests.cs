@@ -47,7 +47,7 @@ namespace Start.Tests
         }
     }
 
-    // Job 11: the reached achievement is announced once, listed finished, and still finished after a restart.
+    // The reached achievement is announced once, listed finished, and still finished after a restart.
     public class AchievementTests : IClassFixture<EventServers>
     {
         private readonly EventServers m_Servers;
@@ -75,7 +75,7 @@ namespace Start.Tests
         }
     }
 
-    // Job 12: the points page, an exchange refused by the game for too few points, one that delivers its reward and marks its slot,
+    // The points page, an exchange refused by the game for too few points, one that delivers its reward and marks its slot,
     // and the leaderboard of the store's players.
     public class RankExchangeTests : IClassFixture<EventServers>
     {
@@ -106,7 +106,7 @@ namespace Start.Tests
         }
     }
 
-    // Job 11: the rewards of the achievements reached come as mails and are credited when claimed; the hidden one's mail, made
+    // The rewards of the achievements reached come as mails and are credited when claimed; the hidden one's mail, made
     // after the mailbox was read, at the next start.
     public class AchievementMailTests : IClassFixture<AchievementMailServers>
     {
@@ -135,7 +135,7 @@ namespace Start.Tests
         }
     }
 
-    // Job 11: a player at 9 stages cleared (data/seed/battle-pass.json, battle.json's player) wins a 10th: "Clear 10 stages" is
+    // A player at 9 stages cleared (data/seed/battle-pass.json, battle.json's player) wins a 10th: "Clear 10 stages" is
     // reached, and its mail (50 friend points) is claimed at the next start.
     public class StagesPassedTests : IClassFixture<StagesPassedServers>
     {
@@ -161,7 +161,7 @@ namespace Start.Tests
         }
     }
 
-    // Job 13: the login reward shown and taken (the mailbox opens), the event list's row, then a scenario replayed line by line
+    // The login reward shown and taken (the mailbox opens), the event list's row, then a scenario replayed line by line
     // back to the main menu, and again, left by its Skip at the first line.
     public class LoginRewardAndScenarioTests : IClassFixture<LoginRewardServers>
     {

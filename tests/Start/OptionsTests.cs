@@ -1,4 +1,4 @@
-// Jobs 14, 15 and 17 played through the host from the seeded players: the options kept over a restart, the language, help,
+// The options, the account transfer and the debug panel played through the host from the seeded players: the options kept over a restart, the language, help,
 // credits and marquee (options.play, help.play); the account transfer to a second device (transfer-old.play,
 // transfer-new.play); the redeem code (redeem.play); the testers' debug panel in a battle (debug-battle.play, T2048_DEBUG=1).
 using System;

@@ -1,4 +1,4 @@
-// Job 19, a connection that drops during play: the player seeded in data/seed/battle.json plays data/seed/reconnect.play; at
+// A connection that drops during play: the player seeded in data/seed/battle.json plays data/seed/reconnect.play; at
 // its helper list (the script's `show`) the servers program ends and starts again on the same ports and store. BATTLECHECK
 // finds the connection dropped: the game asks the back office again, connects again and logs in again (TCSend_ReLogin), and
 // the battle it asked for goes on.

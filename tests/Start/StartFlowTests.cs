@@ -1,4 +1,4 @@
-// Job 1, start-up and sign-in, from the program's start: the host's first scene driven by the frame loop against the
+// Start-up and sign-in, from the program's start: the host's first scene driven by the frame loop against the
 // stand-in servers (a child process on free 127.0.0.1 ports), then the host program itself for the second run and
 // for the back office down.
 using System;

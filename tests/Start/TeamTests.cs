@@ -1,4 +1,4 @@
-// Jobs 4 and 5 played from the main menu by their scripts (data/seed/team.play, data/seed/team-backbag.play), the store
+// The team and the backpack played from the main menu by their scripts (data/seed/team.play, data/seed/team-backbag.play), the store
 // seeded with data/seed/team.json: a player whose tutorial is finished, with ten members over a limit of eight.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in game server's answers for the backpack (job 5): selling, powering up and evolving members, with the values of the
+// Stand-in game server's answers for the backpack: selling, powering up and evolving members, with the values of the
 // game's own upgrade, role and evolution tables and its server settings (TFenvelinCloudData), worked out as the game works
 // them out on its side.
 // Compiled in the servers program only (T2048_GAME_SERVER, set by Servers.csproj): the game's own assembly has classes of the same names.
