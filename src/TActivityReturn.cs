@@ -155,24 +155,24 @@ public class TActivityReturn
 			return null;
 		}
 
-		TActivityReturn dd = new TActivityReturn();
-		if (dd == null)
+		TActivityReturn lRetVal = new TActivityReturn();
+		if (lRetVal == null)
 		{
 			return null;
 		}
 		// result arrives as a JSON string, so a numeric value fails this cast. A result of 0
 		// leaves content null.
-		dd.result = Int32.Parse((string)dic["result"]);
-		dd.error = (string)dic["error"];
+		lRetVal.result = Int32.Parse((string)dic["result"]);
+		lRetVal.error = (string)dic["error"];
 
-		if (dd.result == 0)
+		if (lRetVal.result == 0)
 		{
-			dd.content = null;
+			lRetVal.content = null;
 		}
 		else
 		{
-			dd.content = new List<TActivityData>();
-			if (dd.content == null)
+			lRetVal.content = new List<TActivityData>();
+			if (lRetVal.content == null)
 			{
 				return null;
 			}
@@ -197,19 +197,19 @@ public class TActivityReturn
 					continue;
 				}
 
-				Dictionary<string, object> tt = list[i] as Dictionary<string, object>;
-				if (tt == null)
+				Dictionary<string, object> dataDic = list[i] as Dictionary<string, object>;
+				if (dataDic == null)
 				{
 					continue;
 				}
 
-				List<object> t = (List<object>)tt["activity"];
-				if (t == null)
+				List<object> activityList = (List<object>)dataDic["activity"];
+				if (activityList == null)
 				{
 					continue;
 				}
 
-				for (int j = 0; j < t.Count; ++j)
+				for (int j = 0; j < activityList.Count; ++j)
 				{
 					TActivityInfo info = new TActivityInfo();
 					if (info == null)
@@ -217,7 +217,7 @@ public class TActivityReturn
 						continue;
 					}
 
-					Dictionary<string, object> tmp = t[j] as Dictionary<string, object>;
+					Dictionary<string, object> tmp = activityList[j] as Dictionary<string, object>;
 					if (tmp == null)
 					{
 						continue;
@@ -249,21 +249,21 @@ public class TActivityReturn
 						{
                             for (int k = 0; k < xml.Count; ++k)
                             {
-                                Dictionary<string, object> tmp1 = xml[k] as Dictionary<string, object>;
-                                if(tmp1 == null)
+                                Dictionary<string, object> xmlDic = xml[k] as Dictionary<string, object>;
+                                if(xmlDic == null)
                                 {
                                     continue;
                                 }
 								
-								TActivityXML xx = new TActivityXML();
-								if (xx == null)
+								TActivityXML xmlInfo = new TActivityXML();
+								if (xmlInfo == null)
 								{
 									continue;
 								}
 
-								xx.type = (string)tmp1["type"];
-								xx.id = (string)tmp1["id"];
-								info.xml_id.Add(xx);
+								xmlInfo.type = (string)xmlDic["type"];
+								xmlInfo.id = (string)xmlDic["id"];
+								info.xml_id.Add(xmlInfo);
 							}
 						}
 					}
@@ -286,13 +286,13 @@ public class TActivityReturn
 					data.activity.Add(info);
 				}
 
-				dd.content.Add(data);
+				lRetVal.content.Add(data);
 			}
 		}
 
 		// 更新下次检测时间点
 		s_CheckTime = TTools.GetNextHour();
-        return dd;
+        return lRetVal;
 	}
 
 	public override string ToString()

@@ -46,8 +46,8 @@ public class TMailItem : MonoBehaviour
         // in place.
         if(TPlayer.Instance.PlayerData.m_ToturialType != TGlobalEnum.TUTORIAL_TYPE.FINISH)
         {
-            UIDragScrollView lGG = m_Source.GetComponent<UIDragScrollView>();
-            lGG.enabled = false;
+            UIDragScrollView lDragScrollView = m_Source.GetComponent<UIDragScrollView>();
+            lDragScrollView.enabled = false;
         }
 
         switch (iMailInfo.m_MailType)
