@@ -85,7 +85,7 @@ public class TEventActivityClassify : MonoBehaviour {
 			// Each entry starts half a slide time after the one before it; with a slide time of
 			// 0.4, entry 3 starts at 0.6.
 			float sliderTime = TGlobal.s_UISliderTime * 0.5f;
-			if( (int) m_ClassifyList.Count <= ITEM_FADE_TAIL )
+			if( m_ClassifyList.Count <= ITEM_FADE_TAIL )
 			{
 				for( int i = 0; i < m_ClassifyList.Count; ++i )
 				{

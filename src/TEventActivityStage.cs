@@ -53,7 +53,7 @@ public class TEventActivityStage : MonoBehaviour {
 		{
 			// Each entry starts half a slide time after the one before it, as in the event list.
 			float sliderTime = TGlobal.s_UISliderTime * 0.5f;
-			if( (int) m_ActivityStageList.Count <= ITEM_FADE_TAIL )
+			if( m_ActivityStageList.Count <= ITEM_FADE_TAIL )
 			{
 				for( int i = 0; i < m_ActivityStageList.Count; ++i )
 				{

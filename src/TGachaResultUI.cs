@@ -21,7 +21,7 @@ public class TGachaResultRoleInfo : MonoBehaviour
         m_Head.spriteName = aData.DataID;
 		m_Frame.spriteName = TTools.AttributeToFrameSpriteName(aData.Property1);
 		
-        TUpgradeDataCenter.TUpgradeOutputData aUpgrade = TUpgradeDataCenter.Instance.ExpToLevel(aData.UpgradeID, ((int)iEXP));
+        TUpgradeDataCenter.TUpgradeOutputData aUpgrade = TUpgradeDataCenter.Instance.ExpToLevel(aData.UpgradeID, iEXP);
         // With no upgrade entry for this experience, the level shows as 1.
         if (aUpgrade == null)
         {

@@ -50,11 +50,11 @@ public class TTeamGroup : MonoBehaviour
     {
         if (e_PositionType == POSITION_TYPE.LEFT)
         {
-            transform.localPosition = new Vector3(-Mathf.Max(Screen.width,(float) TSystem.Instance.m_TargetResolution.x), -70, 0);
+            transform.localPosition = new Vector3(-Mathf.Max(Screen.width,TSystem.Instance.m_TargetResolution.x), -70, 0);
         }
         else if (e_PositionType == POSITION_TYPE.RIGHT)
         {
-            transform.localPosition = new Vector3(Mathf.Max(Screen.width, (float)TSystem.Instance.m_TargetResolution.x), -70, 0);
+            transform.localPosition = new Vector3(Mathf.Max(Screen.width, TSystem.Instance.m_TargetResolution.x), -70, 0);
         }
 
         m_AlphaZeroToOne = TCoreTools.BlendingToOne(m_Root, "alpha", 0.35f, EaseType.EaseInOutSine, 0f, 1, false,
@@ -64,8 +64,8 @@ public class TTeamGroup : MonoBehaviour
         
        
         m_PositionFadeIn = TCoreTools.LocalPositionTo(m_Root.transform, new Vector3(0, -70, 0), 0.35f, EaseType.EaseInOutSine, 0f, 1, false, null);
-        m_ToRightFadeOut = TCoreTools.LocalPositionTo(m_Root.transform, new Vector3(Mathf.Max(Screen.width, (float) TSystem.Instance.m_TargetResolution.x), -70, 0), 0.35f, EaseType.EaseInOutSine, 0f, 1, false, null);
-        m_ToLeftFadeOut = TCoreTools.LocalPositionTo(m_Root.transform, new Vector3(-Mathf.Max(Screen.width, (float) TSystem.Instance.m_TargetResolution.x), -70, 0), 0.35f, EaseType.EaseInOutSine, 0f, 1, false, null);
+        m_ToRightFadeOut = TCoreTools.LocalPositionTo(m_Root.transform, new Vector3(Mathf.Max(Screen.width, TSystem.Instance.m_TargetResolution.x), -70, 0), 0.35f, EaseType.EaseInOutSine, 0f, 1, false, null);
+        m_ToLeftFadeOut = TCoreTools.LocalPositionTo(m_Root.transform, new Vector3(-Mathf.Max(Screen.width, TSystem.Instance.m_TargetResolution.x), -70, 0), 0.35f, EaseType.EaseInOutSine, 0f, 1, false, null);
 
         
 
@@ -191,7 +191,7 @@ public class TTeamGroup : MonoBehaviour
                 e_PositionType = POSITION_TYPE.RIGHT;
                 TCoreTools.LocalPositionTo(m_Root.transform,
                                            new Vector3(
-                                               Mathf.Max(Screen.width, (float) TSystem.Instance.m_TargetResolution.x),
+                                               Mathf.Max(Screen.width, TSystem.Instance.m_TargetResolution.x),
                                                m_Root.transform.localPosition.y,
                                                0), 0.35f, EaseType.EaseInOutSine, 0f, 1, true, null);
             }
@@ -207,7 +207,7 @@ public class TTeamGroup : MonoBehaviour
 
                 SetTeam(newIndex);
                 // This jump is instant, with no tween.
-                transform.localPosition = new Vector3(-Mathf.Max(Screen.width, (float) TSystem.Instance.m_TargetResolution.x),
+                transform.localPosition = new Vector3(-Mathf.Max(Screen.width, TSystem.Instance.m_TargetResolution.x),
                     transform.localPosition.y,
                     0);
             }
@@ -220,7 +220,7 @@ public class TTeamGroup : MonoBehaviour
                 TCoreTools.LocalPositionTo(m_Root.transform,
                                            new Vector3(
                                                -Mathf.Max(Screen.width,
-                                                          (float) TSystem.Instance.m_TargetResolution.x),
+                                                          TSystem.Instance.m_TargetResolution.x),
                                                m_Root.transform.localPosition.y,
                                                0), 0.35f, EaseType.EaseInOutSine, 0f, 1, true, null);
             }
@@ -235,7 +235,7 @@ public class TTeamGroup : MonoBehaviour
                 }
 
                 SetTeam(newIndex);
-                transform.localPosition = new Vector3(Mathf.Max(Screen.width, (float)TSystem.Instance.m_TargetResolution.x),
+                transform.localPosition = new Vector3(Mathf.Max(Screen.width, TSystem.Instance.m_TargetResolution.x),
                                                       transform.localPosition.y,
                                                       0);
             }

@@ -29,7 +29,7 @@ namespace Fenvelin.Network.SysAction
             string strXml = sr.ReadToEnd();
             strXml = strXml.Replace("\t", "    ");
             sr.Close();
-            session.SendAction(new SSend_GetRemoteXmlResult(GetString(0), strXml, (int)strXml.Length));
+            session.SendAction(new SSend_GetRemoteXmlResult(GetString(0), strXml, strXml.Length));
         }
     }
 }
