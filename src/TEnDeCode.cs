@@ -16,8 +16,7 @@ public class TEnDeCode : MonoBehaviour
 	{
 		using (MD5 md5=MD5.Create())
 		{
-			string hash=GetMD5Hash(md5,iCode);
-			return hash;
+			return GetMD5Hash(md5,iCode);
 		}
 	}
 

@@ -159,8 +159,7 @@ public class TFormula : MonoBehaviour
 
     public static int SupremeSymbolMultiple(int iPower)
     {
-        int result = Mathf.CeilToInt(iPower * TBattleParameter.SupremeSymbolPlus);
-        return result;
+        return Mathf.CeilToInt(iPower * TBattleParameter.SupremeSymbolPlus);
     }
     
     /// <summary>

@@ -238,8 +238,7 @@ public class TTools  {
 			return null;			
 		}
 
-		TUpgradeDataCenter.TUpgradeData2 d = TUpgradeDataCenter.Instance.GetData(c.UpgradeID, iType, c.Rare);
-		return d;
+		return TUpgradeDataCenter.Instance.GetData(c.UpgradeID, iType, c.Rare);
 	}
 	
 	public static TUpgradeDataCenter.TUpgradeData2 GetUpgradeData(int iRoleDataIndex, TGlobalEnum.UPGRADE_TYPE iType) {
@@ -248,16 +247,14 @@ public class TTools  {
 			return null;			
 		}
 
-		TUpgradeDataCenter.TUpgradeData2 d = TUpgradeDataCenter.Instance.GetData(c.UpgradeID, iType, c.Rare);
-		return d;
+		return TUpgradeDataCenter.Instance.GetData(c.UpgradeID, iType, c.Rare);
 	}
 	
 	public static TUpgradeDataCenter.TUpgradeData2 GetUpgradeData(TRoleDataCenter.TRoleData iRoleData, TGlobalEnum.UPGRADE_TYPE iType) {
 		if (iRoleData == null) {
 			return null;
 		}
-		TUpgradeDataCenter.TUpgradeData2 d = TUpgradeDataCenter.Instance.GetData(iRoleData.UpgradeID, iType, iRoleData.Rare);
-		return d;
+		return TUpgradeDataCenter.Instance.GetData(iRoleData.UpgradeID, iType, iRoleData.Rare);
 	}
 
 	public static string LevelLabel(int iLevel, TRoleDataCenter.TRoleData iRoleData, TPlayerData.TMember iMember = null) {

@@ -241,8 +241,7 @@ public static class TTypeChange
 	{
 		// Invalid byte sequences decode to U+FFFD rather than throwing.
 		UTF8Encoding iUTF8_Code = new UTF8Encoding();
-		string sResult = iUTF8_Code.GetString(iByteAy, 0, iByteAy.Length);
-		return sResult;
+		return iUTF8_Code.GetString(iByteAy, 0, iByteAy.Length);
 	}
 
 	/// <summary>
@@ -254,8 +253,7 @@ public static class TTypeChange
 	{
 		UTF8Encoding iUTF8_Code = new UTF8Encoding();
 		// No byte order mark is added to the bytes. A null string throws.
-		byte[] iBufAy = iUTF8_Code.GetBytes(iString); 
-		return  iBufAy;
+		return iUTF8_Code.GetBytes(iString);
 	}
 
 	/// <summary>

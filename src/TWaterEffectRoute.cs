@@ -60,8 +60,7 @@ public class TWaterEffectRoute : TIEffectRoute
 	public Vector3 GetWorldPos (float iT)
 	{
 		// Linear, so iT outside 0..1 extrapolates past the end points.
-		Vector3 tP = Vector3.Lerp (m_FromW, m_ToW, iT);		
-		return tP;
+		return Vector3.Lerp (m_FromW, m_ToW, iT);
 	}
 	#endregion
 }

@@ -74,8 +74,7 @@ public class TWoodEffectRoute : TIEffectRoute {
 	 * @param iT 0.0 ~ 1.0
 	 */
 	public Vector3 GetWorldPos (float iT) {
-		Vector3 tP = TCoreTools.BezierCurve(m_FromW, m_ControlPoint1, m_ControlPoint2, m_ToW, iT);
-		return tP;
+		return TCoreTools.BezierCurve(m_FromW, m_ControlPoint1, m_ControlPoint2, m_ToW, iT);
 	}
 	#endregion
 }

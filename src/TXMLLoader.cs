@@ -72,8 +72,7 @@ public class TXMLLoader<T> {
         if (iIndex < 0 || iIndex >= this.m_DataList.Count) {
             return default(T);
         }
-        T _Temp = this.m_DataList[iIndex];
-        return _Temp;
+        return this.m_DataList[iIndex];
     }
 }
 public static class XmlSaveLoadSet {
