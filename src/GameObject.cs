@@ -939,11 +939,11 @@ public class TInsertPicToLabel : MonoBehaviour
             // Characters in the CJK Unified Ideographs block U+4E00..U+9FFF count as double width.
             if (iNumeral >= iCJKeze0 && iNumeral <= iCJKeze1)
             {
-                iLength += 2;
+                iLength += BYTE_COUNT;
             }
             else if(IsMatch(iText[i]))
             {
-                iLength += 2;
+                iLength += BYTE_COUNT;
             }
             else
             {

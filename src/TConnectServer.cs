@@ -69,7 +69,7 @@ public class TConnectServer : MonoBehaviour
     protected bool m_IsStartCheckNetwork = false;
 
     [SerializeField]
-    public float m_NetworkCheckTime = 60f;
+    public float m_NetworkCheckTime = NETWORK_CHECK_TIME;
 
     protected Coroutine m_CheckNetworkCoroutine;
     // -----------------------------------------------------------

@@ -270,7 +270,7 @@ public class TGachaPage : MonoBehaviour
 		if (this.m_IsShow)
 		{
 			this.m_Time += Time.fixedDeltaTime;
-			if (this.m_Time > 3f)
+			if (this.m_Time > SHOW_TIME)
 			{
 				// Cleared before the fade so this runs once per image; NextPic arms it again when
 				// the fade ends.

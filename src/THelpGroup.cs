@@ -169,7 +169,7 @@ public class THelpGroup : MonoBehaviour
 					{
 						// Rows past index 5 slide with no delay, while their alpha still waits i
 						// half-slides.
-						if(i > 5)
+						if(i > SHOW_NUM)
 						{
 							TCoreTools.LocalPositionTo(
 							iWidget.transform,//Obj

@@ -200,7 +200,7 @@ public class TInviteReward : MonoBehaviour
             m_Input.value = "請輸入半形英數字4字";
             m_IsLock = false;
 		}
-        else if(iString.Length != 4 || iString == TPlayer.Instance.PlayerData.m_InviteCode)
+        else if(iString.Length != ID_NUM || iString == TPlayer.Instance.PlayerData.m_InviteCode)
 		{
 			TMaskUI.Instance.EnableWarningUI(
 				TLocalizationSystem.Instance.GetText("SOCIAL_REWARD"), 

@@ -102,7 +102,7 @@ public class TLoginRewardUI : MonoBehaviour
                     // stamped.
                     if(lLoginDayTimes == REWARD_DAY)
                     {
-                        lLoginDayTimes = 7;
+                        lLoginDayTimes = NEXT_WEEK_DAY;
                     }
                     else
                     {

@@ -10,8 +10,7 @@ using UnityEngine;
 public class TMailRoot : TSubMenu
 {
     /// <summary>
-    /// Only used in spirit by Update, which hard-codes the same 5 and 5 as its cut-off for
-    /// staggered slide-in.
+    /// Update's cut-off for the staggered slide-in.
     /// </summary>
     protected const int SHOW_NUM = 5;
 
@@ -101,7 +100,7 @@ public class TMailRoot : TSubMenu
             float slideTimeAddOffset = TGlobal.s_UISliderTime * 0.5f;
             // With five rows or fewer, the last row's tween ends the fade-in; with more, row 5
             // ends it and rows after it slide with no delay.
-            if (m_RewardList.Count <= 5)
+            if (m_RewardList.Count <= SHOW_NUM)
             {
                 for (int i = 0; i < m_RewardList.Count; i++)//全部做動畫
                 {
@@ -126,11 +125,11 @@ public class TMailRoot : TSubMenu
                     tRewardUI.alpha = 0;
                     // Row 5 ends the fade-in because it has the longest delay; later rows slide at
                     // delay 0 but still fade in with growing delays.
-                    if (i == 5)
+                    if (i == SHOW_NUM)
                     {
                         TCoreTools.LocalPositionTo(tRewardUI.transform, m_SourcePos + i * m_Offset, TGlobal.s_UISliderTime, EaseType.EaseOutSine, i * slideTimeAddOffset, 1, true, new TweenDelegate.TweenCallback(FadeInFinish));
                     }
-                    else if (i > 5)
+                    else if (i > SHOW_NUM)
                     {
                         TCoreTools.LocalPositionTo(tRewardUI.transform, m_SourcePos + i * m_Offset, TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0);
                     }

@@ -16,7 +16,7 @@ namespace Fenvelin.Network
     private TSUser user;
     public DateTime lastActivtyTime = DateTime.Now;
     private const int KEEPALIVE = 3000;
-    protected int m_KeepAliveCount = 3000;
+    protected int m_KeepAliveCount = KEEPALIVE;
     private TSCoreSocket m_CoreSocket;
     private string m_IP;
     private TSMessageQueue queue = new TSMessageQueue();
