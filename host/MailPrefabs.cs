@@ -25,7 +25,7 @@ namespace T2048Host
             Resources.AddAsset("UI/AssistUI", AssistUI());
             Resources.AddAsset("UI/AssistCheckUI", AssistCheck());
             Resources.AddAsset("UI/AssistFunctionUI", AssistFunction());
-            // The battle's parts of these jobs, on the battle's prefabs when they do not carry them: the result's friend invite
+            // The battle's parts of these screens, on the battle's prefabs when they do not carry them: the result's friend invite
             // (the helper's name, rank, figures and head) and the help button.
             GameObject result = Resources.Load<GameObject>("Module/RESULT");
             TResultUI resultUI = result == null ? null : result.GetComponent<TResultUI>();
