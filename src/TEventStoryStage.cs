@@ -301,10 +301,7 @@ public class TEventStoryStage : MonoBehaviour
             else
             {
                 // Clipped entries fade right away, with no delay and no movement.
-                if (_maxVisible < 0 && i == m_StoryStageList.Count - 1)
-                    TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true, FadeOutFinish);
-                else
-                    TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true);
+                TCoreTools.BlendingToZero(_sprite_Item, "alpha", TGlobal.s_UISliderTime, Holoville.HOTween.EaseType.EaseOutSine, 0, 1, true, (_maxVisible < 0 && i == m_StoryStageList.Count - 1) ? new Holoville.HOTween.Core.TweenDelegate.TweenCallback(FadeOutFinish) : null);
             }
         }
 

@@ -502,10 +502,7 @@ public class TMailRoot : TSubMenu
                 else
                 {
                     // Rows outside the panel clip only fade, at once, and do not slide.
-                    if (fadeOutFinishIndex < 0 && i == m_RewardList.Count - 1)
-                        TCoreTools.BlendingToZero(tRewardUI, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0, 1, true, new TweenDelegate.TweenCallback(FadeOutFinish));
-                    else
-                        TCoreTools.BlendingToZero(tRewardUI, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0);
+                    TCoreTools.BlendingToZero(tRewardUI, "alpha", TGlobal.s_UISliderTime, EaseType.EaseOutSine, 0, 1, true, (fadeOutFinishIndex < 0 && i == m_RewardList.Count - 1) ? new TweenDelegate.TweenCallback(FadeOutFinish) : null);
                 }
             }
         }
