@@ -160,7 +160,7 @@ namespace T2048Host
             village.m_SocialFunction.m_Items = Items(village.m_SocialFunction, TVillageButton.BUTTON_TYPE.FRIEND_LIST,
                 TVillageButton.BUTTON_TYPE.FRIEND_CHECK, TVillageButton.BUTTON_TYPE.ID_SEARCH, TVillageButton.BUTTON_TYPE.REWARD);
             foreach (TVillageButton.BUTTON_TYPE type in new[] { TVillageButton.BUTTON_TYPE.BACK, TVillageButton.BUTTON_TYPE.BULLETIN,
-                TVillageButton.BUTTON_TYPE.OPTION, TVillageButton.BUTTON_TYPE.NAMECHANGE })
+                TVillageButton.BUTTON_TYPE.OPTION, TVillageButton.BUTTON_TYPE.NAMECHANGE, TVillageButton.BUTTON_TYPE.SORT })
             {
                 Clickable<TVillageButton>(root, type.ToString()).e_Button = type;
             }

@@ -127,7 +127,8 @@ namespace Start.Tests
         }
     }
 
-    // A list of three invitations (Dee, Cid, Bob): the first row accepted, then the row that moved up into its place; Bob's is left.
+    // A list of three invitations (Dee, Cid, Bob): the first row accepted, then the row that moved up into its place; Bob's is left,
+    // once, before and after a sort rebuilds the list.
     public class FriendRowsTests : IClassFixture<FriendRowsServers>
     {
         private readonly FriendRowsServers m_Servers;
@@ -140,9 +141,12 @@ namespace Start.Tests
         [Fact]
         public void TheRowThatMovedUpIsTheOneAccepted()
         {
-            List<string> screen = SeededServers.LastShow(m_Servers.PlayAs("friend-a", SeededServers.Lines("friends-rows.play")));
+            List<List<string>> shows = SeededServers.Shows(m_Servers.PlayAs("friend-a", SeededServers.Lines("friends-rows.play")));
+            List<string> screen = shows[shows.Count - 2];
             Assert.Single(screen, l => l.Contains("/FriendName: "));
             Assert.Contains(screen, l => l.EndsWith("FriendListRoot(Clone)/Friend(Clone)/FriendName: Bob"));
+            Assert.Single(shows.Last(), l => l.Contains("/FriendName: "));
+            Assert.Contains(shows.Last(), l => l.EndsWith("FriendListRoot(Clone)/Friend/FriendName: Bob"));
 
             // The adventure's helper list: the two friends once each, and Bob, an adventurer.
             List<string> helpers = SeededServers.LastShow(m_Servers.PlayAs("friend-a", SeededServers.Lines("helpers.play"))).Where(l => l.Contains("FriendGroup/")).ToList();
