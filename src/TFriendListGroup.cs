@@ -246,21 +246,23 @@ public class TFriendListGroup : MonoBehaviour
 			m_Panel.clipOffset = Vector2.zero;
 		}		
 		iFriendList = TSequenceAndFilter.s_VillageFriendList;
+		// Rows of an earlier fade-in are taken down first: the clones are destroyed and the source
+		// row hidden.
+		for(int i=0; i<m_FriendList.Count; i++)
+		{
+			if(m_FriendList[i] == m_Source)
+			{
+				m_Source.gameObject.SetActive(false);
+			}
+			else
+			{
+				GameObject.Destroy(m_FriendList[i].gameObject);
+			}
+		}
 		// With no friends the group hides itself and calls the callback at once; FadeInFinish
 		// never runs in this case.
 		if(iFriendList == null || iFriendList.Count == 0)
 		{
-			for(int i=0; i<m_FriendList.Count; i++)
-			{
-				if(m_FriendList[i] == m_Source)
-				{
-					m_Source.gameObject.SetActive(false);
-				}
-				else
-				{
-					GameObject.Destroy(m_FriendList[i].gameObject);
-				}
-			}
 			m_FriendList.Clear();
 			m_FriendInfoList.Clear();
 			if(gameObject != null)
@@ -442,8 +444,8 @@ public class TFriendListGroup : MonoBehaviour
 		
 		for(int i=0; i<m_FriendList.Count; i++)
 		{	
-			// Index 0 is assumed to be m_Source here, unlike FadeIn, which compares references.
-			if(i == 0)
+			// Compared by reference, as in FadeIn: after row 0 was removed, index 0 is a clone.
+			if(m_FriendList[i] == m_Source)
 			{
 				m_Source.gameObject.SetActive(false);
 			}
@@ -555,7 +557,7 @@ public class TFriendListGroup : MonoBehaviour
 	}
 	/// <summary>
 	/// Moves every row after iIndex up one slot and renumbers the info entries, then removes row
-	/// iIndex; row 0 is only hidden because it is m_Source.
+	/// iIndex; the m_Source row is only hidden, a clone is destroyed.
 	/// </summary>
 	protected void ReSetPos(int iIndex)
 	{
@@ -572,7 +574,7 @@ public class TFriendListGroup : MonoBehaviour
 				m_FriendInfoList[i+1].m_Index = i;
 			}
 		}
-		if(iIndex == 0)
+		if(m_FriendList[iIndex] == m_Source)
 		{
 			m_FriendList[iIndex].cachedGameObject.SetActive(false);
 		}
