@@ -40,20 +40,18 @@ public class TBuffInfo
     {
     }
     /// <summary>
-    /// Finalizers only clear lists the object still owns; any references handed out earlier stay
-    /// valid for their holders.
+    /// Finalizers only drop the object's own references and leave the lists as they are, so any
+    /// references handed out earlier stay valid for their holders.
     /// </summary>
     ~TBuffInfo()
     {
         if (m_Buff_id != null)
         {
-            m_Buff_id.Clear();
             m_Buff_id = null;
         }
 
         if (m_XMLList != null)
         {
-            m_XMLList.Clear();
             m_XMLList = null;
         }
     }
@@ -85,7 +83,6 @@ public class TBuffData
     {
         if (m_BuffInfoList != null)
         {
-            m_BuffInfoList.Clear();
             m_BuffInfoList = null;
         }
     }
@@ -114,7 +111,6 @@ public class TBuffReturn
     {
         if (m_Content != null)
         {
-            m_Content.Clear();
             m_Content = null;
         }
     }
@@ -482,7 +478,6 @@ public class TCashBuffData
     {
         if (m_BuffInfoList != null)
         {
-            m_BuffInfoList.Clear();
             m_BuffInfoList = null;
         }
     }
@@ -511,7 +506,6 @@ public class TCashBuffReturn
     {
         if (m_Content != null)
         {
-            m_Content.Clear();
             m_Content = null;
         }
     }
