@@ -28,16 +28,12 @@ public class TPassiveBase : TSkillBase
     }
 
     /// <summary>
-    /// Finalizer removes this passive's buffs from its owner, so buffs only last as long as the
-    /// passive object.
+    /// Finalizer drops the state row only; it runs on the finalizer thread, so it leaves the owner's
+    /// buff lists to the battle loop.
     /// </summary>
     ~TPassiveBase()
     {
         m_StateData = null;
-        if (m_OwnerRole != null)
-        {
-            m_OwnerRole.BattleRoleData.RemoveBuff(this);
-        }
     }
 
     /// <summary>
