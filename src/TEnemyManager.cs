@@ -984,11 +984,12 @@ public class TEnemyManager : MonoBehaviour
             _bigBoys = null;
             return;
         }
-        // Only basic attacks are summed. The total is passed through the player's damage property,
-        // so defence reduces it before it is compared with HP.
+        // Only basic attacks that hit the player are summed. The total is passed through the
+        // player's damage property, so defence reduces it before it is compared with HP.
         foreach (TEnemyMonster _winner in _bigBoys)
         {
-            if (_winner.NextAttackType == TEnemyMonster.ATTACK_TYPE.NORMAL)
+            if (_winner.NextAttackType == TEnemyMonster.ATTACK_TYPE.NORMAL
+                && (int) TGlobalEnum.TARGET_SIDE_TYPE.SELF != _winner.BattleRoleData.GetValue(TGlobalEnum.BATTLE_PROPERTY.TARGET_SIDE_TYPE))
             {
                 _atkSum += _winner.BattleRoleData.GetValue(TGlobalEnum.BATTLE_PROPERTY.ATK);
             }
