@@ -140,9 +140,8 @@ public class TEventsStage : MonoBehaviour
         m_IsReadyFadeIn = true;
         m_Panel.transform.localPosition = Vector3.zero;
         m_Panel.clipOffset = Vector2.zero;
-        // The list is emptied just before the count check, so this path always calls the callback
-        // at once and then tears the object down.
-        m_SourceList.Clear();
+        // With no entries there is nothing to slide in: the callback runs at once and the object
+        // is torn down.
         if (m_SourceList.Count == 0)
         {
             if (iCallBack != null) iCallBack();
