@@ -500,8 +500,7 @@ public class TTutorial1 : MonoBehaviour
             Destroy(this.gameObject);
         }
 
-        // The callback is attached after Play returns from Next, so it runs on the following
-        // step's Play, not the one it was passed with.
+        // The callback Next was given runs once this step is set up.
         if (m_CallBack != null)
         {
             m_CallBack();
@@ -519,13 +518,13 @@ public class TTutorial1 : MonoBehaviour
         if (m_IsLock == false && TMaskUI.s_IsCanInput == true)
         {
             m_IsLock = true;
-            int Type = (int)e_Step;
-            Type++;
-            Play((STEP_TYPE)Type);
             if (iCallBack != null)
             {
                 m_CallBack += iCallBack;
             }
+            int Type = (int)e_Step;
+            Type++;
+            Play((STEP_TYPE)Type);
         }
     }
     #endregion
