@@ -146,8 +146,8 @@ public class TLoginRewardUI : MonoBehaviour
 
     #region protected method
     /// <summary>
-    /// iSpriteIndex is the entry drawn in repeat mode, so every cell shows the same prize. Callers
-    /// always pass 0, so repeat mode always shows entry 0.
+    /// iSpriteIndex is the entry drawn in the first cell in repeat mode; each later cell draws the
+    /// next entry, and past the table's end the last entry repeats.
     /// </summary>
     protected void InitialData(TRewardSet iRewardSet
         , TGlobalEnum.REWARD_CIRCULATION_TYPE ieType
@@ -163,7 +163,7 @@ public class TLoginRewardUI : MonoBehaviour
                 m_RewardInfo[i].gameObject.SetActive(true);
                 if (ieType == TGlobalEnum.REWARD_CIRCULATION_TYPE.REPEAT_LAST)
                 {
-                    m_RewardInfo[i].Initial(iRewardSet.value[iSpriteIndex], iDay, iIndex, true, iRepeatIndex);
+                    m_RewardInfo[i].Initial(iRewardSet.value[Mathf.Min(iSpriteIndex + i, iRewardSet.value.Count - 1)], iDay, iIndex, true, iRepeatIndex);
                     iRepeatIndex++;
                 }
                 else
