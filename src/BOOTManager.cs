@@ -245,9 +245,8 @@ public class TShakeEffect : UnityEngine.MonoBehaviour {
         this.m_Intensity = iIntensity;
         this.m_Time = iTime;
         this.m_Timer = UnityEngine.Time.time;
-        // Actions are added, never replaced, so an earlier action runs again at the end of every
-        // later shake until OnDestroy clears them.
-        this.m_Callback += iAction;
+        // Each shake carries only its own action; an earlier shake's action does not run again.
+        this.m_Callback = iAction;
         this.enabled = true;
     }
     private void OnDestroy() {
