@@ -50,11 +50,12 @@ namespace Fenvelin.Network
 
 
         /// <summary>
-        /// No socket or game connect and disconnect callbacks are attached by this overload.
+        /// No socket or game connect and disconnect callbacks are attached by this overload. The
+        /// actions come from iActionXmlPath instead of TSConfig.ACTIONXMLNAME.
         /// </summary>
         public TSServerHandlerEx(string iIP, int iPort, string iActionXmlPath)
         {
-            this.mActionManager = TSActionManager.Instance();
+            this.mActionManager = TSActionManager.Instance(TSXmlParser.ParseAction(iActionXmlPath));
             m_Server = new TSActionTestServer(iIP, iPort);
         }
 
