@@ -3,9 +3,9 @@ using UnityEngine;
 public class TCollideDetect : MonoBehaviour
 {
     /// <summary>
-    /// Tolerance for IsZero.
+    /// Tolerance for IsZero, above the rounding of a float near 1.
     /// </summary>
-    protected static float EPS = 1e-8f;
+    protected static float EPS = 1e-5f;
 
     protected static bool IsZero(float iValue)
     {
@@ -89,8 +89,9 @@ public class TCollideDetect : MonoBehaviour
         Vector3 _P43 = iP2End - iP2Start; // P2 Direction
         Vector3 _P31 = iP2Start - iP1Start; // P1s --> P2s
 
-        // Exact test for coplanarity: any rounding leaves a nonzero value and reports no hit.
-        if (Vector3.Dot(_P31, Vector3.Cross(_P21, _P43)) != 0)
+        // Coplanarity test on unit vectors within EPS, so rounding of the coordinates does not
+        // reject a hit.
+        if (!IsZero(Vector3.Dot(_P31.normalized, Vector3.Cross(_P21, _P43).normalized)))
         {
             return false;
         }
