@@ -279,11 +279,12 @@ namespace Fenvelin.Network
                 if (iData != null && iData.Length > 0)
                     m_SendQ.Enqueue(iData);
 
-                // If the state is not Idle it is set to Sending anyway, so both paths end in
-                // Sending and the send below always runs.
-                if (Interlocked.CompareExchange(ref m_iSendState, TSSOCK_Sending, TSSOCK_Idle) != TSSOCK_Idle)
+                // While a send is in flight the data only waits in the queue; SendCallback sends
+                // it through Send(null) once that send is done. With nothing queued the state stays
+                // Idle.
+                if (m_SendQ.Count == 0 || Interlocked.CompareExchange(ref m_iSendState, TSSOCK_Sending, TSSOCK_Idle) != TSSOCK_Idle)
                 {
-                    Interlocked.Exchange(ref m_iSendState, TSSOCK_Sending);
+                    return;
                 }
 
                 if (m_SendQ.Count > 0)
