@@ -13,7 +13,7 @@ namespace Start.Tests
         {
         }
 
-        protected EventServers(string seed) : base(seed)
+        protected EventServers(string seed, string serverFile = null, string serverText = null) : base(seed, serverFile, serverText)
         {
         }
 
@@ -29,6 +29,17 @@ namespace Start.Tests
     public class LoginRewardServers : EventServers
     {
         public LoginRewardServers() : base("hevent-login.json")
+        {
+        }
+    }
+
+    // The same player, the back office's consecutive table repeating its last day: coins, gems, coins.
+    public class RepeatLoginRewardServers : EventServers
+    {
+        public RepeatLoginRewardServers() : base("hevent-login.json", "loginreward.json", "[{ \"from_date\": 0, \"to_date\": 0, " +
+            "\"reward_type\": \"consecutive\", \"circulation_way\": \"repeat_last\", \"set_reward\": [{ \"type\": \"consecutive\", \"value\": [" +
+            "{ \"item_id\": \"2\", \"item_count\": \"100\", \"item_note\": \"\" }, { \"item_id\": \"1\", \"item_count\": \"5\", \"item_note\": \"\" }, " +
+            "{ \"item_id\": \"2\", \"item_count\": \"300\", \"item_note\": \"\" }] }] }]")
         {
         }
     }
@@ -158,6 +169,26 @@ namespace Start.Tests
 
             Assert.Contains(log, l => l.EndsWith("Mail(Clone)/Title: [成就獎勵] Clear 10 stages"));
             Assert.Contains("\"FriendPoint\": 100,", m_Servers.Seeded());
+        }
+    }
+
+    // A board whose table repeats its last day draws each day's own prize while the days are within the table.
+    public class RepeatLoginRewardTests : IClassFixture<RepeatLoginRewardServers>
+    {
+        private readonly RepeatLoginRewardServers m_Servers;
+
+        public RepeatLoginRewardTests(RepeatLoginRewardServers servers)
+        {
+            m_Servers = servers;
+        }
+
+        [Fact]
+        public void EachDayOfTheTableShowsItsOwnPrize()
+        {
+            List<string> board = SeededServers.LastShow(m_Servers.Play(SeededServers.Lines("hevent-login.play").TakeWhile(l => l != "tap LoginOK").ToArray()));
+            Assert.Contains(board, l => l.EndsWith("LoginRewardUI(Clone)/Day0/Pic: img_rewardCoin"));
+            Assert.Contains(board, l => l.EndsWith("LoginRewardUI(Clone)/Day1/Pic: img_rewardStone"));
+            Assert.Contains(board, l => l.EndsWith("LoginRewardUI(Clone)/Day2/Pic: img_rewardCoin"));
         }
     }
 

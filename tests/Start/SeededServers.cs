@@ -28,8 +28,9 @@ namespace Start.Tests
         {
         }
 
-        // The store seeded with data/seed/<seed>.
-        protected SeededServers(string seed)
+        // The store seeded with data/seed/<seed>; with a server file, the servers' data is data/ but for data/servers/<serverFile>,
+        // which holds serverText.
+        protected SeededServers(string seed, string serverFile = null, string serverText = null)
         {
             Directory.CreateDirectory(Path.Combine(Temp, "players"));
             File.Copy(Path.Combine(StartFlowTests.Root, "data", "seed", seed), Path.Combine(Temp, "players", "players.json"));
@@ -38,6 +39,20 @@ namespace Start.Tests
                 { "T2048_BO_PORT", BackOfficePort.ToString() }, { "T2048_FILE_PORT", StartFlowTests.FreePort().ToString() },
                 { "T2048_GAME_PORT", StartFlowTests.FreePort().ToString() }, { "T2048_PLAYER_DIR", Path.Combine(Temp, "players") },
             };
+            if (serverFile != null)
+            {
+                string data = Path.Combine(Temp, "data");
+                Directory.CreateDirectory(Path.Combine(data, "servers"));
+                Directory.CreateSymbolicLink(Path.Combine(data, "T2048"), Path.Combine(StartFlowTests.Root, "data", "T2048"));
+                foreach (string entry in Directory.GetFileSystemEntries(Path.Combine(StartFlowTests.Root, "data", "servers")))
+                {
+                    File.CreateSymbolicLink(Path.Combine(data, "servers", Path.GetFileName(entry)), entry);
+                }
+                File.Delete(Path.Combine(data, "servers", serverFile));
+                File.WriteAllText(Path.Combine(data, "servers", serverFile), serverText);
+                m_ServersSettings["T2048_DATA_DIR"] = data;
+                m_ServersSettings["T2048_ACTION_XML"] = Path.Combine(StartFlowTests.Root, "Resources", "xml", "T2048Action.xml");
+            }
             StartServers();
         }
 
