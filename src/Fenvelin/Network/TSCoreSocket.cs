@@ -282,12 +282,7 @@ namespace Fenvelin.Network
                 // While a send is in flight the data only waits in the queue; SendCallback sends
                 // it through Send(null) once that send is done. With nothing queued the state stays
                 // Idle.
-                if (m_SendQ.Count == 0 || Interlocked.CompareExchange(ref m_iSendState, TSSOCK_Sending, TSSOCK_Idle) != TSSOCK_Idle)
-                {
-                    return;
-                }
-
-                if (m_SendQ.Count > 0)
+                if (m_SendQ.Count > 0 && Interlocked.CompareExchange(ref m_iSendState, TSSOCK_Sending, TSSOCK_Idle) == TSSOCK_Idle)
                 {
                     // Only one buffer starts per call. Later items are sent from SendCallback
                     // through Send(null).
