@@ -46,9 +46,11 @@ namespace Start.Tests
                 Directory.CreateSymbolicLink(Path.Combine(data, "T2048"), Path.Combine(StartFlowTests.Root, "data", "T2048"));
                 foreach (string entry in Directory.GetFileSystemEntries(Path.Combine(StartFlowTests.Root, "data", "servers")))
                 {
-                    File.CreateSymbolicLink(Path.Combine(data, "servers", Path.GetFileName(entry)), entry);
+                    if (Path.GetFileName(entry) != serverFile)
+                    {
+                        File.CreateSymbolicLink(Path.Combine(data, "servers", Path.GetFileName(entry)), entry);
+                    }
                 }
-                File.Delete(Path.Combine(data, "servers", serverFile));
                 File.WriteAllText(Path.Combine(data, "servers", serverFile), serverText);
                 m_ServersSettings["T2048_DATA_DIR"] = data;
                 m_ServersSettings["T2048_ACTION_XML"] = Path.Combine(StartFlowTests.Root, "Resources", "xml", "T2048Action.xml");
