@@ -29,8 +29,10 @@ namespace Fenvelin.Network.Tests
 
         static NetTestSetup()
         {
+            // The default lies below the system's ephemeral ports (32768 and up), which the start tests' free ports and every
+            // outgoing connection take, so a test's port is never one of theirs.
             string setting = Environment.GetEnvironmentVariable("FENVELIN_TEST_PORT");
-            s_NextPort = string.IsNullOrEmpty(setting) ? 47310 : int.Parse(setting);
+            s_NextPort = string.IsNullOrEmpty(setting) ? 27310 : int.Parse(setting);
 
             // The game's action classes live in its own assemblies (TSConfig.GetAssembly); here they
             // are the classes of this test assembly.
